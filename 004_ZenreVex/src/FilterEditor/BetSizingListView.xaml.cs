@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.FilterEditor
+{
+    /// <summary>
+    ///     Interaction logic for BetSizingListView.xaml
+    /// </summary>
+    public class BetSizingListView : UserControl
+    {
+}
+}

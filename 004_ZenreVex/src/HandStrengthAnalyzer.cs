@@ -1,0 +1,174 @@
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace ZenreVex
+{
+    /// <summary>
+    /// Checks players' hand and board masks against per-cell filter masks and combines the per-cell
+    /// results through the filter's boolean expression text.
+    /// </summary>
+    public class HandStrengthAnalyzer
+    {
+        private readonly Dictionary<string, HandHsMask> handMasks;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public CaseOpp CheckHandForFilter(HandStrengthProxy hsProxy, string nickname)
+        {
+            // The indexer throws when the nickname has no mask, unlike HitsCase, which falls back.
+            return Compare(hsProxy, handMasks[nickname]);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HitsCase(HandStrengthProxy hsProxy, string nickname)
+        {
+            HandHsMask handHsMask;
+            if (!handMasks.TryGetValue(nickname, out handHsMask))
+            {
+                // With no mask for this player, any non-empty expression counts as a hit and an
+                // empty one as a miss.
+                return hsProxy.Exression != string.Empty;
+            }
+
+            return HitCase(hsProxy, handMasks[nickname]);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZenreVex.Model.HandValues GetHandValueMask(Streets streets, PlayerInHand hero, Board board, bool withBoard)
+        {
+            return hero.IsCardsKnown ? HandValueEvaluator.GetHandValueMask(hero.PocketCards.Cards, board, streets, withBoard) : default(ZenreVex.Model.HandValues);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static CaseOpp Compare(HandStrengthProxy hsProxy, HandHsMask handMask)
+        {
+            // The expression is rewritten twice, once into Case values and once into Opp values;
+            // each copy is then evaluated as a boolean string.
+            string text = hsProxy.Exression;
+            string text2 = text;
+            foreach (KeyValuePair<string, HandStrengthCardCell> item in hsProxy.Cells)
+            {
+                CaseOpp caseOpp = Compare(item.Value, handMask);
+                text = text.Replace(item.Key, caseOpp.Case.ToString());
+                // A negated cell that requires a board hit and whose board part still matches is
+                // forced to False, so the negation cannot turn it into a match.
+                if (item.Value.RequiresBoardHit && text2.Contains("!" + item.Key) && caseOpp.Opp)
+                {
+                    text2 = text2.Replace("!" + item.Key, "False");
+                }
+                else
+                {
+                    text2 = text2.Replace(item.Key, caseOpp.Opp.ToString());
+                }
+            }
+            // Any other negation of True is dropped so it stays True; the Opp pass never lets "!"
+            // flip a possible match to false.
+            text2 = text2.Replace("!True", "True");
+            bool flag = HandStrengthExpressionHelper.Evaluate(text);
+            // Opp is never false when Case is true.
+            bool flag2 = (flag || HandStrengthExpressionHelper.Evaluate(text2));
+            CaseOpp result = default(CaseOpp);
+            result.Case = flag;
+            result.Opp = flag2;
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool HitCase(HandStrengthProxy hsProxy, HandHsMask handMask)
+        {
+            string expression = hsProxy.Exression;
+            // An empty or null expression places no restriction and always hits.
+            if (string.IsNullOrEmpty(expression))
+            {
+                return true;
+            }
+
+            // A single-cell expression is decided directly, with no string replacement or
+            // evaluation.
+            if (hsProxy.IsSingleCellExpression)
+            {
+                KeyValuePair<string, HandStrengthCardCell> keyValuePair = hsProxy.Cells.First();
+                return HitCase(keyValuePair.Value, handMask);
+            }
+
+            foreach (KeyValuePair<string, HandStrengthCardCell> current in hsProxy.Cells)
+            {
+                bool flag = HitCase(current.Value, handMask);
+                // Plain text replacement, so a cell key that is a substring of another key would
+                // corrupt the expression.
+                expression = expression.Replace(current.Key, flag.ToString());
+            }
+
+            return HandStrengthExpressionHelper.Evaluate(expression);
+        }
+
+        /// <summary>
+        /// Every street mask set in the cell must share at least one bit with the hand's mask for
+        /// that street; a zero cell mask means the street is not filtered.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool HitCase(HandStrengthCardCell filterCellMask, HandHsMask handMask)
+        {
+            if (filterCellMask.FlopHandValueMask != 0 && (handMask.FlopHandValueMask & filterCellMask.FlopHandValueMask) == 0)
+            {
+                return false;
+            }
+
+            if (filterCellMask.TurnHandValueMask != 0 && (handMask.TurnHandValueMask & filterCellMask.TurnHandValueMask) == 0)
+            {
+                return false;
+            }
+
+            if (filterCellMask.RiverHandValueMask != 0 && (handMask.RiverHandValueMask & filterCellMask.RiverHandValueMask) == 0)
+            {
+                return false;
+            }
+
+            return CompareBoard(filterCellMask, handMask);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static CaseOpp Compare(HandStrengthCardCell filterCellMask, HandHsMask handMask)
+        {
+            // Same street rule as HitCase, computed as one expression so the Opp value can reuse
+            // it.
+            bool case2 = (filterCellMask.FlopHandValueMask == 0 || (handMask.FlopHandValueMask & filterCellMask.FlopHandValueMask) != 0)
+                && (filterCellMask.TurnHandValueMask == 0 || (handMask.TurnHandValueMask & filterCellMask.TurnHandValueMask) != 0)
+                && (filterCellMask.RiverHandValueMask == 0 || (handMask.RiverHandValueMask & filterCellMask.RiverHandValueMask) != 0)
+                && CompareBoard(filterCellMask, handMask);
+
+            // Opp holds when Case holds, or when the board still matches and either the cell sets
+            // no hand-value masks or the hand has a nonzero flop mask.
+            CaseOpp result = new CaseOpp
+            {
+                Case = case2,
+                Opp = (case2 || ((filterCellMask.FlopHandValueMask == 0 && filterCellMask.TurnHandValueMask == 0 && filterCellMask.RiverHandValueMask == 0 || handMask.FlopHandValueMask != 0) && CompareBoard(filterCellMask, handMask)))
+            };
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool CompareBoard(HandStrengthCardCell filterCellMask, HandHsMask handMask)
+        {
+            if ((handMask.FlopBoardMask & filterCellMask.FlopBoardMask) == 0 && filterCellMask.FlopBoardMask != 0)
+            {
+                return false;
+            }
+
+            if ((handMask.TurnBoardMask & filterCellMask.TurnBoardMask) == 0 && filterCellMask.TurnBoardMask != 0)
+            {
+                return false;
+            }
+
+            if ((handMask.RiverBoardMask & filterCellMask.RiverBoardMask) != 0)
+            {
+                return true;
+            }
+
+            return filterCellMask.RiverBoardMask == 0;
+        }
+    }
+}

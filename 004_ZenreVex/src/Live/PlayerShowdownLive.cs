@@ -1,0 +1,11 @@
+namespace ZenreVex.Live
+{
+    /// <summary>
+    /// Pairs a player with pocket cards for showdown updates.
+    /// </summary>
+    public class PlayerShowdownLive
+    {
+        public PlayerInfo Player;
+        public IPocketCards PocketCards;
+    }
+}

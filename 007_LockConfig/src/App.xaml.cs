@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace LockConfig
+{
+    public partial class App : Application
+    {
+    }
+}
