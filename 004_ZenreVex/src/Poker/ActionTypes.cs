@@ -1,0 +1,12 @@
+namespace ZenreVex.Poker;
+
+public enum ActionTypes
+{
+    None,
+    Fold,
+    Check,
+    Call,
+    Bet,
+    Raise,
+    Preflop_DealtCards
+}

@@ -1,0 +1,8 @@
+namespace ZenreVex.Poker;
+
+public enum Currencies
+{
+    Dollar,
+    Points,
+    Yuan
+}

@@ -1,0 +1,13 @@
+namespace ZenreVex.Poker;
+
+/// <summary>
+/// The first three actions of a player on a postflop street, one letter each (F, X, C, B, R).
+/// </summary>
+public enum PostflopActionRows
+{
+    None,
+    F, C, CF, CC, CR, CCF, CCC, CCR, CRF, CRC, CRR,
+    R, RF, RC, RR, RCF, RCC, RCR, RRF, RRC, RRR,
+    X, XF, XC, XR, XCF, XCC, XCR, XRF, XRC, XRR,
+    B, BF, BC, BR, BCF, BCC, BCR, BRF, BRC, BRR
+}

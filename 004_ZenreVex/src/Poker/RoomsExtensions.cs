@@ -1,0 +1,35 @@
+using System;
+using ZenreVex.Common;
+
+namespace ZenreVex.Poker
+{
+    /// <summary>
+    /// Room properties kept in the attributes of Rooms.
+    /// </summary>
+    public static class RoomsExtensions
+    {
+        public static string ToAbbreviation(this Rooms room)
+        {
+            return room.GetAttribute<AbbreviationAttribute>()?.Abbreviation;
+        }
+
+        public static string FullName(this Rooms room)
+        {
+            return room.GetAttribute<NameAttribute>()?.Name;
+        }
+
+        /// <summary>
+        /// Supported rooms come first; rooms reached only through converters are low priority.
+        /// </summary>
+        public static RoomsPriority Priority(this Rooms room)
+        {
+            return room.GetAttribute<SupportedAttribute>() != null ? RoomsPriority.High : RoomsPriority.Low;
+        }
+
+        private static TAttribute GetAttribute<TAttribute>(this Rooms room) where TAttribute : Attribute
+        {
+            var field = typeof(Rooms).GetField(room.ToString());
+            return field == null ? null : (TAttribute)Attribute.GetCustomAttribute(field, typeof(TAttribute));
+        }
+    }
+}
