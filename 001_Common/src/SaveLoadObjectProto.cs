@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using ProtoBuf.Meta;
+
+namespace Common
+{
+    /// <summary>
+    /// Stores objects with protobuf-net, through the given type model or the default one.
+    /// </summary>
+    public class SaveLoadObjectProto : ISaveLoadObjectService
+    {
+        private readonly TypeModel _model;
+
+        public SaveLoadObjectProto(TypeModel model = null)
+        {
+            _model = model ?? RuntimeTypeModel.Default;
+        }
+
+        public T LoadObject<T>(string path)
+        {
+            using (var stream = File.OpenRead(path))
+                return (T)_model.Deserialize(stream, null, typeof(T));
+        }
+
+        public T TryLoadObject<T>(string path) where T : class
+        {
+            try
+            {
+                return File.Exists(path) ? LoadObject<T>(path) : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public void SaveObject(string path, object obj)
+        {
+            DirectoryHelper.CreateIfNotExists(FileHelper.GetDirFromPath(path));
+            using (var stream = File.Create(path))
+                _model.Serialize(stream, obj);
+        }
+    }
+}
