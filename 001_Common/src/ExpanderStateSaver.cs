@@ -13,6 +13,15 @@ namespace Common
         private readonly IExpanderStateConfig config;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public ExpanderStateSaver(Expander expander, IExpanderStateConfig config)
+        {
+            this.config = config;
+            expander.IsExpanded = config.IsExpanded;
+            expander.Expanded += Expander1_Expanded;
+            expander.Collapsed += Expander1_Collapsed;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Expander1_Collapsed(object sender, RoutedEventArgs e)
         {
             config.IsExpanded = false;

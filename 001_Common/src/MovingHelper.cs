@@ -16,7 +16,7 @@ namespace Common {
 			public Point Delta;
 		}
 		public delegate void MovedEventHandler(object sender, MovedEventArgs args);
-		public enum ContainerTypes { Grid, Canvas, Desktop }
+		public enum ContainerTypes { Grid, Canvas, Desktop, Control }
 
 		public static readonly RoutedEvent MovedEvent = 
 			EventManager.RegisterRoutedEvent("Moved", RoutingStrategy.Direct, typeof(MovedEventHandler), typeof(MovingHelper));

@@ -1,0 +1,12 @@
+namespace Common
+{
+    /// <summary>
+    /// Where ExpanderStateSaver keeps an expander's open state.
+    /// </summary>
+    public interface IExpanderStateConfig
+    {
+        bool IsExpanded { get; set; }
+
+        void Save();
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace Common
+{
+    public static class ThicknessExtensions
+    {
+        /// <summary>
+        /// Adds to each side: (6,0,0,0) shifted by 5, -2, 0, 0 gives (11,-2,0,0).
+        /// </summary>
+        public static Thickness Shift(this Thickness t, double left, double top, double right, double bottom)
+        {
+            return new Thickness(t.Left + left, t.Top + top, t.Right + right, t.Bottom + bottom);
+        }
+    }
+}
