@@ -1,6 +1,7 @@
 namespace MaterialDalronexDesign
 {
     using System;
+    using System.Collections;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
@@ -42,6 +43,11 @@ namespace MaterialDalronexDesign
 
 		public static readonly DependencyProperty EnableTabCreationAnimationProperty =
 			DependencyProperty.Register("EnableTabCreationAnimation", typeof (bool), typeof (MaterialTabControl), new PropertyMetadata(true));
+
+		static MaterialTabControl()
+		{
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(MaterialTabControl), new FrameworkPropertyMetadata(typeof(MaterialTabControl)));
+		}
 
 		private ContentPresenter SelectedContentHost => GetTemplateChild("PART_SelectedContentHost") as ContentPresenter;
 
@@ -391,11 +397,22 @@ namespace MaterialDalronexDesign
 
 		public void MoveItem(int fromIndex, int toIndex, Rect finalSlotBounds)
 		{
-            isMovingItem = true;
+            ItemsControlExentensions.SetIsMovingItem(this, true);
 
-            MoveItem(fromIndex, toIndex, finalSlotBounds);
+            // A bound IList, or the items themselves when nothing is bound, is reordered, and the
+            // moved tab stays selected.
+            var items = ItemsSource == null ? Items : ItemsSource as IList;
+            if (items != null && fromIndex != toIndex)
+            {
+                var selected = SelectedItem;
+                var item = items[fromIndex];
+                items.RemoveAt(fromIndex);
+                items.Insert(toIndex, item);
+                SelectedItem = selected;
+            }
+            AnimateSelectionMarker(finalSlotBounds);
 
-            isMovingItem = false;
+            ItemsControlExentensions.SetIsMovingItem(this, false);
 		}
 
 

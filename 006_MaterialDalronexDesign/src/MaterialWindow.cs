@@ -72,9 +72,16 @@ namespace MaterialDalronexDesign
 
         private Grid resizeGrid { get => GetTemplateChild("PART_ResizeGrid") as Grid; }
 
+        static MaterialWindow()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(MaterialWindow), new FrameworkPropertyMetadata(typeof(MaterialWindow)));
+        }
+
         protected override void OnInitialized(EventArgs e)
         {
             this.SourceInitialized += MaterialWindow_SourceInitialized;
+            this.PreviewMouseDown += Window_PreviewMouseDown;
+            this.PreviewMouseMove += OnPreviewMouseMove;
             base.OnInitialized(e);
         }
 

@@ -45,6 +45,11 @@ namespace MaterialDalronexDesign.Controls
 
         private ToggleButton ToggleButton => (ToggleButton)GetTemplateChild("PART_ToggleButton");
 
+        static DropdownButton()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(DropdownButton), new FrameworkPropertyMetadata(typeof(DropdownButton)));
+        }
+
         public UIElement SelectedContent
         {
             get

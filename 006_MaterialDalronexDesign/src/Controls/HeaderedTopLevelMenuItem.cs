@@ -10,6 +10,11 @@ namespace MaterialDalronexDesign.Controls
     {
         public static readonly DependencyProperty HeaderContentProperty = DependencyProperty.Register("HeaderContent", typeof(object), typeof(HeaderedTopLevelMenuItem), new PropertyMetadata(null));
 
+        static HeaderedTopLevelMenuItem()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(HeaderedTopLevelMenuItem), new FrameworkPropertyMetadata(typeof(HeaderedTopLevelMenuItem)));
+        }
+
         public object HeaderContent
         {
             get
