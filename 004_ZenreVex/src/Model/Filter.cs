@@ -1,0 +1,7 @@
+namespace ZenreVex.Model
+{
+    public class Filter : MultiEntity
+    {
+        public string Name { get; set; }
+    }
+}

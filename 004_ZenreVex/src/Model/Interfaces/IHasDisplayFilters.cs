@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ZenreVex.Model.Interfaces
+{
+    public interface IHasDisplayFilters
+    {
+        IEnumerable<int> GetDisplayFiltersIds();
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using Common;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// Entity lookups by id in the registered repositories.
+    /// </summary>
+    public static class MultyEntityExtensions
+    {
+        /// <summary>
+        /// Null when there is no repository of T or no entity with this id.
+        /// </summary>
+        public static T GetEntity<T>(this int id) where T : MultiEntity
+        {
+            return Workflow.Get<Repository<T>>()?.GetById(id);
+        }
+
+        public static T GetEntityOrThrow<T>(this int id) where T : MultiEntity
+        {
+            var entity = id.GetEntity<T>();
+            if (entity == null)
+                throw new InvalidOperationException($"{typeof(T).Name} with id {id} not found");
+            return entity;
+        }
+
+        public static bool IsValidEntityId<T>(this int id) where T : MultiEntity
+        {
+            return id.GetEntity<T>() != null;
+        }
+
+        public static Filter GetFilter(this int id)
+        {
+            return id.GetEntityOrThrow<Filter>();
+        }
+    }
+}

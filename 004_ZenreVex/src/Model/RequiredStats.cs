@@ -1,0 +1,9 @@
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// Stats a stats table needs imported with it.
+    /// </summary>
+    public class RequiredStats
+    {
+    }
+}
