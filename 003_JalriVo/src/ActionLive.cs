@@ -18,7 +18,8 @@ namespace JalriVo {
             SeatNmb = SeatNmb,
             Type = Type,
             IsAllin = IsAllin,
-            Amount = Amount
+            Amount = Amount,
+            RaiseAmountDifference = RaiseAmountDifference
         };
 
         /// <summary>
@@ -41,13 +42,13 @@ namespace JalriVo {
             // within 0.0001 of zero.
             if (Type != ActionType.Fold && Type != ActionType.Check) {
                 if (!Amount.HasValue || Amount.Value.IsAlmostEqual(0.0, 0.0001)) {
-                    throw new InvalidOperationException($"Invalid action amount of seat ${SeatNmb} {Type} \"{Amount}\"");
+                    throw new InvalidOperationException($"Invalid action amount of seat {SeatNmb} {Type} \"{Amount}\"");
                 }
             }
 
             // A null Amount makes this comparison false, so null passes here.
             if (Amount < 0.0) {
-                throw new InvalidOperationException($"Invalid action amount of seat ${SeatNmb} {Type} \"{Amount}\"");
+                throw new InvalidOperationException($"Invalid action amount of seat {SeatNmb} {Type} \"{Amount}\"");
             }
 
             // A Raise also needs a difference that is set and not almost zero.

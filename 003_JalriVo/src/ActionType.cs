@@ -1,0 +1,9 @@
+namespace JalriVo {
+    public enum ActionType {
+        Fold,
+        Check,
+        Call,
+        Bet,
+        Raise
+    }
+}
