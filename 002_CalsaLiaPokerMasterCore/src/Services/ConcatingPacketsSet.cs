@@ -14,6 +14,12 @@ namespace CalsaLia.PokerMasterCore.Services
 
         public List<ConcatingPacket<T>> Packets;
 
+        public ConcatingPacketsSet(ILoggerPM log)
+        {
+            this.log = log;
+            Packets = new List<ConcatingPacket<T>>();
+        }
+
         public ConcatingPacket<T> AddStartingPacket(byte[] body, int expectedLength, DateTime dateCreated, uint sequenceNumber)
         {
             var packet = new ConcatingPacket<T>(body, expectedLength, dateCreated, sequenceNumber);

@@ -70,8 +70,8 @@ namespace CalsaLia.PokerMasterCore.Services
 
         /// <summary>
         /// Bytes 3 and 4 hold a big-endian length, for example 0x01 0x2C gives 300. BitConverter
-        /// reads host order, so the pair is reversed on little-endian machines. The value is signed
-        /// 16-bit, so 0x8000 and above come out negative. Buffers shorter than 5 bytes give 0.
+        /// reads host order, so the pair is reversed on little-endian machines. The value is unsigned
+        /// 16-bit. Buffers shorter than 5 bytes give 0.
         /// </summary>
         public static int ReadPacketLength(byte[] bytes)
         {
@@ -82,7 +82,7 @@ namespace CalsaLia.PokerMasterCore.Services
             if (BitConverter.IsLittleEndian)
                 Array.Reverse(_packageSize);
 
-            return BitConverter.ToInt16(_packageSize, 0);
+            return BitConverter.ToUInt16(_packageSize, 0);
         }
 
         public static bool IsStartingPacket(byte[] bytes)

@@ -1,0 +1,9 @@
+namespace CalsaLia.PokerMasterCore
+{
+    public interface ILoggerPM
+    {
+        void LogWarning(string message);
+
+        void LogMessage(string message);
+    }
+}
