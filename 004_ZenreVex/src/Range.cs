@@ -79,5 +79,15 @@ namespace ZenreVex
         {
             return other != null && Left.Equals(other.Left) && Right.Equals(other.Right);
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as Range);
+        }
+
+        public override int GetHashCode()
+        {
+            return Left.GetHashCode() ^ Right.GetHashCode();
+        }
     }
 }

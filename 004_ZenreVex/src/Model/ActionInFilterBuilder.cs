@@ -11,7 +11,7 @@ namespace ZenreVex.Model
     /// </summary>
     public class ActionInFilterBuilder
     {
-        private ActionInFilter _res;
+        private ActionInFilter _res = new ActionInFilter(ActionTypes.None, true);
 
         /// <summary>
         /// This marks the action as taken by an opponent rather than the player. Whichever of

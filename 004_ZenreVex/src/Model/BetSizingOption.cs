@@ -87,8 +87,8 @@ namespace ZenreVex.Model
 			// InM is not compared, so options differing only in InM are equal; a null other
 			// throws.
 			return other.IdShort == IdShort && other.Description == Description && other.ActionType == ActionType && other.HandStage == HandStage
-				&& other.AmountRange.Equals(AmountRange) && other.ToPot == ToPot && other.InBB == InBB && other.ToPrevAction == ToPrevAction
-				&& other.StacksizeToXRange.Equals(StacksizeToXRange) && other.IsAllin == IsAllin && other.NotAllin == NotAllin;
+				&& Equals(other.AmountRange, AmountRange) && other.ToPot == ToPot && other.InBB == InBB && other.ToPrevAction == ToPrevAction
+				&& Equals(other.StacksizeToXRange, StacksizeToXRange) && other.IsAllin == IsAllin && other.NotAllin == NotAllin;
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]

@@ -139,10 +139,10 @@ namespace ZenreVex.Model
 
         public string GetColumnName(StatsTableCell cell)
         {
-            // The search runs from row 0 down to row cell.Column, not cell.Row, so the column
-            // caption is taken from the first textual cell in that range; "99" texts are passed
+            // The search spans rows 0 through cell.Row in the cell's own column, so the column
+            // caption is the first textual cell above or at the cell itself; "99" texts are passed
             // over as captions.
-            var columnNameCell = GetCellsRange(cell.Column, 0, 0, cell.Column).OrderBy(x => x, new StatsTableCellComparer()).FirstOrDefault(x => x.IsTextual && !string.IsNullOrWhiteSpace(x.TextContent?.Text) && x.TextContent?.Text != "99");
+            var columnNameCell = GetCellsRange(cell.Column, 0, 0, cell.Row).OrderBy(x => x, new StatsTableCellComparer()).FirstOrDefault(x => x.IsTextual && !string.IsNullOrWhiteSpace(x.TextContent?.Text) && x.TextContent?.Text != "99");
 
             if (columnNameCell == null || columnNameCell.TextContent == null) return null;
 
