@@ -39,7 +39,7 @@ namespace ZenreVex
                     {
                         // NCalc's own cache is disabled because results are cached here, keyed by
                         // the exact input string.
-                        evalResult = Convert.ToBoolean(new Expression(expression.ToLower(), EvaluateOptions.NoCache).Evaluate());
+                        evalResult = Convert.ToBoolean(new Expression(expression.ToLower(), ExpressionOptions.NoCache).Evaluate());
                         ShortCache.Add(expression, evalResult);
                     }
                 }
@@ -56,7 +56,7 @@ namespace ZenreVex
             {
                 if (!LongCache.ContainsKey(expression))
                 {
-                    longEvalResult = Convert.ToBoolean(new Expression(expression.ToLower(), EvaluateOptions.NoCache).Evaluate());
+                    longEvalResult = Convert.ToBoolean(new Expression(expression.ToLower(), ExpressionOptions.NoCache).Evaluate());
                     LongCache.Add(expression, longEvalResult);
                 }
             }

@@ -25,7 +25,7 @@ namespace ZenreVex.Poker
             if (fCard == null || sCard == null)
                 return null;
 
-            return new PocketCardsHoldem(new[] { fCard, sCard });
+            return new PocketCardsHoldem(new List<Card> { fCard, sCard });
         }
 
         public PocketCardsHoldem(List<Card> listCards)

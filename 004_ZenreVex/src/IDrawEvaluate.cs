@@ -1,0 +1,7 @@
+namespace ZenreVex
+{
+    public interface IDrawEvaluate
+    {
+        DrawEvaluationResult Evaluate();
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// One cell of a hand-strength filter: the hand values and board textures it accepts per
+    /// street; a zero mask accepts anything on that street.
+    /// </summary>
+    public class HandStrengthCardCell : HandHsMask
+    {
+        public bool RequiresBoardHit { get; set; }
+    }
+}
