@@ -35,7 +35,7 @@ namespace ZenreVex
 
                 lock (ShortCache)
                 {
-                    if (!ShortCache.ContainsKey(expression))
+                    if (!ShortCache.TryGetValue(expression, out evalResult))
                     {
                         // NCalc's own cache is disabled because results are cached here, keyed by
                         // the exact input string.
@@ -54,7 +54,7 @@ namespace ZenreVex
 
             lock (LongCache)
             {
-                if (!LongCache.ContainsKey(expression))
+                if (!LongCache.TryGetValue(expression, out longEvalResult))
                 {
                     longEvalResult = Convert.ToBoolean(new Expression(expression.ToLower(), ExpressionOptions.NoCache).Evaluate());
                     LongCache.Add(expression, longEvalResult);
