@@ -22,7 +22,7 @@ namespace HandEvaluator
             bool straightFlush = false;
             for (int suit = 0; suit < 4; suit++)
             {
-                int suitRanks = (int)(mask >> (suit * 13)) & RankBitsAll;
+                int suitRanks = (int)((mask >> (suit * 13)) & RankBitsAll);
                 anySuitRanks |= suitRanks;
                 for (int rank = 0; rank < 13; rank++)
                     rankCounts[rank] += (suitRanks >> rank) & 1;
