@@ -22,5 +22,10 @@ namespace Common
 
             return count;
         }
+
+        public static string RemoveSpaces(this string str)
+        {
+            return str.Replace(" ", string.Empty);
+        }
     }
 }
