@@ -35,11 +35,11 @@ namespace ZenreVex
 
                 lock (ShortCache)
                 {
-                    if (!ShortCache.ContainsKey(expression))
+                    if (!ShortCache.TryGetValue(expression, out evalResult))
                     {
                         // NCalc's own cache is disabled because results are cached here, keyed by
                         // the exact input string.
-                        evalResult = Convert.ToBoolean(new Expression(expression.ToLower(), EvaluateOptions.NoCache).Evaluate());
+                        evalResult = Convert.ToBoolean(new Expression(expression.ToLower(), ExpressionOptions.NoCache).Evaluate());
                         ShortCache.Add(expression, evalResult);
                     }
                 }
@@ -54,9 +54,9 @@ namespace ZenreVex
 
             lock (LongCache)
             {
-                if (!LongCache.ContainsKey(expression))
+                if (!LongCache.TryGetValue(expression, out longEvalResult))
                 {
-                    longEvalResult = Convert.ToBoolean(new Expression(expression.ToLower(), EvaluateOptions.NoCache).Evaluate());
+                    longEvalResult = Convert.ToBoolean(new Expression(expression.ToLower(), ExpressionOptions.NoCache).Evaluate());
                     LongCache.Add(expression, longEvalResult);
                 }
             }
