@@ -25,5 +25,22 @@ namespace Common
             TValue value;
             return dict.TryGetValue(key, out value) ? value : default(TValue);
         }
+
+        public static void AddOrAddToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dict, TKey key, TValue value)
+        {
+            List<TValue> list;
+            if (!dict.TryGetValue(key, out list))
+                dict.Add(key, list = new List<TValue>());
+            list.Add(value);
+        }
+
+        /// <summary>
+        /// Appends str to the string under key, or adds it when the key is new.
+        /// </summary>
+        public static void AddOrAddToStr<TKey>(this IDictionary<TKey, string> dict, TKey key, string str)
+        {
+            string value;
+            dict[key] = dict.TryGetValue(key, out value) ? value + str : str;
+        }
     }
 }

@@ -45,5 +45,64 @@ namespace Common
             list.Clear();
             list.AddRange(sorted);
         }
+
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (T item in source)
+                action(item);
+        }
+
+        /// <summary>
+        /// The first item with the largest key, or the default of T for an empty sequence.
+        /// </summary>
+        public static T WithMaxValue<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            var comparer = Comparer<TKey>.Default;
+            T result = default(T);
+            bool first = true;
+            foreach (T item in source)
+            {
+                if (first || comparer.Compare(keySelector(item), keySelector(result)) > 0)
+                    result = item;
+                first = false;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Every item once, starting after the first item that matches and wrapping round, so that
+        /// the matching item comes last. Nothing when no item matches.
+        /// </summary>
+        public static IEnumerable<T> EnumerateAllFromItem<T>(this IList<T> list, Func<T, bool> predicate)
+        {
+            int index = list.IndexOf(predicate);
+            if (index == -1)
+                yield break;
+
+            for (int i = 1; i <= list.Count; i++)
+                yield return list[(index + i) % list.Count];
+        }
+
+        /// <summary>
+        /// The index of the first item that matches, or -1.
+        /// </summary>
+        public static int IndexOf<T>(this IList<T> list, Func<T, bool> predicate)
+        {
+            for (int i = 0; i < list.Count; i++)
+                if (predicate(list[i]))
+                    return i;
+
+            return -1;
+        }
+
+        /// <summary>
+        /// The item just before item in the list; the default of T when item is first or absent.
+        /// </summary>
+        public static T PreviousTo<T>(this IList<T> list, T item)
+        {
+            int index = list.IndexOf(item);
+            return index > 0 ? list[index - 1] : default(T);
+        }
     }
 }
