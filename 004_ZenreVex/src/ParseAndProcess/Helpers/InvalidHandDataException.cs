@@ -10,6 +10,15 @@ namespace ZenreVex.ParseAndProcess.Helpers
     {
         private readonly Hand _hand;
 
+        public InvalidHandDataException(string message)
+            : base(message) { }
+
+        public InvalidHandDataException(string message, Hand hand)
+            : base(message)
+        {
+            _hand = hand;
+        }
+
         public Hand Hand
         {
             get { return _hand; }

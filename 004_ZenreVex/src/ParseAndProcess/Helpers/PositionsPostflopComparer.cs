@@ -7,6 +7,11 @@ namespace ZenreVex.ParseAndProcess.Helpers
     {
         private readonly int _twoPlayersCount;
 
+        public PositionsPostflopComparer(int playersCount)
+        {
+            _twoPlayersCount = playersCount;
+        }
+
         public int Compare(Positions x, Positions y)
         {
             if (x == y)
