@@ -23,7 +23,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
                 }
                 // Added after the lookup, so the fold or all-in action itself passes and only
                 // later actions throw.
-                if (allAction.Type == ActionType.fold || allAction.IsAllin)
+                if (allAction.Type == ActionTypes.Fold || allAction.IsAllin)
                 {
                     hashSet.Add(allAction.Nickname);
                 }

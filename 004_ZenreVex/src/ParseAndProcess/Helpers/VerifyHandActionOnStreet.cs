@@ -1,5 +1,4 @@
 using Common;
-using ZenreVex.Exceptions;
 using ZenreVex.Poker;
 using System;
 using System.Collections.Generic;
@@ -33,11 +32,11 @@ namespace ZenreVex.ParseAndProcess.Helpers
                 if (!playersInvolvedInPot.Contains(action.Nickname))
                     throw new InvalidHandDataException($"Action {action} was out of order", hand);
 
-                if (action.IsAllin || action.Type == ActionType.Fold)
+                if (action.IsAllin || action.Type == ActionTypes.Fold)
                     playersInvolvedInPot.Remove(action.Nickname);
 
                 // Folds never become lastAction, which the no-showdown check tests for an all-in.
-                if (action.Type == ActionType.Fold) continue;
+                if (action.Type == ActionTypes.Fold) continue;
 
                 lastAction = action;
                 if (action.IsAllin) continue;
@@ -55,7 +54,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
                         && playersInvolvedInPot.Count != streetData.Actions.Select(x => x.Nickname).Distinct().Count())
                     {
                         ActionInHand first = streetData.Actions.FirstOrDefault();
-                        if (first == null || first.Type != ActionType.Fold)
+                        if (first == null || first.Type != ActionTypes.Fold)
                             throw new InvalidHandDataException($"Wrong count of player involved in the actions on {streetData.Street}", hand);
                     }
 
@@ -64,10 +63,10 @@ namespace ZenreVex.ParseAndProcess.Helpers
                         if (!playersInvolvedInPot.Contains(action.Nickname))
                             throw new InvalidHandDataException($"Action {action} was out of order", hand);
 
-                        if (action.IsAllin || action.Type == ActionType.Fold)
+                        if (action.IsAllin || action.Type == ActionTypes.Fold)
                             playersInvolvedInPot.Remove(action.Nickname);
 
-                        if (action.Type != ActionType.Fold)
+                        if (action.Type != ActionTypes.Fold)
                             lastAction = action;
                     }
                 }

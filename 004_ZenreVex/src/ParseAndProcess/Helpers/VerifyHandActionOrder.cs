@@ -1,5 +1,4 @@
 using Common;
-using ZenreVex.Exceptions;
 using ZenreVex.Poker;
 using System;
 using System.Collections.Generic;
@@ -32,13 +31,13 @@ namespace ZenreVex.ParseAndProcess.Helpers
 
                 if (lastAction != null)
                 {
-                    if (lastAction.IsAllin || lastAction.Type == ActionType.Fold)
+                    if (lastAction.IsAllin || lastAction.Type == ActionTypes.Fold)
                         positionsWithoutBB.Remove(lastAction.Position);
                 }
 
                 lastAction = action;
 
-                if (!action.IsAllin && action.Type != ActionType.Fold) continue;
+                if (!action.IsAllin && action.Type != ActionTypes.Fold) continue;
 
                 positions.Remove(action.Position);
                 positionsCopy.Remove(action.Position);
@@ -59,13 +58,13 @@ namespace ZenreVex.ParseAndProcess.Helpers
 
                     if (lastAction != null)
                     {
-                        if (lastAction.IsAllin || lastAction.Type == ActionType.Fold)
+                        if (lastAction.IsAllin || lastAction.Type == ActionTypes.Fold)
                             positionsWithoutBB2.Remove(lastAction.Position);
                     }
 
                     lastAction = action;
 
-                    if (action.IsAllin || action.Type == ActionType.Fold)
+                    if (action.IsAllin || action.Type == ActionTypes.Fold)
                     {
                         positionsCopy.Remove(action.Position);
                     }

@@ -1,5 +1,4 @@
 using Common;
-using ZenreVex.Exceptions;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess.Helpers
