@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Common
 {
@@ -41,6 +43,22 @@ namespace Common
         {
             string value;
             dict[key] = dict.TryGetValue(key, out value) ? value + str : str;
+        }
+
+        public static void AddOrIncrement<TKey>(this IDictionary<TKey, double> dict, TKey key, double value)
+        {
+            double current;
+            dict.TryGetValue(key, out current);
+            dict[key] = current + value;
+        }
+
+        /// <summary>
+        /// Removes every entry that matches.
+        /// </summary>
+        public static void RemoveAll<TKey, TValue>(this IDictionary<TKey, TValue> dict, Func<KeyValuePair<TKey, TValue>, bool> predicate)
+        {
+            foreach (var entry in dict.Where(predicate).ToList())
+                dict.Remove(entry.Key);
         }
     }
 }

@@ -104,5 +104,41 @@ namespace Common
             int index = list.IndexOf(item);
             return index > 0 ? list[index - 1] : default(T);
         }
+
+        /// <summary>
+        /// True as soon as count items match; the rest is not read.
+        /// </summary>
+        public static bool CountAtLeast<T>(this IEnumerable<T> source, int count, Func<T, bool> predicate)
+        {
+            if (count <= 0)
+                return true;
+
+            foreach (T item in source)
+                if (predicate(item) && --count == 0)
+                    return true;
+
+            return false;
+        }
+
+        public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
+        {
+            return source.Select(selector).ToList();
+        }
+
+        /// <summary>
+        /// The items that follow item, without wrapping round; nothing when item is not there.
+        /// </summary>
+        public static IEnumerable<T> EnumerateAfter<T>(this IEnumerable<T> source, T item)
+        {
+            var comparer = EqualityComparer<T>.Default;
+            bool found = false;
+            foreach (T x in source)
+            {
+                if (found)
+                    yield return x;
+                else if (comparer.Equals(x, item))
+                    found = true;
+            }
+        }
     }
 }

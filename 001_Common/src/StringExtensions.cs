@@ -27,5 +27,22 @@ namespace Common
         {
             return str.Replace(" ", string.Empty);
         }
+
+        /// <summary>
+        /// Cards written two characters each, with separator between them: "AhKd7c" gives
+        /// "Ah Kd 7c" for a space.
+        /// </summary>
+        public static string SplitCards(this string cards, string separator)
+        {
+            var result = new System.Text.StringBuilder();
+            for (int i = 0; i + 1 < cards.Length; i += 2)
+            {
+                if (i > 0)
+                    result.Append(separator);
+                result.Append(cards, i, 2);
+            }
+
+            return result.ToString();
+        }
     }
 }

@@ -12,21 +12,6 @@ namespace ZenreVex.Common
             return Math.Round(value, 6);
         }
 
-        public static double Rounded(this double value, int digits)
-        {
-            return Math.Round(value, digits);
-        }
-
-        public static bool IsGreaterZero(this double value)
-        {
-            return value > 1e-5;
-        }
-
-        public static bool IsLessZero(this double value)
-        {
-            return value < -1e-5;
-        }
-
         public static bool IsGreaterOrEqual(this double value, double other)
         {
             return value > other - 1e-5;
