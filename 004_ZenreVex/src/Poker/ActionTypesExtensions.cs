@@ -31,5 +31,49 @@ namespace ZenreVex.Poker
         {
             return type + "s";
         }
+
+        /// <summary>
+        /// The live model's action type of the same name.
+        /// </summary>
+        public static ActionTypes ToActionTypes(this JalriVo.ActionType type)
+        {
+            switch (type)
+            {
+                case JalriVo.ActionType.Fold:
+                    return ActionTypes.Fold;
+                case JalriVo.ActionType.Check:
+                    return ActionTypes.Check;
+                case JalriVo.ActionType.Call:
+                    return ActionTypes.Call;
+                case JalriVo.ActionType.Bet:
+                    return ActionTypes.Bet;
+                case JalriVo.ActionType.Raise:
+                    return ActionTypes.Raise;
+            }
+
+            throw new System.InvalidOperationException($"Can't convert {type} to ActionTypes");
+        }
+
+        /// <summary>
+        /// Fold, check, call, bet and raise; other types have no live counterpart and throw.
+        /// </summary>
+        public static JalriVo.ActionType ToActionType(this ActionTypes type)
+        {
+            switch (type)
+            {
+                case ActionTypes.Fold:
+                    return JalriVo.ActionType.Fold;
+                case ActionTypes.Check:
+                    return JalriVo.ActionType.Check;
+                case ActionTypes.Call:
+                    return JalriVo.ActionType.Call;
+                case ActionTypes.Bet:
+                    return JalriVo.ActionType.Bet;
+                case ActionTypes.Raise:
+                    return JalriVo.ActionType.Raise;
+            }
+
+            throw new System.InvalidOperationException($"Can't convert {type} to JalriVo.ActionType");
+        }
     }
 }
