@@ -17,6 +17,13 @@ namespace ZenreVex.Poker
             Cards = cards;
         }
 
+        /// <summary>
+        /// From cards written two characters each, e.g. "AhKd7c".
+        /// </summary>
+        public Board(string cards) : this(cards.ReadCards())
+        {
+        }
+
         public List<Card> Cards { get; }
 
         public bool IsEmptyOnStreet(Streets street)
