@@ -76,22 +76,5 @@ namespace ZenreVex.Poker
                 result.Add(new Card(cards.Substring(i, 2)));
             return result;
         }
-
-        /// <summary>
-        /// Hold'em cards (four characters) or Omaha cards (eight), e.g. "AhJs"; null for any other
-        /// text.
-        /// </summary>
-        public static IPocketCards TryParsePocketCards(this string cards)
-        {
-            if (cards?.Length == 8)
-            {
-                for (int i = 0; i < 8; i += 2)
-                    if (!Card.TryParse(cards.Substring(i, 2), out _))
-                        return null;
-                return Omaha.PocketCardsOmaha.FromCardsString(cards);
-            }
-
-            return PocketCardsHoldem.TryParse(cards);
-        }
     }
 }
