@@ -80,7 +80,7 @@ namespace ZenreVex.ParseAndProcess
 
                 // Seat order must be fixed before positions are assigned, because the positions
                 // below are computed from list indices relative to the big blind.
-                Players.Sort(new ComparerLamda<PlayerInHand>(k => k.Nickname, k => k.IsHero ? 1 : 0, true));
+                Players.Sort(new ComparerLamda<PlayerInHand>(k => k.SeatNmb, k => k.IsHero ? 1 : 0, true));
 
                 if (!IsDynamic || HhFormatRoom == Rooms.PartyPoker || IsLive)
                 {
@@ -332,6 +332,7 @@ namespace ZenreVex.ParseAndProcess
                             return card.ToShortStr();
                         });
                     }
+                    streetData.BoardCards = Board?.ReadCards();
 
                     // Heads-up on the flop, each player's stamp is taken from the actions recorded
                     // so far, before any flop action is added.
@@ -592,7 +593,7 @@ namespace ZenreVex.ParseAndProcess
 
                             // DefaultIfEmpty makes the max 0 when the list is empty, so the
                             // effective stack among VPIP players is then 0.
-                            action.EffStacksizeAmongVpiped = Math.Min(CapAmount, Math.Min(data.InitialStacksizeOnStreet, villains.Select(x => x.Player.InitialStacksizeOnStreet).DefaultIfEmpty().Max()));
+                            action.EffStacksizeAmongVpiped = Math.Min(CapAmount, Math.Min(data.InitialStacksizeOnStreet, villains.Select(x => x.InitialStacksizeOnStreet).DefaultIfEmpty().Max()));
                             action.EffStacksizeAmongVpipedInBB = (action.EffStacksizeAmongVpiped / BBAmount).RoundDeviation();
                             action.EffStacksizeAmongVpipedInM = (action.EffStacksizeAmongVpiped / M).RoundDeviation();
 
@@ -1548,12 +1549,12 @@ namespace ZenreVex.ParseAndProcess
                         var allinEvResult = IsOmaha
                             ? AllinEvHelperNew.CalculateAllinEvOmaha(playersInHand.Select(x => new AllinEvPlayerData
                             {
-                                Holecards = x.PocketCardsOmaha.Cast<Card>().ToList(), 
+                                Holecards = x.PocketCardsOmaha?.Cards, 
                                 Player = x
                             }).ToList(), sidePots)
                             : AllinEvHelperNew.CalculateAllinEvHoldem(playersInHand.Select(x => new AllinEvPlayerData
                             {
-                                Holecards = x.PocketCardsHoldem.Cast<Card>().ToList(), 
+                                Holecards = x.PocketCardsHoldem?.Cards, 
                                 Player = x
                             }).ToList(), sidePots);
 
