@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using Xunit;
+using ZenreVex.Database;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.ParseAndProcess.Helpers;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    public class HandTests
+    {
+        private static ActionInHand Act(string nickname, ActionTypes type, double amount = 0)
+        {
+            return new ActionInHand {Nickname = nickname, Type = type, Amount = amount};
+        }
+
+        private static StreetData Street(Streets street, string board, params ActionInHand[] actions)
+        {
+            foreach (ActionInHand x in actions)
+                x.Street = street;
+            return new StreetData {Street = street, StreetBoardCards = board?.ReadCards(), Actions = new List<ActionInHand>(actions)};
+        }
+
+        /// <summary>
+        /// Blinds 0.5/1, seats listed in seat order and nicknames not in alphabetical order: Zed
+        /// (button) raises to 3, Bob folds, Amy calls; Zed bets the flop, checks the turn and
+        /// folds to Amy's river bet.
+        /// </summary>
+        private static Hand BuildHand(double bb = 1)
+        {
+            var hand = new Hand
+            {
+                Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, GameNumber = 7, TableSize = 6,
+                SBAmount = bb / 2, BBAmount = bb, GameTypeOption = new GameTypeOption()
+            };
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Bob", SeatNmb = 2, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 3, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100});
+            hand.StreetDatas.Add(Street(Streets.Preflop, null, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Call, 2)));
+            hand.StreetDatas.Add(Street(Streets.Flop, "AhKs7d", Act("Amy", ActionTypes.Check), Act("Zed", ActionTypes.Bet, 4), Act("Amy", ActionTypes.Call, 4)));
+            hand.StreetDatas.Add(Street(Streets.Turn, "2c", Act("Amy", ActionTypes.Check), Act("Zed", ActionTypes.Check)));
+            hand.StreetDatas.Add(Street(Streets.River, "9h", Act("Amy", ActionTypes.Bet, 10), Act("Zed", ActionTypes.Fold)));
+            hand.FindPlayer("Amy").PotWonAtSd = 14.5;
+            return hand;
+        }
+
+        [Fact]
+        public void HandChecksPassAGoodHandAndCatchAnActionAfterAFold()
+        {
+            Hand hand = BuildHand().Process(new RegHelper_EveryoneFish());
+
+            Assert.Equal(Positions.BTN, hand.FindPlayer("Zed").Position);
+            Assert.Equal(Positions.SB, hand.FindPlayer("Bob").Position);
+            Assert.Equal(Positions.BB, hand.FindPlayer("Amy").Position);
+            Assert.Equal(10, hand.FindPlayer("Amy").UncalledBet);
+            Assert.Equal(7.5, hand.FindPlayer("Amy").AmountWonInHand);
+            Assert.Equal("AhKs7d2c9h", hand.Board);
+            Assert.True(VerifyHandHelper.VerifyOrCatch(hand));
+
+            hand.GetStreetData(Streets.River).Actions.Add(Act("Bob", ActionTypes.Call, 10));
+            var ex = Assert.Throws<InvalidHandDataException>(() => VerifyHandHelper.VerifyFinalState(hand));
+            Assert.Same(hand, ex.Hand);
+            Assert.False(VerifyHandHelper.VerifyOrCatch(hand));
+        }
+    }
+}
