@@ -4,13 +4,11 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using ClientServerCommon;
-using ClientServerCommon.Communication;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
-using SmartInspectConfiguration;
 using NickanmesRoom = ZenreVex.Poker.NicknameRoom;
 using PurchasedPackageInfo = ZenreVex.License.PurchasedPackageInfo;
 
