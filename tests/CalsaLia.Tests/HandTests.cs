@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using ClientServerCommon;
 using Xunit;
+using ZenreVex;
 using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -62,6 +64,22 @@ namespace CalsaLia.Tests
             var ex = Assert.Throws<InvalidHandDataException>(() => VerifyHandHelper.VerifyFinalState(hand));
             Assert.Same(hand, ex.Hand);
             Assert.False(VerifyHandHelper.VerifyOrCatch(hand));
+        }
+
+        /// <summary>
+        /// The licence server refused both trial and licence: only free stakes are covered (no-limit
+        /// big blind up to 0.25, limit up to 1, tournament buy-in up to 9).
+        /// </summary>
+        [Theory]
+        [InlineData(false, false, 0.25, true)]
+        [InlineData(false, false, 0.5, false)]
+        [InlineData(false, true, 1, true)]
+        [InlineData(true, false, 10, false)]
+        public void LicenceInForceCoversOnlyFreeStakes(bool isTourney, bool isLimit, double stake, bool expected)
+        {
+            var hand = new Hand {IsTourney = isTourney, IsLimit = isLimit, BBAmount = stake, TournamentInfo = new TournamentInfo {BuyIn = stake}};
+
+            Assert.Equal(expected, LicenseProvider.Hits(hand, new TrialInfoAnswer().TrialInfo(null), new LicenseInfoAnswer().SubscriptionInfo(null)));
         }
     }
 }
