@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using ClientServerCommon;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Database;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.ParseAndProcess.Helpers;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    public class HandTests
+    {
+        private static ActionInHand Act(string nickname, ActionTypes type, double amount = 0)
+        {
+            return new ActionInHand {Nickname = nickname, Type = type, Amount = amount};
+        }
+
+        private static StreetData Street(Streets street, string board, params ActionInHand[] actions)
+        {
+            foreach (ActionInHand x in actions)
+                x.Street = street;
+            return new StreetData {Street = street, StreetBoardCards = board?.ReadCards(), Actions = new List<ActionInHand>(actions)};
+        }
+
+        /// <summary>
+        /// Blinds 0.5/1, seats listed in seat order and nicknames not in alphabetical order: Zed
+        /// (button) raises to 3, Bob folds, Amy calls; Zed bets the flop, checks the turn and
+        /// folds to Amy's river bet.
+        /// </summary>
+        private static Hand BuildHand(double bb = 1)
+        {
+            var hand = new Hand
+            {
+                Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, GameNumber = 7, TableSize = 6,
+                SBAmount = bb / 2, BBAmount = bb, GameTypeOption = new GameTypeOption()
+            };
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Bob", SeatNmb = 2, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 3, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100});
+            hand.StreetDatas.Add(Street(Streets.Preflop, null, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Call, 2)));
+            hand.StreetDatas.Add(Street(Streets.Flop, "AhKs7d", Act("Amy", ActionTypes.Check), Act("Zed", ActionTypes.Bet, 4), Act("Amy", ActionTypes.Call, 4)));
+            hand.StreetDatas.Add(Street(Streets.Turn, "2c", Act("Amy", ActionTypes.Check), Act("Zed", ActionTypes.Check)));
+            hand.StreetDatas.Add(Street(Streets.River, "9h", Act("Amy", ActionTypes.Bet, 10), Act("Zed", ActionTypes.Fold)));
+            hand.FindPlayer("Amy").PotWonAtSd = 14.5;
+            return hand;
+        }
+
+        [Fact]
+        public void HandChecksPassAGoodHandAndCatchAnActionAfterAFold()
+        {
+            Hand hand = BuildHand().Process(new RegHelper_EveryoneFish());
+
+            Assert.Equal(Positions.BTN, hand.FindPlayer("Zed").Position);
+            Assert.Equal(Positions.SB, hand.FindPlayer("Bob").Position);
+            Assert.Equal(Positions.BB, hand.FindPlayer("Amy").Position);
+            Assert.Equal(10, hand.FindPlayer("Amy").UncalledBet);
+            Assert.Equal(7.5, hand.FindPlayer("Amy").AmountWonInHand);
+            Assert.Equal("AhKs7d2c9h", hand.Board);
+            Assert.True(VerifyHandHelper.VerifyOrCatch(hand));
+
+            hand.GetStreetData(Streets.River).Actions.Add(Act("Bob", ActionTypes.Call, 10));
+            var ex = Assert.Throws<InvalidHandDataException>(() => VerifyHandHelper.VerifyFinalState(hand));
+            Assert.Same(hand, ex.Hand);
+            Assert.False(VerifyHandHelper.VerifyOrCatch(hand));
+        }
+
+        private const string WpnText = @"Game started at: 2026/12/14 10:00:00
+Game ID: 7 0.5/1 $Table 1 (Hold'em) 6-max
+Seat 1 is the button
+Seat 1: Zed (100).
+Seat 2: Bob (100).
+Seat 3: Amy (100).
+Player Bob has small blind (0.5)
+Player Amy has big blind (1)
+Player Zed received a card.
+Player Zed received a card.
+Player Bob received a card.
+Player Bob received a card.
+Player Amy received card: [Ah]
+Player Amy received card: [Qd]
+Player Zed raises (3)
+Player Bob folds
+Player Amy calls (2)
+*** FLOP ***: [Kh Ks 7d]
+Player Amy checks
+Player Zed bets (4)
+Player Amy calls (4)
+*** TURN ***: [Kh Ks 7d] [2c]
+Player Amy checks
+Player Zed checks
+*** RIVER ***: [Kh Ks 7d 2c] [9h]
+Player Amy bets (10)
+Player Zed folds
+Uncalled bet (10) returned to Amy
+------ Summary ------
+Pot: 14.5. Rake 0
+Board: [Kh Ks 7d 2c 9h]
+*Player Amy shows: [Ah Qd]. Bets: 17. Collects: 14.5. Wins: 7.5
+Player Zed doesn't show cards. Bets: 7. Collects: 0. Loses: 7
+Player Bob doesn't show cards. Bets: 0.5. Collects: 0. Loses: 0.5
+Game ended at: 2026/12/14 10:00:00
+";
+
+        [Fact]
+        public void HandHistoryTextIsReadBackToPlayersActionsAndBoard()
+        {
+            Hand hand = Hand.FromHandHistory(new StringBuilder(WpnText));
+
+            Assert.Equal(new[] {"Zed:1:100", "Bob:2:100", "Amy:3:100"}, hand.Players.Select(x => $"{x.Nickname}:{x.SeatNmb}:{x.InitialStacksize}"));
+            Assert.Equal("Amy", hand.Heroname);
+            Assert.Equal("AhQd", hand.FindPlayer("Amy").PocketCards.AbbreviationAhJs);
+            Assert.Equal("Zed R 3,Bob F 0,Amy C 2|Amy X 0,Zed B 4,Amy C 4|Amy X 0,Zed X 0|Amy B 10,Zed F 0",
+                string.Join("|", hand.StreetDatas.Select(s => string.Join(",", s.Actions.Select(a => $"{a.Nickname} {a.Type.ToShortAbr()} {a.Amount}")))));
+
+            hand.Process(new RegHelper_EveryoneFish());
+            Assert.Equal("KhKs7d2c9h", hand.Board);
+            Assert.Equal(Positions.BTN, hand.FindPlayer("Zed").Position);
+            Assert.Equal(7.5, hand.FindPlayer("Amy").AmountWonInHand);
+
+            Assert.Throws<HandParsingException>(() => Hand.FromHandHistory(new StringBuilder("PokerStars Hand #1: Hold'em No Limit ($0.01/$0.02)")));
+        }
+
+        /// <summary>
+        /// The licence server refused both trial and licence: only free stakes are covered (no-limit
+        /// big blind up to 0.25, limit up to 1, tournament buy-in up to 9).
+        /// </summary>
+        [Theory]
+        [InlineData(false, false, 0.25, true)]
+        [InlineData(false, false, 0.5, false)]
+        [InlineData(false, true, 1, true)]
+        [InlineData(true, false, 10, false)]
+        public void LicenceInForceCoversOnlyFreeStakes(bool isTourney, bool isLimit, double stake, bool expected)
+        {
+            var hand = new Hand {IsTourney = isTourney, IsLimit = isLimit, BBAmount = stake, TournamentInfo = new TournamentInfo {BuyIn = stake}};
+
+            Assert.Equal(expected, LicenseProvider.Hits(hand, new TrialInfoAnswer().TrialInfo(null), new LicenseInfoAnswer().SubscriptionInfo(null)));
+        }
+    }
+}
