@@ -8,6 +8,10 @@ namespace ZenreVex.Live {
 		public HandStateFrame PreviousFrame { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 		public HandStateFrame CurrentFrame { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
+		public HandStateFramesSet() {
+			Frames = new List<HandStateFrame>();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public HandStateFrame HandleReceivedFrame(HandFrame handFrame) {
 			if (handFrame == null) {

@@ -30,6 +30,12 @@ namespace ZenreVex.Live
 
         public Session Log;
 
+        public HandStateLive()
+        {
+            FramesSet = new HandStateFramesSet();
+            BoardState = new BoardStateLive();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsCheckPossible(PlayerInfo player)
         {
@@ -498,6 +504,7 @@ namespace ZenreVex.Live
 
             this.Street = action.Street.ToStreets();
             this.BoardState.HandleDeal(action);
+            this.PotState.HandleDeal();
             this.StreetStatesSet.HandleDeal(action);
             // The street field is set first, because the player states are reset using the new
             // street.

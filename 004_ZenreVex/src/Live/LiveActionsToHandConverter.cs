@@ -46,9 +46,9 @@ namespace ZenreVex.Live
                     streetData = new ParseAndProcess.StreetData() {Street = deal.Street.ToStreets(), StreetBoardCards = deal.StreetCards.ReadCards()};
                     newHand.StreetDatas.Add(streetData);
                 }
-                else if (action is ActionLive)
+                else if (action is JalriVo.ActionLive)
                 {
-                    ActionLive act = (ActionLive) action;
+                    JalriVo.ActionLive act = (JalriVo.ActionLive) action;
                     if (!act.Type.HasValue)
                         throw new InvalidOperationException("Action should have type defined");
                     // An action without a type throws; a missing amount is stored as 0.

@@ -1,6 +1,5 @@
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
-using ZenreVex.Utils;
 using JalriVo;
 using System;
 

@@ -1,5 +1,7 @@
 namespace ZenreVex.Live
 {
+    using ZenreVex.Poker;
+
     /// <summary>
     /// Pairs a player with pocket cards for showdown updates.
     /// </summary>

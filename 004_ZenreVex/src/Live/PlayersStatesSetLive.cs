@@ -4,10 +4,12 @@ using System.Linq;
 using Common;
 using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
-using JalriVo.Common;
 
 namespace ZenreVex.Live
 {
+    // Inside the namespace, so its IndexOf and RoundEnumerateNext are found before Common's.
+    using JalriVo.Common;
+
     /// <summary>
     /// Содержит состояние всех игроков, им принадлежащих
     /// а так же общие для них состояния - лучшие позиция и т.п. состояния,

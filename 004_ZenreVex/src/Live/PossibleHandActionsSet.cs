@@ -20,6 +20,11 @@ namespace ZenreVex.Live
     {
         public List<PossibleHandAction> PossibleActions;
 
+        public PossibleHandActionsSet()
+        {
+            PossibleActions = new List<PossibleHandAction>();
+        }
+
 
         /// <summary>
         /// True only for exactly one candidate whose put-in and to-amount ranges have both
@@ -84,7 +89,7 @@ namespace ZenreVex.Live
                 return;
             
             //go thru all possible actions and remove those that has no sense
-            PossibleActions.Remove(x => x != mostProbableAction);
+            PossibleActions.RemoveAll(x => x != mostProbableAction);
 
             Double amountInvested = playerState.Stacksize - playerNextFrame.StacksizeExceptPotWon;
             //for facing actions we don't have to worry too much
@@ -278,7 +283,7 @@ namespace ZenreVex.Live
         /// If PossibleActions has less than 2 actions
         /// </summary>
         /// <returns></returns>
-        public ActionLive GetDefinedAction()
+        public JalriVo.ActionLive GetDefinedAction()
         {
             // Throws unless IsDefined holds; raises report the to-amount, all other types the
             // put-in amount.
@@ -286,7 +291,7 @@ namespace ZenreVex.Live
                 throw new InvalidOperationException("Action is not defined");
 
             PossibleHandAction action = PossibleActions[0];
-            return new ActionLive
+            return new JalriVo.ActionLive
             {
                 Type = action.Type.ToActionType(),
                 SeatNmb = action.PlayerInfo.SeatNmb,

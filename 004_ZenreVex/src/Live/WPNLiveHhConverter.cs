@@ -111,7 +111,7 @@ namespace ZenreVex.Live
                     continue;
                 }
 
-                if (action is ActionLive actionLive)
+                if (action is JalriVo.ActionLive actionLive)
                 {
                     // Actions carry a seat number, not a name, so the nickname is looked up from
                     // the starting seats.

@@ -37,7 +37,7 @@ namespace ZenreVex.PokerMaster
 					PlayerFrame playerFrame = handFrame.GetPlayerFrame(playerInfoState.PlayerInfo.Nickname);
 					if (playerFrame.LastActionOnStreet.IsUndefinedAmongBetRaise)
 					{
-						if (handFrame.StreetFrame.Street == Street.Preflop)
+						if (handFrame.StreetFrame.Street == Streets.Preflop)
 						{
 							throw new InvalidHandLiveDataException("Uncertain action between bet or raise is not possible on preflop");
 						}
@@ -69,7 +69,7 @@ namespace ZenreVex.PokerMaster
 						}
 						else if (playerFrame.BetAmount.IsAlmostEqual(playerInfoState.BetAmount, 1E-06))
 						{
-							if (playerInfoState.LastActionOnStreet != null || handFrame.StreetFrame.Street == Street.Preflop)
+							if (playerInfoState.LastActionOnStreet != null || handFrame.StreetFrame.Street == Streets.Preflop)
 							{
 								playerFrame.LastActionOnStreetType = playerInfoState.LastActionOnStreet;
 							}
@@ -81,7 +81,7 @@ namespace ZenreVex.PokerMaster
 								playerFrame.LastActionOnStreetType = (handState.PlayersStatesSet.EnumeratePlayersToActAfterInRound(playerInfoState.PlayerInfo).Select((PlayerStateLive x) => handFrame.GetPlayerFrame(x.PlayerInfo.SeatNmb)).Any((PlayerFrame x) => x.BetAmount.IsGreaterZero(1E-06)) ? new ActionTypes?(ActionTypes.Check) : null);
 							}
 						}
-						else if (handState.Street == Street.Preflop)
+						else if (handState.Street == Streets.Preflop)
 						{
 							// Matching the biggest blind is a call unless this player posted that
 							// blind.
@@ -114,7 +114,7 @@ namespace ZenreVex.PokerMaster
 						{
 							// No street action could be derived, so the overall action comes from
 							// the latest state.
-							playerFrame.LastAction = new LiveActionType(playerInfoState.LastAction, isFromLastState: true);
+							playerFrame.LastAction = new LiveActionType(playerInfoState.LastAction, isGuessedFromPreviousKnownState: true);
 						}
 					}
 				}
@@ -131,11 +131,11 @@ namespace ZenreVex.PokerMaster
 					{
 						if (playerFrame2.LastAction.IsUndefinedAmongBetRaise || !playerFrame2.LastAction.IsKnown)
 						{
-							playerFrame2.LastAction = new LiveActionType(stateLive.LastAction, isFromLastState: true);
+							playerFrame2.LastAction = new LiveActionType(stateLive.LastAction, isGuessedFromPreviousKnownState: true);
 						}
 						if (playerFrame2.LastActionOnStreet.IsUndefinedAmongBetRaise || !playerFrame2.LastActionOnStreet.IsKnown)
 						{
-							playerFrame2.LastActionOnStreet = new LiveActionType(stateLive.LastActionOnStreet, isFromLastState: true);
+							playerFrame2.LastActionOnStreet = new LiveActionType(stateLive.LastActionOnStreet, isGuessedFromPreviousKnownState: true);
 						}
 					}
 				}

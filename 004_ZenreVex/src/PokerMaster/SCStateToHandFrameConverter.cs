@@ -17,6 +17,32 @@ namespace ZenreVex.PokerMaster
 		private readonly List<HandFrame> _frames;
 		private List<SCGameRoomStateChange> _scStates;
 
+		/// <summary>
+		/// Takes the seats of the hand from the first state seen; a seat's number is its place in the
+		/// state's list, from 1. The initial frame is the first frame.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SCStateToHandFrameConverter(SCGameRoomStateChange scState) {
+			var playerFramesSet = new PlayerFramesSet();
+			var players = scState.HandStateInfo.PlayerHandStateInfos;
+			for (int i = 0; i < players.Count; i++) {
+				if (players[i].IsEmpty) {
+					continue;
+				}
+				var playerFrame = players[i].ExtractInitialPlayerFrame(scState);
+				playerFrame.Player.SeatNmb = i + 1;
+				playerFramesSet.PlayerFrames.Add(playerFrame);
+			}
+
+			_initialFrame = new HandFrame {
+				HandInfo = scState.ExtractHandInfo(),
+				StreetFrame = new StreetFrame { Street = Streets.Preflop, PlayerFramesSet = playerFramesSet }
+			};
+			_joinedPlayerNicknames = new List<String>();
+			_frames = new List<HandFrame> { _initialFrame };
+			_scStates = new List<SCGameRoomStateChange>();
+		}
+
 		#region Public Properties
 		/// <summary>
 		/// Indicates whether the specified SCGameRoomStateChange is of the same hand as this converter is dedicated to.
