@@ -8,7 +8,7 @@ namespace ZenreVex.Common
     /// A log session with the "unique" helpers: an error logged with the same key (the title when
     /// no key is given) and the same message is written only once.
     /// </summary>
-    public class SessionAdvanced : Session
+    public class SessionAdvanced : Session, CalsaLia.PokerMasterCore.ILoggerPM
     {
         private readonly HashSet<string> _loggedOnce = new HashSet<string>();
 
