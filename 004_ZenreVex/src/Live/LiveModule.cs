@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using CalsaLia.PokerMasterCore;
+using CalsaLia.PokerMasterCore.Packets;
+using CalsaLia.PokerMasterCore.Services;
+using Common;
+using JalriVo;
+using JalriVo.HandHistoryConverter;
+using ZenreVex.Common;
+using ZenreVex.PokerMaster;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Live
+{
+    /// <summary>
+    /// Starts the live tables: captures the traffic of the PokerMaster client, joins it into
+    /// packets, reads the table states from them, follows each hand through the states and writes
+    /// every finished hand as hand-history text.
+    /// </summary>
+    public class LiveModule
+    {
+        private readonly IPokerMasterConcatService _concatService = new PokerMasterPacketConcatService(LogSessions.PokerMaster);
+        private readonly PokerMasterGameFlowManager _gameFlowManager = new PokerMasterGameFlowManager();
+        private readonly IHandToHhConverter _hhConverter = new WPNHandToHhConverter();
+        private readonly ILiveHandsSaver _hhSaver = new LiveHhSaver { Directory = Path.Combine(Environment.CurrentDirectory, "LiveHandHistories") };
+
+        public void Initialize()
+        {
+            Workflow.RegisterInstance(_gameFlowManager);
+            Workflow.RegisterInstance(_hhConverter);
+            Workflow.RegisterInstance(_hhSaver);
+            Workflow.RegisterInstance<ILiveHandActionsConverter>(new LiveActionsToHandConverter());
+            Workflow.RegisterInstance<ILiveActionHhConverter>(new WPNLiveHhConverter());
+
+            var capture = new TcpPacketCapture();
+            capture.PacketReceived += OnPacketReceived;
+            capture.Start();
+        }
+
+        private void OnPacketReceived(object sender, PacketReceivedEventArgs e)
+        {
+            try
+            {
+                var packet = _concatService.TryParse(e);
+                if (packet?.Body == null)
+                {
+                    return;
+                }
+
+                SCGameRoomStateChange scState;
+                using (var stream = new MemoryStream(packet.Body))
+                {
+                    scState = ProtoBuf.Serializer.Deserialize<SCGameRoomStateChange>(stream);
+                }
+
+                if (scState?.HandStateInfo?.TableInfo == null)
+                {
+                    return;
+                }
+
+                foreach (var result in _gameFlowManager.HandleSCState(scState))
+                {
+                    if (result.IsHandCompleted)
+                    {
+                        var hand = result.Hand;
+                        _hhSaver.SaveLiveHh(_hhConverter.Convert(hand), hand.DatePlayed, hand.TableName, hand.Room.FullName());
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogSessions.PokerMaster.LogExceptionUnique("Live packet not handled", ex);
+            }
+        }
+    }
+}
