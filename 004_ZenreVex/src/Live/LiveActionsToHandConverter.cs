@@ -66,6 +66,7 @@ namespace ZenreVex.Live
                     foreach (SummaryPlayerInfoLive summaryInfo in ((SummaryLive) action).SummaryPlayerInfos)
                     {
                         ParseAndProcess.PlayerInHand player = newHand.GetPlayer(summaryInfo.SeatNmb);
+                        player.PotWonAtSd = summaryInfo.PotWon ?? 0;
 
                         if (summaryInfo.ShownCards != null)
                             player.PocketCards = summaryInfo.ShownCards.TryParsePocketCards();
