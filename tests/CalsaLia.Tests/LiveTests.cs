@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using CalsaLia.PokerMasterCore.Packets;
 using JalriVo;
 using JalriVo.LiveActions;
 using Xunit;
 using ZenreVex.Live;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using ZenreVex.PokerMaster;
 
 namespace CalsaLia.Tests
 {
@@ -61,6 +63,67 @@ namespace CalsaLia.Tests
             var flop = hand.GetStreetData(Streets.Flop).Actions;
             Assert.Equal(new[] {0.0, 10, 24, 14}, flop.Select(x => x.AmountInvestedByAction).ToArray());
             Assert.Equal(6, hand.GetStreetData(Streets.Preflop).Actions[0].AmountInvestedByAction);
+        }
+
+        private static SCGameRoomStateChange State(HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats)
+        {
+            var roles = new[] {(UserGameRoles) 0, UserGameRoles.ER_SB, UserGameRoles.ER_BB};
+            return new SCGameRoomStateChange
+            {
+                Uuid = 10,
+                HandStateInfo = new HandStateInfo
+                {
+                    HandState = handState, FullGameNumber = 100, Street = street, Board = board,
+                    TableInfo = new TableInfo {TableId = 5, TableSize = 3, SmallBlind = 1, BigBlind = 2},
+                    PlayerHandStateInfos = seats.Select((x, i) => new PMPlayerHandStateInfo
+                    {
+                        UserInfo = new UserInfo {Uuid = 10 + i, SShowID = "ABC".Substring(i, 1)},
+                        IsDealer = i == 0, EGameRoles = roles[i], GameState = x.state, BetAmount = x.bet, LRemainStacks = x.stack
+                    }).ToList()
+                }
+            };
+        }
+
+        /// <summary>
+        /// Blinds 1/2, stacks 100: A (button, hero) folds, B (SB) completes, C (BB) checks; on the
+        /// flop B checks, C bets 2 and B folds; C wins the pot of 6, 2 of it his own bet back.
+        /// </summary>
+        [Fact]
+        public void PokerMasterTableStatesBecomeTheHand()
+        {
+            const UserGameStates none = UserGameStates.invalid, bet = UserGameStates.Bet, check = UserGameStates.Check, fold = UserGameStates.Fold;
+            // A state the frame converter reads no action from: the action is told by the bets.
+            const UserGameStates chipsIn = (UserGameStates) 8;
+            var result = State(HandStates.PlayerWin, Street.Flop, "AhKd2c", (fold, 0, 100), (fold, 0, 98), (bet, 2, 102));
+            result.HandStateInfo.StGameResultInfo = new GameResultInfo
+            {
+                StGamePotResultInfo = new[] {new GamePotResultInfo {StUserWiner = new[] {new UserInfo {SShowID = "C"}}, LUserPots = new long[] {6}}}
+            };
+            var states = new[]
+            {
+                State(HandStates.GameStart, Street.Preflop, null, (none, 0, 100), (none, 1, 99), (none, 2, 98)),
+                State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (none, 1, 99), (none, 2, 98)),
+                State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (chipsIn, 2, 98), (none, 2, 98)),
+                State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (chipsIn, 2, 98), (check, 2, 98)),
+                State(HandStates.Bet, Street.Flop, "AhKd2c", (fold, 0, 100), (none, 0, 98), (none, 0, 98)),
+                State(HandStates.Bet, Street.Flop, "AhKd2c", (fold, 0, 100), (check, 0, 98), (none, 0, 98)),
+                State(HandStates.Bet, Street.Flop, "AhKd2c", (fold, 0, 100), (check, 0, 98), (bet, 2, 96)),
+                State(HandStates.Bet, Street.Flop, "AhKd2c", (fold, 0, 100), (fold, 0, 98), (bet, 2, 96)),
+                result
+            };
+
+            var flowManager = new PokerMasterGameFlowManager();
+            var last = states.SelectMany(x => flowManager.HandleSCState(x)).Last();
+
+            Assert.True(last.IsHandCompleted);
+            Hand hand = last.Hand;
+            Assert.Equal("A", hand.Heroname);
+            Assert.Equal(new[] {Positions.BTN, Positions.SB, Positions.BB}, new[] {"A", "B", "C"}.Select(x => hand.FindPlayer(x).Position).ToArray());
+            Assert.Equal(new[] {"A Fold 0", "B Call 1", "C Check 0", "B Check 0", "C Bet 2", "B Fold 0"},
+                hand.GetAllActions().Select(x => $"{x.Nickname} {x.Type} {x.Amount}").ToArray());
+            Assert.Equal("AhKd2c", hand.Board);
+            Assert.Equal(2, hand.FindPlayer("C").AmountWonInHand);
+            Assert.Equal(-2, hand.FindPlayer("B").AmountWonInHand);
         }
     }
 }

@@ -13,6 +13,15 @@ namespace ZenreVex.Live
 
         public ActionTypes Type;
 
+        /// <summary>
+        /// Both ranges start at nothing put in, as for a check or a fold; the other types set theirs.
+        /// </summary>
+        public PossibleHandAction()
+        {
+            AmountToRange = Range.FromPoint(0);
+            AmountOnRange = Range.FromPoint(0);
+        }
+
         public override string ToString()
         {
             // A raise shows its "to" range and every other type shows its "on" range.
