@@ -1,9 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using CalsaLia.PokerMasterCore.Packets;
 using JalriVo;
 using JalriVo.LiveActions;
 using Xunit;
+using ZenreVex.Database;
 using ZenreVex.Live;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -63,6 +66,26 @@ namespace CalsaLia.Tests
             var flop = hand.GetStreetData(Streets.Flop).Actions;
             Assert.Equal(new[] {0.0, 10, 24, 14}, flop.Select(x => x.AmountInvestedByAction).ToArray());
             Assert.Equal(6, hand.GetStreetData(Streets.Preflop).Actions[0].AmountInvestedByAction);
+        }
+
+        [Fact]
+        public void ProcessedHandIsWrittenAsHandHistoryTextThatReadsBackAndIsSavedInTheSaversFolder()
+        {
+            Hand hand = new LiveActionsToHandConverter().Convert(LiveHand());
+
+            string text = new WPNHandToHhConverter().Convert(hand);
+
+            Hand read = Hand.FromHandHistory(new StringBuilder(text)).Process(new RegHelper_EveryoneFish());
+            Func<Hand, string> players = h => string.Join(",", h.Players.OrderBy(x => x.SeatNmb).Select(x => $"{x.Nickname}:{x.SeatNmb}:{x.InitialStacksize}:{x.PocketCards?.AbbreviationAhJs}"));
+            Func<Hand, string> actions = h => string.Join(",", h.GetAllActions().Select(x => $"{x.Street} {x.Nickname} {x.Type} {x.Amount}"));
+            Assert.Equal(players(hand), players(read));
+            Assert.Equal(actions(hand), actions(read));
+            Assert.Equal(hand.Board, read.Board);
+            Assert.Equal(31, read.FindPlayer("Ann").AmountWonInHand);
+
+            string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            new LiveHhSaver {Directory = directory}.SaveLiveHh(text, hand.DatePlayed, hand.TableName, "PokerMaster");
+            Assert.Equal(text, File.ReadAllText($@"{directory}\PokerMaster\2026\12\14\T1.txt"));
         }
 
         private static SCGameRoomStateChange State(HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats)

@@ -38,7 +38,7 @@ namespace ZenreVex.Live
             {
                 foreach (PlayerInHand player in hand.Players)
                 {
-                    sb.AppendLine($"Player {player.Nickname} ante ({hand.Ante})");
+                    sb.AppendLine($"Player {player.Nickname} ante ({hand.Ante.ToStringInv()})");
                 }
             }
 
@@ -208,11 +208,11 @@ namespace ZenreVex.Live
                 // after "Wins".
                 if (player.AmountWonInHand.IsLessZero())
                 {
-                    message += $" Bets: {player.InvestmentInHand}. Collects: {player.PotWonAtSd}. Loses: {System.Math.Abs(player.AmountWonInHand)}";
+                    message += $" Bets: {player.InvestmentInHand.ToStringInv()}. Collects: {player.PotWonAtSd.ToStringInv()}. Loses: {System.Math.Abs(player.AmountWonInHand).ToStringInv()}";
                 }
                 else
                 {
-                    message += $" Bets: {player.InvestmentInHand}. Collects: {player.PotWonAtSd}. Wins: {player.AmountWonInHand}";
+                    message += $" Bets: {player.InvestmentInHand.ToStringInv()}. Collects: {player.PotWonAtSd.ToStringInv()}. Wins: {player.AmountWonInHand.ToStringInv()}";
                 }
 
                 sb.AppendLine(message);

@@ -36,7 +36,7 @@ namespace ZenreVex.Live
             {
                 foreach (var playerSeatInfo in startHandLive.Seats)
                 {
-                    sb.AppendLine($"Player {playerSeatInfo.Nickname} ante ({startHandLive.Ante})");
+                    sb.AppendLine($"Player {playerSeatInfo.Nickname} ante ({startHandLive.Ante.ToStringInv()})");
                 }
             }
 
@@ -176,7 +176,7 @@ namespace ZenreVex.Live
                         var summaryPlayerInfo = summaryLive.FindPlayerInfo(playerInHand.SeatNmb);
                         // Live data has no bet or win totals, so Bets and Wins are always 0;
                         // Collects falls back to 0 when the seat has no summary entry.
-                        message += $" Bets: 0. Collects: {summaryPlayerInfo?.PotWon ?? 0}. Wins: 0";
+                        message += $" Bets: 0. Collects: {(summaryPlayerInfo?.PotWon ?? 0).ToStringInv()}. Wins: 0";
 
                         sb.AppendLine(message);
                     }
