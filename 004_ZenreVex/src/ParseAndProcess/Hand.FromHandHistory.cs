@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess.Helpers;
+using ZenreVex.ParseAndProcess.Parsers;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
@@ -15,7 +16,6 @@ namespace ZenreVex.ParseAndProcess
         public StringBuilder HH;
 
         private static readonly Regex GameIdLine = new Regex(@"^Game ID: (\d+) ([\d.]+)/([\d.]+) \$(.*) \((Hold'em|Omaha)\) (\d+)-max$");
-        private static readonly Regex SeatLine = new Regex(@"^Seat (\d+): (.+) \(([\d.,]+)\)\.$");
         private static readonly Regex ForcedBetLine = new Regex(@"^Player (.+) (ante|has small blind|has big blind|straddle) \(([\d.,]+)\)$");
         private static readonly Regex CardLine = new Regex(@"^Player (.+) received card: \[(\w\w)\]$");
         private static readonly Regex ActionLine = new Regex(@"^Player (.+) (fold|check|call|bet|raise)s(?: \(([\d.,]+)\))?$");
@@ -86,10 +86,10 @@ namespace ZenreVex.ParseAndProcess
                 {
                     buttonSeat = int.Parse(line.Substring(5, line.Length - 5 - " is the button".Length));
                 }
-                else if ((m = SeatLine.Match(line)).Success)
+                else if (line.StartsWith("Seat "))
                 {
-                    int seat = int.Parse(m.Groups[1].Value);
-                    hand.Players.Add(new PlayerInHand(hand) {SeatNmb = seat, Nickname = m.Groups[2].Value, InitialStacksize = ReadAmount(m.Groups[3].Value), IsDealer = seat == buttonSeat});
+                    PlayerParsedData seat = new PlayerSeatReader().ReadPlayerOnSeat(new Parsers.StringReader(line), true);
+                    hand.Players.Add(new PlayerInHand(hand) {SeatNmb = seat.SeatNmb, Nickname = seat.Nickname, InitialStacksize = seat.Stacksize, IsDealer = seat.SeatNmb == buttonSeat});
                 }
                 else if ((m = ForcedBetLine.Match(line)).Success)
                 {
