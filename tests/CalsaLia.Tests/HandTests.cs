@@ -68,6 +68,29 @@ namespace CalsaLia.Tests
             Assert.False(VerifyHandHelper.VerifyOrCatch(hand));
         }
 
+        /// <summary>
+        /// Heads-up all-in preflop, aces against kings (~82%), the kings' cards shown or not.
+        /// </summary>
+        [Theory]
+        [InlineData("KhKd", 0.78, 0.86)]
+        [InlineData(null, 0.8, 0.9)]
+        public void AllinEvIsWorkedOutForAShowdownAfterAnAllin(string villainCards, double min, double max)
+        {
+            var hand = new Hand {Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, SBAmount = 0.5, BBAmount = 1, GameTypeOption = new GameTypeOption()};
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100, PocketCards = "AhAd".TryParsePocketCards(), PotWonAtSd = 200});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 2, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100, PocketCards = villainCards.TryParsePocketCards()});
+            hand.StreetDatas.Add(Street(Streets.Preflop, null, Act("Zed", ActionTypes.Raise, 100), Act("Amy", ActionTypes.Call, 99)));
+            hand.StreetDatas.Add(Street(Streets.Flop, "2c3c4d"));
+            hand.StreetDatas.Add(Street(Streets.Turn, "8s"));
+            hand.StreetDatas.Add(Street(Streets.River, "9s"));
+
+            PlayerInHand zed = hand.Process(new RegHelper_EveryoneFish()).FindPlayer("Zed");
+
+            Assert.True(hand.HasAllinComparison);
+            Assert.InRange(zed.WinAllInChance, min, max);
+            Assert.Equal(zed.AllInEvInHand - 200, zed.AllInEvDiff, 6);
+        }
+
         private const string WpnText = @"Game started at: 2026/12/14 10:00:00
 Game ID: 7 0.5/1 $Table 1 (Hold'em) 6-max
 Seat 1 is the button

@@ -1213,7 +1213,7 @@ namespace ZenreVex.ParseAndProcess
 
                     if (p.Position != Positions.BB)
                     {
-                        p.EffStackAmongNextPlayers = (Math.Min(p.InitialStacksize, Players.Where(t => t.Position != Positions.BB && t.Position != p.Position).Max(t => t.InitialStacksize)) - Ante).RoundDeviation();
+                        p.EffStackAmongNextPlayers = (Math.Min(p.InitialStacksize, Players.Where(t => t.Position != Positions.BB && t.Position != p.Position).Select(t => t.InitialStacksize).DefaultIfEmpty().Max()) - Ante).RoundDeviation();
                         p.EffStackAmongNextPlayersInBB = (p.EffStackAmongNextPlayers/BBAmount).RoundDeviation();
                         p.EffStackAmongNextPlayersInM = (p.EffStackAmongNextPlayers/M).RoundDeviation();
                     }
