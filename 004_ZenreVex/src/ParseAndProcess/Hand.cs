@@ -16,6 +16,7 @@ namespace ZenreVex.ParseAndProcess
     {
         public long GameNumber;
         public string TableName;
+        public string TableTitle;
         public IntPtr TableHwnd;
         public int TableSize;
         public Rooms Room;
@@ -190,6 +191,11 @@ namespace ZenreVex.ParseAndProcess
         public IEnumerable<ActionInHand> GetAllActions()
         {
             return StreetDatas.SelectMany(x => x.Actions);
+        }
+
+        public bool IsLastActionHerosFold()
+        {
+            return HasHero && LastAction != null && LastAction.Nickname == Heroname && LastAction.Type == ActionTypes.Fold;
         }
 
         public StreetData GetStreetData(Streets street)
