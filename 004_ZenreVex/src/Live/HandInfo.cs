@@ -61,7 +61,7 @@ namespace ZenreVex.Live
                 SBAmount = hand.SBAmount,
                 BBAmount = hand.BBAmount,
                 Ante = hand.Ante,
-                Straddle = hand.HasStraddle ? hand.Straddle : 0,
+                Straddle = hand.Straddle,
                 HasHero = hand.HasHero,
                 Heroname = hand.Heroname
             };

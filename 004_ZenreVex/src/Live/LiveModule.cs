@@ -5,7 +5,6 @@ using CalsaLia.PokerMasterCore.Packets;
 using CalsaLia.PokerMasterCore.Services;
 using Common;
 using JalriVo;
-using JalriVo.HandHistoryConverter;
 using ZenreVex.Common;
 using ZenreVex.PokerMaster;
 using ZenreVex.Poker;
@@ -29,8 +28,6 @@ namespace ZenreVex.Live
             Workflow.RegisterInstance(_gameFlowManager);
             Workflow.RegisterInstance(_hhConverter);
             Workflow.RegisterInstance(_hhSaver);
-            Workflow.RegisterInstance<ILiveHandActionsConverter>(new LiveActionsToHandConverter());
-            Workflow.RegisterInstance<ILiveActionHhConverter>(new WPNLiveHhConverter());
 
             var capture = new TcpPacketCapture();
             capture.PacketReceived += OnPacketReceived;
