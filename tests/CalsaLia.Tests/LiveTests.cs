@@ -88,7 +88,9 @@ namespace CalsaLia.Tests
             Assert.Equal(text, File.ReadAllText($@"{directory}\PokerMaster\2026\12\14\T1.txt"));
         }
 
-        private static SCGameRoomStateChange State(HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats)
+        private static SCGameRoomStateChange State(HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats) => State(100, handState, street, board, seats);
+
+        private static SCGameRoomStateChange State(long gameNumber, HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats)
         {
             var roles = new[] {(UserGameRoles) 0, UserGameRoles.ER_SB, UserGameRoles.ER_BB};
             return new SCGameRoomStateChange
@@ -96,7 +98,7 @@ namespace CalsaLia.Tests
                 Uuid = 10,
                 HandStateInfo = new HandStateInfo
                 {
-                    HandState = handState, FullGameNumber = 100, Street = street, Board = board,
+                    HandState = handState, FullGameNumber = gameNumber, Street = street, Board = board,
                     TableInfo = new TableInfo {TableId = 5, TableSize = 3, SmallBlind = 1, BigBlind = 2},
                     PlayerHandStateInfos = seats.Select((x, i) => new PMPlayerHandStateInfo
                     {
@@ -147,6 +149,22 @@ namespace CalsaLia.Tests
             Assert.Equal("AhKd2c", hand.Board);
             Assert.Equal(2, hand.FindPlayer("C").AmountWonInHand);
             Assert.Equal(-2, hand.FindPlayer("B").AmountWonInHand);
+        }
+
+        [Fact]
+        public void ANewGameAtTheTableClosesTheHandBefore()
+        {
+            const UserGameStates none = UserGameStates.invalid, fold = UserGameStates.Fold;
+            var flowManager = new PokerMasterGameFlowManager();
+            flowManager.HandleSCState(State(HandStates.GameStart, Street.Preflop, null, (none, 0, 100), (none, 1, 99), (none, 2, 98))).ToList();
+            flowManager.HandleSCState(State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (none, 1, 99), (none, 2, 98))).ToList();
+
+            var results = flowManager.HandleSCState(State(101, HandStates.GameStart, Street.Preflop, null, (none, 0, 100), (none, 2, 98), (none, 1, 99))).ToList();
+
+            Assert.Equal(new[] {100L, 101}, results.Select(x => x.Hand.GameNumber).ToArray());
+            Assert.True(results[0].IsHandCompleted);
+            Assert.False(results[1].IsHandCompleted);
+            Assert.Equal("A Fold 0", string.Join(",", results[0].Hand.GetAllActions().Select(x => $"{x.Nickname} {x.Type} {x.Amount}")));
         }
     }
 }
