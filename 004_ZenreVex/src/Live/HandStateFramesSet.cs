@@ -21,7 +21,7 @@ namespace ZenreVex.Live {
 			// null.
 			PreviousFrame = CurrentFrame;
 			CurrentFrame = new HandStateFrame {HandFrame = handFrame };
-			// Frames must be assigned beforehand; every received frame is appended, none replaced.
+			// Every received frame is appended, none replaced.
 			Frames.Add(CurrentFrame);
 			return CurrentFrame;
 		}

@@ -97,9 +97,8 @@ namespace ZenreVex.PokerMaster
 				}
 			}
 
-			// A non-initial state clones the street state of the last frame, so LastFrame must not
-			// be null here: an initial state has to have been handled, or a frame added, before
-			// the first later state.
+			// A non-initial state clones the street state of the last frame, the initial frame
+			// before any other.
 			var currentFrame = new HandFrame {
 				HandInfo = _initialFrame.HandInfo,
 				StreetFrame = LastFrame.StreetFrame.Clone()
