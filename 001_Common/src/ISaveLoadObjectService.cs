@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+
 namespace Common
 {
     /// <summary>
@@ -11,13 +14,26 @@ namespace Common
         T LoadObject<T>(string path);
 
         /// <summary>
-        /// Null when the file is missing or cannot be read.
-        /// </summary>
-        T TryLoadObject<T>(string path) where T : class;
-
-        /// <summary>
         /// Creates the file's folder when needed and overwrites the file.
         /// </summary>
         void SaveObject(string path, object obj);
+    }
+
+    public static class SaveLoadObjectServiceExtensions
+    {
+        /// <summary>
+        /// Null when the file is missing or cannot be read.
+        /// </summary>
+        public static T TryLoadObject<T>(this ISaveLoadObjectService service, string path) where T : class
+        {
+            try
+            {
+                return File.Exists(path) ? service.LoadObject<T>(path) : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
     }
 }

@@ -6,31 +6,11 @@ namespace Common
     /// <summary>
     /// A command that calls the given delegates; WPF asks CanExecute again on its requery.
     /// </summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action _execute;
-        private readonly Func<bool> _canExecute;
-
         public RelayCommand(Action execute, Func<bool> canExecute = null)
+            : base(_ => execute(), canExecute == null ? null : new Func<object, bool>(_ => canExecute()))
         {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute();
         }
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using ProtoBuf.Meta;
 
@@ -20,18 +19,6 @@ namespace Common
         {
             using (var stream = File.OpenRead(path))
                 return (T)_model.Deserialize(stream, null, typeof(T));
-        }
-
-        public T TryLoadObject<T>(string path) where T : class
-        {
-            try
-            {
-                return File.Exists(path) ? LoadObject<T>(path) : null;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
         }
 
         public void SaveObject(string path, object obj)

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Xml.Serialization;
 
@@ -13,18 +12,6 @@ namespace Common
         {
             using (var stream = File.OpenRead(path))
                 return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
-        }
-
-        public T TryLoadObject<T>(string path) where T : class
-        {
-            try
-            {
-                return File.Exists(path) ? LoadObject<T>(path) : null;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
         }
 
         public void SaveObject(string path, object obj)

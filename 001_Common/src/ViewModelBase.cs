@@ -10,12 +10,10 @@ namespace Common
         {
         }
 
-        protected ViewModelBase(T model, bool setModel = true, object parent = null)
+        protected ViewModelBase(T model)
         {
             Model = model;
-            Parent = parent;
-            if (setModel)
-                SetModel(model);
+            SetModel(model);
         }
 
         public T Model { get; protected set; }

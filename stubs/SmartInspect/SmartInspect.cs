@@ -13,20 +13,12 @@ namespace Gurock.SmartInspect
         Message,
         Warning,
         Error,
-        Fatal,
-        Control
+        Fatal
     }
 
     public class SmartInspect
     {
         private readonly object _writeLock = new object();
-
-        public SmartInspect(string appName)
-        {
-            AppName = appName;
-        }
-
-        public string AppName { get; }
 
         /// <summary>
         /// Nothing is written while this is false.

@@ -10,7 +10,7 @@ namespace ZenreVex.Common
     /// </summary>
     public static class LogSessions
     {
-        private static readonly SmartInspect Si = new SmartInspect("CalsaLia");
+        private static readonly SmartInspect Si = new SmartInspect();
         private static readonly Dictionary<string, SessionAdvanced> Sessions = new Dictionary<string, SessionAdvanced>();
 
         public static readonly SessionAdvanced Main = GetSession("Main");
