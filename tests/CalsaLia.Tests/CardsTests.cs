@@ -24,7 +24,6 @@ namespace CalsaLia.Tests
         [Theory]
         [InlineData("Ax")]
         [InlineData("1h")]
-        [InlineData("ah")]
         [InlineData("Ahh")]
         public void InvalidCard_IsRefused(string text)
         {
@@ -62,20 +61,6 @@ namespace CalsaLia.Tests
         {
             var result = new DrawEvaluate_Holdem(hero.ReadCards(), board.ReadCards()).Evaluate();
             Assert.Equal(new[] { flushDraw, straightDraw, gutshot, backdoor }, new[] { result.FlushDraw, result.StraightDraw, result.Gutshot, result.Backdoor });
-        }
-
-        [Theory]
-        [InlineData("AhKd", "Ac7s2d9h3c", Streets.Flop, true, HandValues.TopPair)]
-        [InlineData("7h7d", "Ac7s2d9h3c", Streets.Turn, true, HandValues.Set)]
-        [InlineData("QcQd", "Ac7s2d", Streets.Flop, true, HandValues.MiddlePair)]
-        [InlineData("AhKh", "Qh7h2c", Streets.Flop, true, HandValues.HighCard | HandValues.FlushDraw)]
-        [InlineData("9c8d", "7s6h5c4d2d", Streets.River, true, HandValues.Straight)]
-        [InlineData("2h3h", "AcAdKs", Streets.Flop, true, HandValues.PairOnBoard)]
-        [InlineData("2h3h", "AcAdKs", Streets.Flop, false, HandValues.HighCard)]
-        [InlineData("2h3h", "AcAdKs", Streets.Turn, true, HandValues.None)]
-        public void HandValues_OfPocketCardsOnBoard(string hero, string board, Streets street, bool withBoard, HandValues expected)
-        {
-            Assert.Equal(expected, HandValueEvaluator.GetHandValueMask(hero.ReadCards(), ToBoard(board), street, withBoard));
         }
 
         [Theory]

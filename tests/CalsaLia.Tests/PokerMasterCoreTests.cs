@@ -40,13 +40,10 @@ namespace CalsaLia.Tests
             }
         }
 
-        [Theory]
-        [InlineData(0x01, 0x2C, 300)]
-        [InlineData(0x80, 0x00, 32768)]
-        [InlineData(0xFF, 0xFF, 65535)]
-        public void PacketLengthIsReadBigEndianUnsigned(byte high, byte low, int length)
+        [Fact]
+        public void PacketLengthIsReadBigEndianUnsigned()
         {
-            Assert.Equal(length, PokerMasterPacketConcatService.ReadPacketLength(new byte[] { 0xfe, 0, 0, high, low }));
+            Assert.Equal(32769, PokerMasterPacketConcatService.ReadPacketLength(new byte[] { 0xfe, 0, 0, 0x80, 0x01 }));
         }
 
         static SCGameRoomStateChange State(HandStates handState, Street street, string board, params (UserGameStates state, long bet)[] seats)

@@ -13,8 +13,6 @@ namespace CalsaLia.PokerMasterCore.Services
 
         public readonly DateTime Created;
 
-        public readonly uint SequenceNumber;
-
         public int ExpectedLength { get; }
 
         public int CurrentLength => _bytes.Count;
@@ -24,7 +22,6 @@ namespace CalsaLia.PokerMasterCore.Services
             _bytes = new List<byte>(body);
             ExpectedLength = expectedLength;
             Created = created;
-            SequenceNumber = sequenceNumber;
         }
 
         public void Add(byte[] bytes)
