@@ -17,11 +17,6 @@ namespace ZenreVex
         [ProtoMember(2)]
         public double Right { get; set; }
 
-        /// <summary>
-        /// Whether an editor may offer infinity as the right bound.
-        /// </summary>
-        public bool IsRightInfinityPossible { get; set; } = true;
-
         public Range()
         {
         }
@@ -72,7 +67,7 @@ namespace ZenreVex
 
         public Range Clone()
         {
-            return new Range(Left, Right) { IsRightInfinityPossible = IsRightInfinityPossible };
+            return new Range(Left, Right);
         }
 
         public bool Equals(Range other)
