@@ -1,7 +1,7 @@
 namespace JalriVo {
     /// <summary>
-    /// ZenreVex names the streets Pf/Fl/Tn/Rv. Enum.ToString() finds a value by binary search
-    /// over the members in this order, which lands on the full names (hand histories print them).
+    /// ZenreVex also names the streets Pf/Fl/Tn/Rv, each the value of a full name; in this order
+    /// ToString gives the full names.
     /// </summary>
     public enum Street {
         Pf = Preflop,
