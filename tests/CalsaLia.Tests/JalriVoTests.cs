@@ -37,6 +37,16 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void StartedHandVerifiesAndFailsWithASeatOutsideTheTable()
+        {
+            var startHand = StartHand();
+            startHand.Verify();
+
+            startHand.Seats[3].SeatNmb = 5;
+            Assert.Throws<InvalidOperationException>(() => startHand.Verify());
+        }
+
+        [Fact]
         public void NextSeatToActFollowsTheHandAndSkipsTheFoldedPlayer()
         {
             var hand = new LiveDynamicHandState(StartHand());
