@@ -78,12 +78,22 @@ namespace CalsaLia.Tests
             Assert.Equal(expected, HandValueEvaluator.GetHandValueMask(hero.ReadCards(), ToBoard(board), street, withBoard));
         }
 
+        /// <summary>
+        /// "A pair on an ace-high flop, but not the middle pair": top pair hits, queens miss.
+        /// </summary>
         [Theory]
-        [InlineData("True && !False", true)]
-        [InlineData("(True || False) && !True", false)]
-        public void HandStrengthExpression_HitAndMiss(string expression, bool hits)
+        [InlineData("AhKd", true)]
+        [InlineData("QcQd", false)]
+        public void HandStrength_HandOnBoardMeetsExpression(string hero, bool hits)
         {
-            Assert.Equal(hits, HandStrengthExpressionHelper.Evaluate(expression));
+            Board board = ToBoard("Ac7s2d");
+            var mask = new HandHsMask { FlopHandValueMask = HandValueEvaluator.GetHandValueMask(hero.ReadCards(), board, Streets.Flop, true), FlopBoardMask = BoardToMaskConverter.GetFlopMask(board) };
+            var proxy = new HandStrengthProxy { Exression = "c1 && !c2" };
+            proxy.Cells["c1"] = new HandStrengthCardCell { FlopHandValueMask = HandValues.TopPair | HandValues.MiddlePair, FlopBoardMask = FlopBoard.HighCardA };
+            proxy.Cells["c2"] = new HandStrengthCardCell { FlopHandValueMask = HandValues.MiddlePair };
+
+            Assert.Equal(hits, HandStrengthAnalyzer.HitCase(proxy, mask));
+            Assert.Equal(hits, HandStrengthAnalyzer.Compare(proxy, mask).Case);
         }
     }
 }

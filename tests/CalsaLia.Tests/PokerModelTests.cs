@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using ZenreVex;
+using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.Packages;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace CalsaLia.Tests
@@ -149,6 +151,47 @@ namespace CalsaLia.Tests
             Assert.Equal(6, table.Cells.Count);
             Assert.Null(table.GetCell(2, 2));
             Assert.Equal("All", table.GetCell(1, 1).TextContent.Text);
+        }
+
+        /// <summary>
+        /// Heads-up, blinds 0.5/1 at a 6-max table, the button folds its small blind; a
+        /// tournament costs 11 with a rake of 1.
+        /// </summary>
+        private static Hand WalkHand(bool isTourney, bool isOmaha = false, bool isPotLimit = false)
+        {
+            var hand = new Hand
+            {
+                Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, TableSize = 6, SBAmount = 0.5, BBAmount = 1, IsTourney = isTourney,
+                IsOmaha = isOmaha, IsPotLimit = isPotLimit, GameTypeOption = new GameTypeOption(), TournamentInfo = isTourney ? new TournamentInfo {BuyIn = 11, Rake = 1} : null
+            };
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 2, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100});
+            hand.StreetDatas.Add(new StreetData {Street = Streets.Preflop, Actions = new List<ActionInHand> {new ActionInHand {Nickname = "Zed", Type = ActionTypes.Fold, Street = Streets.Preflop}}});
+            return hand.Process(new RegHelper_EveryoneFish());
+        }
+
+        [Fact]
+        public void GameTypeFilterHitsHandsAndHoldsItsSubtypes()
+        {
+            var filter = new GameType {IsHoldem = true, IsCash = true, IsNoLimitOrPotLimit = true, PlayersInHandRange = new Range(2, 10), TableSizeRange = new Range(2, 10), BBAmountRange = Range.ZeroToInf, AnteRange = Range.ZeroToInf};
+            var potLimit = new GameType {IsHoldem = true, IsCash = true, IsPotLimit = true, PlayersInHandRange = new Range(2, 6), TableSizeRange = new Range(6, 6), BBAmountRange = new Range(1, 2), AnteRange = Range.ZeroToInf};
+
+            Assert.True(filter.Hits(WalkHand(false, isPotLimit: true)));
+            Assert.False(filter.Hits(WalkHand(true)));
+            Assert.True(potLimit.IsSubtypeOf(filter));
+            Assert.False(filter.IsSubtypeOf(potLimit));
+        }
+
+        [Theory]
+        [InlineData(false, true)]
+        [InlineData(true, false)]
+        public void GameTypeInHandHitsTheHandItIsTakenFrom(bool isTourney, bool isOmaha)
+        {
+            Hand hand = WalkHand(isTourney, isOmaha);
+            GameTypeInHand type = GameTypeInHand.FromHand(hand);
+
+            Assert.True(type.Hits(hand));
+            Assert.False(type.Hits(WalkHand(!isTourney, isOmaha)));
         }
     }
 }

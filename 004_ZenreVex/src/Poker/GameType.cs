@@ -86,9 +86,9 @@ namespace ZenreVex.Poker
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		public bool IsSubtypeOf(GameType other)
 		{
-			// A filter marked no-limit-or-pot-limit accepts a candidate that is marked either way
-			// or plainly no-limit; pot-limit alone does not satisfy it here.
-			if (other.IsNoLimitOrPotLimit && !IsNoLimitOrPotLimit && !IsNoLimit)
+			// A filter marked no-limit-or-pot-limit accepts a candidate that is marked either way,
+			// plainly no-limit or plainly pot-limit.
+			if (other.IsNoLimitOrPotLimit && !IsNoLimitOrPotLimit && !IsNoLimit && !IsPotLimit)
 			{
 				return false;
 			}

@@ -20,6 +20,11 @@ namespace ZenreVex.Poker
         /// </summary>
         public double BuyInWithoutBounty => BuyIn - Rake - (Bounty ?? 0);
 
+        /// <summary>
+        /// The price paid with the rake, which BuyIn already is.
+        /// </summary>
+        public double BuyInWithRake => BuyIn;
+
         public double BuyInRelevantCurrency => BuyIn.ToDollar(Currency);
     }
 }
