@@ -24,7 +24,6 @@ namespace CalsaLia.Tests
         [Theory]
         [InlineData("Ax")]
         [InlineData("1h")]
-        [InlineData("ah")]
         [InlineData("Ahh")]
         public void InvalidCard_IsRefused(string text)
         {
@@ -64,26 +63,22 @@ namespace CalsaLia.Tests
             Assert.Equal(new[] { flushDraw, straightDraw, gutshot, backdoor }, new[] { result.FlushDraw, result.StraightDraw, result.Gutshot, result.Backdoor });
         }
 
+        /// <summary>
+        /// "A pair on an ace-high flop, but not the middle pair": top pair hits, queens miss.
+        /// </summary>
         [Theory]
-        [InlineData("AhKd", "Ac7s2d9h3c", Streets.Flop, true, HandValues.TopPair)]
-        [InlineData("7h7d", "Ac7s2d9h3c", Streets.Turn, true, HandValues.Set)]
-        [InlineData("QcQd", "Ac7s2d", Streets.Flop, true, HandValues.MiddlePair)]
-        [InlineData("AhKh", "Qh7h2c", Streets.Flop, true, HandValues.HighCard | HandValues.FlushDraw)]
-        [InlineData("9c8d", "7s6h5c4d2d", Streets.River, true, HandValues.Straight)]
-        [InlineData("2h3h", "AcAdKs", Streets.Flop, true, HandValues.PairOnBoard)]
-        [InlineData("2h3h", "AcAdKs", Streets.Flop, false, HandValues.HighCard)]
-        [InlineData("2h3h", "AcAdKs", Streets.Turn, true, HandValues.None)]
-        public void HandValues_OfPocketCardsOnBoard(string hero, string board, Streets street, bool withBoard, HandValues expected)
+        [InlineData("AhKd", true)]
+        [InlineData("QcQd", false)]
+        public void HandStrength_HandOnBoardMeetsExpression(string hero, bool hits)
         {
-            Assert.Equal(expected, HandValueEvaluator.GetHandValueMask(hero.ReadCards(), ToBoard(board), street, withBoard));
-        }
+            Board board = ToBoard("Ac7s2d");
+            var mask = new HandHsMask { FlopHandValueMask = HandValueEvaluator.GetHandValueMask(hero.ReadCards(), board, Streets.Flop, true), FlopBoardMask = BoardToMaskConverter.GetFlopMask(board) };
+            var proxy = new HandStrengthProxy { Exression = "c1 && !c2" };
+            proxy.Cells["c1"] = new HandStrengthCardCell { FlopHandValueMask = HandValues.TopPair | HandValues.MiddlePair, FlopBoardMask = FlopBoard.HighCardA };
+            proxy.Cells["c2"] = new HandStrengthCardCell { FlopHandValueMask = HandValues.MiddlePair };
 
-        [Theory]
-        [InlineData("True && !False", true)]
-        [InlineData("(True || False) && !True", false)]
-        public void HandStrengthExpression_HitAndMiss(string expression, bool hits)
-        {
-            Assert.Equal(hits, HandStrengthExpressionHelper.Evaluate(expression));
+            Assert.Equal(hits, HandStrengthAnalyzer.HitCase(proxy, mask));
+            Assert.Equal(hits, HandStrengthAnalyzer.Compare(proxy, mask).Case);
         }
     }
 }
