@@ -3,7 +3,6 @@ using System.IO;
 using CalsaLia.PokerMasterCore;
 using CalsaLia.PokerMasterCore.Packets;
 using CalsaLia.PokerMasterCore.Services;
-using Common;
 using JalriVo;
 using ZenreVex.Common;
 using ZenreVex.PokerMaster;
@@ -25,10 +24,6 @@ namespace ZenreVex.Live
 
         public void Initialize()
         {
-            Workflow.RegisterInstance(_gameFlowManager);
-            Workflow.RegisterInstance(_hhConverter);
-            Workflow.RegisterInstance(_hhSaver);
-
             var capture = new TcpPacketCapture();
             capture.PacketReceived += OnPacketReceived;
             capture.Start();
