@@ -16,12 +16,12 @@ namespace ZenreVex.ParseAndProcess
         public StringBuilder HH;
 
         private static readonly Regex GameIdLine = new Regex(@"^Game ID: (\d+) ([\d.]+)/([\d.]+) \$(.*) \((Hold'em|Omaha)\) (\d+)-max$");
-        private static readonly Regex ForcedBetLine = new Regex(@"^Player (.+) (ante|has small blind|has big blind|straddle) \(([\d.,]+)\)$");
+        private static readonly Regex ForcedBetLine = new Regex(@"^Player (.+) (ante|has small blind|has big blind|straddle) \(([\d.]+)\)$");
         private static readonly Regex CardLine = new Regex(@"^Player (.+) received card: \[(\w\w)\]$");
-        private static readonly Regex ActionLine = new Regex(@"^Player (.+) (fold|check|call|bet|raise)s(?: \(([\d.,]+)\))?$");
+        private static readonly Regex ActionLine = new Regex(@"^Player (.+) (fold|check|call|bet|raise)s(?: \(([\d.]+)\))?$");
         private static readonly Regex StreetLine = new Regex(@"^\*\*\* (FLOP|TURN|RIVER) \*\*\*: .*\[([\w ]+)\]$");
-        private static readonly Regex PotLine = new Regex(@"^Pot: [\d.,]+\. Rake ([\d.,]+)$");
-        private static readonly Regex SummaryLine = new Regex(@"^(\*?)Player (.+?) (?:shows: \[([\w ]+)\]|doesn't show cards)\. Bets: [\d.,]+\. Collects: ([\d.,]+)\. (Wins|Loses): ([\d.,]+)$");
+        private static readonly Regex PotLine = new Regex(@"^Pot: [\d.]+\. Rake ([\d.]+)$");
+        private static readonly Regex SummaryLine = new Regex(@"^(\*?)Player (.+?) (?:shows: \[([\w ]+)\]|doesn't show cards)\. Bets: [\d.]+\. Collects: ([\d.]+)\. (Wins|Loses): ([\d.]+)$");
 
         /// <summary>
         /// Reads a hand history in the text WPNHandToHhConverter writes: the one format this
@@ -49,8 +49,7 @@ namespace ZenreVex.ParseAndProcess
 
         private static double ReadAmount(string amount)
         {
-            // Some amounts are written in the writer's culture, so a decimal comma is read too.
-            return double.Parse(amount.Replace(',', '.'), CultureInfo.InvariantCulture);
+            return double.Parse(amount, CultureInfo.InvariantCulture);
         }
 
         private static Hand ReadWpnHandHistory(string[] lines, StringBuilder hh)
