@@ -220,21 +220,11 @@ namespace ZenreVex.ParseAndProcess
         private static readonly int[] StackStrategiesInBb = {20, 40, 100, 200};
 
         /// <summary>
-        /// The largest standard cash-game stack (20, 40, 100 or 200 big blinds) the stack reaches;
-        /// the smallest one for a shorter stack.
+        /// The standard cash-game stack (20, 40, 100 or 200 big blinds) nearest to the stack.
         /// </summary>
         public double GetNearestStackStrategyStacksize(double stacksize)
         {
-            double result = StackStrategiesInBb[0] * BBAmount;
-            foreach (int x in StackStrategiesInBb)
-            {
-                if (stacksize >= x * BBAmount - 0.001)
-                {
-                    result = x * BBAmount;
-                }
-            }
-
-            return result.RoundDeviation();
+            return (StackStrategiesInBb.OrderBy(x => Math.Abs(stacksize - x * BBAmount)).First() * BBAmount).RoundDeviation();
         }
 
         public static ActionInHand TryGetLast(Dictionary<string, List<ActionInHand>> actionsByPlayer, string nickname)
