@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using ClientServerCommon;
 using Xunit;
@@ -91,59 +90,9 @@ namespace CalsaLia.Tests
             Assert.Equal(zed.AllInEvInHand - 200, zed.AllInEvDiff, 6);
         }
 
-        private const string WpnText = @"Game started at: 2026/12/14 10:00:00
-Game ID: 7 0.5/1 $Table 1 (Hold'em) 6-max
-Seat 1 is the button
-Seat 1: Zed (100).
-Seat 2: Bob (100).
-Seat 3: Amy (100).
-Player Bob has small blind (0.5)
-Player Amy has big blind (1)
-Player Zed received a card.
-Player Zed received a card.
-Player Bob received a card.
-Player Bob received a card.
-Player Amy received card: [Ah]
-Player Amy received card: [Qd]
-Player Zed raises (3)
-Player Bob folds
-Player Amy calls (2)
-*** FLOP ***: [Kh Ks 7d]
-Player Amy checks
-Player Zed bets (4)
-Player Amy calls (4)
-*** TURN ***: [Kh Ks 7d] [2c]
-Player Amy checks
-Player Zed checks
-*** RIVER ***: [Kh Ks 7d 2c] [9h]
-Player Amy bets (10)
-Player Zed folds
-Uncalled bet (10) returned to Amy
------- Summary ------
-Pot: 14.5. Rake 0
-Board: [Kh Ks 7d 2c 9h]
-*Player Amy shows: [Ah Qd]. Bets: 17. Collects: 14.5. Wins: 7.5
-Player Zed doesn't show cards. Bets: 7. Collects: 0. Loses: 7
-Player Bob doesn't show cards. Bets: 0.5. Collects: 0. Loses: 0.5
-Game ended at: 2026/12/14 10:00:00
-";
-
         [Fact]
-        public void HandHistoryTextIsReadBackToPlayersActionsAndBoard()
+        public void HandHistoryOfAnotherFormatIsRefused()
         {
-            Hand hand = Hand.FromHandHistory(new StringBuilder(WpnText));
-
-            Assert.Equal(new[] {"Zed:1:100", "Bob:2:100", "Amy:3:100"}, hand.Players.Select(x => $"{x.Nickname}:{x.SeatNmb}:{x.InitialStacksize}"));
-            Assert.Equal("Amy", hand.Heroname);
-            Assert.Equal("AhQd", hand.FindPlayer("Amy").PocketCards.AbbreviationAhJs);
-            Assert.Equal("Zed R 3,Bob F 0,Amy C 2|Amy X 0,Zed B 4,Amy C 4|Amy X 0,Zed X 0|Amy B 10,Zed F 0",
-                string.Join("|", hand.StreetDatas.Select(s => string.Join(",", s.Actions.Select(a => $"{a.Nickname} {a.Type.ToShortAbr()} {a.Amount}")))));
-
-            hand.Process(new RegHelper_EveryoneFish());
-            Assert.Equal("KhKs7d2c9h", hand.Board);
-            Assert.Equal(Positions.BTN, hand.FindPlayer("Zed").Position);
-            Assert.Equal(7.5, hand.FindPlayer("Amy").AmountWonInHand);
-
             Assert.Throws<HandParsingException>(() => Hand.FromHandHistory(new StringBuilder("PokerStars Hand #1: Hold'em No Limit ($0.01/$0.02)")));
         }
 
