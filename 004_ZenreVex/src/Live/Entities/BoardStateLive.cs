@@ -13,7 +13,7 @@ namespace ZenreVex.Live.Entities
 
         public void HandleDeal(DealLive action)
         {
-            Board = new Board(action.Board.ReadCards());
+            Board = new Board(action.Board);
         }
 
         public void CompareOrThrow(BoardStateLive other)
