@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Live
 {
-    // Inside the namespace, so its IndexOf and RoundEnumerateNext are found before Common's.
+    // Inside the namespace, so its IndexOf is found before Common's.
     using JalriVo.Common;
 
     /// <summary>
