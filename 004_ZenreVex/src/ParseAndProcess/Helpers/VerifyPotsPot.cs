@@ -24,7 +24,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
 
             // Net winnings sum to minus the rake, e.g. +9.5 and -10 with a rake of 0.5.
             if (!totalAmountWon.IsAlmostEqual(-hand.Rake, 1e-06))
-                throw new InvalidHandDataException($"The sum of amounts won should be {-hand.Rake} but was {totalAmountWon}", hand);
+                throw new InvalidHandDataException($"The sum of amounts won should be {-hand.Rake} but was {totalAmountWon}", null);
         }
     }
 }
