@@ -7,12 +7,9 @@ namespace ZenreVex.ParseAndProcess.Helpers
     /// </summary>
     public class HandProcessingException : Exception
     {
-        public Hand Hand { get; }
-
         public HandProcessingException(Hand hand, Exception inner)
             : base($"Hand {hand?.GameNumber} could not be processed: {inner?.Message}", inner)
         {
-            Hand = hand;
         }
     }
 }
