@@ -8,7 +8,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
     public class HandProcessingException : Exception
     {
         public HandProcessingException(Hand hand, Exception inner)
-            : base($"Hand {hand?.GameNumber} could not be processed: {inner?.Message}", inner)
+            : base($"Hand {hand.GameNumber} could not be processed: {inner.Message}", inner)
         {
         }
     }
