@@ -30,12 +30,12 @@ namespace CalsaLia.Tests
         /// (button) raises to 3, Bob folds, Amy calls; Zed bets the flop, checks the turn and
         /// folds to Amy's river bet.
         /// </summary>
-        private static Hand BuildHand(double bb = 1)
+        private static Hand BuildHand()
         {
             var hand = new Hand
             {
                 Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, GameNumber = 7, TableSize = 6,
-                SBAmount = bb / 2, BBAmount = bb, GameTypeOption = new GameTypeOption()
+                SBAmount = 0.5, BBAmount = 1, GameTypeOption = new GameTypeOption()
             };
             hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, InitialStacksize = 100});
             hand.Players.Add(new PlayerInHand(hand) {Nickname = "Bob", SeatNmb = 2, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100});
