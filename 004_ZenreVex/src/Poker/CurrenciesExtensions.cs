@@ -1,14 +1,11 @@
+using ZenreVex.Config;
+
 namespace ZenreVex.Poker
 {
     public static class CurrenciesExtensions
     {
         /// <summary>
-        /// Yuan per dollar, for comparing Yuan stakes with dollar limits.
-        /// </summary>
-        private const double YuanPerDollar = 7.0;
-
-        /// <summary>
-        /// The amount in dollars; play-money points are worth nothing.
+        /// The amount in dollars at the configured rates; play-money points are worth nothing.
         /// </summary>
         public static double ToDollar(this double amount, Currencies currency)
         {
@@ -17,7 +14,7 @@ namespace ZenreVex.Poker
                 case Currencies.Points:
                     return 0;
                 case Currencies.Yuan:
-                    return amount / YuanPerDollar;
+                    return amount * ConfigCurrencies.I.YuanToUSDRatio;
                 default:
                     return amount;
             }
