@@ -51,12 +51,12 @@ namespace LockConfig
                     // axis.
                     if (options.MaxBb != null)
                     {
-                        filter.HandOptions.Add(HandOptionParameters.MaxBb, options.MaxBb.Value);
+                        filter.HandOptions.AddOrSet(HandOptionParameters.MaxBb, options.MaxBb.Value);
                     }
 
                     if (options.MaxBuyIn != null)
                     {
-                        filter.HandOptions.Add(HandOptionParameters.MaxBuyIn, options.MaxBuyIn.Value);
+                        filter.HandOptions.AddOrSet(HandOptionParameters.MaxBuyIn, options.MaxBuyIn.Value);
                     }
 
                     if (options.HideAutoDescriptions)

@@ -1,5 +1,8 @@
+using ProtoBuf;
+
 namespace ZenreVex.Model
 {
+    [ProtoContract]
     public class ExpressionStat : MultiEntity
     {
     }

@@ -1,14 +1,18 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
 namespace ZenreVex.Model
 {
+    [ProtoContract]
     public class Filter : MultiEntity
     {
+        [ProtoMember(1)]
         public string Name { get; set; }
 
-        /// <summary>
-        /// The filter pack the filter comes in, if any.
-        /// </summary>
-        public string PackId { get; set; }
+        [ProtoMember(2)]
+        public Dictionary<HandOptionParameters, double> HandOptions { get; set; } = new Dictionary<HandOptionParameters, double>();
 
-        public string PackName { get; set; }
+        [ProtoMember(3)]
+        public bool IsAutoDescriptionHidden { get; set; }
     }
 }

@@ -30,6 +30,9 @@ namespace ZenreVex.Model
         [ProtoMember(6)]
         public bool ShouldBeShownIfStatisticsProhibited { get; set; }
 
+        [ProtoMember(7)]
+        public bool IsDisplayOptionsHidden { get; set; }
+
         public TextCellContent TextContent => Content as TextCellContent;
 
         public bool IsTextual => Content is TextCellContent;

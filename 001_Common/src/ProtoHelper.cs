@@ -1,0 +1,20 @@
+using System.IO;
+using ProtoBuf;
+
+namespace Common
+{
+    public static class ProtoHelper
+    {
+        /// <summary>
+        /// The object in protobuf form, through the default type model.
+        /// </summary>
+        public static byte[] SerializeToBytes<T>(T obj)
+        {
+            using (var stream = new MemoryStream())
+            {
+                Serializer.Serialize(stream, obj);
+                return stream.ToArray();
+            }
+        }
+    }
+}
