@@ -44,5 +44,29 @@ namespace Common
             min = list.Min();
             max = list.Max();
         }
+
+        /// <summary>
+        /// The first item that matches, or a new one made from the argument and added to the list.
+        /// </summary>
+        public static T GetOrCreate<T, TArg>(this List<T> list, System.Func<T, bool> predicate, TArg ctorArg)
+        {
+            foreach (var item in list)
+            {
+                if (predicate(item))
+                    return item;
+            }
+
+            var created = (T)System.Activator.CreateInstance(typeof(T), ctorArg);
+            list.Add(created);
+            return created;
+        }
+
+        /// <summary>
+        /// The day as a number of days since 1 January 2000, the date stamp of stored hands.
+        /// </summary>
+        public static ushort ToDateHash(this System.DateTime date)
+        {
+            return (ushort)(date.Date - new System.DateTime(2000, 1, 1)).TotalDays;
+        }
     }
 }

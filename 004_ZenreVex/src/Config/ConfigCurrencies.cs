@@ -13,5 +13,11 @@ namespace ZenreVex.Config
 
         [ProtoMember(1)]
         public double YuanToUSDRatio = 0.14;
+
+        /// <summary>
+        /// The currency winnings are shown in.
+        /// </summary>
+        [ProtoMember(2)]
+        public Poker.Currencies MainCurrency;
     }
 }

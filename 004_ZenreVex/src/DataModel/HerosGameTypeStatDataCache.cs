@@ -10,7 +10,7 @@ namespace ZenreVex.DataModel
     /// <summary>
     /// Builds hero data for a game type on demand and merges in the data of its subtypes.
     /// </summary>
-    public class HerosGameTypeStatDataCache : KeyValueCache<HerosGameTypeDataKey, GameTypeStatData>
+    public class HerosGameTypeStatDataCache : KeyValueCache<GameTypeStatDataKey, GameTypeStatData>
     {
         private PlayerStatisticsData psd;
 
@@ -23,14 +23,14 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// An unknown option id yields null, because ConstructHero returns the null it was given.
         /// </summary>
-        private GameTypeStatData GameTypeStatDataCreation(HerosGameTypeDataKey statDataKey)
+        private GameTypeStatData GameTypeStatDataCreation(GameTypeStatDataKey statDataKey)
             => this.ConstructHero(null, ConfigGameTypes.I.FindGameType(statDataKey.GameTypeOptionId),
                 statDataKey);
 
         private GameTypeStatData ConstructHero(
             GameTypeStatData gameTypeStatData,
             GameTypeOption gameType,
-            HerosGameTypeDataKey statDataKey)
+            GameTypeStatDataKey statDataKey)
         {
             if (gameType == null)
                 return gameTypeStatData;

@@ -17,10 +17,16 @@ namespace ZenreVex.DataModel
         public SortedSet<ReportHandData> TourneysDatas;
 
         /// <summary>
-        /// This field is not a ProtoMember, so it must be assigned after construction or
-        /// deserialization before any Add runs.
+        /// This field is not a ProtoMember; the constructor creates it, also on deserialization.
         /// </summary>
         public object LockObject;
+
+        public PlayerReportData()
+        {
+            CashDatas = new SortedSet<ReportHandData>();
+            TourneysDatas = new SortedSet<ReportHandData>();
+            LockObject = new object();
+        }
 
         public PlayerReportData Add(PlayerReportData reportData)
         {

@@ -22,6 +22,11 @@ namespace ZenreVex.DataModel
 
 		private readonly object _lock = new object();
 
+		public PlayerTournamentSummaries()
+		{
+			Summaries = new Dictionary<long, PlayerTournamentSummary>();
+		}
+
 		public int Count
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

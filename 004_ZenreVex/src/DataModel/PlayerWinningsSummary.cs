@@ -24,6 +24,12 @@ namespace ZenreVex.DataModel
 
         #endregion
 
+        public PlayerWinningsSummary()
+        {
+            _cashWinData = new PlayerStatisticsWinData();
+            _tournamentsWinData = new TournamentsWinData();
+        }
+
         #region Properties
 
         [ProtoBuf.ProtoMember(1)]

@@ -12,6 +12,13 @@ namespace ZenreVex.DataModel
     public PreflopRangeCellHoldem Cell;
     private readonly double _weightedHandsCount;
 
+    public PreflopCellHandsCountInfo(PreflopRangeCellHoldem cell, int handsCount, double weightedHandsCount)
+    {
+      Cell = cell;
+      HandsCount = handsCount;
+      _weightedHandsCount = weightedHandsCount;
+    }
+
     public bool HasHands => HandsCount > 0;
 
     public double WeightedHandsCount => _weightedHandsCount;

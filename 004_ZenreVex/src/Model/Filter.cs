@@ -14,5 +14,30 @@ namespace ZenreVex.Model
 
         [ProtoMember(3)]
         public bool IsAutoDescriptionHidden { get; set; }
+
+        /// <summary>
+        /// The preflop diagram also takes the hands that were only opportunities.
+        /// </summary>
+        [ProtoMember(4)]
+        public bool BuildSecondDiagram { get; set; }
+
+        /// <summary>
+        /// The hand-strength groups the postflop diagram splits the hands into, by game.
+        /// </summary>
+        [ProtoMember(5)]
+        public List<int> PostflopGroupsIdsHoldem { get; set; } = new List<int>();
+
+        [ProtoMember(6)]
+        public List<int> PostflopGroupsIdsOmaha { get; set; } = new List<int>();
+
+        public List<int> GetPostflopGroupsIdsHoldem()
+        {
+            return PostflopGroupsIdsHoldem;
+        }
+
+        public List<int> GetPostflopGroupsIdsOmaha()
+        {
+            return PostflopGroupsIdsOmaha;
+        }
     }
 }

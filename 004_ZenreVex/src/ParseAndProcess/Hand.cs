@@ -15,6 +15,10 @@ namespace ZenreVex.ParseAndProcess
     public partial class Hand
     {
         public long GameNumber;
+        /// <summary>
+        /// The hand's id in the database once stored; statistics keep it to find the hand again.
+        /// </summary>
+        public int IdInDatabase;
         public string TableName;
         public string TableTitle;
         public IntPtr TableHwnd;

@@ -170,5 +170,7 @@ namespace ZenreVex.ParseAndProcess
         public double Prize;
         public bool LeftTournament;
         public double Bounty;
+        public double RebuyAmount;
+        public int RebuysCount;
     }
 }

@@ -75,5 +75,28 @@ namespace ZenreVex.Poker
 
             throw new System.InvalidOperationException($"Can't convert {type} to JalriVo.ActionType");
         }
+
+        /// <summary>
+        /// The other actions open in the same spot: fold, call and raise when facing a bet, check
+        /// and bet when not.
+        /// </summary>
+        public static System.Collections.Generic.List<ActionTypes> GetAnalogActionTypes(this ActionTypes type)
+        {
+            switch (type)
+            {
+                case ActionTypes.Fold:
+                    return new System.Collections.Generic.List<ActionTypes> { ActionTypes.Call, ActionTypes.Raise };
+                case ActionTypes.Call:
+                    return new System.Collections.Generic.List<ActionTypes> { ActionTypes.Fold, ActionTypes.Raise };
+                case ActionTypes.Raise:
+                    return new System.Collections.Generic.List<ActionTypes> { ActionTypes.Fold, ActionTypes.Call };
+                case ActionTypes.Check:
+                    return new System.Collections.Generic.List<ActionTypes> { ActionTypes.Bet };
+                case ActionTypes.Bet:
+                    return new System.Collections.Generic.List<ActionTypes> { ActionTypes.Check };
+            }
+
+            return new System.Collections.Generic.List<ActionTypes>();
+        }
     }
 }

@@ -56,5 +56,14 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("Position", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Unknown buy-in.
+        /// </summary>
+        public static string UnknownBuyin {
+            get {
+                return ResourceManager.GetString("UnknownBuyin", resourceCulture);
+            }
+        }
     }
 }

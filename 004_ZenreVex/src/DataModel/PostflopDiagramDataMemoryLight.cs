@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ProtoBuf;
+
+namespace ZenreVex.DataModel
+{
+    /// <summary>
+    /// A hand of the postflop diagram: the hand-strength groups and board groups it hit.
+    /// </summary>
+    [ProtoContract]
+    public class PostflopCellHandData
+    {
+        [ProtoMember(1)]
+        public int HandId;
+
+        [ProtoMember(2)]
+        public List<int> Groups = new List<int>();
+
+        [ProtoMember(3)]
+        public List<byte> BoardGroups = new List<byte>();
+
+        [ProtoMember(4)]
+        public ushort DateHash;
+
+        [ProtoMember(5)]
+        public bool VsHero;
+
+        [ProtoMember(6)]
+        public byte HeroId;
+
+        [ProtoMember(7)]
+        public int BetSizingId;
+
+        [ProtoMember(8)]
+        public float ActionProfit;
+
+        [ProtoMember(9)]
+        public bool VillainRaisedOrBet;
+
+        /// <summary>
+        /// The first board group the hand hit, 0 when none.
+        /// </summary>
+        public byte BoardGroupId => BoardGroups.Count > 0 ? BoardGroups[0] : (byte)0;
+
+        public PostflopCellHandData Clone()
+        {
+            var clone = (PostflopCellHandData)MemberwiseClone();
+            clone.Groups = Groups.ToList();
+            clone.BoardGroups = BoardGroups.ToList();
+            return clone;
+        }
+    }
+
+    /// <summary>
+    /// The hands of a postflop filter with the hand-strength groups each hit.
+    /// </summary>
+    [ProtoContract]
+    public class PostflopDiagramDataMemoryLight
+    {
+        [ProtoMember(1)]
+        public List<PostflopCellHandData> Hands = new List<PostflopCellHandData>();
+
+        public bool IsEmpty()
+        {
+            return Hands.Count == 0;
+        }
+
+        public void AddHand(int handId, List<int> hitedGroups, bool insert, bool isVsHero, List<byte> hitedBoardGroups, ushort dateHash,
+            int betSizingId, double actionProfit, bool villainRaisedOrBet, byte heroId, bool allowDuplicates)
+        {
+            if (!allowDuplicates && Hands.Any(x => x.HandId == handId && x.BetSizingId == betSizingId && x.HeroId == heroId))
+            {
+                return;
+            }
+
+            var hand = new PostflopCellHandData
+            {
+                HandId = handId,
+                Groups = hitedGroups.ToList(),
+                BoardGroups = hitedBoardGroups?.ToList() ?? new List<byte>(),
+                DateHash = dateHash,
+                VsHero = isVsHero,
+                HeroId = heroId,
+                BetSizingId = betSizingId,
+                ActionProfit = (float)actionProfit,
+                VillainRaisedOrBet = villainRaisedOrBet
+            };
+
+            if (insert)
+                Hands.Insert(0, hand);
+            else
+                Hands.Add(hand);
+        }
+
+        /// <summary>
+        /// The hands by group, in the order of the group ids asked for; a hand goes to the first
+        /// of those groups it hit.
+        /// </summary>
+        public PostflopDiagramDataProxy GetDataForGroups(List<int> groupsIds, Func<PostflopCellHandData, bool> handFilter, bool toSort,
+            bool excludeIfFacedRaiseOrBet)
+        {
+            var proxy = new PostflopDiagramDataProxy();
+            var cells = groupsIds.Select(x => new PostflopCellDataProxy { GroupId = x }).ToList();
+            foreach (var hand in Hands)
+            {
+                if (handFilter != null && !handFilter(hand))
+                    continue;
+                if (excludeIfFacedRaiseOrBet && hand.VillainRaisedOrBet)
+                    continue;
+
+                var cell = cells.FirstOrDefault(x => hand.Groups.Contains(x.GroupId));
+                if (cell == null)
+                    continue;
+
+                cell.Hands.Add(hand);
+                proxy.TotalHands++;
+            }
+
+            proxy.ListCellDataProxies = toSort ? cells.OrderByDescending(x => x.HitedHandsCount).ToList() : cells;
+            return proxy;
+        }
+
+        public PostflopDiagramDataMemoryLight Clone()
+        {
+            return new PostflopDiagramDataMemoryLight { Hands = Hands.Select(x => x.Clone()).ToList() };
+        }
+
+        public PostflopDiagramDataMemoryLight AddData(PostflopDiagramDataMemoryLight other)
+        {
+            Hands.AddRange(other.Hands.Select(x => x.Clone()));
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// The hands of one hand-strength group.
+    /// </summary>
+    public class PostflopCellDataProxy
+    {
+        public int GroupId;
+        public List<PostflopCellHandData> Hands = new List<PostflopCellHandData>();
+
+        public int HitedHandsCount => Hands.Count;
+    }
+
+    /// <summary>
+    /// The postflop diagram of a filter split into its hand-strength groups.
+    /// </summary>
+    public class PostflopDiagramDataProxy
+    {
+        public StatData StatData;
+        public int TotalHands;
+        public List<PostflopCellDataProxy> ListCellDataProxies = new List<PostflopCellDataProxy>();
+
+        public List<PostflopCellHandData> GetHandsForGroup(int groupId)
+        {
+            return ListCellDataProxies.FirstOrDefault(x => x.GroupId == groupId)?.Hands ?? new List<PostflopCellHandData>();
+        }
+
+        public List<int> GetHandsIdsForGroup(int groupId)
+        {
+            return GetHandsForGroup(groupId).Select(x => x.HandId).ToList();
+        }
+
+        public Dictionary<int, List<PostflopCellHandData>> GetAllHandsGrouped()
+        {
+            return ListCellDataProxies.ToDictionary(x => x.GroupId, x => x.Hands);
+        }
+
+        public Dictionary<int, List<int>> GetAllHandsIdsGrouped()
+        {
+            return ListCellDataProxies.ToDictionary(x => x.GroupId, x => x.Hands.Select(h => h.HandId).ToList());
+        }
+    }
+}
