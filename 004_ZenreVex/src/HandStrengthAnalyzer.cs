@@ -15,6 +15,33 @@ namespace ZenreVex
     {
         private readonly Dictionary<string, HandHsMask> handMasks;
 
+        /// <summary>
+        /// Takes the masks of every player whose cards are known in a Hold'em hand with a board:
+        /// his hand values and the board textures of each street the board reaches.
+        /// </summary>
+        public HandStrengthAnalyzer(Hand hand)
+        {
+            handMasks = new Dictionary<string, HandHsMask>();
+            if (hand.IsOmaha || string.IsNullOrEmpty(hand.Board))
+            {
+                return;
+            }
+
+            var board = new Board(hand.Board);
+            foreach (PlayerInHand player in hand.Players.Where(x => x.IsCardsKnown))
+            {
+                handMasks[player.Nickname] = new HandHsMask
+                {
+                    FlopHandValueMask = GetHandValueMask(Streets.Flop, player, board, false),
+                    TurnHandValueMask = GetHandValueMask(Streets.Turn, player, board, false),
+                    RiverHandValueMask = GetHandValueMask(Streets.River, player, board, false),
+                    FlopBoardMask = board.IsEmptyOnStreet(Streets.Flop) ? default(FlopBoard) : BoardToMaskConverter.GetFlopMask(board),
+                    TurnBoardMask = board.IsEmptyOnStreet(Streets.Turn) ? default(TurnBoard) : BoardToMaskConverter.GetTurnMask(board),
+                    RiverBoardMask = board.IsEmptyOnStreet(Streets.River) ? default(RiverBoard) : BoardToMaskConverter.GetRiverMask(board),
+                };
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CaseOpp CheckHandForFilter(HandStrengthProxy hsProxy, string nickname)
         {
