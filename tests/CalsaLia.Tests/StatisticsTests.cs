@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 using ZenreVex;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -21,11 +22,15 @@ namespace CalsaLia.Tests
         /// </summary>
         private static Hand PreflopHand(int number, string winner, double pot, params ActionInHand[] actions)
         {
-            var hand = new Hand
-            {
-                Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, GameNumber = number, TableSize = 6,
-                SBAmount = 0.5, BBAmount = 1, GameTypeOption = new GameTypeOption {Id = 3}
-            };
+            return PreflopHand(new Hand {GameNumber = number, GameTypeOption = new GameTypeOption {Id = 3}}, winner, pot, actions);
+        }
+
+        private static Hand PreflopHand(Hand hand, string winner, double pot, params ActionInHand[] actions)
+        {
+            hand.Room = hand.HhFormatRoom = Rooms.PokerStars;
+            hand.TableSize = 6;
+            hand.SBAmount = 0.5;
+            hand.BBAmount = 1;
             hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, InitialStacksize = 100});
             hand.Players.Add(new PlayerInHand(hand) {Nickname = "Bob", SeatNmb = 2, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100});
             hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 3, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100});
@@ -80,6 +85,59 @@ namespace CalsaLia.Tests
             Assert.Equal(4, psds["Amy"].GetHandsCount(3));
             Assert.Equal(1, psds["Amy"].GetGameTypeData(3).GetOpportunities(1));
             Assert.Equal(0, psds["Amy"].GetGameTypeData(3).GetStatData(1).Cases);
+        }
+    
+        private static PlayerStatisticsData Build(params Hand[] hands)
+        {
+            var psd = new PlayerStatisticsData();
+            var builder = new StatsBuilder(new CompiledFilter[0]);
+            foreach (Hand hand in hands)
+                builder.AddHand(hand, x => x.Nickname == "Zed" ? psd : new PlayerStatisticsData());
+            return psd;
+        }
+
+        [Fact]
+        public void CashWinningsAreCountedInTheMainCurrency()
+        {
+            ConfigCurrencies.I.MainCurrency = Currencies.Dollar;
+            ConfigCurrencies.I.YuanToUSDRatio = 0.14;
+
+            // Zed takes the blinds (1.5 big blinds) at a dollar table and at a yuan table.
+            PlayerStatisticsData psd = Build(
+                PreflopHand(1, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)),
+                PreflopHand(new Hand {Currency = Currencies.Yuan, GameTypeOption = new GameTypeOption()}, "Zed", 2.5,
+                    Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)));
+
+            PlayerStatisticsWinData cash = psd.WinnningsSummary.CashWinData;
+            Assert.Equal(2, cash.HandsCount);
+            Assert.Equal(1.5 + 1.5 * 0.14, cash.NetWon, 6);
+            Assert.Equal(3, cash.NetWonInBB, 6);
+            Assert.Equal(150, cash.WinRate, 6);
+            Assert.True(psd.HasCashDatas());
+            Assert.False(psd.HasTourneyDatas());
+        }
+
+        [Fact]
+        public void ATournamentFinishRebuyAndBountyGoIntoWinningsAndTheSummary()
+        {
+            ConfigCurrencies.I.MainCurrency = Currencies.Dollar;
+            var info = new TournamentInfo {TournamentId = 77, BuyIn = 11, Rake = 1, RebuyAmount = 11};
+            Hand hand = PreflopHand(new Hand {IsTourney = true, TournamentInfo = info, GameTypeOption = new GameTypeOption()}, "Amy", 1.5,
+                Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Fold));
+            // Zed leaves second for 30 after one rebuy of 11, with a bounty of 5.
+            hand.FindPlayer("Zed").TournamentInfo = new PlayerTournamentInfo {LeftTournament = true, Place = 2, Prize = 30, Bounty = 5, RebuyAmount = 11, RebuysCount = 1};
+
+            PlayerStatisticsData psd = Build(hand);
+
+            TournamentsWinData won = psd.WinnningsSummary.TournamentsWinData;
+            Assert.Equal(1, won.CompletedTournamentsCount);
+            Assert.Equal(2, won.BuyinsCount);
+            Assert.Equal(5, won.Bounties, 6);
+            Assert.Equal(35 - 22, won.NetWon, 6);
+            PlayerTournamentSummary summary = psd.TournamentSummaries.GetSummary(77);
+            Assert.Equal(2, summary.Place);
+            Assert.Equal(1, summary.RebuysCount);
+            Assert.Equal(35 - 11 - 11, summary.NetWon(info).Value, 6);
         }
     }
 }
