@@ -22,7 +22,8 @@ namespace ZenreVex.Model
                     .AddSubType(100, typeof(Filter))
                     .AddSubType(101, typeof(ExpressionStat))
                     .AddSubType(102, typeof(HudProfile))
-                    .AddSubType(103, typeof(PopupProfile));
+                    .AddSubType(103, typeof(PopupProfile))
+                    .AddSubType(104, typeof(FilterGroup));
                 _protoMetadataLoaded = true;
             }
         }

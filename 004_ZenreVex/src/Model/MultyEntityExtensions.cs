@@ -29,6 +29,15 @@ namespace ZenreVex.Model
             return id.GetEntity<T>() != null;
         }
 
+        /// <summary>
+        /// The name of the entity's file in its type's folder: its id and the type's extension,
+        /// e.g. "12.filtergroup".
+        /// </summary>
+        public static string GetFileName<T>(this T entity) where T : MultiEntity
+        {
+            return entity.Id + PathsProvider.GetExtension<T>();
+        }
+
         public static Filter GetFilter(this int id)
         {
             return id.GetEntityOrThrow<Filter>();
