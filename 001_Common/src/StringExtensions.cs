@@ -23,6 +23,17 @@ namespace Common
             return count;
         }
 
+        /// <summary>
+        /// The string with every character that a file name may not hold replaced by '_'.
+        /// </summary>
+        public static string ReplaceRestrictedCharsInFileName(this string str)
+        {
+            foreach (var c in System.IO.Path.GetInvalidFileNameChars())
+                str = str.Replace(c, '_');
+
+            return str;
+        }
+
         public static string RemoveSpaces(this string str)
         {
             return str.Replace(" ", string.Empty);
