@@ -18,14 +18,14 @@ namespace ZenreVex.Config
         public override void SetModel(ConfigNotes model)
         {
             NotesFontSize = model.NotesFontSize;
-            NotesForeground = new ColorPickerViewModel(model.NotesForeground);
+            NotesForeground = new ColorDialogViewModel(model.NotesForeground);
             DateFontSize = model.DateFontSize;
 
-            DateForeground = new ColorPickerViewModel(model.DateForeground);
+            DateForeground = new ColorDialogViewModel(model.DateForeground);
 
-            Background = new ColorPickerViewModel(model.Background);
-            SeparatorBrush = new ColorPickerViewModel(model.SeparatorBrush);
-            StatNoteMarkerBrush = new ColorPickerViewModel(model.StatNoteMarkerBrush);
+            Background = new ColorDialogViewModel(model.Background);
+            SeparatorBrush = new ColorDialogViewModel(model.SeparatorBrush);
+            StatNoteMarkerBrush = new ColorDialogViewModel(model.StatNoteMarkerBrush);
         }
 
         /// <summary>
@@ -68,9 +68,9 @@ namespace ZenreVex.Config
             set { notesFontSize = value; RaisePropertyChanged("NotesFontSize"); }
         }
 
-        ColorPickerViewModel notesForeground;
+        ColorDialogViewModel notesForeground;
 
-        public ColorPickerViewModel NotesForeground
+        public ColorDialogViewModel NotesForeground
         {
             get { return notesForeground; }
             set
@@ -88,9 +88,9 @@ namespace ZenreVex.Config
             set { dateFontSize = value; RaisePropertyChanged("DateFontSize"); }
         }
 
-        ColorPickerViewModel dateForeground;
+        ColorDialogViewModel dateForeground;
 
-        public ColorPickerViewModel DateForeground
+        public ColorDialogViewModel DateForeground
         {
             get { return dateForeground; }
             set
@@ -100,9 +100,9 @@ namespace ZenreVex.Config
             }
         }
 
-        ColorPickerViewModel background;
+        ColorDialogViewModel background;
 
-        public ColorPickerViewModel Background
+        public ColorDialogViewModel Background
         {
             get { return background; }
             set
@@ -112,9 +112,9 @@ namespace ZenreVex.Config
             }
         }
 
-        ColorPickerViewModel separatorBrush;
+        ColorDialogViewModel separatorBrush;
 
-        public ColorPickerViewModel SeparatorBrush
+        public ColorDialogViewModel SeparatorBrush
         {
             get { return separatorBrush; }
             set
@@ -124,9 +124,9 @@ namespace ZenreVex.Config
             }
         }
 
-        ColorPickerViewModel statNoteMarkerBrush;
+        ColorDialogViewModel statNoteMarkerBrush;
 
-        public ColorPickerViewModel StatNoteMarkerBrush
+        public ColorDialogViewModel StatNoteMarkerBrush
         {
             get { return statNoteMarkerBrush; }
             set

@@ -14,5 +14,11 @@ namespace ZenreVex.Model
 
         [ProtoMember(2)]
         public bool IsDisplayOptionsHidden { get; set; }
+
+        /// <summary>
+        /// Null: always shown.
+        /// </summary>
+        [ProtoMember(3)]
+        public DisplayOptions DisplayOptions { get; set; }
     }
 }
