@@ -13,6 +13,14 @@ namespace Common
             return str.Substring(0, str.Length - 1);
         }
 
+        /// <summary>
+        /// The string read as a whole number, e.g. "8080" gives 8080; other text throws.
+        /// </summary>
+        public static int ToInt(this string str)
+        {
+            return int.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public static int CountOf(this string str, char ch)
         {
             var count = 0;

@@ -10,6 +10,7 @@ using ZenreVex.Model;
 
 namespace CalsaLia.Tests
 {
+    [Collection("Working directory")]
     public class LockConfigTests
     {
         /// <summary>

@@ -231,6 +231,11 @@ namespace ZenreVex.Common
             PropertyChanged += HandlePropertyChanged;
         }
 
+        public AlignmentDialogViewModel(VerticalAlignment vertical, HorizontalAlignment horizontal) : this()
+        {
+            ApplyAlignment(vertical, horizontal);
+        }
+
         private void HandlePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Filters on a substring, so any property name containing "Is" counts as a position
