@@ -49,6 +49,30 @@ namespace ZenreVex.ParseAndProcess.Parsers
             return result;
         }
 
+        /// <summary>
+        /// The text from the cursor up to (not including) the next ch; null, with the cursor left
+        /// where it was, when no ch follows.
+        /// </summary>
+        public string ReadUntil(char ch)
+        {
+            int index = Position < Stroke.Length ? Stroke.IndexOf(ch, Position) : -1;
+            return index < 0 ? null : ReadUntil(index);
+        }
+
+        public StringReader SkipSpaces()
+        {
+            ReadWhile(char.IsWhiteSpace);
+            return this;
+        }
+
+        /// <summary>
+        /// The rest of the text; null when the cursor is at or past the end.
+        /// </summary>
+        public string ReadToEnd()
+        {
+            return Position < Stroke.Length ? ReadUntil(Stroke.Length) : null;
+        }
+
         private string ReadWhile(Func<char, bool> predicate)
         {
             int start = Position;
