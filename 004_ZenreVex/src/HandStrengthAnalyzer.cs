@@ -4,6 +4,7 @@ using ZenreVex.Poker;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 
 namespace ZenreVex
 {
@@ -52,16 +53,18 @@ namespace ZenreVex
             foreach (KeyValuePair<string, HandStrengthCardCell> item in hsProxy.Cells)
             {
                 CaseOpp caseOpp = Compare(item.Value, handMask);
-                text = text.Replace(item.Key, caseOpp.Case.ToString());
+                // Each key is replaced whole, so c1 is not replaced inside c10.
+                string key = @"\b" + Regex.Escape(item.Key) + @"\b";
+                text = Regex.Replace(text, key, caseOpp.Case.ToString());
                 // A negated cell that requires a board hit and whose board part still matches is
                 // forced to False, so the negation cannot turn it into a match.
-                if (item.Value.RequiresBoardHit && text2.Contains("!" + item.Key) && caseOpp.Opp)
+                if (item.Value.RequiresBoardHit && Regex.IsMatch(text2, "!" + key) && caseOpp.Opp)
                 {
-                    text2 = text2.Replace("!" + item.Key, "False");
+                    text2 = Regex.Replace(text2, "!" + key, "False");
                 }
                 else
                 {
-                    text2 = text2.Replace(item.Key, caseOpp.Opp.ToString());
+                    text2 = Regex.Replace(text2, key, caseOpp.Opp.ToString());
                 }
             }
             // Any other negation of True is dropped so it stays True; the Opp pass never lets "!"
@@ -97,9 +100,8 @@ namespace ZenreVex
             foreach (KeyValuePair<string, HandStrengthCardCell> current in hsProxy.Cells)
             {
                 bool flag = HitCase(current.Value, handMask);
-                // Plain text replacement, so a cell key that is a substring of another key would
-                // corrupt the expression.
-                expression = expression.Replace(current.Key, flag.ToString());
+                // Each key is replaced whole, so c1 is not replaced inside c10.
+                expression = Regex.Replace(expression, @"\b" + Regex.Escape(current.Key) + @"\b", flag.ToString());
             }
 
             return HandStrengthExpressionHelper.Evaluate(expression);
