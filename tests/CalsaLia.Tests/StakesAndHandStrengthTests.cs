@@ -1,12 +1,36 @@
 using System.Linq;
+using ClientServerCommon;
 using Xunit;
 using ZenreVex;
+using ZenreVex.Config;
 using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests
 {
     public class StakesAndHandStrengthTests
     {
+        /// <summary>
+        /// The yuan rate of the currency settings counts for winnings only: at a rate of 0 a 2.00
+        /// yuan big blind is still no free stake.
+        /// </summary>
+        [Fact]
+        public void NoCurrencySettingMovesTheLicenceCheck()
+        {
+            double rate = ConfigCurrencies.I.YuanToUSDRatio;
+            ConfigCurrencies.I.YuanToUSDRatio = 0;
+            try
+            {
+                var hand = new Hand {Currency = Currencies.Yuan, BBAmount = 2};
+                Assert.False(LicenseProvider.Hits(hand, new TrialInfoAnswer().TrialInfo(null), new LicenseInfoAnswer().SubscriptionInfo(null)));
+            }
+            finally
+            {
+                ConfigCurrencies.I.YuanToUSDRatio = rate;
+            }
+        }
+
         /// <summary>
         /// Eleven cells, of which only c11 asks for a hand value the hand has not: c1 hits, so
         /// replacing c1 inside c10 or c11 would break the expression.

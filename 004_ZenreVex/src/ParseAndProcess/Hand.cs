@@ -68,7 +68,7 @@ namespace ZenreVex.ParseAndProcess
         /// The bet to call preflop: the straddle when there is one, else the big blind.
         /// </summary>
         public double PreflopBigBet => HasStraddle ? Straddle : BBAmount;
-        public double BBAmountInRelevantCurrency => BBAmount.ToDollar(Currency);
+        public double BBAmountInRelevantCurrency => BBAmount.ToDollar(Currency, CurrenciesExtensions.LicenceYuanToUSDRatio);
 
         public List<PlayerInHand> Players = new List<PlayerInHand>();
         public string Heroname;

@@ -25,6 +25,6 @@ namespace ZenreVex.Poker
         /// </summary>
         public double BuyInWithRake => BuyIn;
 
-        public double BuyInRelevantCurrency => BuyIn.ToDollar(Currency);
+        public double BuyInRelevantCurrency => BuyIn.ToDollar(Currency, CurrenciesExtensions.LicenceYuanToUSDRatio);
     }
 }
