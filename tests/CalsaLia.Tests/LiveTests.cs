@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using CalsaLia.PokerMasterCore.Packets;
 using JalriVo;
 using JalriVo.LiveActions;
@@ -149,6 +150,12 @@ namespace CalsaLia.Tests
             Assert.Equal("AhKd2c", hand.Board);
             Assert.Equal(2, hand.FindPlayer("C").AmountWonInHand);
             Assert.Equal(-2, hand.FindPlayer("B").AmountWonInHand);
+        }
+
+        [Fact]
+        public void LiveModuleStartsAsTheLoaderStartsIt()
+        {
+            Task.Run(() => { new LiveModule().Initialize(); }).Wait();
         }
 
         [Fact]
