@@ -35,6 +35,6 @@ namespace ZenreVex.Poker
         /// </summary>
         public double BuyInWithRake => BuyIn ?? 0;
 
-        public double BuyInRelevantCurrency => (BuyIn ?? 0).ToDollar(Currency);
+        public double BuyInRelevantCurrency => (BuyIn ?? 0).ToDollar(Currency, CurrenciesExtensions.LicenceYuanToUSDRatio);
     }
 }
