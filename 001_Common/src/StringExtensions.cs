@@ -44,5 +44,67 @@ namespace Common
 
             return result.ToString();
         }
+
+        /// <summary>
+        /// The number the whole string holds, invariant culture; throws when it holds none.
+        /// </summary>
+        public static int ToInt(this string str)
+        {
+            return int.Parse(str.Trim(), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The string without any occurrence of part.
+        /// </summary>
+        public static string Remove(this string str, string part)
+        {
+            return str.Replace(part, string.Empty);
+        }
+
+        /// <summary>
+        /// The text after the first occurrence of marker; the whole string when there is none.
+        /// </summary>
+        public static string FromFirstToEnd(this string str, string marker)
+        {
+            var index = str.IndexOf(marker, System.StringComparison.Ordinal);
+            return index < 0 ? str : str.Substring(index + marker.Length);
+        }
+
+        /// <summary>
+        /// The text after the last occurrence of marker; the whole string when there is none.
+        /// </summary>
+        public static string FromLastToEnd(this string str, string marker)
+        {
+            var index = str.LastIndexOf(marker, System.StringComparison.Ordinal);
+            return index < 0 ? str : str.Substring(index + marker.Length);
+        }
+
+        /// <summary>
+        /// The text between the first start (searched from startIndex) and the next end after it;
+        /// null when start is missing, the rest of the string when end is.
+        /// </summary>
+        public static string BetweenFirstAndNext(string str, string start, string end, int startIndex)
+        {
+            var from = str.IndexOf(start, startIndex, System.StringComparison.Ordinal);
+            if (from < 0)
+                return null;
+
+            from += start.Length;
+            var to = str.IndexOf(end, from, System.StringComparison.Ordinal);
+            return to < 0 ? str.Substring(from) : str.Substring(from, to - from);
+        }
+
+        /// <summary>
+        /// The lines of the text, without their line breaks.
+        /// </summary>
+        public static System.Collections.Generic.List<string> GetStrokes(this string str)
+        {
+            return new System.Collections.Generic.List<string>(str.Replace("\r\n", "\n").Split('\n'));
+        }
+
+        public static bool EndsWithInteger(this string str)
+        {
+            return str.Length > 0 && char.IsDigit(str[str.Length - 1]);
+        }
     }
 }

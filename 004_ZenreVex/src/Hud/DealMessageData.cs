@@ -11,10 +11,7 @@ namespace ZenreVex.Hud
     public class DealMessageData: IDynamicMessageData
     {
         public Streets Street;
-        /// <summary>
-        /// May be null. ToString then prints nothing after the colon.
-        /// </summary>
-        public List<Card> NewBoardCards;
+        public List<Card> NewBoardCards = new List<Card>();
 
         #region Implementation of IDynamicMessageData
 

@@ -150,7 +150,7 @@ namespace ZenreVex.Hud
                     // carry several.
                     if (cards != null && (cards.Length == 2 || dealMessage.Street == Streets.Flop))
                     {
-                        List<Card> newCards = cards.Trim().Remove("\0").GetCards();
+                        List<Card> newCards = cards.Trim().Remove("\0").ReadCards();
                         if (newCards?.Count > 0)
                         {
                             dealMessage.NewBoardCards.AddRange(newCards);

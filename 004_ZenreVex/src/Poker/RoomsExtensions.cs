@@ -19,6 +19,14 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
+        /// Window class of the room's table windows; null when the room names none.
+        /// </summary>
+        public static string GetClassName(this Rooms room)
+        {
+            return room.GetAttribute<ClassNameAttribute>()?.ClassName;
+        }
+
+        /// <summary>
         /// Supported rooms come first; rooms reached only through converters are low priority.
         /// </summary>
         public static RoomsPriority Priority(this Rooms room)

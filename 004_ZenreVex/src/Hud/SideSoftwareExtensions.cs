@@ -1,0 +1,36 @@
+namespace ZenreVex.Hud
+{
+    using System;
+    using System.Linq;
+
+    using ZenreVex.Common;
+    using ZenreVex.Poker;
+
+    public static class SideSoftwareExtensions
+    {
+        /// <summary>
+        /// Caption tools read the table window's caption: they send the window handle in hex,
+        /// amounts in cents and the hero's name.
+        /// </summary>
+        public static bool IsCaption(this SideSoftware sideSoftware)
+        {
+            return sideSoftware.ToString().Contains("Caption");
+        }
+
+        /// <summary>
+        /// The room whose SideSoftware attribute names this tool; Unrecognized when none does.
+        /// </summary>
+        public static Rooms ToRoom(this SideSoftware sideSoftware)
+        {
+            foreach (Rooms room in Enum.GetValues(typeof(Rooms)))
+            {
+                var field = typeof(Rooms).GetField(room.ToString());
+                var attribute = (SideSoftwareAttribute)Attribute.GetCustomAttribute(field, typeof(SideSoftwareAttribute));
+                if (attribute != null && attribute.SideSoftware.Contains(sideSoftware))
+                    return room;
+            }
+
+            return Rooms.Unrecognized;
+        }
+    }
+}
