@@ -9,6 +9,9 @@ namespace ClientServerCommon
     /// RSA-encrypted (OAEP) with the client's key. A refusal carries no body.
     /// </summary>
     [ProtoContract]
+    [ProtoInclude(10, typeof(TrialInfoAnswer))]
+    [ProtoInclude(11, typeof(LicenseInfoAnswer))]
+    [ProtoInclude(12, typeof(PokerMasterLicenseAnswer))]
     public abstract class EncryptedAnswer
     {
         [ProtoMember(1)]

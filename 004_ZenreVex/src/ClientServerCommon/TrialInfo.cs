@@ -11,6 +11,11 @@ namespace ClientServerCommon
 
         [ProtoMember(2)]
         public DateTime DateEnds;
+
+        /// <summary>
+        /// Whole days until DateEnds, 0 once it has passed.
+        /// </summary>
+        public int DaysLeft => Math.Max(0, (int)(DateEnds - DateTime.Now).TotalDays);
     }
 
     /// <summary>
