@@ -1,5 +1,6 @@
 using Gurock.SmartInspect;
 using Microsoft.ApplicationInsights;
+using Microsoft.ApplicationInsights.Extensibility;
 using System;
 using System.Globalization;
 using System.Windows;
@@ -7,7 +8,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Common;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Import;
 using ZenreVex.Hud;
 
@@ -29,6 +30,7 @@ namespace ZenreVex.Telemetry
         static Telemetric()
         {
             TrackedOneTimeEvents = new HashSet<string>();
+            TelemetryConfiguration.Active.TelemetryChannel.EndpointAddress = ConfigTelemetry.I.EndpointAddress;
             Main = new TelemetryClient { InstrumentationKey = "YOUR_INSTRUMENTATION_KEY" };
             Main.Context.Session.Id = Guid.NewGuid().ToString();
             // The machine fingerprint serves as the user id and, below, as the account id, so all
@@ -58,9 +60,9 @@ namespace ZenreVex.Telemetry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TelemetryClient SetContextProperty(string property, object value)
         {
-            // Overwrites any earlier value for the same key. A null value throws. The value then
-            // goes with every later item from Main.
-            Main.Context.Properties[property] = value.ToString();
+            // Overwrites any earlier value for the same key; a null value is stored as null. The
+            // value then goes with every later item from Main.
+            Main.Context.Properties[property] = value?.ToString();
             return Main;
         }
 
