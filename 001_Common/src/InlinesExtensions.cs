@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 using System.Windows.Documents;
 namespace Common
 {
@@ -17,6 +18,12 @@ namespace Common
         {
             col.Add(new LineBreak());
             return col;
+        }
+
+        public static TextBlock WithInlines(this TextBlock textBlock, Inline[] inlines)
+        {
+            textBlock.Inlines.AddRange(inlines);
+            return textBlock;
         }
     }
 }
