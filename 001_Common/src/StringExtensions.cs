@@ -18,7 +18,7 @@ namespace Common
         /// </summary>
         public static int ToInt(this string str)
         {
-            return int.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+            return int.Parse(str.Trim(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static int CountOf(this string str, char ch)
@@ -62,14 +62,6 @@ namespace Common
             }
 
             return result.ToString();
-        }
-
-        /// <summary>
-        /// The number the whole string holds, invariant culture; throws when it holds none.
-        /// </summary>
-        public static int ToInt(this string str)
-        {
-            return int.Parse(str.Trim(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -3,9 +3,6 @@ using System.IO;
 using Xunit;
 using ZenreVex;
 
-// Tests change the working directory, where the program keeps its files: one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace CalsaLia.Tests
 {
     public class StartupTests
