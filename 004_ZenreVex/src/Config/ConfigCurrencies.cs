@@ -14,10 +14,19 @@ namespace ZenreVex.Config
         [ProtoMember(1)]
         public double YuanToUSDRatio = 0.14;
 
-        /// <summary>
-        /// The currency winnings are shown in.
-        /// </summary>
         [ProtoMember(2)]
-        public Poker.Currencies MainCurrency;
+        public double EuroToUsdRatio = 1.1;
+
+        [ProtoMember(3)]
+        public double PountToUsdRatio = 1.3;
+
+        [ProtoMember(4)]
+        public double RupeeToUsdRatio = 0.014;
+
+        /// <summary>
+        /// The currency that winnings are shown in.
+        /// </summary>
+        [ProtoMember(5)]
+        public Poker.Currencies MainCurrency = Poker.Currencies.Dollar;
     }
 }
