@@ -4,6 +4,7 @@ using ZenreVex;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -138,6 +139,27 @@ namespace CalsaLia.Tests
             Assert.Equal(2, summary.Place);
             Assert.Equal(1, summary.RebuysCount);
             Assert.Equal(35 - 11 - 11, summary.NetWon(info).Value, 6);
+        }
+    
+        [Fact]
+        public void DisplayRulesDecideOnHandStartOnTheHandAndOnThePlayersActions()
+        {
+            Hand hand = PreflopHand(1, "Amy", 2.5, Act("Zed", ActionTypes.Call, 1), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Check));
+            PlayerInHand zed = hand.FindPlayer("Zed"), bob = hand.FindPlayer("Bob");
+            var onButton = new DisplayOptions {Position = Positions.BTN};
+
+            Assert.True(DisplayOptionsHelper.HitsOnHandStart(hand, zed, null, onButton, 10, true, null, 0));
+            Assert.False(DisplayOptionsHelper.HitsOnHandStart(hand, bob, null, onButton, 10, true, null, 0));
+
+            // The hero straddles: the option asks for it, and another asks for the opposite.
+            zed.IsHero = true;
+            hand.PlayerOnStraddle = zed;
+            Assert.True(DisplayOptionsHelper.HitsInitialOptions(hand, bob, zed, new DisplayOptions {HeroPostedStraddle = true}, 10, true, null, 0));
+            Assert.False(DisplayOptionsHelper.HitsInitialOptions(hand, bob, zed, new DisplayOptions {HeroNotPostedStraddle = true}, 10, true, null, 0));
+
+            var after3bet = new DisplayOptions {IsPlayerDid3bet = true};
+            Assert.True(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {Did3betPreflop = true, PlayersLeftCount = 2}));
+            Assert.False(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {PlayersLeftCount = 2}));
         }
     }
 }

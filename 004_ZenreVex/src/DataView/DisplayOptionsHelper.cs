@@ -68,7 +68,7 @@ namespace ZenreVex.DataView {
                  (!displayOptions.HandHasStraddle || hand.HasStraddle) && 
                  (!displayOptions.HandHasNotStraddle || !hand.HasStraddle) && 
                  (!displayOptions.PlayerNotPostedStraddle || !player.PostedStraddle) && 
-                 (!displayOptions.HeroPostedStraddle || hand.PlayerOnStraddle == null || !hand.PlayerOnStraddle.IsHero) && 
+                 (!displayOptions.HeroNotPostedStraddle || hand.PlayerOnStraddle == null || !hand.PlayerOnStraddle.IsHero) && 
                  (displayOptions.PokerGame == null || displayOptions.PokerGame == hand.PokerGame);
         }
 
@@ -114,7 +114,7 @@ namespace ZenreVex.DataView {
                  (!displayOptions.HandHasStraddle || hand.HasStraddle) && 
                  (!displayOptions.HandHasNotStraddle || !hand.HasStraddle) && 
                  (!displayOptions.PlayerNotPostedStraddle || !player.PostedStraddle) && 
-                 (!displayOptions.HeroPostedStraddle || hand.PlayerOnStraddle == null || !hand.PlayerOnStraddle.IsHero) && 
+                 (!displayOptions.HeroNotPostedStraddle || hand.PlayerOnStraddle == null || !hand.PlayerOnStraddle.IsHero) && 
                  (displayOptions.PokerGame == null || displayOptions.PokerGame == hand.PokerGame);
         }
 

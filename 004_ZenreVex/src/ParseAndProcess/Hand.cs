@@ -53,6 +53,7 @@ namespace ZenreVex.ParseAndProcess
         public bool IsProcessed;
 
         public bool IsTexasHoldem => !IsOmaha;
+        public PokerGames PokerGame => IsOmaha ? PokerGames.Omaha : PokerGames.TexasHoldem;
 
         public double SBAmount;
         public double BBAmount;

@@ -1,0 +1,26 @@
+using ProtoBuf;
+
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// General HUD settings.
+    /// </summary>
+    [ProtoContract]
+    public class ConfigHudGeneral : global::Common.SingleFileObject<ConfigHudGeneral>
+    {
+        public static ConfigHudGeneral I => _instance ?? (_instance = new ConfigHudGeneral().Load());
+        private static ConfigHudGeneral _instance;
+
+        /// <summary>
+        /// A player's panels are hidden once he folds.
+        /// </summary>
+        [ProtoMember(1)]
+        public bool HideHudIfFolded;
+
+        /// <summary>
+        /// Clicks on HUD cells open no popups.
+        /// </summary>
+        [ProtoMember(2)]
+        public bool DisablePopups;
+    }
+}
