@@ -8,12 +8,24 @@ namespace Common
         /// <summary>
         /// The object in protobuf form, through the default type model.
         /// </summary>
-        public static byte[] SerializeToBytes<T>(T obj)
+        public static byte[] SerializeToBytes<T>(this T obj)
         {
             using (var stream = new MemoryStream())
             {
                 Serializer.Serialize(stream, obj);
                 return stream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The object read back from its protobuf form, through the given type model or the
+        /// default one.
+        /// </summary>
+        public static T Deserialize<T>(this byte[] bytes, ProtoBuf.Meta.TypeModel model = null)
+        {
+            using (var stream = new MemoryStream(bytes))
+            {
+                return model == null ? Serializer.Deserialize<T>(stream) : (T)model.Deserialize(stream, null, typeof(T));
             }
         }
     }

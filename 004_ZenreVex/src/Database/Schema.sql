@@ -15,6 +15,14 @@ CREATE TABLE reports (
     data bytea
 );
 
+-- One row a player and room: his statistics (PlayerStatisticsData in protobuf form).
+CREATE TABLE player_statistics (
+    nickname text NOT NULL,
+    room int NOT NULL,
+    data bytea NOT NULL,
+    PRIMARY KEY (nickname, room)
+);
+
 CREATE TABLE db_info (
     version int NOT NULL,
     is_hand_history_consistent boolean NOT NULL DEFAULT true,

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using Common;
+using Common.Database;
+using Xunit;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// Statistics kept in PostgreSQL (the server .ci/run starts on 127.0.0.1:54329), each test in
+    /// a database of its own that it drops.
+    /// </summary>
+    public class StatisticsDatabaseTests : IDisposable
+    {
+        private readonly ServerConnection _server = new ServerConnection {Host = "127.0.0.1", Port = 54329};
+        private readonly string _database = "calsalia_stats_" + Guid.NewGuid().ToString("N");
+
+        public StatisticsDatabaseTests()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            ConfigDbServer.I.SetCustomServer(_server, _database);
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+        }
+
+        public void Dispose()
+        {
+            PgDatabaseHelper.DropDatabase(_server, _database);
+        }
+
+        private static ActionInHand Act(string nickname, ActionTypes type, double amount = 0)
+        {
+            return new ActionInHand {Nickname = nickname, Type = type, Amount = amount, Street = Streets.Preflop};
+        }
+
+        /// <summary>
+        /// Heads-up, blinds 0.5/1: Zed on the button raises, Amy calls or folds.
+        /// </summary>
+        private static Hand Hand(int number, DateTime date, bool amyCalls)
+        {
+            var hand = new Hand
+            {
+                Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, GameNumber = number, IdInDatabase = number, DatePlayed = date,
+                TableSize = 6, SBAmount = 0.5, BBAmount = 1, GameTypeOption = new GameTypeOption {Id = 2}
+            };
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 2, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100});
+            var actions = new List<ActionInHand> {Act("Zed", ActionTypes.Raise, 3), Act("Amy", amyCalls ? ActionTypes.Call : ActionTypes.Fold, amyCalls ? 2 : 0)};
+            hand.StreetDatas.Add(new StreetData {Street = Streets.Preflop, Actions = actions});
+            if (amyCalls)
+                hand.StreetDatas.Add(new StreetData {Street = Streets.Flop, StreetBoardCards = "2c7d9h".ReadCards(), Actions = new List<ActionInHand>
+                {
+                    new ActionInHand {Nickname = "Amy", Type = ActionTypes.Check, Street = Streets.Flop},
+                    new ActionInHand {Nickname = "Zed", Type = ActionTypes.Check, Street = Streets.Flop}
+                }});
+            hand.FindPlayer(amyCalls ? "Amy" : "Zed").PotWonAtSd = amyCalls ? 6 : 2;
+            return hand.Process(new RegHelper_EveryoneFish());
+        }
+
+        private static CompiledFilter Filter(int id, ActionTypes type)
+        {
+            var row = new ActionInFilterRow();
+            row.Actions.Add(new ActionInFilter(ActionTypes.Raise, false));
+            row.Actions.Add(new ActionInFilter(type, true));
+            return CompiledFilter.Create(new Filter {Id = id},
+                new[] {new KeyValuePair<Streets, List<ActionInFilterRow>>(Streets.Preflop, new List<ActionInFilterRow> {row})});
+        }
+
+        [Fact]
+        public void BuiltStatisticsAreStoredAndReadBack()
+        {
+            var cache = new PsdCache();
+            cache.AddHands(new[] {Hand(1, new DateTime(2026, 1, 1, 10, 0, 0), true), Hand(2, new DateTime(2026, 1, 1, 10, 5, 0), false)},
+                new[] {Filter(1, ActionTypes.Call)});
+            cache.Save();
+
+            NicknameRoom amy = "Amy".ToNicknameRoom(Rooms.PokerStars);
+            PlayerStatisticsData read = new PsdFromDatabaseProvider().GetPsd(amy);
+            StatData callRaise = read.GetGameTypeData(2).GetStatData(1);
+            Assert.Equal(2, read.GetHandsCount(2));
+            Assert.Equal(1, callRaise.Cases);
+            Assert.Equal(2, callRaise.Opportunities);
+            Assert.Equal(1, callRaise.WentToSdCases);
+            Assert.Equal(2, read.ReportData.CashDatas.Count);
+            Assert.Equal(new[] {amy, "Zed".ToNicknameRoom(Rooms.PokerStars)}, new PsdFromDatabaseProvider().GetPlayers());
+            Assert.Null(new PsdFromDatabaseProvider().GetPsd("Bob".ToNicknameRoom(Rooms.PokerStars)));
+        }
+    }
+}
