@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Config;
@@ -29,6 +31,7 @@ namespace CalsaLia.Tests
         private static Hand PreflopHand(Hand hand, string winner, double pot, params ActionInHand[] actions)
         {
             hand.Room = hand.HhFormatRoom = Rooms.PokerStars;
+            hand.IdInDatabase = (int)hand.GameNumber;
             hand.TableSize = 6;
             hand.SBAmount = 0.5;
             hand.BBAmount = 1;
@@ -160,6 +163,42 @@ namespace CalsaLia.Tests
             var after3bet = new DisplayOptions {IsPlayerDid3bet = true};
             Assert.True(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {Did3betPreflop = true, PlayersLeftCount = 2}));
             Assert.False(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {PlayersLeftCount = 2}));
+        }
+    
+        [Fact]
+        public void AReportKeepsTheRowsOfItsDatesGameTypeAndPreflopAction()
+        {
+            Hand Dated(Hand hand, int day)
+            {
+                hand.DatePlayed = new DateTime(2026, 3, day, 20, 0, 0);
+                return hand;
+            }
+
+            // Zed raises first at 0.5/1 on the 1st and the 2nd, folds on the 2nd, raises first at
+            // 1/2 on the 2nd and at 0.5/1 on the 5th.
+            PlayerStatisticsData psd = Build(
+                Dated(PreflopHand(1, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), 1),
+                Dated(PreflopHand(2, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), 2),
+                Dated(PreflopHand(3, "Amy", 1.5, Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Fold)), 2),
+                Dated(PreflopHand(4, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), 5));
+            Hand bigger = PreflopHand(new Hand {GameNumber = 5, GameTypeOption = new GameTypeOption()}, "Zed", 2.5,
+                Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold));
+            bigger.BBAmount = 2;
+            psd.AddData(Build(Dated(bigger, 2)), true);
+
+            var dates = new ReportDateRange {From = new DateTime(2026, 3, 1), To = new DateTime(2026, 3, 2)};
+            var filter = new ReportHandDataFilter {BbAmount = new Range(0, 1), IsNoLimit = true};
+            filter.ActionFilter.PreflopActionRows.Add(PreflopActionRows.R);
+            var rows = psd.ReportData.CashDatas.Where(x => dates.Hits(x.Date) && filter.Hits(x))
+                .GroupBy(ReportGameType.FromReportHandData).ToList();
+
+            Assert.Single(rows);
+            Assert.Equal("NL 100$, 6max", rows[0].Key.ToString());
+            Assert.Equal(2, rows[0].Count());
+            Assert.Equal(3, rows[0].Sum(x => x.AmountWon), 6);
+
+            filter.ActionFilter.PreflopActionFacing.Add(PreflopActionFacing.ThreeBet);
+            Assert.DoesNotContain(psd.ReportData.CashDatas, x => dates.Hits(x.Date) && filter.Hits(x));
         }
     }
 }

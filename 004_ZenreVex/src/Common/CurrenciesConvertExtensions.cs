@@ -21,5 +21,21 @@ namespace ZenreVex.Common
         {
             return (float)((double)amount).ConvertCurrencies(from, to);
         }
+
+        /// <summary>
+        /// The sign written before (or after, for points) an amount.
+        /// </summary>
+        public static string ToAbbreviation(this Currencies currency)
+        {
+            switch (currency)
+            {
+                case Currencies.Points:
+                    return "pts";
+                case Currencies.Yuan:
+                    return "\u00a5";
+                default:
+                    return "$";
+            }
+        }
     }
 }

@@ -19,7 +19,10 @@ namespace ZenreVex.DataModel
         [ProtoMember(4)] public long TournamentId;
         [ProtoMember(5)] public Rooms Room;
         [ProtoMember(6)] public Currencies Currency;
-        [ProtoMember(7)] public double BBAmount;
+        /// <summary>
+        /// In cents (or chips times 100), as InitialStackSize.
+        /// </summary>
+        [ProtoMember(7)] public int BBAmount;
         [ProtoMember(8)] public double BbAmountInDollarsOrChips;
         [ProtoMember(9)] public bool IsZoom;
         [ProtoMember(10)] public bool IsCap;
@@ -66,7 +69,7 @@ namespace ZenreVex.DataModel
                 TournamentId = hand.TournamentInfo?.TournamentId ?? 0,
                 Room = hand.Room,
                 Currency = hand.Currency,
-                BBAmount = hand.BBAmount,
+                BBAmount = (int)System.Math.Round(hand.BBAmount * 100),
                 BbAmountInDollarsOrChips = hand.IsTourney ? hand.BBAmount : hand.BBAmountInRelevantCurrency,
                 IsZoom = hand.IsZoom,
                 IsCap = hand.IsCap,
@@ -75,7 +78,7 @@ namespace ZenreVex.DataModel
                 IsOmaha = hand.IsOmaha,
                 TableSize = hand.TableSize,
                 InitialPlayersCount = hand.Players.Count,
-                InitialStackSize = player.InitialStacksize,
+                InitialStackSize = player.InitialStacksize * 100,
                 Position = player.Position,
                 PositionOfFirstRaiser = hand.PositionOfFirstRaiser,
                 IsInPositionFlop = player.IsInPositionFlop,

@@ -1,5 +1,4 @@
 using System;
-using ZenreVex.Common.MethodsExtension;
 using ZenreVex.DataModel;
 using ZenreVex.Database;
 using ZenreVex.Database.Entities;
@@ -19,6 +18,21 @@ namespace ZenreVex.DataView
         private TournamentInfoRepository _tournInfoRepo;
         private TimeSpan _sessionLength;
         private DateTime _lastPlayedTime;
+
+        /// <summary>
+        /// Rebuys and tournaments are looked at in tournament reports only; a condition at its
+        /// default is skipped.
+        /// </summary>
+        public ReportFilterHelper(ReportFilter reportFilter, PlayerStatisticsData playerStatsData, bool isTourney)
+        {
+            _reportFilter = reportFilter;
+            _playerStatsData = playerStatsData;
+            _searchForRebuys = isTourney;
+            _tournInfoRepo = new TournamentInfoRepository();
+            _skipSessions = reportFilter.ReportHandDataFilter.CurrentSessionLengthMinutes.IsZeroToInf;
+            _skipTournamentInfo = reportFilter.TournamentInfoFilter.HitsAllTournaments();
+            _skipRebuys = reportFilter.IsRebuysRangeDefault;
+        }
 
         public ReportFilter ReportFilter
         {

@@ -1,10 +1,8 @@
 using System;
 using ZenreVex.Common;
-using ZenreVex.Common.MethodsExtension;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 using ZenreVex.Poker.Entities;
-using ZenreVex.Serialization;
 using ProtoBuf;
 
 namespace ZenreVex.DataView
@@ -76,6 +74,21 @@ namespace ZenreVex.DataView
         public bool? HasStraddle;
 
         public static ReportHandDataFilter Default = new ReportHandDataFilter();
+
+        /// <summary>
+        /// Every range at its widest and no other condition: the filter keeps every hand.
+        /// </summary>
+        public ReportHandDataFilter()
+        {
+            FishCount = new Range(0, 10);
+            BbAmount = Range.ZeroToInf;
+            PlayersInHand = new Range(2, 10);
+            TableSize = new Range(2, 10);
+            InitialStacksize = Range.ZeroToInf;
+            MaxFishVpip = Range.ZeroTo100;
+            CurrentSessionLengthMinutes = Range.ZeroToInf;
+            ActionFilter = new ReportHandDataActionFilter();
+        }
 
         /// <summary>
         /// Every condition must pass. A false boolean flag or a zero position mask means that

@@ -25,21 +25,5 @@ namespace ZenreVex.Poker
                     return amount;
             }
         }
-
-        /// <summary>
-        /// The sign written before (or after, for points) an amount.
-        /// </summary>
-        public static string ToAbbreviation(this Currencies currency)
-        {
-            switch (currency)
-            {
-                case Currencies.Points:
-                    return "pts";
-                case Currencies.Yuan:
-                    return "\u00a5";
-                default:
-                    return "$";
-            }
-        }
     }
 }
