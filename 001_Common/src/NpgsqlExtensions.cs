@@ -72,6 +72,21 @@ namespace Common
             }
         }
 
+        /// <summary>
+        /// Stores the object (protobuf) as a large object and gives its oid.
+        /// </summary>
+        public static uint SerializeLargeObect<T>(this T obj)
+        {
+            return "SELECT lo_from_bytea(0, @data)".ExecuteQuery(dr => dr.GetFieldValue<uint>(0),
+                new NpgsqlParameter("data", obj.SerializeToBytes()))[0];
+        }
+
+        public static T DeserializeLargeObject<T>(this uint oid)
+        {
+            return "SELECT lo_get(@oid)".ExecuteQuery(dr => (byte[]) dr[0],
+                new NpgsqlParameter("oid", NpgsqlTypes.NpgsqlDbType.Oid) { Value = oid })[0].Deserialize<T>();
+        }
+
         private static NpgsqlCommand CreateCommand(NpgsqlConnection connection, string sql, NpgsqlParameter[] parameters)
         {
             var command = new NpgsqlCommand(sql, connection);

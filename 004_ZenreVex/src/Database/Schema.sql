@@ -1,12 +1,23 @@
 -- The program's database, version 1. Run once in one transaction on a new database.
 CREATE TABLE hands (
-    hand_id bigserial PRIMARY KEY,
+    hand_id serial PRIMARY KEY,
     room int NOT NULL,
     hand_number text NOT NULL,
     date_played timestamp NOT NULL,
     hand_history text NOT NULL,
     is_built boolean NOT NULL DEFAULT false,
     UNIQUE (room, hand_number)
+);
+
+-- One row a player and room: the sums of the built hands, read back by PlayersBaseStatsRepository.
+CREATE TABLE players (
+    player_id serial PRIMARY KEY,
+    nickname text NOT NULL,
+    room int NOT NULL,
+    hands int NOT NULL,
+    vpip_hands int NOT NULL,
+    pfr_hands int NOT NULL,
+    UNIQUE (nickname, room)
 );
 
 CREATE TABLE reports (
