@@ -15,6 +15,10 @@ namespace ZenreVex.ParseAndProcess
     public partial class Hand
     {
         public long GameNumber;
+        /// <summary>
+        /// The hand's id in the database once stored; statistics keep it to find the hand again.
+        /// </summary>
+        public int IdInDatabase;
         public string TableName;
         public string TableTitle;
         public IntPtr TableHwnd;
@@ -68,7 +72,7 @@ namespace ZenreVex.ParseAndProcess
         /// The bet to call preflop: the straddle when there is one, else the big blind.
         /// </summary>
         public double PreflopBigBet => HasStraddle ? Straddle : BBAmount;
-        public double BBAmountInRelevantCurrency => BBAmount.ToDollar(Currency);
+        public double BBAmountInRelevantCurrency => BBAmount.ToDollar(Currency, CurrenciesExtensions.LicenceYuanToUSDRatio);
 
         public List<PlayerInHand> Players = new List<PlayerInHand>();
         public string Heroname;
