@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using Common;
 using Common.Database;
 using Xunit;
+using ZenreVex;
+using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
 using ZenreVex.Poker;
@@ -25,12 +28,81 @@ namespace CalsaLia.Tests
         {
             ConfigDbServer.I.SetCustomServer(_server, _database);
             ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
-            Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
+            global::Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
         }
 
         public void Dispose()
         {
             PgDatabaseHelper.DropDatabase(_server, _database);
+        }
+
+        /// <summary>
+        /// The cluster that .ci/run runs: a bundled server that is already up.
+        /// </summary>
+        private void UseTheRunningClusterAsBundledServer()
+        {
+            ConfigDbServer.I.IsUsingCustomServer = false;
+            ConfigDbServer.I.BundledServerConnection = _server;
+            ConfigDbServer.I.BundledDatabaseName = _database;
+            ConfigDbServer.I.DataDirectory = "/var/lib/postgresql/calsalia-tests";
+        }
+
+        private class StatusObserver : ILoadStatusObserver
+        {
+            public readonly List<string> Statuses = new List<string>();
+            public void OnStatusChanged(string status) => Statuses.Add(status);
+            public void OnConnectionLost() { }
+            public void OnReconnected() { }
+        }
+
+        /// <summary>
+        /// The database part of Loader.LoadAsync.
+        /// </summary>
+        private static void LoadDatabase(ILoadStatusObserver observer)
+        {
+            DatabaseLoader.LoadAsync(observer).Wait();
+            if (!ConfigDbServer.I.IsUsingCustomServer)
+            {
+                if (PgDatabaseHelper.DatabaseExists(ConfigDbServer.I.DatabaseName, ConfigDbServer.I.ServerConnection)
+                    && !DatabaseService.IsBuilt(ConfigDbServer.I.ServerConnection, ConfigDbServer.I.DatabaseName))
+                    PgDatabaseHelper.DropDatabase(ConfigDbServer.I.ServerConnection, ConfigDbServer.I.DatabaseName);
+                DatabaseLoader.CreateDatabaseIfNotExists(ConfigDbServer.I.DatabaseName, ConfigDbServer.I.ServerConnection, observer).Wait();
+            }
+
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            DatabaseService.UpdateDatabase();
+        }
+
+        [Fact]
+        public void LoaderCreatesTheDatabaseOnceAndASecondRunChangesNothing()
+        {
+            UseTheRunningClusterAsBundledServer();
+            var observer = new StatusObserver();
+
+            LoadDatabase(observer);
+
+            Assert.Equal(new[] {"Creating database..."}, observer.Statuses);
+            Assert.True(DatabaseService.IsBuilt(_server, _database));
+            ImportFolderFiles();
+
+            LoadDatabase(observer);
+
+            Assert.Single(observer.Statuses);
+            Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+            Assert.Equal("1", "SELECT version FROM db_info".ExecuteInt().ToString());
+        }
+
+        [Fact]
+        public void AServerThatRefusesTheConnectionIsLeftForTheBundledServer()
+        {
+            UseTheRunningClusterAsBundledServer();
+            ConfigDbServer.I.SetCustomServer(new ServerConnection {Host = "127.0.0.1", Port = 1}, "refused");
+
+            LoadDatabase(new StatusObserver());
+
+            Assert.False(ConfigDbServer.I.IsUsingCustomServer);
+            Assert.False(new ConfigDbServer().Load().IsUsingCustomServer);
+            Assert.True(DatabaseService.IsBuilt(_server, _database));
         }
 
         private static LightImportObserver ImportFolderFiles()
@@ -46,7 +118,7 @@ namespace CalsaLia.Tests
             DatabaseService.CreateDatabase(_server, _database);
             ImportFolderFiles();
             var repository = new PlayersBaseStatsRepository();
-            Common.Workflow.RegisterInstance(repository);
+            global::Common.Workflow.RegisterInstance(repository);
 
             var observer = new BuildStatsWorkerObserver(0);
             ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, observer);
