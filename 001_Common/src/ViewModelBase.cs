@@ -23,13 +23,17 @@ namespace Common
         {
         }
 
+        /// <summary>
+        /// With a null model the view model stays empty until SetModel.
+        /// </summary>
         protected ViewModelBase(T model)
         {
             Model = model;
-            SetModel(model);
+            if (model != null)
+                SetModel(model);
         }
 
-        public T Model { get; protected set; }
+        public T Model { get; set; }
 
         public abstract void SetModel(T model);
 

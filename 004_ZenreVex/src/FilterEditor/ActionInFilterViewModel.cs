@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Model;
-using ZenreVex.Statistic;
-using CalsaLia.Resources.Localizations;
 using ZenreVex.Poker;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
@@ -27,6 +25,10 @@ namespace ZenreVex.FilterEditor
         /// rebuild the model from half-loaded fields.
         /// </summary>
         private bool isLoadingModel;
+
+        public ActionInFilterViewModel(Model.ActionInFilter model) : base(model)
+        {
+        }
 
         /// <summary>
         /// Loads every field from the model. A flag is on when its key is present in Pars, whatever

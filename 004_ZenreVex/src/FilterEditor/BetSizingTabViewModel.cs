@@ -25,6 +25,16 @@ namespace ZenreVex.FilterEditor
         #region BaseViewModel
 
         /// <summary>
+        /// The manager comes before SetModel, which hands it to the list.
+        /// </summary>
+        public BetSizingTabViewModel(Filter model, UndoRedoManager undoRedoManager)
+        {
+            UndoRedoManager = undoRedoManager;
+            Model = model;
+            SetModel(model);
+        }
+
+        /// <summary>
         /// Fill the property using the model.
         /// </summary>
         public override void SetModel(Filter model)

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -12,6 +12,19 @@ namespace ZenreVex.FilterEditor
     {
         public UndoRedoManager UndoRedoManager { get; set; }
         public event Action<FilterActionTabViewModel> Selected = delegate {  };
+
+        /// <summary>
+        /// The manager comes before SetModel, which hands it to the streets.
+        /// </summary>
+        public FilterActionTabViewModel(Filter model, UndoRedoManager undoRedoManager, bool isEditable, object parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            Parent = parent;
+            Model = model;
+            SetModel(model);
+            Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Subscribe(SelectNotNullAction);
+            Workflow.EventAggregator.GetEvent<ActionInFilterUnselected>().Subscribe(UnselectSelectedAction);
+        }
 
         public override void SetModel(Filter model)
         {

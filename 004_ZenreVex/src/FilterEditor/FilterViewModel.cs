@@ -1,6 +1,6 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using System;
 using System.Data;
@@ -11,6 +11,11 @@ namespace ZenreVex.FilterEditor
     public class FilterViewModel : ViewModelBase<Filter>
     {
         public UndoRedoManager UndoRedoManager;
+
+        public FilterViewModel(Filter model) : base(model)
+        {
+            initializeCommands();
+        }
 
         public override void SetModel(Filter model)
         {
@@ -221,7 +226,7 @@ namespace ZenreVex.FilterEditor
         public void UndoExecute()
         {
             if (SelectedTab is IUndoRedoScope)
-                if (SelectedTab.Cast<IUndoRedoScope>().UndoRedoManager.HasRedoOperations)
+                if (SelectedTab.Cast<IUndoRedoScope>().UndoRedoManager.HasUndoOperations)
                 {
                     SelectedTab.Cast<IUndoRedoScope>().UndoRedoManager.Undo();
                 }

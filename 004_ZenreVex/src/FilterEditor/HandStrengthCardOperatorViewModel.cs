@@ -23,6 +23,10 @@ namespace ZenreVex.FilterEditor
         private List<HandStrengthOperators> _availableOperators;
         private bool _isSelected;
 
+        public HandStrengthCardOperatorViewModel(HandStrengthCardOperator model) : base(model)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(HandStrengthCardOperator model)
         {

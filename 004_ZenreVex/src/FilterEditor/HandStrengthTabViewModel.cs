@@ -1,6 +1,6 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using System;
 
@@ -15,6 +15,14 @@ namespace ZenreVex.FilterEditor
         public UndoRedoManager UndoRedoManager { get; set; }
 
         public event Action<HandStrengthTabViewModel> Selected = tab => { };
+
+        public HandStrengthTabViewModel(Filter model, UndoRedoManager undoRedoManager, bool isEditable, object parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            Parent = parent;
+            Model = model;
+            SetModel(model);
+        }
 
         public override void SetModel(Filter model)
         {
@@ -63,7 +71,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 expressionPanelPanel = value;
-                RaisePropertyChanged("ExpressionPanel");
+                RaisePropertyChanged("ExpressionPanelPanel");
             }
         }
     }

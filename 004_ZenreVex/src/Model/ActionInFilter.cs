@@ -81,6 +81,13 @@ namespace ZenreVex.Model
         [ProtoMember(8)]
         public Positions? PositionsUpdated;
 
+        /// <summary>
+        /// For protobuf-net, which fills the stored members after it.
+        /// </summary>
+        private ActionInFilter() : this(ActionTypes.None, false)
+        {
+        }
+
         public ActionInFilter(ActionTypes type, bool isPlayersAction, Dictionary<ActionParameters, double> pars = null)
         {
             Pars = new Dictionary<ActionParameters, double>();

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Model
 {
@@ -14,5 +16,114 @@ namespace ZenreVex.Model
 
         [ProtoMember(3)]
         public bool IsAutoDescriptionHidden { get; set; }
+
+        /// <summary>
+        /// The streets that set a condition; a street not listed sets none.
+        /// </summary>
+        [ProtoMember(4)]
+        public List<StreetFilterOptions> Streets { get; set; } = new List<StreetFilterOptions>();
+
+        /// <summary>
+        /// One street's conditions are enough, rather than all of them.
+        /// </summary>
+        [ProtoMember(5)]
+        public bool IsStreetsOR { get; set; }
+
+        [ProtoMember(6)]
+        public bool BuildSecondDiagram { get; set; }
+
+        [ProtoMember(7)]
+        public BetSizingFilter BetSizing { get; set; } = new BetSizingFilter();
+
+        [ProtoMember(8)]
+        public HandStrengthFilter HandStregth { get; set; } = new HandStrengthFilter();
+
+        /// <summary>
+        /// The hole cards of the player, as cells of the 13x13 hand chart (row * 13 + column);
+        /// empty: any cards.
+        /// </summary>
+        [ProtoMember(9)]
+        public List<int> PreflopRange { get; set; } = new List<int>();
+
+        /// <summary>
+        /// Null when the filter sets nothing on this street.
+        /// </summary>
+        public StreetFilterOptions GetStreetOptions(Streets street)
+        {
+            return Streets.FirstOrDefault(x => x.Street == street);
+        }
+
+        public StreetFilterOptions GetOrCreateStreetOptions(Streets street)
+        {
+            var options = GetStreetOptions(street);
+            if (options == null)
+            {
+                options = new StreetFilterOptions { Street = street };
+                Streets.Add(options);
+            }
+            return options;
+        }
+
+        /// <summary>
+        /// Every action of every row on the street.
+        /// </summary>
+        public IEnumerable<ActionInFilter> GetAllActions(Streets street)
+        {
+            return GetStreetOptions(street)?.ActionRows.SelectMany(x => x.Actions) ?? Enumerable.Empty<ActionInFilter>();
+        }
+
+        /// <summary>
+        /// Per row, from the first street on, the first action that matches; null for a row
+        /// without one.
+        /// </summary>
+        public IEnumerable<ActionInFilter> GetFirstActions(System.Func<ActionInFilter, bool> predicate)
+        {
+            return Streets.OrderBy(x => x.Street).SelectMany(x => x.ActionRows).Select(x => x.Actions.FirstOrDefault(predicate));
+        }
+
+        public bool IsHandOptionsDefault()
+        {
+            return HandOptions.Count == 0;
+        }
+    }
+
+    /// <summary>
+    /// The conditions of a filter on one street: rows of actions and the street's details.
+    /// </summary>
+    [ProtoContract]
+    public class StreetFilterOptions
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public Streets Street { get; set; }
+
+        [ProtoMember(2)]
+        public List<ActionInFilterRow> ActionRows { get; set; } = new List<ActionInFilterRow>();
+
+        [ProtoMember(3)]
+        public StreetDetails StreetDetails { get; set; } = new StreetDetails();
+
+        public bool IsDefault()
+        {
+            return ActionRows.All(x => x.Actions.Count == 0) && (StreetDetails == null || StreetDetails.IsDefault());
+        }
+    }
+
+    [ProtoContract]
+    public class BetSizingFilter
+    {
+        [ProtoMember(1)]
+        public List<BetSizingOption> BetSizingOptions { get; set; } = new List<BetSizingOption>();
+    }
+
+    [ProtoContract]
+    public class HandStrengthFilter
+    {
+        [ProtoMember(1)]
+        public HandStrengthCard Card { get; set; } = new HandStrengthCard();
+
+        public bool IsDefault()
+        {
+            return Card == null || Card.IsEmpty;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using Common;
 using ProtoBuf.Meta;
 
 namespace ZenreVex.Model
@@ -6,6 +7,19 @@ namespace ZenreVex.Model
     {
         private static readonly object MetadataLocker = new object();
         private static bool _protoMetadataLoaded;
+
+        /// <summary>
+        /// Loads the stored entities and registers their repositories, and the factory of filters.
+        /// </summary>
+        public void Initialize()
+        {
+            LoadProtoMetadata();
+            Workflow.RegisterInstance(new Repository<Filter>().Load());
+            Workflow.RegisterInstance(new Repository<ExpressionStat>().Load());
+            Workflow.RegisterInstance(new Repository<HudProfile>().Load());
+            Workflow.RegisterInstance(new Repository<PopupProfile>().Load());
+            Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
+        }
 
         /// <summary>
         /// Registers the stored subtypes of MultiEntity with protobuf, so that an entity is

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Common;
 
 namespace ZenreVex.Model
@@ -27,6 +29,22 @@ namespace ZenreVex.Model
         public static bool IsValidEntityId<T>(this int id) where T : MultiEntity
         {
             return id.GetEntity<T>() != null;
+        }
+
+        /// <summary>
+        /// Stores the entity in the registered repository of its type.
+        /// </summary>
+        public static void SaveEntity<T>(this T entity) where T : MultiEntity
+        {
+            Workflow.GetOrThrow<Repository<T>>().Save(entity);
+        }
+
+        /// <summary>
+        /// The filters of these ids that exist, in order.
+        /// </summary>
+        public static IEnumerable<Filter> GetEntities(this IEnumerable<int> ids)
+        {
+            return ids.Select(x => x.GetEntity<Filter>()).Where(x => x != null);
         }
 
         public static Filter GetFilter(this int id)
