@@ -17,13 +17,26 @@ namespace ZenreVex.Model
         public int ColumnCount;
 
         [ProtoMember(3)]
-        public List<StatsTableCell> Cells;
+        public List<StatsTableCell> Cells = new List<StatsTableCell>();
 
         [ProtoMember(4)]
         public bool DisplayAsTableInHud;
 
         [ProtoMember(5)]
         public bool ShowOnHero;
+
+        public StatsTable()
+        {
+        }
+
+        /// <summary>
+        /// A table of empty text cells.
+        /// </summary>
+        public StatsTable(int columnCount, int rowCount)
+        {
+            ColumnCount = columnCount;
+            AddRows(rowCount);
+        }
 
         /// <summary>
         /// Returns true if table has cell which should be always shown

@@ -56,5 +56,23 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("StatRangesAppliedToLeftVillains", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Select a filter template.
+        /// </summary>
+        public static string SelectFilterTemplate {
+            get {
+                return ResourceManager.GetString("SelectFilterTemplate", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Set a prefix, a suffix, or a text to replace and its replacement.
+        /// </summary>
+        public static string WrongNamingRules {
+            get {
+                return ResourceManager.GetString("WrongNamingRules", resourceCulture);
+            }
+        }
     }
 }
