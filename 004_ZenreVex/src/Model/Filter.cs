@@ -18,31 +18,53 @@ namespace ZenreVex.Model
         public bool IsAutoDescriptionHidden { get; set; }
 
         /// <summary>
-        /// The streets that set a condition; a street not listed sets none.
+        /// The preflop diagram also takes the hands that were only opportunities.
         /// </summary>
         [ProtoMember(4)]
+        public bool BuildSecondDiagram { get; set; }
+
+        /// <summary>
+        /// The hand-strength groups the postflop diagram splits the hands into, by game.
+        /// </summary>
+        [ProtoMember(5)]
+        public List<int> PostflopGroupsIdsHoldem { get; set; } = new List<int>();
+
+        [ProtoMember(6)]
+        public List<int> PostflopGroupsIdsOmaha { get; set; } = new List<int>();
+
+        public List<int> GetPostflopGroupsIdsHoldem()
+        {
+            return PostflopGroupsIdsHoldem;
+        }
+
+        public List<int> GetPostflopGroupsIdsOmaha()
+        {
+            return PostflopGroupsIdsOmaha;
+        }
+
+        /// <summary>
+        /// The streets that set a condition; a street not listed sets none.
+        /// </summary>
+        [ProtoMember(7)]
         public List<StreetFilterOptions> Streets { get; set; } = new List<StreetFilterOptions>();
 
         /// <summary>
         /// One street's conditions are enough, rather than all of them.
         /// </summary>
-        [ProtoMember(5)]
+        [ProtoMember(8)]
         public bool IsStreetsOR { get; set; }
 
-        [ProtoMember(6)]
-        public bool BuildSecondDiagram { get; set; }
-
-        [ProtoMember(7)]
+        [ProtoMember(9)]
         public BetSizingFilter BetSizing { get; set; } = new BetSizingFilter();
 
-        [ProtoMember(8)]
+        [ProtoMember(10)]
         public HandStrengthFilter HandStregth { get; set; } = new HandStrengthFilter();
 
         /// <summary>
         /// The hole cards of the player, as cells of the 13x13 hand chart (row * 13 + column);
         /// empty: any cards.
         /// </summary>
-        [ProtoMember(9)]
+        [ProtoMember(11)]
         public List<int> PreflopRange { get; set; } = new List<int>();
 
         /// <summary>

@@ -47,6 +47,15 @@ namespace ZenreVex.Model
             return ids.Select(x => x.GetEntity<Filter>()).Where(x => x != null);
         }
 
+        /// <summary>
+        /// The name of the entity's file in its type's folder: its id and the type's extension,
+        /// e.g. "12.filtergroup".
+        /// </summary>
+        public static string GetFileName<T>(this T entity) where T : MultiEntity
+        {
+            return entity.Id + PathsProvider.GetExtension<T>();
+        }
+
         public static Filter GetFilter(this int id)
         {
             return id.GetEntityOrThrow<Filter>();
