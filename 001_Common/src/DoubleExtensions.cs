@@ -6,11 +6,12 @@ namespace Common
     public static class DoubleExtensions
     {
         /// <summary>
-        /// True when the two values differ by no more than inaccuracy.
+        /// True when the two values differ by no more than inaccuracy; two equal infinities are
+        /// equal.
         /// </summary>
         public static bool IsAlmostEqual(this double value, double other, double inaccuracy = 1e-5)
         {
-            return Math.Abs(value - other) <= inaccuracy;
+            return value == other || Math.Abs(value - other) <= inaccuracy;
         }
 
         /// <summary>

@@ -18,6 +18,7 @@ namespace ZenreVex.Model
             Workflow.RegisterInstance(new Repository<ExpressionStat>().Load());
             Workflow.RegisterInstance(new Repository<HudProfile>().Load());
             Workflow.RegisterInstance(new Repository<PopupProfile>().Load());
+            Workflow.RegisterInstance(new Repository<FilterGroup>().Load());
             Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
         }
 

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using Common;
+using ProtoBuf.Meta;
+using Xunit;
+using ZenreVex.FilterEditor;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    public class EditorTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly Repository<Filter> filters;
+
+        static EditorTests()
+        {
+            // ActionInFilter's description methods return WPF inlines, which do not load under
+            // Mono, so its stored members are given to protobuf-net here instead of being found by
+            // reflection over the whole type.
+            var action = RuntimeTypeModel.Default.Add(typeof(ActionInFilter), false);
+            action.Add(1, nameof(ActionInFilter.Type));
+            action.Add(2, nameof(ActionInFilter.Pars));
+            action.Add(3, nameof(ActionInFilter.IsPlayersAction));
+            action.AddField(4, nameof(ActionInFilter.PositionsDeprecated)).IsRequired = true;
+            action.Add(5, nameof(ActionInFilter.StatRanges));
+            action.Add(6, nameof(ActionInFilter.IsStatRangesAppliedToLeftVillains));
+            action.Add(7, nameof(ActionInFilter.PlayerId));
+            action.Add(8, nameof(ActionInFilter.PositionsUpdated));
+        }
+
+        public EditorTests()
+        {
+            ModelModule.LoadProtoMetadata();
+            filters = new Repository<Filter>(dir);
+            Workflow.RegisterInstance(filters);
+            Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+        }
+
+        /// <summary>
+        /// Job 1: an action with a flag and a bet-size range is added and saved through the filter's
+        /// view model and read back from the store; undo takes the action away again; a blank
+        /// name is ignored and a new one is stored at once.
+        /// </summary>
+        [Fact]
+        public void FilterEditor_SavesActionWithParameters_UndoesIt_IgnoresBlankName()
+        {
+            var filter = new Filter { Name = "3bet" };
+            filters.Save(filter);
+            var editor = new FilterViewModel(filter);
+
+            var action = editor.ActionTab.PreflopOptions.AddActionRow().AddAction(new ActionInFilter(ActionTypes.Raise, true));
+            action.IsFirstRaiseOnStreet = true;
+            action.BetSizeRange.Left = 2;
+            action.BetSizeRange.Right = 3;
+            editor.SaveExecute();
+
+            var stored = new Repository<Filter>(dir).Load().GetById(filter.Id);
+            var pars = stored.GetAllActions(Streets.Preflop).Single().Pars;
+            Assert.Equal(3, pars.Count);
+            Assert.True(pars.ContainsKey(ActionParameters.IsFirstRaiseOnStreet));
+            Assert.Equal(2, pars[ActionParameters.AmountInBBLeft]);
+            Assert.Equal(3, pars[ActionParameters.AmountInBBRight]);
+
+            editor.UndoExecute();
+            Assert.Empty(editor.GetModel().GetAllActions(Streets.Preflop));
+            editor.RedoExecute();
+            Assert.Single(editor.GetModel().GetAllActions(Streets.Preflop));
+
+            editor.Name = " ";
+            Assert.Equal("3bet", editor.Name);
+            editor.Name = "4bet";
+            Assert.Equal("4bet", new Repository<Filter>(dir).Load().GetById(filter.Id).Name);
+        }
+
+        /// <summary>
+        /// A filter of a locked pack that is not bought (no licence here) is not editable; an
+        /// unlocked one is.
+        /// </summary>
+        [Fact]
+        public void FilterEditor_BlocksLockedPackFilter()
+        {
+            Assert.True(new FilterViewModel(new Filter { Name = "pack", IsLocked = true, PackId = "7" }).IsEditingBlocked);
+            Assert.False(new FilterViewModel(new Filter { Name = "own" }).IsEditingBlocked);
+        }
+
+        /// <summary>
+        /// Job 4: a table made by the editor gets its cells, and AddRows adds a row of them.
+        /// </summary>
+        [Fact]
+        public void StatsTable_NewTableGetsCells()
+        {
+            var table = new StatsTable(2, 1);
+            table.AddRows(2);
+            Assert.Equal(3, table.RowCount);
+            Assert.Equal(6, table.Cells.Count);
+            Assert.NotNull(table.GetCell(1, 2).TextContent);
+        }
+    }
+}
