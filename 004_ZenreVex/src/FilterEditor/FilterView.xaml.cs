@@ -1,4 +1,5 @@
 using ZenreVex.Common;
+using ZenreVex.Config;
 using System;
 using System.Linq;
 using System.Windows;
@@ -13,6 +14,16 @@ namespace ZenreVex.FilterEditor
     public partial class FilterView : UserControl
     {
         public double SidePanelsDefaultWidth;
+
+        /// <summary>
+        /// The action details panel starts at the width the user left it.
+        /// </summary>
+        public FilterView()
+        {
+            InitializeComponent();
+            SidePanelsDefaultWidth = ConfigFilterEditorWindow.DefaultActionDetailsPanelWidth;
+            ActionDetailsView.Width = ConfigFilterEditorWindow.I.ActionDetailsPanelWidth;
+        }
 
         private void ActionDetailsView_DragDelta(object sender, DragDeltaEventArgs e)
         {
