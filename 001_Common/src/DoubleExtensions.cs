@@ -54,6 +54,11 @@ namespace Common
             return value < -1e-5;
         }
 
+        public static double Abs(this double value)
+        {
+            return Math.Abs(value);
+        }
+
         public static double Rounded(this double value, int digits)
         {
             return Math.Round(value, digits);

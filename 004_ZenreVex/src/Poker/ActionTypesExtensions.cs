@@ -27,6 +27,14 @@ namespace ZenreVex.Poker
         /// <summary>
         /// The name with an "s", e.g. "Raises".
         /// </summary>
+        /// <summary>
+        /// The action's full name, e.g. "Raise"; the replayer shows it at the seat that acted.
+        /// </summary>
+        public static string ToLongAbbr(this ActionTypes type)
+        {
+            return type.ToString();
+        }
+
         public static string ToLongAbbrWithS(this ActionTypes type)
         {
             return type + "s";

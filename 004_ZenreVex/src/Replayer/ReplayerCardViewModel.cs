@@ -1,6 +1,6 @@
 namespace ZenreVex.Replayer
 {
-using Common;
+using global::Common;
 
 using ZenreVex.Poker;
 

@@ -24,6 +24,11 @@ namespace ZenreVex.Replayer
         public int ChipsFromPotAtSdAnimDelayMs = 2500;
         public int LastActionShowDurationMs { get { return 200; } }
 
+        public ReplayerSeatView()
+        {
+            InitializeComponent();
+        }
+
         private ReplayerSeatViewModel _viewModel;
         public ReplayerSeatViewModel ViewModel
         {
