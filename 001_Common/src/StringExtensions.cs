@@ -21,15 +21,6 @@ namespace Common
             return int.Parse(str.Trim(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        /// <summary>
-        /// The string with every occurrence of part taken out, e.g. "Blue\\" without "\\" gives
-        /// "Blue".
-        /// </summary>
-        public static string Remove(this string str, string part)
-        {
-            return str.Replace(part, string.Empty);
-        }
-
         public static int CountOf(this string str, char ch)
         {
             var count = 0;

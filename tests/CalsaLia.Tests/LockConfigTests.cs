@@ -10,7 +10,6 @@ using ZenreVex.Model;
 
 namespace CalsaLia.Tests
 {
-    [Collection("Working directory")]
     public class LockConfigTests
     {
         /// <summary>

@@ -10,7 +10,6 @@ namespace CalsaLia.Tests
     /// Settings pages: each edits its Config object, which saves to Config\(type).cfg under the
     /// working directory.
     /// </summary>
-    [Collection("Working directory")]
     public class SettingsTests
     {
         /// <summary>
