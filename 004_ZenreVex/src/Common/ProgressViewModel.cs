@@ -17,6 +17,21 @@ namespace ZenreVex.Common {
         private bool isWorking;
         private DispatcherTimer dTimer;
 
+        /// <summary>
+        /// While the provider's operation runs, its figures are copied every TIMER_INTERVAL ms, and
+        /// once more when it completes.
+        /// </summary>
+        public ProgressViewModel(IProgressProvider progressProvider) {
+            IProgressProvider = progressProvider;
+            dTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(TIMER_INTERVAL) };
+            dTimer.Tick += (sender, args) => BackgroundWorker_OnProgressChanged();
+            progressProvider.Started += Start;
+            progressProvider.Completed += () => {
+                BackgroundWorker_OnProgressChanged();
+                Stop();
+            };
+        }
+
         public IProgressProvider IProgressProvider {
             get { return iProgressProvider; }
             set { iProgressProvider = value; }
