@@ -50,5 +50,31 @@ namespace CalsaLia.Tests
             reopened.SetModel(loaded);
             Assert.Equal(6.25, reopened.USDToYuanRatio, 10);
         });
+        /// <summary>
+        /// A game type's kinds exclude each other within their groups (variant, limit, cash or
+        /// tournament); the page writes back exactly the flags it holds, with room and ranges.
+        /// </summary>
+        [Fact]
+        public void GameTypePage_KeepsOneKindPerGroupAndWritesItBack()
+        {
+            var page = new GameTypeViewModel();
+            page.SetModel(new GameType {IsHoldem = true, IsLimit = true, IsCash = true, PlayersInHandRange = new ZenreVex.Range(2, 6), TableSizeRange = new ZenreVex.Range(2, 9), BBAmountRange = ZenreVex.Range.ZeroToInf, AnteRange = ZenreVex.Range.ZeroToInf, Room = Rooms.PokerStars});
+
+            page.IsNoLimit = true;
+            page.IsOmaha = true;
+            page.IsTourney = true;
+            Assert.False(page.IsLimit);
+            Assert.False(page.IsHoldem);
+            Assert.False(page.IsCash);
+
+            page.IsNoLimitOrPotLimit = true;
+            Assert.False(page.IsNoLimit);
+
+            GameType saved = page.GetModel(new GameType());
+            Assert.True(saved.IsOmaha && saved.IsTourney && saved.IsNoLimitOrPotLimit);
+            Assert.False(saved.IsHoldem || saved.IsCash || saved.IsLimit || saved.IsNoLimit);
+            Assert.Equal(6, saved.PlayersInHandRange.Right);
+            Assert.Equal(Rooms.PokerStars, saved.Room);
+        }
     }
 }

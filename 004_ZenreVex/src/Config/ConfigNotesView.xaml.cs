@@ -1,5 +1,4 @@
 using ZenreVex.Common;
-using ZenreVex.Common.Controls;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -10,5 +9,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigNotesView : UserControl
     {
+        public ConfigNotesView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.Common;
 using System.Collections.Generic;
-using ZenreVex.Common.Extensions;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Config
