@@ -91,23 +91,103 @@ namespace CalsaLia.Tests
 
         private static SCGameRoomStateChange State(HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats) => State(100, handState, street, board, seats);
 
-        private static SCGameRoomStateChange State(long gameNumber, HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats)
+        private static SCGameRoomStateChange State(long gameNumber, HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats) =>
+            State(new TableInfo {TableId = 5, TableSize = 3, SmallBlind = 1, BigBlind = 2}, gameNumber, handState, street, board, seats);
+
+        /// <summary>
+        /// Seats in seat order, named A, B, C, D; A is the button and the user the states are sent
+        /// to, B the small blind, C the big blind.
+        /// </summary>
+        private static SCGameRoomStateChange State(TableInfo table, long gameNumber, HandStates handState, Street street, string board, params (UserGameStates state, long bet, long stack)[] seats)
         {
-            var roles = new[] {(UserGameRoles) 0, UserGameRoles.ER_SB, UserGameRoles.ER_BB};
+            var roles = new[] {(UserGameRoles) 0, UserGameRoles.ER_SB, UserGameRoles.ER_BB, (UserGameRoles) 0};
             return new SCGameRoomStateChange
             {
                 Uuid = 10,
                 HandStateInfo = new HandStateInfo
                 {
                     HandState = handState, FullGameNumber = gameNumber, Street = street, Board = board,
-                    TableInfo = new TableInfo {TableId = 5, TableSize = 3, SmallBlind = 1, BigBlind = 2},
+                    TableInfo = table,
                     PlayerHandStateInfos = seats.Select((x, i) => new PMPlayerHandStateInfo
                     {
-                        UserInfo = new UserInfo {Uuid = 10 + i, SShowID = "ABC".Substring(i, 1)},
+                        UserInfo = new UserInfo {Uuid = 10 + i, SShowID = "ABCD".Substring(i, 1)},
                         IsDealer = i == 0, EGameRoles = roles[i], GameState = x.state, BetAmount = x.bet, LRemainStacks = x.stack
                     }).ToList()
                 }
             };
+        }
+
+        /// <summary>
+        /// Blinds 5/10, stacks 1000: D opens to 30, A (button) calls, B (SB) folds, C (BB) calls; on
+        /// the flop C checks, D bets 60, A calls, C folds; on the turn D bets 150 and A calls; the
+        /// river is checked through and A's aces beat D's kings for the pot of 515. Then come the
+        /// end-of-hand state and the next hand's start.
+        /// </summary>
+        private static SCGameRoomStateChange[] WholeHand(long tableId)
+        {
+            const UserGameStates none = UserGameStates.invalid, bet = UserGameStates.Bet, call = UserGameStates.Call, check = UserGameStates.Check, fold = UserGameStates.Fold;
+            var table = new TableInfo {TableId = tableId, TableSize = 4, SmallBlind = 5, BigBlind = 10};
+            SCGameRoomStateChange state(HandStates h, Street street, string board, params (UserGameStates, long, long)[] seats) => State(table, 200, h, street, board, seats);
+            const string flop = "2c7d9h", turn = flop + "Js", river = turn + "3s";
+            var states = new[]
+            {
+                state(HandStates.GameStart, Street.Preflop, null, (none, 0, 1000), (none, 5, 995), (none, 10, 990), (none, 0, 1000)),
+                state(HandStates.Bet, Street.Preflop, null, (none, 0, 1000), (none, 5, 995), (none, 10, 990), (bet, 30, 970)),
+                state(HandStates.Bet, Street.Preflop, null, (call, 30, 970), (none, 5, 995), (none, 10, 990), (bet, 30, 970)),
+                state(HandStates.Bet, Street.Preflop, null, (call, 30, 970), (fold, 5, 995), (none, 10, 990), (bet, 30, 970)),
+                state(HandStates.Bet, Street.Preflop, null, (call, 30, 970), (fold, 5, 995), (call, 30, 970), (bet, 30, 970)),
+                state(HandStates.Bet, Street.Flop, flop, (none, 0, 970), (fold, 0, 995), (none, 0, 970), (none, 0, 970)),
+                state(HandStates.Bet, Street.Flop, flop, (none, 0, 970), (fold, 0, 995), (check, 0, 970), (none, 0, 970)),
+                state(HandStates.Bet, Street.Flop, flop, (none, 0, 970), (fold, 0, 995), (check, 0, 970), (bet, 60, 910)),
+                state(HandStates.Bet, Street.Flop, flop, (call, 60, 910), (fold, 0, 995), (check, 0, 970), (bet, 60, 910)),
+                state(HandStates.Bet, Street.Flop, flop, (call, 60, 910), (fold, 0, 995), (fold, 0, 970), (bet, 60, 910)),
+                state(HandStates.Bet, Street.Turn, turn, (none, 0, 910), (fold, 0, 995), (fold, 0, 970), (none, 0, 910)),
+                state(HandStates.Bet, Street.Turn, turn, (none, 0, 910), (fold, 0, 995), (fold, 0, 970), (bet, 150, 760)),
+                state(HandStates.Bet, Street.Turn, turn, (call, 150, 760), (fold, 0, 995), (fold, 0, 970), (bet, 150, 760)),
+                state(HandStates.Bet, Street.River, river, (none, 0, 760), (fold, 0, 995), (fold, 0, 970), (none, 0, 760)),
+                state(HandStates.Bet, Street.River, river, (none, 0, 760), (fold, 0, 995), (fold, 0, 970), (check, 0, 760)),
+                state(HandStates.Bet, Street.River, river, (check, 0, 760), (fold, 0, 995), (fold, 0, 970), (check, 0, 760)),
+                state(HandStates.PlayerWin, Street.River, river, (check, 0, 1275), (fold, 0, 995), (fold, 0, 970), (check, 0, 760)),
+                state(HandStates.EndOfHand, Street.River, river, (check, 0, 1275), (fold, 0, 995), (fold, 0, 970), (check, 0, 760)),
+                State(table, 201, HandStates.GameStart, Street.Preflop, null, (none, 0, 1275), (none, 5, 990), (none, 10, 960), (none, 0, 760))
+            };
+            states[16].HandStateInfo.StGameResultInfo = new GameResultInfo
+            {
+                StGamePotResultInfo = new[] {new GamePotResultInfo {StUserWiner = new[] {new UserInfo {SShowID = "A"}}, LUserPots = new long[] {515}}}
+            };
+            foreach (var end in states.Skip(16).Take(2))
+            {
+                end.HandStateInfo.PlayerHandStateInfos[0].PoketCards = "AhAd";
+                end.HandStateInfo.PlayerHandStateInfos[3].PoketCards = "KcKd";
+            }
+            return states;
+        }
+
+        private static string Actions(Hand hand) => string.Join(", ", hand.GetAllActions().Select(x => $"{x.Street} {x.Nickname} {x.Type} {x.Amount}"));
+
+        private const string WholeHandActions = "Preflop D Raise 30, Preflop A Call 30, Preflop B Fold 0, Preflop C Call 20, Flop C Check 0, Flop D Bet 60, Flop A Call 60, Flop C Fold 0, "
+            + "Turn D Bet 150, Turn A Call 150, River D Check 0, River A Check 0";
+
+        /// <summary>
+        /// ZenreVex follows the hand through the frames of each state; 002's converter reads the
+        /// same states as live actions. Both read a state's call and bet alike and give the hand
+        /// played, once.
+        /// </summary>
+        [Fact]
+        public void TheTableStatesOfAHandGiveTheSameHandThroughEitherConverter()
+        {
+            var states = WholeHand(5);
+            var flowManager = new PokerMasterGameFlowManager();
+            var completed = states.Take(17).SelectMany(x => flowManager.HandleSCState(x).ToList()).Where(x => x.IsHandCompleted).Select(x => x.Hand).ToList();
+            var live = CalsaLia.PokerMasterCore.PMHandLiveActionConverter.Convert(states.Take(18).ToList(), null);
+            Hand converted = new LiveActionsToHandConverter().Convert(new LiveHandActions {StartHandLive = (StartHandLive) live[0], Actions = live.Skip(1).ToList()});
+
+            foreach (Hand hand in new[] {completed.Single(), converted})
+            {
+                Assert.Equal(WholeHandActions, Actions(hand));
+                Assert.Equal(515, hand.FinalPotSize);
+                Assert.Equal(275, hand.FindPlayer("A").AmountWonInHand);
+            }
         }
 
         /// <summary>
@@ -117,9 +197,7 @@ namespace CalsaLia.Tests
         [Fact]
         public void PokerMasterTableStatesBecomeTheHand()
         {
-            const UserGameStates none = UserGameStates.invalid, bet = UserGameStates.Bet, check = UserGameStates.Check, fold = UserGameStates.Fold;
-            // A state the frame converter reads no action from: the action is told by the bets.
-            const UserGameStates chipsIn = (UserGameStates) 8;
+            const UserGameStates none = UserGameStates.invalid, bet = UserGameStates.Bet, call = UserGameStates.Call, check = UserGameStates.Check, fold = UserGameStates.Fold;
             var result = State(HandStates.PlayerWin, Street.Flop, "AhKd2c", (fold, 0, 100), (fold, 0, 98), (bet, 2, 102));
             result.HandStateInfo.StGameResultInfo = new GameResultInfo
             {
@@ -129,8 +207,8 @@ namespace CalsaLia.Tests
             {
                 State(HandStates.GameStart, Street.Preflop, null, (none, 0, 100), (none, 1, 99), (none, 2, 98)),
                 State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (none, 1, 99), (none, 2, 98)),
-                State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (chipsIn, 2, 98), (none, 2, 98)),
-                State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (chipsIn, 2, 98), (check, 2, 98)),
+                State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (call, 2, 98), (none, 2, 98)),
+                State(HandStates.Bet, Street.Preflop, null, (fold, 0, 100), (call, 2, 98), (check, 2, 98)),
                 State(HandStates.Bet, Street.Flop, "AhKd2c", (fold, 0, 100), (none, 0, 98), (none, 0, 98)),
                 State(HandStates.Bet, Street.Flop, "AhKd2c", (fold, 0, 100), (check, 0, 98), (none, 0, 98)),
                 State(HandStates.Bet, Street.Flop, "AhKd2c", (fold, 0, 100), (check, 0, 98), (bet, 2, 96)),

@@ -65,7 +65,7 @@ namespace CalsaLia.Tests
         [Fact]
         public void TableStatesOfAHandBecomeItsStartActionsDealsAndSummary()
         {
-            const UserGameStates none = UserGameStates.invalid, bet = UserGameStates.Bet, check = UserGameStates.Check, fold = UserGameStates.Fold;
+            const UserGameStates none = UserGameStates.invalid, bet = UserGameStates.Bet, call = UserGameStates.Call, check = UserGameStates.Check, fold = UserGameStates.Fold;
             var result = State(HandStates.ROOM_GAME_STATE_Result, Street.Flop, "AhKd2c", (bet, 4), (fold, 0), (fold, 0));
             result.HandStateInfo.StGameResultInfo = new GameResultInfo {
                 StGamePotResultInfo = new[] { new GamePotResultInfo { StUserWiner = new[] { new UserInfo { SShowID = "A" } }, LUserPots = new long[] { 17 } } }
@@ -74,7 +74,7 @@ namespace CalsaLia.Tests
                 State(HandStates.ROOM_GAME_STATE_GameStart, Street.Preflop, null, (none, 0), (none, 1), (none, 2)),
                 State(HandStates.Bet, Street.Preflop, null, (bet, 6), (none, 1), (none, 2)),
                 State(HandStates.Bet, Street.Preflop, null, (bet, 6), (fold, 1), (none, 2)),
-                State(HandStates.Bet, Street.Preflop, null, (bet, 6), (fold, 1), (bet, 6)),
+                State(HandStates.Bet, Street.Preflop, null, (bet, 6), (fold, 1), (call, 6)),
                 State(HandStates.Bet, Street.Flop, "AhKd2c", (none, 0), (fold, 0), (none, 0)),
                 State(HandStates.Bet, Street.Flop, "AhKd2c", (none, 0), (fold, 0), (check, 0)),
                 State(HandStates.Bet, Street.Flop, "AhKd2c", (bet, 4), (fold, 0), (check, 0)),

@@ -22,7 +22,9 @@ namespace CalsaLia.PokerMasterCore.Packets
         }
 
         /// <summary>
-        /// An all-in is taken for a raise; states that are no action give null.
+        /// Bet puts in more than the others, so it is a raise (after preflop it may be the street's
+        /// first bet: ZenreVex's frame converter leaves that open and the amounts settle it); Call
+        /// is a call. An all-in is taken for a raise; states that are no action give null.
         /// </summary>
         public static ActionType? ToAction(this UserGameStates state)
         {
@@ -31,7 +33,9 @@ namespace CalsaLia.PokerMasterCore.Packets
                 case UserGameStates.Check:
                     return ActionType.Check;
                 case UserGameStates.Bet:
-                    return ActionType.Bet;
+                    return ActionType.Raise;
+                case UserGameStates.Call:
+                    return ActionType.Call;
                 case UserGameStates.AllIn:
                     return ActionType.Raise;
                 case UserGameStates.Fold:

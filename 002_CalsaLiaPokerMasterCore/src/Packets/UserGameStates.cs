@@ -9,6 +9,7 @@ namespace CalsaLia.PokerMasterCore.Packets
         Check = 4,
         Bet = 5,
         AllIn = 6,
-        Fold = 7
+        Fold = 7,
+        Call = 8
     }
 }

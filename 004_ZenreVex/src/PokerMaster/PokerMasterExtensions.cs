@@ -61,6 +61,7 @@ namespace ZenreVex.PokerMaster
             {
                 case UserGameStates.Check:
                 case UserGameStates.Bet:
+                case UserGameStates.Call:
                 case UserGameStates.AllIn:
                 case UserGameStates.Fold:
                     var action = scPlayerState.GameState.ToAction();
