@@ -178,7 +178,7 @@ namespace CalsaLia.Tests
         {
             var states = WholeHand(5);
             var flowManager = new PokerMasterGameFlowManager();
-            var completed = states.Take(17).SelectMany(x => flowManager.HandleSCState(x).ToList()).Where(x => x.IsHandCompleted).Select(x => x.Hand).ToList();
+            var completed = states.SelectMany(x => flowManager.HandleSCState(x).ToList()).Where(x => x.IsHandCompleted).Select(x => x.Hand).ToList();
             var live = CalsaLia.PokerMasterCore.PMHandLiveActionConverter.Convert(states.Take(18).ToList(), null);
             Hand converted = new LiveActionsToHandConverter().Convert(new LiveHandActions {StartHandLive = (StartHandLive) live[0], Actions = live.Skip(1).ToList()});
 

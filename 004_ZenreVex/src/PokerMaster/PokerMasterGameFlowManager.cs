@@ -45,6 +45,14 @@ namespace ZenreVex.PokerMaster
         {
             lock (_lock)
             {
+                // A state that comes after its hand was finished and left the cache (the table
+                // still shows that game) opens no new hand.
+                var gameKey = GameFlowKey.FromScState(scState);
+                if (_gameTableKey.GetValue(GameFlowKey2.FromScState(scState)).Equals(gameKey) && !_converters.ContainsKey(gameKey))
+                {
+                    yield break;
+                }
+
                 // Every message is stored, even ones that produce no hand frame.
                 _processedMessages.AddOrAddToList(GameFlowKey.FromScState(scState), scState);
 
