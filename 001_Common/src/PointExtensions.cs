@@ -9,6 +9,11 @@ namespace Common
             return new Point(p.X + dx, p.Y + dy);
         }
 
+        public static Point Scale(this Point p, double scaleX, double scaleY)
+        {
+            return new Point(p.X * scaleX, p.Y * scaleY);
+        }
+
         public static Point Shift(this Point p, Point delta)
         {
             return p.Shift(delta.X, delta.Y);

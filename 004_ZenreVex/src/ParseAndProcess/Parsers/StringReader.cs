@@ -49,6 +49,78 @@ namespace ZenreVex.ParseAndProcess.Parsers
             return result;
         }
 
+        /// <summary>
+        /// The character at the cursor; '\0' past the end.
+        /// </summary>
+        public char Current => Position >= 0 && Position < Stroke.Length ? Stroke[Position] : '\0';
+
+        public StringReader SkipTo(int index)
+        {
+            Position = index;
+            return this;
+        }
+
+        /// <summary>
+        /// Moves the cursor past the next occurrence of marker, or to the end when there is none.
+        /// </summary>
+        public StringReader SkipAfter(string marker)
+        {
+            int index = Stroke.IndexOf(marker, Position, StringComparison.Ordinal);
+            Position = index < 0 ? Stroke.Length : index + marker.Length;
+            return this;
+        }
+
+        /// <summary>
+        /// Whether the text at the cursor starts with marker; the cursor stays.
+        /// </summary>
+        public bool Next(string marker)
+        {
+            return string.CompareOrdinal(Stroke, Position, marker, 0, marker.Length) == 0;
+        }
+
+        /// <summary>
+        /// Calls action when marker occurs from the cursor on (case matters); the cursor stays.
+        /// </summary>
+        public StringReader On(string marker, Action<StringReader> action)
+        {
+            if (Stroke.IndexOf(marker, Position, StringComparison.Ordinal) >= 0)
+                action(this);
+            return this;
+        }
+
+        /// <summary>
+        /// The text from the cursor up to (not including) the next ch, the cursor left on ch; null
+        /// and the cursor unmoved when there is no ch.
+        /// </summary>
+        public string ReadUntil(char ch)
+        {
+            int index = Stroke.IndexOf(ch, Position);
+            return index < 0 ? null : ReadUntil(index);
+        }
+
+        /// <summary>
+        /// As ReadUntil(ch), handing the text to action when there is one.
+        /// </summary>
+        public StringReader ReadUntil(char ch, Action<string> action)
+        {
+            string text = ReadUntil(ch);
+            if (text != null)
+                action(text);
+            return this;
+        }
+
+        /// <summary>
+        /// The number written at the cursor; null when no digit stands there, or an exception
+        /// unless nullIfNone.
+        /// </summary>
+        public int? ReadIntFromCurrent(bool nullIfNone)
+        {
+            int? result = Position < Stroke.Length ? ReadInt() : null;
+            if (result == null && !nullIfNone)
+                throw new FormatException("No number at " + Position + " in '" + Stroke + "'");
+            return result;
+        }
+
         private string ReadWhile(Func<char, bool> predicate)
         {
             int start = Position;
