@@ -13,6 +13,14 @@ namespace Common
             return str.Substring(0, str.Length - 1);
         }
 
+        /// <summary>
+        /// The string read as a whole number, e.g. "8080" gives 8080; other text throws.
+        /// </summary>
+        public static int ToInt(this string str)
+        {
+            return int.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public static int CountOf(this string str, char ch)
         {
             var count = 0;
@@ -21,6 +29,17 @@ namespace Common
                     count++;
 
             return count;
+        }
+
+        /// <summary>
+        /// The string with every character that a file name may not hold replaced by '_'.
+        /// </summary>
+        public static string ReplaceRestrictedCharsInFileName(this string str)
+        {
+            foreach (var c in System.IO.Path.GetInvalidFileNameChars())
+                str = str.Replace(c, '_');
+
+            return str;
         }
 
         public static string RemoveSpaces(this string str)
@@ -43,14 +62,6 @@ namespace Common
             }
 
             return result.ToString();
-        }
-
-        /// <summary>
-        /// The number the whole string holds, invariant culture; throws when it holds none.
-        /// </summary>
-        public static int ToInt(this string str)
-        {
-            return int.Parse(str.Trim(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

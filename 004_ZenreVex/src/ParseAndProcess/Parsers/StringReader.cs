@@ -89,16 +89,6 @@ namespace ZenreVex.ParseAndProcess.Parsers
         }
 
         /// <summary>
-        /// The text from the cursor up to (not including) the next ch, the cursor left on ch; null
-        /// and the cursor unmoved when there is no ch.
-        /// </summary>
-        public string ReadUntil(char ch)
-        {
-            int index = Stroke.IndexOf(ch, Position);
-            return index < 0 ? null : ReadUntil(index);
-        }
-
-        /// <summary>
         /// As ReadUntil(ch), handing the text to action when there is one.
         /// </summary>
         public StringReader ReadUntil(char ch, Action<string> action)
@@ -106,6 +96,22 @@ namespace ZenreVex.ParseAndProcess.Parsers
             string text = ReadUntil(ch);
             if (text != null)
                 action(text);
+            return this;
+        }
+
+        /// <summary>
+        /// The text from the cursor up to (not including) the next ch; null, with the cursor left
+        /// where it was, when no ch follows.
+        /// </summary>
+        public string ReadUntil(char ch)
+        {
+            int index = Position < Stroke.Length ? Stroke.IndexOf(ch, Position) : -1;
+            return index < 0 ? null : ReadUntil(index);
+        }
+
+        public StringReader SkipSpaces()
+        {
+            ReadWhile(char.IsWhiteSpace);
             return this;
         }
 
@@ -119,6 +125,14 @@ namespace ZenreVex.ParseAndProcess.Parsers
             if (result == null && !nullIfNone)
                 throw new FormatException("No number at " + Position + " in '" + Stroke + "'");
             return result;
+        }
+
+        /// <summary>
+        /// The rest of the text; null when the cursor is at or past the end.
+        /// </summary>
+        public string ReadToEnd()
+        {
+            return Position < Stroke.Length ? ReadUntil(Stroke.Length) : null;
         }
 
         private string ReadWhile(Func<char, bool> predicate)
