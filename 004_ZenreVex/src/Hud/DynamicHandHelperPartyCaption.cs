@@ -23,6 +23,12 @@ namespace ZenreVex.Hud
         private ExpirableHashSet<long> startupDynamicHands = new ExpirableHashSet<long>(10000);
         private IRegHelper regHelper;
 
+        public DynamicHandHelperPartyCaption(IHeronameProvider heronameProvider, IRegHelper regHelper)
+        {
+            this.heronameProvider = heronameProvider;
+            this.regHelper = regHelper;
+        }
+
         /// <summary>
         /// Everything, including the startup-hand set, runs under one lock. Any parse failure is
         /// logged and yields null.
