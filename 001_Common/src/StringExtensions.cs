@@ -18,7 +18,7 @@ namespace Common
         /// </summary>
         public static int ToInt(this string str)
         {
-            return int.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+            return int.Parse(str.Trim(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static int CountOf(this string str, char ch)
