@@ -13,5 +13,12 @@ namespace ClientServerCommon
             using (var encryptor = aes.CreateEncryptor(key, iv))
                 return encryptor.TransformFinalBlock(data, 0, data.Length);
         }
+
+        public static byte[] Decrypt(byte[] data, byte[] key, byte[] iv)
+        {
+            using (var aes = Aes.Create())
+            using (var decryptor = aes.CreateDecryptor(key, iv))
+                return decryptor.TransformFinalBlock(data, 0, data.Length);
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace ZenreVex.Model
     /// The HUD shown at the tables: its layout is a popup.
     /// </summary>
     [ProtoContract]
-    public class HudProfile : MultiEntity
+    public class HudProfile : MultiEntity, IRemovableIfNotPurchased
     {
         [ProtoMember(1)]
         public Popup Popup { get; set; }

@@ -6,7 +6,7 @@ namespace ZenreVex.Model
     /// A statistics popup opened from the HUD.
     /// </summary>
     [ProtoContract]
-    public class PopupProfile : MultiEntity
+    public class PopupProfile : MultiEntity, IRemovableIfNotPurchased
     {
         [ProtoMember(1)]
         public Popup Popup { get; set; }
