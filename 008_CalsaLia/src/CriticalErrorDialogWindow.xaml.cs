@@ -1,0 +1,10 @@
+namespace CalsaLia
+{
+    public partial class CriticalErrorDialogWindow
+    {
+        public CriticalErrorDialogWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
