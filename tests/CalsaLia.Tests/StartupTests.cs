@@ -7,9 +7,6 @@ using Xunit;
 using ZenreVex;
 using ZenreVex.Model;
 
-// Tests change the working directory, where the program keeps its files: one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace CalsaLia.Tests
 {
     public class StartupTests
