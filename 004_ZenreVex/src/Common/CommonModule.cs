@@ -1,0 +1,16 @@
+using Common;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Registers the program's dialogs, which its view models get from Workflow.
+    /// </summary>
+    public class CommonModule
+    {
+        public void Initialize()
+        {
+            Workflow.RegisterInstance<IMessageDialogService>(new MessageBoxDialogService());
+            Workflow.RegisterInstance<IFileDialogs>(new FileDialogs());
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Windows;
+using Common;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// The program's questions and messages to the user.
+    /// </summary>
+    public interface IMessageDialogService
+    {
+        void ShowOkDialog(string message);
+
+        /// <summary>
+        /// isError shows the question as an error rather than a warning.
+        /// </summary>
+        MessageBoxResult ShowYesNoCancelDialog(string message, bool isError);
+    }
+
+    /// <summary>
+    /// Asks through message boxes, on the UI thread whatever thread asks.
+    /// </summary>
+    public class MessageBoxDialogService : IMessageDialogService
+    {
+        public void ShowOkDialog(string message)
+        {
+            DispatcherHelper.Invoke(() => MessageBox.Show(message, "CalsaLia", MessageBoxButton.OK));
+        }
+
+        public MessageBoxResult ShowYesNoCancelDialog(string message, bool isError)
+        {
+            var result = MessageBoxResult.Cancel;
+            DispatcherHelper.Invoke(() => result = MessageBox.Show(message, "CalsaLia", MessageBoxButton.YesNoCancel, isError ? MessageBoxImage.Error : MessageBoxImage.Warning));
+            return result;
+        }
+    }
+}
