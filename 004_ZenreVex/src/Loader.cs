@@ -11,7 +11,6 @@ using ZenreVex.Common.Providers;
 using ZenreVex.Database;
 using ZenreVex.Live;
 using ZenreVex.Model;
-using ZenreVex.Model.Databases;
 using ZenreVex.PokerMaster;
 using ZenreVex.Telemetry;
 using ZenreVex.Upgrade;
@@ -202,7 +201,7 @@ namespace ZenreVex {
         public static void ComponentLoad() {
             LogSessions.Enable();
             LogSessions.OnStart();
-            new CommonModule().Initialize();
+            new global::Common.CommonModule().Initialize();
             if (!PgBundledServerHelper.IsServerActive(ConfigDbServer.I.DataDirectory, LogSessions.Database)) {
                 PgBundledServerHelper.StartServer(ConfigDbServer.I.DataDirectory, ConfigDbServer.I.BundledServerConnection.Port);
             }

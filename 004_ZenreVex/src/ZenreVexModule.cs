@@ -4,7 +4,6 @@ using Common;
 using HudBase;
 using ZenreVex.Common;
 using ZenreVex.Database;
-using ZenreVex.Database.Services;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;

@@ -1,11 +1,18 @@
+extern alias stub;
+
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using ClientServerCommon;
 using Common;
 using LockConfig;
 using Xunit;
 using ZenreVex;
+using ZenreVex.Common;
 using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
 
 namespace CalsaLia.Tests
 {
@@ -99,6 +106,70 @@ namespace CalsaLia.Tests
             {
                 Environment.CurrentDirectory = oldDir;
                 Directory.Delete(root, true);
+            }
+        }
+    
+        private class RecordingObserver : ILoadStatusObserver
+        {
+            public readonly List<string> Events = new List<string>();
+
+            public void OnStatusChanged(string status)
+            {
+                lock (Events) Events.Add(status);
+            }
+
+            public void OnConnectionLost()
+            {
+                lock (Events) Events.Add("lost");
+            }
+
+            public void OnReconnected()
+            {
+                lock (Events) Events.Add("reconnected");
+            }
+        }
+
+        /// <summary>
+        /// The loader's exchange with the licence server, the stand-in started late: the observer
+        /// is told the connection is lost and back; the version is current; trial, licence and
+        /// PokerMaster licence are refused, so the licence covers no hand.
+        /// </summary>
+        [Fact]
+        public async Task LicenceServer_StartedLate_ReconnectsAndGrantsNothing()
+        {
+            new LicenseModule().Initialize();
+            var sender = Workflow.Get<EncryptedMessageSender>();
+            var observer = new RecordingObserver();
+            var server = new stub::LicenseServer.LicenseServer(ConfigServer.I.Port);
+
+            var connecting = sender.RequestKeyUntilConnectedAsync(observer);
+            for (var i = 0; i < 100 && !observer.Events.Contains("lost"); i++)
+                await Task.Delay(100);
+            server.Start();
+            try
+            {
+                await connecting;
+                var version = await sender.RequestUntilConnectedAsync(new VersionInfoRequest { CurrentClientVersion = VersionProvider.VersionString.ToString() }, observer);
+                var trial = await sender.RequestUntilConnectedAsync(new TrialInfoRequest(), observer);
+                var licence = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), observer);
+                var pokerMaster = await sender.RequestUntilConnectedAsync(new PokerMasterLicenseRequest(), observer);
+
+                Assert.Equal(new[] { "lost", "reconnected" }, observer.Events);
+                Assert.False(version.IsUnsupported || version.IsRequired);
+                Assert.Equal(VersionProvider.VersionString.ToString(), version.CurrentVersion);
+                Assert.False(trial.TrialInfo(sender.Decryptor).IsActive);
+                Assert.Null(licence.SubscriptionInfo(sender.Decryptor));
+                Assert.Null(pokerMaster.TrialInfo(sender.Decryptor) ?? (object)pokerMaster.PokerMasterSubscriptionInfo(sender.Decryptor));
+
+                LicenseProvider.TrialInfoAnswer = trial;
+                LicenseProvider.LicenseInfoAnswer = licence;
+                Assert.False(LicenseProvider.Hits(new Hand { BBAmount = 0.02 }));
+            }
+            finally
+            {
+                server.Stop();
+                LicenseProvider.TrialInfoAnswer = null;
+                LicenseProvider.LicenseInfoAnswer = null;
             }
         }
     }
