@@ -70,7 +70,7 @@ namespace ZenreVex
 			// them.
 			System.Windows.Controls.ToolTipService.ShowDurationProperty.OverrideMetadata(typeof(System.Windows.DependencyObject), new System.Windows.FrameworkPropertyMetadata(Int32.MaxValue));
 
-			var fontFamily = new System.Windows.Media.FontFamily(new Uri("pack://application:,,,/materialgglDesign;component/", UriKind.Absolute), "./Resources/Roboto/#Roboto");
+			var fontFamily = new System.Windows.Media.FontFamily(new Uri("pack://application:,,,/MaterialDalronexDesign;component/", UriKind.Absolute), "./Resources/Roboto/#Roboto");
 			// TextElement and TextBlock are both overridden so that flow text and plain text
 			// blocks use Roboto.
 			System.Windows.Documents.TextElement.FontFamilyProperty.OverrideMetadata(typeof(System.Windows.Documents.TextElement), new System.Windows.FrameworkPropertyMetadata(fontFamily));
