@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using Gurock.SmartInspect;
+using ZenreVex.Telemetry;
 
 namespace ZenreVex.Common
 {
@@ -53,7 +54,10 @@ namespace ZenreVex.Common
         {
             var isReached = usedMb > _limitMb;
             if (isReached && !IsLimitReached)
+            {
                 session.LogWarning($"Memory limit reached: {usedMb:F0} of {_limitMb:F0} MB");
+                Telemetric.TrackEventOnce(TeleEvents.MemoryLimitReahed);
+            }
             IsLimitReached = isReached;
         }
     }
