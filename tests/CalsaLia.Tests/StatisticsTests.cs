@@ -52,8 +52,9 @@ namespace CalsaLia.Tests
         {
             var row = new ActionInFilterRow();
             row.Actions.Add(new ActionInFilter(ActionTypes.Raise, true).SetPar(ActionParameters.IsFirstRaiseOnStreetPossible));
-            return CompiledFilter.Create(new Filter {Id = 1, Name = "RFI"},
-                new[] {new KeyValuePair<Streets, List<ActionInFilterRow>>(Streets.Preflop, new List<ActionInFilterRow> {row})});
+            var filter = new Filter {Id = 1, Name = "RFI"};
+            filter.GetOrCreateStreetOptions(Streets.Preflop).ActionRows.Add(row);
+            return CompiledFilter.FromFilter(filter);
         }
 
         [Fact]

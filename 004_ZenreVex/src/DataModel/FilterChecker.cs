@@ -29,6 +29,32 @@ namespace ZenreVex.DataModel
         public bool IsPreflopFilter => Streets.Count > 0 && Streets.All(x => x.Street == Poker.Streets.Preflop);
 
         /// <summary>
+        /// The filter as its editor made it: its streets' action rows and its hand-strength card,
+        /// whose cells are joined by their operators (c0 &amp;&amp; c1 || c2).
+        /// </summary>
+        public static CompiledFilter FromFilter(Filter filter)
+        {
+            HandStrengthProxy hsProxy = null;
+            if (!filter.HandStregth.IsDefault())
+            {
+                HandStrengthCard card = filter.HandStregth.Card;
+                hsProxy = new HandStrengthProxy();
+                var expression = new System.Text.StringBuilder();
+                for (int i = 0; i < card.Cells.Count; i++)
+                {
+                    if (i > 0)
+                        expression.Append(card.Operators.Count >= i && card.Operators[i - 1].Operator == HandStrengthOperators.Or ? " || " : " && ");
+                    expression.Append("c" + i);
+                    hsProxy.Cells["c" + i] = card.Cells[i];
+                }
+
+                hsProxy.Exression = expression.ToString();
+            }
+
+            return Create(filter, filter.Streets.Select(x => new KeyValuePair<Streets, List<ActionInFilterRow>>(x.Street, x.ActionRows)), hsProxy);
+        }
+
+        /// <summary>
         /// Builds the streets from the rows of expected actions per street.
         /// </summary>
         public static CompiledFilter Create(Filter filter, IEnumerable<KeyValuePair<Streets, List<ActionInFilterRow>>> streetRows, HandStrengthProxy hsProxy = null)
@@ -304,7 +330,8 @@ namespace ZenreVex.DataModel
                    && Is(options.HeroOnSB, heroPosition == Positions.SB)
                    && Is(options.HeroOnSbOrBB, heroPosition == Positions.SB || heroPosition == Positions.BB)
                    && Is(options.IsHeroOnStraddle, heroPosition == Positions.Straddle)
-                   && (!options.PlayersPosition.HasValue || options.PlayersPosition.Value.Intersect(player.Position));
+                   && (!options.PlayersPosition.HasValue || options.PlayersPosition.Value.Intersect(player.Position))
+                   && (filter.PreflopRange.Count == 0 || (player.PocketCardsHoldem != null && filter.PreflopRange.Contains(player.PocketCardsHoldem.GetPreflopCellNmb())));
         }
 
         private static bool Is(bool? condition, bool value)

@@ -61,6 +61,15 @@ namespace ZenreVex.DataModel
         }
 
         /// <summary>
+        /// Counts the processed hands through every filter of the program.
+        /// </summary>
+        public void AddHands(IEnumerable<Hand> hands)
+        {
+            var filters = global::Common.Workflow.Get<Model.Repository<Model.Filter>>()?.ListObjects ?? new List<Model.Filter>();
+            AddHands(hands, filters.Select(CompiledFilter.FromFilter).ToList());
+        }
+
+        /// <summary>
         /// Stores the players whose statistics changed since the last save.
         /// </summary>
         public void Save()
