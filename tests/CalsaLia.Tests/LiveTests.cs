@@ -123,10 +123,10 @@ namespace CalsaLia.Tests
         /// river is checked through and A's aces beat D's kings for the pot of 515. Then come the
         /// end-of-hand state and the next hand's start.
         /// </summary>
-        private static SCGameRoomStateChange[] WholeHand(long tableId)
+        private static SCGameRoomStateChange[] WholeHand()
         {
             const UserGameStates none = UserGameStates.invalid, bet = UserGameStates.Bet, call = UserGameStates.Call, check = UserGameStates.Check, fold = UserGameStates.Fold;
-            var table = new TableInfo {TableId = tableId, TableSize = 4, SmallBlind = 5, BigBlind = 10};
+            var table = new TableInfo {TableId = 5, TableSize = 4, SmallBlind = 5, BigBlind = 10};
             SCGameRoomStateChange state(HandStates h, Street street, string board, params (UserGameStates, long, long)[] seats) => State(table, 200, h, street, board, seats);
             const string flop = "2c7d9h", turn = flop + "Js", river = turn + "3s";
             var states = new[]
@@ -176,7 +176,7 @@ namespace CalsaLia.Tests
         [Fact]
         public void TheTableStatesOfAHandGiveTheSameHandThroughEitherConverter()
         {
-            var states = WholeHand(5);
+            var states = WholeHand();
             var flowManager = new PokerMasterGameFlowManager();
             var completed = states.SelectMany(x => flowManager.HandleSCState(x).ToList()).Where(x => x.IsHandCompleted).Select(x => x.Hand).ToList();
             var live = CalsaLia.PokerMasterCore.PMHandLiveActionConverter.Convert(states.Take(18).ToList(), null);
@@ -188,6 +188,52 @@ namespace CalsaLia.Tests
                 Assert.Equal(515, hand.FinalPotSize);
                 Assert.Equal(275, hand.FindPlayer("A").AmountWonInHand);
             }
+        }
+
+        /// <summary>
+        /// A state behind the 5-byte header (marker FE 00 00, big-endian length) as a packet's body.
+        /// </summary>
+        private static byte[] Packet(SCGameRoomStateChange state)
+        {
+            var body = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(body, state);
+            var payload = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(payload, new SCPacket {Body = body.ToArray()});
+            int length = (int) payload.Length + 5;
+            return new byte[] {0xfe, 0, 0, (byte) (length >> 8), (byte) length}.Concat(payload.ToArray()).ToArray();
+        }
+
+        /// <summary>
+        /// The hand's packets reach LiveModule's handler as the capture hands them on: the fourth is
+        /// split across two segments, the last check and the result share one.
+        /// </summary>
+        [Fact]
+        public void ALiveHandCapturedAsSegmentsIsSavedOnceAsTheHandPlayed()
+        {
+            var packets = WholeHand().Select(Packet).ToList();
+            var segments = packets.Take(3).Concat(new[] {packets[3].Take(10).ToArray(), packets[3].Skip(10).ToArray()}).Concat(packets.Skip(4).Take(11))
+                .Concat(new[] {packets[15].Concat(packets[16]).ToArray(), packets[17], packets[18]});
+            var module = new LiveModule();
+            // Saved in a folder of this test's own: other tests move the working folder.
+            string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            ((LiveHhSaver) typeof(LiveModule).GetField("_hhSaver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(module)).Directory = directory;
+            var handler = (EventHandler<PacketReceivedEventArgs>) Delegate.CreateDelegate(typeof(EventHandler<PacketReceivedEventArgs>), module, "OnPacketReceived");
+
+            foreach (var segment in segments)
+                handler(null, new PacketReceivedEventArgs
+                {
+                    Source = new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 4000), Destination = new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 52000),
+                    Bytes = segment, CreatedTimeStamp = DateTime.Now
+                });
+
+            string text = File.ReadAllText(Directory.GetFiles(directory, "*.txt", SearchOption.AllDirectories).Single());
+            Directory.Delete(directory, true);
+            Assert.Single(text.Split(new[] {"Game started at: "}, StringSplitOptions.RemoveEmptyEntries));
+            Hand hand = Hand.FromHandHistory(new StringBuilder(text)).Process(new RegHelper_EveryoneFish());
+            Assert.True(ZenreVex.ParseAndProcess.Helpers.VerifyHandHelper.VerifyOrCatch(hand));
+            Assert.Equal(WholeHandActions, Actions(hand));
+            Assert.Equal(515, hand.FinalPotSize);
+            Assert.Equal(275, hand.FindPlayer("A").AmountWonInHand);
         }
 
         /// <summary>

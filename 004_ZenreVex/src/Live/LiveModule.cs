@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using CalsaLia.PokerMasterCore;
 using CalsaLia.PokerMasterCore.Packets;
 using CalsaLia.PokerMasterCore.Services;
@@ -29,7 +30,24 @@ namespace ZenreVex.Live
             capture.Start();
         }
 
+        /// <summary>
+        /// A segment may end one packet and start the next, or hold several: the part from each
+        /// packet start is joined on its own.
+        /// </summary>
         private void OnPacketReceived(object sender, PacketReceivedEventArgs e)
+        {
+            for (int start = 0, end; start < e.Bytes.Length; start = end)
+            {
+                end = PokerMasterPacketConcatService.FindStartingPosition(e.Bytes, start + 1) ?? e.Bytes.Length;
+                OnPacketPartReceived(new PacketReceivedEventArgs
+                {
+                    Source = e.Source, Destination = e.Destination, Bytes = e.Bytes.Skip(start).Take(end - start).ToArray(),
+                    CreatedTimeStamp = e.CreatedTimeStamp, SequenceNumber = e.SequenceNumber
+                });
+            }
+        }
+
+        private void OnPacketPartReceived(PacketReceivedEventArgs e)
         {
             try
             {
