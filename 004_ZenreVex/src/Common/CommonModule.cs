@@ -9,7 +9,7 @@ namespace ZenreVex.Common
     {
         public void Initialize()
         {
-            Workflow.RegisterInstance<IMessageDialogService>(new MessageBoxDialogService());
+            Workflow.RegisterInstance<IMessageDialogService>(new MessageDialogService());
             Workflow.RegisterInstance<IFileDialogs>(new FileDialogs());
         }
     }

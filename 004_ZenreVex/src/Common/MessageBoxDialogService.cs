@@ -17,15 +17,22 @@ namespace ZenreVex.Common
     }
 
     /// <summary>
-    /// Asks through message boxes, on the UI thread whatever thread asks.
+    /// Shows messages through message boxes, on the UI thread whatever thread asks.
     /// </summary>
-    public class MessageBoxDialogService : IMessageDialogService
+    public class MessageBoxDialogService
     {
         public void ShowOkDialog(string message)
         {
             DispatcherHelper.Invoke(() => MessageBox.Show(message, "CalsaLia", MessageBoxButton.OK));
         }
+    }
 
+    /// <summary>
+    /// Asks through message boxes too. Kept apart from MessageBoxDialogService, whose members
+    /// name no WPF type, so that code which only shows messages loads without WPF.
+    /// </summary>
+    public class MessageDialogService : MessageBoxDialogService, IMessageDialogService
+    {
         public MessageBoxResult ShowYesNoCancelDialog(string message, bool isError)
         {
             var result = MessageBoxResult.Cancel;
