@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Common;
+using Common.Database;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.Import;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// Runs against the PostgreSQL server that .ci/run starts on 127.0.0.1:54329, each test in a
+    /// database of its own that it drops.
+    /// </summary>
+    public class DatabaseTests : IDisposable
+    {
+        private static readonly string ImportFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Import");
+        private readonly ServerConnection _server = new ServerConnection {Host = "127.0.0.1", Port = 54329};
+        private readonly string _database = "calsalia_test_" + Guid.NewGuid().ToString("N");
+
+        public DatabaseTests()
+        {
+            ConfigDbServer.I.SetCustomServer(_server, _database);
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            global::Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
+        }
+
+        public void Dispose()
+        {
+            PgDatabaseHelper.DropDatabase(_server, _database);
+        }
+
+        /// <summary>
+        /// The cluster that .ci/run runs: a bundled server that is already up.
+        /// </summary>
+        private void UseTheRunningClusterAsBundledServer()
+        {
+            ConfigDbServer.I.IsUsingCustomServer = false;
+            ConfigDbServer.I.BundledServerConnection = _server;
+            ConfigDbServer.I.BundledDatabaseName = _database;
+            ConfigDbServer.I.DataDirectory = "/var/lib/postgresql/calsalia-tests";
+        }
+
+        private class StatusObserver : ILoadStatusObserver
+        {
+            public readonly List<string> Statuses = new List<string>();
+            public void OnStatusChanged(string status) => Statuses.Add(status);
+            public void OnConnectionLost() { }
+            public void OnReconnected() { }
+        }
+
+        /// <summary>
+        /// The database part of Loader.LoadAsync.
+        /// </summary>
+        private static void LoadDatabase(ILoadStatusObserver observer)
+        {
+            DatabaseLoader.LoadAsync(observer).Wait();
+            if (!ConfigDbServer.I.IsUsingCustomServer)
+            {
+                if (PgDatabaseHelper.DatabaseExists(ConfigDbServer.I.DatabaseName, ConfigDbServer.I.ServerConnection)
+                    && !DatabaseService.IsBuilt(ConfigDbServer.I.ServerConnection, ConfigDbServer.I.DatabaseName))
+                    PgDatabaseHelper.DropDatabase(ConfigDbServer.I.ServerConnection, ConfigDbServer.I.DatabaseName);
+                DatabaseLoader.CreateDatabaseIfNotExists(ConfigDbServer.I.DatabaseName, ConfigDbServer.I.ServerConnection, observer).Wait();
+            }
+
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            DatabaseService.UpdateDatabase();
+        }
+
+        [Fact]
+        public void LoaderCreatesTheDatabaseOnceAndASecondRunChangesNothing()
+        {
+            UseTheRunningClusterAsBundledServer();
+            var observer = new StatusObserver();
+
+            LoadDatabase(observer);
+
+            Assert.Equal(new[] {"Creating database..."}, observer.Statuses);
+            Assert.True(DatabaseService.IsBuilt(_server, _database));
+            ImportFolderFiles();
+
+            LoadDatabase(observer);
+
+            Assert.Single(observer.Statuses);
+            Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+            Assert.Equal("1", "SELECT version FROM db_info".ExecuteInt().ToString());
+        }
+
+        [Fact]
+        public void AServerThatRefusesTheConnectionIsLeftForTheBundledServer()
+        {
+            UseTheRunningClusterAsBundledServer();
+            ConfigDbServer.I.SetCustomServer(new ServerConnection {Host = "127.0.0.1", Port = 1}, "refused");
+
+            LoadDatabase(new StatusObserver());
+
+            Assert.False(ConfigDbServer.I.IsUsingCustomServer);
+            Assert.False(new ConfigDbServer().Load().IsUsingCustomServer);
+            Assert.True(DatabaseService.IsBuilt(_server, _database));
+        }
+
+        private static LightImportObserver ImportFolderFiles()
+        {
+            var observer = new LightImportObserver(0);
+            ImportHelper.ImportLightFromFiles(HandsFromFilesProvider.GetHhFiles(ImportFolder).OrderBy(x => x), CancellationToken.None, observer, DateTime.MinValue);
+            return observer;
+        }
+
+        [Fact]
+        public void BuiltHandsGiveEachPlayerHisHandsAndBaseStats()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            ImportFolderFiles();
+            var repository = new PlayersBaseStatsRepository();
+            global::Common.Workflow.RegisterInstance(repository);
+
+            var observer = new BuildStatsWorkerObserver(0);
+            ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, observer);
+
+            Assert.Equal(3, observer.HandsProcessedCount);
+            Func<string, string> stats = nick =>
+            {
+                var x = repository.Get(nick, Rooms.WinningPokerNetwork);
+                return $"{x.Hands} {x.Vpip:0} {x.Pfr:0}";
+            };
+            Assert.Equal(new[] {"3 33 33", "2 50 50", "3 67 0", "1 0 0"}, new[] {"Zed", "Bob", "Amy", "Cid"}.Select(stats).ToArray());
+            Assert.Null(repository.Get("Zed", Rooms.PokerStars));
+            Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
+        }
+
+        [Fact]
+        public void ImportStoresTheHandsOfAFolderRefusingAnotherFormatAndCountsDuplicates()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            Assert.True(DatabaseService.IsDatabaseEmpty());
+
+            var observer = ImportFolderFiles();
+
+            Assert.Equal(new[] {3, 0, 1, 3}, new[] {observer.HandsProcessedCount, observer.DuplicatesCount, observer.ErrorsCount, observer.FilesImportedCount});
+            Assert.True(observer.IsCompleted);
+            Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+            Assert.Equal(1, new UnbuiltHandsProvider().GetUnbuiltHandsCount(new DateTime(2026, 12, 2)));
+            Assert.True(DatabaseService.IsHandHistoryConstistent);
+
+            observer = ImportFolderFiles();
+
+            Assert.Equal(new[] {0, 3}, new[] {observer.HandsProcessedCount, observer.DuplicatesCount});
+            Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+        }
+    }
+}
