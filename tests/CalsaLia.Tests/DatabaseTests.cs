@@ -8,6 +8,8 @@ using Common.Database;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.Config;
+using ZenreVex.Model;
 using ZenreVex.Database;
 using ZenreVex.Import;
 using ZenreVex.Poker;
@@ -103,6 +105,53 @@ namespace CalsaLia.Tests
             Assert.False(ConfigDbServer.I.IsUsingCustomServer);
             Assert.False(new ConfigDbServer().Load().IsUsingCustomServer);
             Assert.True(DatabaseService.IsBuilt(_server, _database));
+        }
+
+        /// <summary>
+        /// Zed 33% VPIP / 33% PFR (3 hands), Bob 50/50 (2), Amy 67/0 (3), Cid 0/0 (1), against
+        /// the limits 40% VPIP and 20% PFR; a marker and a hero name win over the stats; an alias
+        /// is what most of its hands say, a tie being a regular.
+        /// </summary>
+        [Fact]
+        public void RegularsAreToldByTheirStatsMarkersHeroNamesAndAliasHands()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            ImportFolderFiles();
+            var repository = new PlayersBaseStatsRepository();
+            global::Common.Workflow.RegisterInstance(repository);
+            ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
+            global::Common.Workflow.RegisterInstance<IColorMarkersProvider>(new ColorMarkersProvider());
+            var aliases = new Repository<PlayerAlias>();
+            aliases.ListObjects.Add(new PlayerAlias {Id = 1, Players = {"Zed".ToNicknameRoom(Rooms.WinningPokerNetwork), "Bob".ToNicknameRoom(Rooms.WinningPokerNetwork)}});
+            aliases.ListObjects.Add(new PlayerAlias {Id = 2, Players = {"Amy".ToNicknameRoom(Rooms.WinningPokerNetwork), "Cid".ToNicknameRoom(Rooms.WinningPokerNetwork)}});
+            global::Common.Workflow.RegisterInstance(aliases);
+            var gameType = new GameTypeOption {FishRegOption = {MaxVpip = 40, MinPfr = 20}};
+            var regHelper = new RegHelper();
+
+            Assert.Equal(new[] {true, false, false, false}, new[] {"Zed", "Bob", "Amy", "Cid"}.Select(x => regHelper.IsReg(x, Rooms.WinningPokerNetwork, gameType)).ToArray());
+            Assert.False(regHelper.IsReg("Nobody", Rooms.WinningPokerNetwork, gameType));
+            Assert.True(regHelper.IsReg(1, gameType));
+            Assert.False(regHelper.IsReg(2, gameType));
+
+            var amy = "Amy".ToNicknameRoom(Rooms.WinningPokerNetwork);
+            var markerFile = Path.Combine(PathsProvider.GetAbsoluteDir<PlayerColorMarker>(), "Amy," + Rooms.WinningPokerNetwork.ToAbbreviation() + PathsProvider.GetExtension<PlayerColorMarker>());
+            new SaveLoadObjectJson().SaveObject(markerFile, new PlayerColorMarker {Player = amy, ColorMarker = new ColorMarker {IsReg = true}});
+            ConfigHeronames.I.Heronames[Rooms.WinningPokerNetwork] = new List<string> {"Cid"};
+            try
+            {
+                regHelper.RemoveFromCache(amy);
+                regHelper.RemoveFromCache("Cid".ToNicknameRoom(Rooms.WinningPokerNetwork));
+                regHelper.RemoveFromCache(2);
+
+                Assert.True(regHelper.IsReg("Amy", Rooms.WinningPokerNetwork, gameType));
+                Assert.True(regHelper.IsReg("Cid", Rooms.WinningPokerNetwork, gameType));
+                Assert.True(regHelper.IsReg(2, gameType));
+            }
+            finally
+            {
+                File.Delete(markerFile);
+                ConfigHeronames.I.Heronames.Clear();
+            }
         }
 
         private static LightImportObserver ImportFolderFiles()

@@ -3,7 +3,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.SettingsControl.Range;
 
 namespace ZenreVex.Database
 {
@@ -13,7 +12,7 @@ namespace ZenreVex.Database
     /// </summary>
     public class RegHelper:IRegHelper
     {
-        private PlayersBaseStatsRepository _repository;
+        private PlayersBaseStatsRepository _repository = Workflow.Get<PlayersBaseStatsRepository>();
         private IColorMarkersProvider _colorMarkersProvider;
         public Dictionary<NicknameRoom, bool> _cache = new Dictionary<NicknameRoom, bool>();
         public Dictionary<int, bool> _aliasCache = new Dictionary<int, bool>();

@@ -8,5 +8,7 @@ namespace ZenreVex.Model
         public static readonly GameTypeOption Unrecognized = new GameTypeOption();
 
         public int Id;
+
+        public FishRegOption FishRegOption = new FishRegOption();
     }
 }

@@ -8,5 +8,12 @@ namespace ZenreVex.Model
     public struct PlayerAliasKey
     {
         public NicknameRoom SinglePlayer { get; set; }
+
+        /// <summary>
+        /// 0 for a single player.
+        /// </summary>
+        public int AliasId { get; set; }
+
+        public bool IsAlias => AliasId != 0;
     }
 }

@@ -1,0 +1,15 @@
+using Common;
+
+namespace ZenreVex.Import
+{
+    /// <summary>
+    /// Registers the import's access to the stored hands.
+    /// </summary>
+    public class ImportModule
+    {
+        public void Initialize()
+        {
+            Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
+        }
+    }
+}
