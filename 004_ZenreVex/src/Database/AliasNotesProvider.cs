@@ -10,8 +10,8 @@ namespace ZenreVex.Database
 {
     public class AliasNotesProvider : KeyValueCache<int, PlayerNotes>
     {
-        private readonly PlayerNotesProvider NotesProvider;
-        private readonly AliasNotesSaveLoad SaveLoad;
+        private readonly PlayerNotesProvider NotesProvider = Workflow.Get<PlayerNotesProvider>();
+        private readonly AliasNotesSaveLoad SaveLoad = new AliasNotesSaveLoad();
 
         /// <summary>
         /// Notes saved in the alias's own file win. Notes are merged from each account only when

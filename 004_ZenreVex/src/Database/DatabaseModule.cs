@@ -4,7 +4,7 @@ namespace ZenreVex.Database
 {
     /// <summary>
     /// Registers what the program reads from the database: the players' base stats (loading in
-    /// the background), the colour markers and the regular/fish helper.
+    /// the background), the colour markers, the regular/fish helper and the notes.
     /// </summary>
     public class DatabaseModule
     {
@@ -15,6 +15,8 @@ namespace ZenreVex.Database
             Workflow.RegisterInstance(baseStatsRepository);
             Workflow.RegisterInstance<IColorMarkersProvider>(new ColorMarkersProvider());
             Workflow.RegisterInstance<IRegHelper>(new RegHelper());
+            Workflow.RegisterInstance(new PlayerNotesProvider());
+            Workflow.RegisterInstance(new AliasNotesProvider());
         }
     }
 }
