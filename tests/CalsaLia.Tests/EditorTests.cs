@@ -5,6 +5,7 @@ using Common;
 using ProtoBuf.Meta;
 using Xunit;
 using ZenreVex.FilterEditor;
+using ZenreVex.PopupHudEditor;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -103,6 +104,49 @@ namespace CalsaLia.Tests
             Assert.Equal(3, table.RowCount);
             Assert.Equal(6, table.Cells.Count);
             Assert.NotNull(table.GetCell(1, 2).TextContent);
+        }
+
+        /// <summary>
+        /// Job 2, display conditions: options loaded into the editor come back as they were; a
+        /// stack in M stays in M; "before hero" alone is not also "doesn't matter"; rooms picked
+        /// down to one are stored as that room, all of them as no condition.
+        /// </summary>
+        [Fact]
+        public void DisplayOptions_RoundTripThroughEditor()
+        {
+            var options = new DisplayOptions
+            {
+                HerosInitialStacksizeInMRange = new ZenreVex.Range(10, 20),
+                IsOutOfPositionToHeroPreflop = true,
+                PokerGame = PokerGames.Omaha,
+                ShowOnRiver = false
+            };
+            var editor = new DisplayOptionsViewModel { Model = options };
+            editor.SetModel(options);
+            Assert.True(editor.IsActsOnPreflopBeforeHero);
+            Assert.False(editor.IsActsOnPreflopDoesntMatter);
+
+            var saved = editor.GetModel(new DisplayOptions());
+            Assert.Equal(new ZenreVex.Range(10, 20), saved.HerosInitialStacksizeInMRange);
+            Assert.True(saved.HerosInitialStacksizeInBBRange.IsZeroToInf);
+            Assert.True(saved.IsOutOfPositionToHeroPreflop);
+            Assert.False(saved.IsInPositionToHeroPreflop);
+            Assert.Equal(PokerGames.Omaha, saved.PokerGame);
+            Assert.False(saved.ShowOnRiver);
+            Assert.Null(saved.IncludingRooms);
+            Assert.False(saved.IsDefault());
+
+            foreach (var room in editor.RoomsDialog.Rooms.Skip(1))
+                room.IsSelected = false;
+            saved = editor.GetModel(new DisplayOptions());
+            Assert.Equal(editor.RoomsDialog.Rooms[0].Room, Assert.Single(saved.IncludingRooms));
+            Assert.Null(saved.ExcludingRooms);
+
+            foreach (var room in editor.RoomsDialog.Rooms)
+                room.IsSelected = true;
+            saved = editor.GetModel(new DisplayOptions());
+            Assert.Null(saved.IncludingRooms);
+            Assert.Null(saved.ExcludingRooms);
         }
     }
 }

@@ -221,7 +221,7 @@ namespace ZenreVex.Model
 
         public bool IsDefault()
         {
-            return new CompareLogic().Compare(this, Default).AreEqual;
+            return new CompareLogic(new ComparisonConfig { CompareStaticFields = false, CompareStaticProperties = false }).Compare(this, Default).AreEqual;
         }
     }
 }

@@ -1192,23 +1192,15 @@ namespace ZenreVex.PopupHudEditor
 		}
 
 		/// <summary>
-		/// Keeps "doesn't matter" in step with the negation of "after hero", but leaves it alone
-		/// while "before hero" is set. When it already equals the negation of "after hero", nothing
-		/// changes.
+		/// "Doesn't matter" is set exactly when neither "after hero" nor "before hero" is.
 		/// </summary>
 		private void SetIsActsOnPreflopDoesntMatter()
 		{
-			if (IsActsOnPreflopDoesntMatter == !IsActsOnPreflopAfterHero)
+			var doesntMatter = !IsActsOnPreflopAfterHero && !IsActsOnPreflopBeforeHero;
+			if (IsActsOnPreflopDoesntMatter != doesntMatter)
 			{
-				return;
+				IsActsOnPreflopDoesntMatter = doesntMatter;
 			}
-
-			if (IsActsOnPreflopBeforeHero)
-			{
-				return;
-			}
-
-			IsActsOnPreflopDoesntMatter = !IsActsOnPreflopDoesntMatter;
 		}
 
 		/// <summary>
@@ -1217,17 +1209,11 @@ namespace ZenreVex.PopupHudEditor
 		/// </summary>
 		private void SetIsPositionPostlopDoesntMatter()
 		{
-			if (IsPositionPostlopDoesntMatter == !IsInPositionToHeroOnPostflop)
+			var doesntMatter = !IsInPositionToHeroOnPostflop && !IsOutOfPositionToHeroOnPostflop;
+			if (IsPositionPostlopDoesntMatter != doesntMatter)
 			{
-				return;
+				IsPositionPostlopDoesntMatter = doesntMatter;
 			}
-
-			if (IsOutOfPositionToHeroOnPostflop)
-			{
-				return;
-			}
-
-			IsPositionPostlopDoesntMatter = !IsPositionPostlopDoesntMatter;
 		}
 
 		private void HandleFilterPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
