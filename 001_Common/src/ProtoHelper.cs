@@ -16,5 +16,13 @@ namespace Common
                 return stream.ToArray();
             }
         }
+
+        /// <summary>
+        /// A deep copy made through protobuf: only the stored members are copied.
+        /// </summary>
+        public static T CloneByProto<T>(this T obj)
+        {
+            return Serializer.DeepClone(obj);
+        }
     }
 }
