@@ -4,6 +4,8 @@ using System.Linq;
 using Common;
 using ProtoBuf.Meta;
 using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.FilterEditor;
 using ZenreVex.PopupHudEditor;
 using ZenreVex.Model;
@@ -147,6 +149,30 @@ namespace CalsaLia.Tests
             saved = editor.GetModel(new DisplayOptions());
             Assert.Null(saved.IncludingRooms);
             Assert.Null(saved.ExcludingRooms);
+        }
+
+        /// <summary>
+        /// Job 2, styles: a template applied over a cell's own font is stored by the template and
+        /// survives a copy through protobuf; undo brings the own font back and redo the template.
+        /// </summary>
+        [Fact]
+        public void Style_TemplateAppliedUndoable()
+        {
+            var undoRedo = new UndoRedoManager();
+            var font = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), undoRedo);
+
+            using (new UndoTransaction(undoRedo))
+                font.SetValuesUndoable(null, new Template<FontOptions> { Id = 5, Value = new FontOptions { Foreground = "Red", FontSize = 14 } });
+            var stored = font.GetModelOrNull().CloneByProto();
+            Assert.Equal(5, stored.Template.Id);
+            Assert.Equal("Red", stored.Value.Foreground);
+
+            undoRedo.Undo();
+            Assert.Null(font.Template);
+            Assert.Equal("White", font.Value.Foreground);
+            undoRedo.Redo();
+            Assert.Equal(14, font.GetModel().Value.FontSize);
+            Assert.False(undoRedo.HasRedoOperations);
         }
     }
 }

@@ -6,6 +6,11 @@ namespace ZenreVex.Model
     public class FontOptions
     {
         /// <summary>
+        /// The font of a cell that sets none.
+        /// </summary>
+        public static FontOptions Default => new FontOptions { Foreground = "White", FontSize = 12 };
+
+        /// <summary>
         /// A colour as WPF reads it, e.g. "#FF1E88E5" or "Black".
         /// </summary>
         [ProtoMember(1)]
