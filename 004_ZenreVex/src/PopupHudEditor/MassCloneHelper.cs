@@ -1,6 +1,7 @@
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Model;
+using ZenreVex.Model.Interfaces;
 using KellermanSoftware.CompareNetObjects;
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,12 @@ namespace ZenreVex.PopupHudEditor
 		private Repository<Filter> filterRepository;
 
 		#endregion
+
+		public MassCloneHelper()
+		{
+			clone_original_filters = new List<Tuple<int, int>>();
+			filterRepository = Workflow.Get<Repository<Filter>>();
+		}
 
 		#region Methods - Clone
 
@@ -135,10 +142,10 @@ namespace ZenreVex.PopupHudEditor
 				{
 					var clone = currCell.CloneByProto();
 
-					// A cell keeps its filter either as an IFilterContainer filter id or as an
-					// IMultiEntityContainer entity id. The cell is cloned with its filter only
-					// when one of the two is present.
-					var filterId = (clone.Content as IFilterContainer)?.FilterId ?? (currCell.Content as IMultiEntityContainer)?.EntityId;
+					// A cell keeps its filter either as an IFilterContainer filter id or as the
+					// entity id of an IMultiEntityContainer<Filter>. The cell is cloned with its
+					// filter only when one of the two is present.
+					var filterId = (clone.Content as IFilterContainer)?.FilterId ?? (clone.Content as IMultiEntityContainer<Filter>)?.EntityId;
 					if (filterId != null)
 					{
 						var filter = filterId.Value.GetEntity<Filter>();
@@ -315,8 +322,8 @@ namespace ZenreVex.PopupHudEditor
 					// A lower bound of about zero is not written, since it places no limit.
 					if (!((double)(playerEffStacksize.Left)).IsAlmostZero())
 						action.Pars.AddOrSet((isEffStackAmongVpiped)
-							? isEffStackInBB ? ActionParameters.LeftEffectiveStackInBBSqueeze : ActionParameters.LeftEffectiveStackSqueeze
-							: isEffStackInBB ? ActionParameters.LeftEffectiveStackInBB : ActionParameters.LeftEffectiveStack, playerEffStacksize.Left);
+							? isEffStackInBB ? ActionParameters.EffStacksizeAmongVpipedInBBLeft : ActionParameters.EffStacksizeAmongVpipedInMLeft
+							: isEffStackInBB ? ActionParameters.EffStacksizeInBBLeft : ActionParameters.EffStacksizeInMLeft, playerEffStacksize.Left);
 
 					// An infinite upper bound is not written, so the action keeps no upper limit.
 					if (double.IsPositiveInfinity(playerEffStacksize.Right))
@@ -325,8 +332,8 @@ namespace ZenreVex.PopupHudEditor
 					// Four parameter pairs are possible, depending on whether the stack is in BB
 					// and whether it is counted among VPIP players.
 					action.Pars.AddOrSet((isEffStackAmongVpiped)
-						? isEffStackInBB ? ActionParameters.RightEffectiveStackInBBSqueeze : ActionParameters.RightEffectiveStackSqueeze
-						: isEffStackInBB ? ActionParameters.RightEffectiveStackInBB : ActionParameters.RightEffectiveStack, playerEffStacksize.Right);
+						? isEffStackInBB ? ActionParameters.EffStacksizeAmongVpipedInBBRight : ActionParameters.EffStacksizeAmongVpipedInMRight
+						: isEffStackInBB ? ActionParameters.EffStacksizeInBBRight : ActionParameters.EffStacksizeInMRight, playerEffStacksize.Right);
 
 				}
 			}
@@ -337,12 +344,12 @@ namespace ZenreVex.PopupHudEditor
 				foreach (var action in ret.GetFirstActions(action => action.IsPlayersAction).NotNull())
 				{
 					if (!((double)(playerInitialStacksize.Left)).IsAlmostZero())
-						action.Pars.AddOrSet((isInitialStacksizeInBB) ? ActionParameters.LeftBBStackSize : ActionParameters.LeftStackSize, (playerInitialStacksize.Left));
+						action.Pars.AddOrSet((isInitialStacksizeInBB) ? ActionParameters.StacksizeInBBLeft : ActionParameters.StacksizeInMLeft, (playerInitialStacksize.Left));
 
 					if (double.IsPositiveInfinity(playerInitialStacksize.Right))
 						continue;
 
-					action.Pars.AddOrSet((isInitialStacksizeInBB) ? ActionParameters.RightBBStackSize : ActionParameters.RightStackSize, playerInitialStacksize.Right);
+					action.Pars.AddOrSet((isInitialStacksizeInBB) ? ActionParameters.StacksizeInBBRight : ActionParameters.StacksizeInMRight, playerInitialStacksize.Right);
 				}
 			}
 
