@@ -27,5 +27,16 @@ namespace Common
 
             el.BeginAnimation(UIElement.OpacityProperty, animation);
         }
+
+        /// <summary>
+        /// Runs the animation on the element's property; onCompleted runs when it ends.
+        /// </summary>
+        public static void Animate(this UIElement el, DependencyProperty property, AnimationTimeline animation, Action onCompleted = null)
+        {
+            if (onCompleted != null)
+                animation.Completed += (s, e) => onCompleted();
+
+            el.BeginAnimation(property, animation);
+        }
     }
 }

@@ -181,6 +181,14 @@ namespace Common
         }
 
         /// <summary>
+        /// The window that holds the element; null when it is in none.
+        /// </summary>
+        public static Window FindParentWindow(this DependencyObject element)
+        {
+            return Window.GetWindow(element);
+        }
+
+        /// <summary>
         /// Returns the parent itself when it is already a T, else the first T found depth-first.
         /// </summary>
         public static T FindChild<T>(this DependencyObject parent) where T : DependencyObject

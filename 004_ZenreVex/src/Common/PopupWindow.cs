@@ -27,6 +27,18 @@ namespace ZenreVex.Common {
         }
 
         /// <summary>
+        /// A borderless popup that starts at the given size and grows to its content.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PopupWindow(double width, double height) {
+            Width = width;
+            Height = height;
+            SizeToContent = SizeToContent.WidthAndHeight;
+            WindowStyle = WindowStyle.None;
+            ShowInTaskbar = false;
+        }
+
+        /// <summary>
         /// Hand lists are shown without the root scroll viewer; Create keeps the default of true.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
