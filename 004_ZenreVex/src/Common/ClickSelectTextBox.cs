@@ -7,6 +7,12 @@ namespace ZenreVex.Common
 {
     public class ClickSelectTextBox : TextBox
     {
+        static ClickSelectTextBox()
+        {
+            EventManager.RegisterClassHandler(typeof(ClickSelectTextBox), PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(OnPreviewMouseDownEvent), true);
+            EventManager.RegisterClassHandler(typeof(ClickSelectTextBox), GotKeyboardFocusEvent, new RoutedEventHandler(OnGotKeyboardFocusEvent), true);
+        }
+
         private static void OnPreviewMouseDownEvent(object sender, MouseButtonEventArgs e)
         {
             DependencyObject dependencyObject = e.OriginalSource as UIElement;
