@@ -81,8 +81,10 @@ namespace ZenreVex.NewsFeed
                 }
                 else
                 {
-                    // No link target, so show the bracketed text as plain text
+                    // No link target, so show the bracketed text as plain text, and all that
+                    // follows its ']' (the skips above read past it)
                     yield return new Run(linkText);
+                    text = newsParagraph.Substring(linkText.Length + 1);
                 }
 
                 if (text != null)
