@@ -81,7 +81,7 @@ namespace CalsaLia.Tests
             NicknameRoom amy = "Amy".ToNicknameRoom(Rooms.PokerStars);
             PlayerStatisticsData read = new PsdFromDatabaseProvider().GetPsd(amy);
             StatData callRaise = read.GetGameTypeData(2).GetStatData(1);
-            Assert.Equal(2, read.GetHandsCount(2));
+            Assert.Equal(2, read.GetGameTypeData(2).HandsCount);
             Assert.Equal(1, callRaise.Cases);
             Assert.Equal(2, callRaise.Opportunities);
             Assert.Equal(1, callRaise.WentToSdCases);

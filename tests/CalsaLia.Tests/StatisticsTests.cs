@@ -15,6 +15,29 @@ namespace CalsaLia.Tests
 {
     public class StatisticsTests
     {
+        private static GameTypeOption Option(int id, bool isZoom = false, bool isCap = false, double maxTableSize = 10)
+        {
+            return new GameTypeOption
+            {
+                Id = id,
+                GameType = new GameType
+                {
+                    IsHoldem = true, IsNoLimit = true, IsCash = true, IsZoom = isZoom, IsCap = isCap, PlayersInHandRange = new Range(2, 10),
+                    TableSizeRange = new Range(2, maxTableSize), BBAmountRange = Range.ZeroToInf, AnteRange = Range.ZeroToInf
+                }
+            };
+        }
+
+        /// <summary>
+        /// Game types: 1 NL Hold'em cash; under it 2 (its fast tables) and 3 (cap tables); under 2,
+        /// 4 (fast, up to 6 seats).
+        /// </summary>
+        public StatisticsTests()
+        {
+            ConfigGameTypes.I.GameTypeOptions.Clear();
+            ConfigGameTypes.I.GameTypeOptions.AddRange(new[] {Option(1), Option(2, true), Option(3, false, true), Option(4, true, false, 6)});
+        }
+
         private static ActionInHand Act(string nickname, ActionTypes type, double amount = 0)
         {
             return new ActionInHand {Nickname = nickname, Type = type, Amount = amount};
@@ -200,6 +223,30 @@ namespace CalsaLia.Tests
 
             filter.ActionFilter.PreflopActionFacing.Add(PreflopActionFacing.ThreeBet);
             Assert.DoesNotContain(psd.ReportData.CashDatas, x => dates.Hits(x.Date) && filter.Hits(x));
+        }
+    
+        [Fact]
+        public void AGameTypesFigureAddsItsSubtypes()
+        {
+            var psd = new PlayerStatisticsData();
+            var hero = "Hero".ToNicknameRoom(Rooms.PokerStars);
+            foreach (var (id, hands) in new[] {(2, 5), (3, 2), (4, 1)})
+            {
+                psd.GetOrCreateGameTypeData(id).HandsCount = hands;
+                psd.GetOrCreateGameTypeData(id).GetOrCreateStatData(7).Opportunities = hands;
+                psd.GetOrCreateHerosGameTypeData(new GameTypeStatDataKey(id, hero)).HandsCount = hands;
+            }
+
+            Assert.Equal(8, psd.GetHandsCount(1));
+            Assert.Equal(8, psd.GetGameTypeDataFull(1).GetOpportunities(7));
+            Assert.Equal(6, psd.GetHandsCount(2));
+            Assert.Equal(2, psd.GetHandsCount(3));
+            Assert.Equal(8, psd.GetHerosGameTypeDataFull(new GameTypeStatDataKey(1, hero)).HandsCount);
+            Assert.Equal(1, psd.GetHerosGameTypeDataFull(new GameTypeStatDataKey(4, hero)).HandsCount);
+
+            // A hand added later shows in the figures.
+            psd.GetOrCreateGameTypeData(4).HandsCount++;
+            Assert.Equal(9, psd.GetHandsCount(1));
         }
     }
 }

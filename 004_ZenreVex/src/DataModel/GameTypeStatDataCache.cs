@@ -17,7 +17,7 @@ namespace ZenreVex.DataModel
         public PlayerStatisticsData Psd { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private GameTypeStatData build(int gameTypeId)
+        public override GameTypeStatData LoadItem(int gameTypeId)
         {
             return build(null, ConfigGameTypes.I.FindGameType(gameTypeId));
         }
@@ -28,12 +28,15 @@ namespace ZenreVex.DataModel
             // An unknown game type leaves summ unchanged, so an unknown id yields null.
             if (gameType == null) return summ;
 
-            summ = summ ?? new GameTypeStatData();
             GameTypeStatData found = Psd.GetGameTypeData(gameType.Id);
 
             var subTypes = ConfigGameTypes.I.GetSubtypes(gameType).ToList();
-            if (subTypes.Count == 0)
+            // A type with no subtypes asked for itself is its own data; as a subtype it is added
+            // to the sum below.
+            if (subTypes.Count == 0 && summ == null)
                 return found;
+
+            summ = summ ?? new GameTypeStatData();
 
             if (found != null)
                 summ.CombineWith(found);

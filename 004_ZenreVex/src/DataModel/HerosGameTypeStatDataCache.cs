@@ -23,7 +23,7 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// An unknown option id yields null, because ConstructHero returns the null it was given.
         /// </summary>
-        private GameTypeStatData GameTypeStatDataCreation(GameTypeStatDataKey statDataKey)
+        public override GameTypeStatData LoadItem(GameTypeStatDataKey statDataKey)
             => this.ConstructHero(null, ConfigGameTypes.I.FindGameType(statDataKey.GameTypeOptionId),
                 statDataKey);
 
@@ -35,15 +35,15 @@ namespace ZenreVex.DataModel
             if (gameType == null)
                 return gameTypeStatData;
 
-            gameTypeStatData = gameTypeStatData ?? new GameTypeStatData();
-            // Psd must be set before the first lookup.
-            GameTypeStatData herosGameTypeData = this.Psd.GetHerosGameTypeData(statDataKey);
+            // Psd must be set before the first lookup; the data is the hero's in this type.
+            GameTypeStatData herosGameTypeData = this.Psd.GetHerosGameTypeData(new GameTypeStatDataKey(gameType.Id, statDataKey.Hero));
             List<GameTypeOption> list =
                 ConfigGameTypes.I.GetSubtypes(gameType).ToList<GameTypeOption>();
-            // A type with no subtypes returns the hero's own data as it is, which may be null, and
-            // leaves gameTypeStatData untouched.
-            if (list.Count == 0)
+            // A type with no subtypes asked for itself returns the hero's own data as it is,
+            // which may be null; as a subtype it is added to the sum below.
+            if (list.Count == 0 && gameTypeStatData == null)
                 return herosGameTypeData;
+            gameTypeStatData = gameTypeStatData ?? new GameTypeStatData();
             if (herosGameTypeData != null)
                 gameTypeStatData.CombineWith(herosGameTypeData);
             foreach (GameTypeOption gameTypeOption in list)

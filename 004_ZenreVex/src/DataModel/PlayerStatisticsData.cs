@@ -56,6 +56,9 @@ namespace ZenreVex.DataModel
         /// </summary>
         public bool IsChangedByAutoImport;
 
+        private GameTypeStatDataCache _gameTypeCache;
+        private HerosGameTypeStatDataCache _herosGameTypeCache;
+
         private static RuntimeTypeModel _rangeReseachTypeModel;
 
         /// <summary>
@@ -92,6 +95,8 @@ namespace ZenreVex.DataModel
                 GameTypeDatas.Add(gameTypeOptionId, data);
             }
 
+            ClearCaches();
+
             return data;
         }
 
@@ -100,7 +105,24 @@ namespace ZenreVex.DataModel
         /// </summary>
         public GameTypeStatData GetGameTypeDataFull(int gameTypeOptionId)
         {
-            return GetGameTypeData(gameTypeOptionId);
+            return (_gameTypeCache ?? (_gameTypeCache = new GameTypeStatDataCache { Psd = this })).GetItem(gameTypeOptionId);
+        }
+
+        /// <summary>
+        /// The hero's data in the game type joined with that in its subtypes.
+        /// </summary>
+        public GameTypeStatData GetHerosGameTypeDataFull(GameTypeStatDataKey key)
+        {
+            return (_herosGameTypeCache ?? (_herosGameTypeCache = new HerosGameTypeStatDataCache { Psd = this })).GetItem(key);
+        }
+
+        /// <summary>
+        /// Forgets the joined figures once hands are added.
+        /// </summary>
+        private void ClearCaches()
+        {
+            _gameTypeCache?.Clear();
+            _herosGameTypeCache?.Clear();
         }
 
         public GameTypeStatData GetHerosGameTypeData(GameTypeStatDataKey key)
@@ -116,6 +138,8 @@ namespace ZenreVex.DataModel
                 data = new GameTypeStatData();
                 HerosGameTypeDatas.Add(new HerosGameTypeStatData { Key = key, Data = data });
             }
+
+            ClearCaches();
 
             return data;
         }

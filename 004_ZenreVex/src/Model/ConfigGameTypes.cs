@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 
 namespace ZenreVex.Model
@@ -10,5 +13,31 @@ namespace ZenreVex.Model
     {
         public static ConfigGameTypes I => _instance ?? (_instance = new ConfigGameTypes().Load());
         private static ConfigGameTypes _instance;
+
+        [ProtoMember(1)]
+        public List<GameTypeOption> GameTypeOptions = new List<GameTypeOption>();
+
+        /// <summary>
+        /// Null when no option has this id.
+        /// </summary>
+        public GameTypeOption FindGameType(int id)
+        {
+            return GameTypeOptions.FirstOrDefault(x => x.Id == id);
+        }
+
+        public GameTypeOption GetGameTypeOrThrow(int id)
+        {
+            return FindGameType(id) ?? throw new InvalidOperationException($"No game type {id}");
+        }
+
+        /// <summary>
+        /// The options right under this one (GameType.IsSubtypeOf), without those that sit under
+        /// another of its subtypes.
+        /// </summary>
+        public IEnumerable<GameTypeOption> GetSubtypes(GameTypeOption option)
+        {
+            var under = GameTypeOptions.Where(x => x != option && x.GameType != null && option.GameType != null && x.GameType.IsSubtypeOf(option.GameType)).ToList();
+            return under.Where(x => !under.Any(y => y != x && x.GameType.IsSubtypeOf(y.GameType) && !y.GameType.IsSubtypeOf(x.GameType)));
+        }
     }
 }
