@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using Common;
 using Common.Database;
 using Xunit;
@@ -8,6 +10,7 @@ using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using ZenreVex.RangeResearch;
 
 namespace CalsaLia.Tests
 {
@@ -88,6 +91,38 @@ namespace CalsaLia.Tests
             Assert.Equal(2, read.ReportData.CashDatas.Count);
             Assert.Equal(new[] {amy, "Zed".ToNicknameRoom(Rooms.PokerStars)}, new PsdFromDatabaseProvider().GetPlayers());
             Assert.Null(new PsdFromDatabaseProvider().GetPsd("Bob".ToNicknameRoom(Rooms.PokerStars)));
+        }
+    
+        [Fact]
+        public void ARangeReportIsBuiltOverTheStoredPlayersSavedAndReadBack()
+        {
+            ModelModule.LoadProtoMetadata();
+            new RangeResearchModule().Init();
+            if (ConfigGameTypes.I.FindGameType(2) == null)
+                ConfigGameTypes.I.GameTypeOptions.Add(new GameTypeOption {Id = 2});
+            var cache = new PsdCache();
+            cache.AddHands(new[] {Hand(1, new DateTime(2026, 1, 1, 10, 0, 0), true), Hand(2, new DateTime(2026, 1, 1, 10, 5, 0), false)},
+                new[] {Filter(1, ActionTypes.Call)});
+            cache.Save();
+
+            var report = new RangeReport {Id = 5, Name = "Callers", GameTypeOptionId = 2};
+            RangeReportResultData data = new RangeReportBuilder().BuildReport(report, CancellationToken.None);
+            Assert.Equal(2, data.FoundPlayers.Count);
+            Assert.Equal(4, data.Data.HandsCount);
+            Assert.Equal(1, data.Data.GetStatData(1).Cases);
+
+            var service = global::Common.Workflow.Get<IRangeResearchDbService>();
+            service.SaveReport(new RangeReportResult {Header = new RangeReportResultHeader {Report = report, PlayersFound = 2}, Data = data});
+            RangeReportResultHeader header = service.GetAllReportHeaders().Single();
+            Assert.Equal("Callers", header.Report.Name);
+            Assert.Equal(2, header.PlayersFound);
+            RangeReportResultData read = service.GetReportData(5, 2, null);
+            Assert.Equal(4, read.Data.HandsCount);
+            Assert.Equal(2, read.Data.GetStatData(1).Opportunities);
+            Assert.Equal(data.FoundPlayers, read.FoundPlayers);
+
+            service.DeleteReport(5);
+            Assert.False(service.HasData(5));
         }
     }
 }

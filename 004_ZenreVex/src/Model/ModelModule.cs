@@ -109,7 +109,8 @@ namespace ZenreVex.Model
                     .AddSubType(101, typeof(ExpressionStat))
                     .AddSubType(102, typeof(HudProfile))
                     .AddSubType(103, typeof(PopupProfile))
-                    .AddSubType(104, typeof(FilterGroup));
+                    .AddSubType(104, typeof(FilterGroup))
+                    .AddSubType(105, typeof(RangeResearch.RangeReport));
                 _protoMetadataLoaded = true;
             }
         }

@@ -2,7 +2,6 @@ using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.Poker.Import;
 using System;
 using System.Linq;
 using System.Threading;
