@@ -248,5 +248,26 @@ namespace CalsaLia.Tests
             psd.GetOrCreateGameTypeData(4).HandsCount++;
             Assert.Equal(9, psd.GetHandsCount(1));
         }
+    
+        [Fact]
+        public void HandsTwoHoursApartMakeTwoSessions()
+        {
+            Hand At(int number, int hour, int minute)
+            {
+                Hand hand = PreflopHand(number, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold));
+                hand.DatePlayed = new DateTime(2026, 3, 1, hour, minute, 0);
+                return hand;
+            }
+
+            var sessions = new CashSessionsViewModel {Psd = Build(At(1, 10, 0), At(2, 10, 20), At(3, 12, 20))};
+            sessions.Load().Wait();
+
+            Assert.True(sessions.IsLoaded);
+            Assert.Equal(2, sessions.Sessions.Count);
+            Assert.Equal(2, sessions.Sessions[0].HandsCount);
+            Assert.Equal(TimeSpan.FromMinutes(20), sessions.Sessions[0].Duration);
+            Assert.Equal(150, sessions.Sessions[0].WinRate, 6);
+            Assert.Equal(1, sessions.Sessions[1].HandsCount);
+        }
     }
 }
