@@ -17,11 +17,15 @@ namespace Common
             }
         }
 
-        public static T Deserialize<T>(this byte[] bytes)
+        /// <summary>
+        /// The object read back from its protobuf form, through the given type model or the
+        /// default one.
+        /// </summary>
+        public static T Deserialize<T>(this byte[] bytes, ProtoBuf.Meta.TypeModel model = null)
         {
             using (var stream = new MemoryStream(bytes))
             {
-                return Serializer.Deserialize<T>(stream);
+                return model == null ? Serializer.Deserialize<T>(stream) : (T)model.Deserialize(stream, null, typeof(T));
             }
         }
     }
