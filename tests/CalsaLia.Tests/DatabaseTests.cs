@@ -168,6 +168,8 @@ namespace CalsaLia.Tests
             ImportFolderFiles();
             var repository = new PlayersBaseStatsRepository();
             global::Common.Workflow.RegisterInstance(repository);
+            var players = new PlayersRepository();
+            global::Common.Workflow.RegisterInstance(players);
 
             var observer = new BuildStatsWorkerObserver(0);
             ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, observer);
@@ -180,6 +182,10 @@ namespace CalsaLia.Tests
             };
             Assert.Equal(new[] {"3 33 33", "2 50 50", "3 67 0", "1 0 0"}, new[] {"Zed", "Bob", "Amy", "Cid"}.Select(stats).ToArray());
             Assert.Null(repository.Get("Zed", Rooms.PokerStars));
+            Assert.Equal(new[] {"Zed 3 2.5", "Bob 2 1", "Amy 3 -4.5", "Cid 1 1"},
+                new[] {"Zed", "Bob", "Amy", "Cid"}.Select(x => players.GetPlayer(x.ToNicknameRoom(Rooms.WinningPokerNetwork)))
+                    .Select(x => $"{x.PlayerTitle} {x.HandsCount} {x.WinningsSummary.CashWinData.NetWon}").ToArray());
+            Assert.Equal(new[] {4, 9, 0}, new[] {players.PlayersCount, players.CashHandsCount, players.TourneyHandsCount});
             Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
         }
 

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using System.Windows.Documents;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.SettingsControl.Range;
 
 namespace ZenreVex.Database
 {

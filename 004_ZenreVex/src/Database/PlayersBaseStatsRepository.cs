@@ -17,7 +17,7 @@ namespace ZenreVex.Database
 
         public bool IsLoaded { get; private set; }
 
-        public event Action<NicknameRoom> AnyStatRecordUpdated;
+        public event Action<PlayerHandsData> AnyStatRecordUpdated;
 
         /// <summary>
         /// Null when the player has no built hands.
@@ -49,7 +49,7 @@ namespace ZenreVex.Database
 
             _stats = stats;
             IsLoaded = true;
-            changed.ForEach(x => AnyStatRecordUpdated?.Invoke(x));
+            changed.ForEach(x => AnyStatRecordUpdated?.Invoke(new PlayerHandsData {Player = x}));
         }
     }
 }

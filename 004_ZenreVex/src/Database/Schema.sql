@@ -9,11 +9,13 @@ CREATE TABLE hands (
     UNIQUE (room, hand_number)
 );
 
--- One row a player and room: the sums of the built hands, read back by PlayersBaseStatsRepository.
+-- One row a player and room: the sums of the built hands, read back by PlayersRepository
+-- (winnings, a protobuf PlayerWinningsSummary) and PlayersBaseStatsRepository (the counts).
 CREATE TABLE players (
     player_id serial PRIMARY KEY,
     nickname text NOT NULL,
     room int NOT NULL,
+    winnings bytea NOT NULL,
     hands int NOT NULL,
     vpip_hands int NOT NULL,
     pfr_hands int NOT NULL,

@@ -8,6 +8,7 @@ using Common.Database;
 using Npgsql;
 using ZenreVex.Common;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.Import.Entities;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Helpers;
@@ -71,6 +72,7 @@ namespace ZenreVex.Import
             }
 
             DatabaseService.IsPlayersPdiConsistent = !cancellationToken.IsCancellationRequested;
+            Workflow.Get<PlayersRepository>()?.Load();
             Workflow.Get<PlayersBaseStatsRepository>()?.Load();
             observer.OnCompleted();
         }
@@ -123,14 +125,22 @@ namespace ZenreVex.Import
             {
                 foreach (var player in hand.Players)
                 {
+                    var nickname = new NpgsqlParameter("nickname", player.Nickname);
+                    var room = new NpgsqlParameter("room", (int) hand.Room);
+                    var handsData = new PlayerHandsData {WinningsSummary = PlayerWinningsSummary.FromPlayerInHand(player, hand)};
+                    var stored = connection.ExecuteQuery("SELECT winnings FROM players WHERE nickname = @nickname AND room = @room FOR UPDATE",
+                        dr => ((byte[]) dr[0]).Deserialize<PlayerWinningsSummary>(), nickname, room).FirstOrDefault();
+                    if (stored != null)
+                        handsData = new PlayerHandsData {WinningsSummary = stored}.Add(handsData);
                     // VPIP: money put in preflop by a call or a raise (the big blind's check puts none).
                     var didVpip = preflop.Any(x => x.Nickname == player.Nickname && (x.Type == ActionTypes.Call || x.Type == ActionTypes.Raise));
                     var didPfr = preflop.Any(x => x.Nickname == player.Nickname && x.Type == ActionTypes.Raise);
-                    connection.ExecuteNonQuery(@"INSERT INTO players (nickname, room, hands, vpip_hands, pfr_hands) VALUES (@nickname, @room, 1, @vpip, @pfr)
-                        ON CONFLICT (nickname, room) DO UPDATE SET hands = players.hands + 1,
+                    connection.ExecuteNonQuery(@"INSERT INTO players (nickname, room, winnings, hands, vpip_hands, pfr_hands) VALUES (@nickname, @room, @winnings, 1, @vpip, @pfr)
+                        ON CONFLICT (nickname, room) DO UPDATE SET winnings = @winnings, hands = players.hands + 1,
                         vpip_hands = players.vpip_hands + @vpip, pfr_hands = players.pfr_hands + @pfr",
                         new NpgsqlParameter("nickname", player.Nickname),
                         new NpgsqlParameter("room", (int) hand.Room),
+                        new NpgsqlParameter("winnings", handsData.WinningsSummary.SerializeToBytes()),
                         new NpgsqlParameter("vpip", didVpip ? 1 : 0),
                         new NpgsqlParameter("pfr", didPfr ? 1 : 0));
                 }
