@@ -154,6 +154,45 @@ namespace CalsaLia.Tests
             }
         }
 
+        /// <summary>
+        /// Another tracker's database, made in the form its service reads: the two files' hands
+        /// and one text of another format; the hands before the date asked for stay out.
+        /// </summary>
+        [Fact]
+        public void HandsOfAnotherTrackersDatabaseAreImported()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            var sideDatabase = _database + "_side";
+            PgDatabaseHelper.CreateDatabase(_server, sideDatabase);
+            try
+            {
+                using (var connection = new Npgsql.NpgsqlConnection(_server.GetConnectionString(sideDatabase)))
+                {
+                    connection.Open();
+                    connection.ExecuteNonQuery("CREATE TABLE hand_histories (hh_database_id int, hh text, room int, date_played timestamp)");
+                    var dates = new[] {new DateTime(2026, 12, 3), new DateTime(2026, 12, 1, 10, 0, 0), new DateTime(2026, 12, 1, 10, 1, 0), new DateTime(2026, 12, 2, 11, 0, 0)};
+                    var texts = HandsFromFilesProvider.GetHhFiles(ImportFolder).OrderBy(x => x).SelectMany(HandsFromFilesProvider.GetHandHistories).ToList();
+                    for (var i = 0; i < texts.Count; i++)
+                        connection.ExecuteNonQuery("INSERT INTO hand_histories VALUES (@id, @hh, @room, @date)",
+                            new Npgsql.NpgsqlParameter("id", i + 1), new Npgsql.NpgsqlParameter("hh", texts[i].Hh),
+                            new Npgsql.NpgsqlParameter("room", (int) Rooms.WinningPokerNetwork),
+                            new Npgsql.NpgsqlParameter("date", dates[i]));
+                }
+
+                var observer = new LightImportObserver(0);
+                var minDatePlayed = new DateTime(2026, 12, 1, 10, 1, 0);
+                var service = SideTrackersHelper.GetSideTrackerService(_server, sideDatabase);
+                ImportHelper.ImportLightFromHh(service.GetAllHands(minDatePlayed), CancellationToken.None, observer, minDatePlayed);
+
+                Assert.Equal(new[] {2, 1}, new[] {observer.HandsProcessedCount, observer.ErrorsCount});
+                Assert.Equal(2, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+            }
+            finally
+            {
+                PgDatabaseHelper.DropDatabase(_server, sideDatabase);
+            }
+        }
+
         private static LightImportObserver ImportFolderFiles()
         {
             var observer = new LightImportObserver(0);

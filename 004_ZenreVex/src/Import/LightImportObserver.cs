@@ -11,7 +11,7 @@ namespace ZenreVex.Import
     {
         private readonly Stopwatch _stopwatch = new Stopwatch();
 
-        public LightImportObserver(int handsProcessedCount)
+        public LightImportObserver(int handsProcessedCount = 0)
         {
             HandsProcessedCount = handsProcessedCount;
         }

@@ -139,6 +139,15 @@ namespace ZenreVex.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to duplicates
+        /// </summary>
+        public static string Duplicates {
+            get {
+                return ResourceManager.GetString("Duplicates", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to hands per second
         /// </summary>
         public static string HandsPerSecond {
