@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Config;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.DataView;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    public class StatisticsTests
+    {
+        private static ActionInHand Act(string nickname, ActionTypes type, double amount = 0)
+        {
+            return new ActionInHand {Nickname = nickname, Type = type, Amount = amount};
+        }
+
+        /// <summary>
+        /// Three-handed preflop, blinds 0.5/1: Zed on the button, Bob small blind, Amy big blind.
+        /// </summary>
+        private static Hand PreflopHand(int number, string winner, double pot, params ActionInHand[] actions)
+        {
+            return PreflopHand(new Hand {GameNumber = number, GameTypeOption = new GameTypeOption {Id = 3}}, winner, pot, actions);
+        }
+
+        private static Hand PreflopHand(Hand hand, string winner, double pot, params ActionInHand[] actions)
+        {
+            hand.Room = hand.HhFormatRoom = Rooms.PokerStars;
+            hand.TableSize = 6;
+            hand.SBAmount = 0.5;
+            hand.BBAmount = 1;
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Bob", SeatNmb = 2, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 100});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 3, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100});
+            foreach (ActionInHand x in actions)
+                x.Street = Streets.Preflop;
+            hand.StreetDatas.Add(new StreetData {Street = Streets.Preflop, Actions = new List<ActionInHand>(actions)});
+            hand.FindPlayer(winner).PotWonAtSd = pot;
+            return hand.Process(new RegHelper_EveryoneFish());
+        }
+
+        /// <summary>
+        /// Raise first in: the player raises while no one has raised before him.
+        /// </summary>
+        private static CompiledFilter RaiseFirstIn()
+        {
+            var row = new ActionInFilterRow();
+            row.Actions.Add(new ActionInFilter(ActionTypes.Raise, true).SetPar(ActionParameters.IsFirstRaiseOnStreetPossible));
+            return CompiledFilter.Create(new Filter {Id = 1, Name = "RFI"},
+                new[] {new KeyValuePair<Streets, List<ActionInFilterRow>>(Streets.Preflop, new List<ActionInFilterRow> {row})});
+        }
+
+        [Fact]
+        public void HandsGiveThePlayersTheCasesAndOpportunitiesOfAPreflopStat()
+        {
+            var psds = new Dictionary<string, PlayerStatisticsData>();
+            var builder = new StatsBuilder(new[] {RaiseFirstIn()});
+            PlayerStatisticsData GetPsd(NicknameRoom player) =>
+                psds.TryGetValue(player.Nickname, out var psd) ? psd : psds[player.Nickname] = new PlayerStatisticsData {Player = player};
+
+            // Zed raises first and takes the blinds; Bob raises first; Zed limps, Bob folds, Amy
+            // checks; everyone folds to Amy.
+            builder.AddHand(PreflopHand(1, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), GetPsd);
+            builder.AddHand(PreflopHand(2, "Bob", 2, Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Raise, 3), Act("Amy", ActionTypes.Fold)), GetPsd);
+            builder.AddHand(PreflopHand(3, "Amy", 2.5, Act("Zed", ActionTypes.Call, 1), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Check)), GetPsd);
+            builder.AddHand(PreflopHand(4, "Amy", 1.5, Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Fold)), GetPsd);
+
+            StatData zed = psds["Zed"].GetGameTypeData(3).GetStatData(1);
+            Assert.Equal(4, psds["Zed"].GetHandsCount(3));
+            Assert.Equal(1, zed.Cases);
+            Assert.Equal(4, zed.Opportunities);
+            Assert.Equal(25, zed.StatValueDouble());
+            Assert.Equal(1.5, zed.AmountWon, 6);
+            Assert.Equal(1, zed.WonHandCases);
+            Assert.Equal(0, zed.WentToSdCases);
+
+            // Bob faced a raise in the first hand: no opportunity there.
+            StatData bob = psds["Bob"].GetGameTypeData(3).GetStatData(1);
+            Assert.Equal(1, bob.Cases);
+            Assert.Equal(3, bob.Opportunities);
+
+            // Amy only ever acted after a raise or a limp, or not at all.
+            Assert.Equal(4, psds["Amy"].GetHandsCount(3));
+            Assert.Equal(1, psds["Amy"].GetGameTypeData(3).GetOpportunities(1));
+            Assert.Equal(0, psds["Amy"].GetGameTypeData(3).GetStatData(1).Cases);
+        }
+    
+        private static PlayerStatisticsData Build(params Hand[] hands)
+        {
+            var psd = new PlayerStatisticsData();
+            var builder = new StatsBuilder(new CompiledFilter[0]);
+            foreach (Hand hand in hands)
+                builder.AddHand(hand, x => x.Nickname == "Zed" ? psd : new PlayerStatisticsData());
+            return psd;
+        }
+
+        [Fact]
+        public void CashWinningsAreCountedInTheMainCurrency()
+        {
+            ConfigCurrencies.I.MainCurrency = Currencies.Dollar;
+            ConfigCurrencies.I.YuanToUSDRatio = 0.14;
+
+            // Zed takes the blinds (1.5 big blinds) at a dollar table and at a yuan table.
+            PlayerStatisticsData psd = Build(
+                PreflopHand(1, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)),
+                PreflopHand(new Hand {Currency = Currencies.Yuan, GameTypeOption = new GameTypeOption()}, "Zed", 2.5,
+                    Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)));
+
+            PlayerStatisticsWinData cash = psd.WinnningsSummary.CashWinData;
+            Assert.Equal(2, cash.HandsCount);
+            Assert.Equal(1.5 + 1.5 * 0.14, cash.NetWon, 6);
+            Assert.Equal(3, cash.NetWonInBB, 6);
+            Assert.Equal(150, cash.WinRate, 6);
+            Assert.True(psd.HasCashDatas());
+            Assert.False(psd.HasTourneyDatas());
+        }
+
+        [Fact]
+        public void ATournamentFinishRebuyAndBountyGoIntoWinningsAndTheSummary()
+        {
+            ConfigCurrencies.I.MainCurrency = Currencies.Dollar;
+            var info = new TournamentInfo {TournamentId = 77, BuyIn = 11, Rake = 1, RebuyAmount = 11};
+            Hand hand = PreflopHand(new Hand {IsTourney = true, TournamentInfo = info, GameTypeOption = new GameTypeOption()}, "Amy", 1.5,
+                Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Fold));
+            // Zed leaves second for 30 after one rebuy of 11, with a bounty of 5.
+            hand.FindPlayer("Zed").TournamentInfo = new PlayerTournamentInfo {LeftTournament = true, Place = 2, Prize = 30, Bounty = 5, RebuyAmount = 11, RebuysCount = 1};
+
+            PlayerStatisticsData psd = Build(hand);
+
+            TournamentsWinData won = psd.WinnningsSummary.TournamentsWinData;
+            Assert.Equal(1, won.CompletedTournamentsCount);
+            Assert.Equal(2, won.BuyinsCount);
+            Assert.Equal(5, won.Bounties, 6);
+            Assert.Equal(35 - 22, won.NetWon, 6);
+            PlayerTournamentSummary summary = psd.TournamentSummaries.GetSummary(77);
+            Assert.Equal(2, summary.Place);
+            Assert.Equal(1, summary.RebuysCount);
+            Assert.Equal(35 - 11 - 11, summary.NetWon(info).Value, 6);
+        }
+    
+        [Fact]
+        public void DisplayRulesDecideOnHandStartOnTheHandAndOnThePlayersActions()
+        {
+            Hand hand = PreflopHand(1, "Amy", 2.5, Act("Zed", ActionTypes.Call, 1), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Check));
+            PlayerInHand zed = hand.FindPlayer("Zed"), bob = hand.FindPlayer("Bob");
+            var onButton = new DisplayOptions {Position = Positions.BTN};
+
+            Assert.True(DisplayOptionsHelper.HitsOnHandStart(hand, zed, null, onButton, 10, true, null, 0));
+            Assert.False(DisplayOptionsHelper.HitsOnHandStart(hand, bob, null, onButton, 10, true, null, 0));
+
+            // The hero straddles: the option asks for it, and another asks for the opposite.
+            zed.IsHero = true;
+            hand.PlayerOnStraddle = zed;
+            Assert.True(DisplayOptionsHelper.HitsInitialOptions(hand, bob, zed, new DisplayOptions {HeroPostedStraddle = true}, 10, true, null, 0));
+            Assert.False(DisplayOptionsHelper.HitsInitialOptions(hand, bob, zed, new DisplayOptions {HeroNotPostedStraddle = true}, 10, true, null, 0));
+
+            var after3bet = new DisplayOptions {IsPlayerDid3bet = true};
+            Assert.True(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {Did3betPreflop = true, PlayersLeftCount = 2}));
+            Assert.False(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {PlayersLeftCount = 2}));
+        }
+    }
+}
