@@ -174,5 +174,54 @@ namespace CalsaLia.Tests
             Assert.Equal(14, font.GetModel().Value.FontSize);
             Assert.False(undoRedo.HasRedoOperations);
         }
+
+        /// <summary>
+        /// The undo history the editors rest on: pushes inside nested transactions are one step;
+        /// undoing a step makes the redo step; a new edit drops what could be redone.
+        /// </summary>
+        [Fact]
+        public void UndoRedo_TransactionIsOneStep()
+        {
+            var undoRedo = new UndoRedoManager();
+            var list = new ListViewModel<ColorRange, ColorRangeViewModel>(new System.Collections.Generic.List<ColorRange>(), undoRedo, null);
+            using (new UndoTransaction(undoRedo))
+            {
+                list.Add(new ColorRange { Color = "Red" });
+                using (new UndoTransaction(undoRedo))
+                    list.Add(new ColorRange { Color = "Green" });
+            }
+            list.Add(new ColorRange { Color = "Blue" });
+
+            undoRedo.Undo();
+            undoRedo.Undo();
+            Assert.Empty(list.Items);
+            Assert.False(undoRedo.HasUndoOperations);
+            undoRedo.Redo();
+            Assert.Equal(new[] { "Red", "Green" }, list.GetModel().Select(x => x.Color));
+            list.Add(new ColorRange { Color = "Black" });
+            Assert.False(undoRedo.HasRedoOperations);
+        }
+
+        /// <summary>
+        /// An action stored with a stack in M loads in M and saves the same keys; a range left
+        /// at its default stores nothing.
+        /// </summary>
+        [Fact]
+        public void ActionInFilter_KeepsUnitOfStoredStack()
+        {
+            var model = new ActionInFilter(ActionTypes.Call, false);
+            model.Pars[ActionParameters.StacksizeInMLeft] = 5;
+            var action = new ActionInFilterViewModel(model);
+            Assert.True(action.IsStacksizeInM);
+            Assert.False(action.IsDefault);
+
+            action.StacksizeRange.Right = 15;
+            var pars = action.GetModel().Pars;
+            Assert.Equal(2, pars.Count);
+            Assert.Equal(5, pars[ActionParameters.StacksizeInMLeft]);
+            Assert.Equal(15, pars[ActionParameters.StacksizeInMRight]);
+            Assert.Equal(ActionTypes.Call, action.GetModel().Type);
+            Assert.False(action.GetModel().IsPlayersAction);
+        }
     }
 }
