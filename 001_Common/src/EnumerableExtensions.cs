@@ -7,6 +7,15 @@ namespace Common
     public static class EnumerableExtensions
     {
         /// <summary>
+        /// The greatest value the selector gives, or default(TResult) for an empty sequence.
+        /// </summary>
+        public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
+        {
+            var values = source.Select(selector).ToList();
+            return values.Count == 0 ? default(TResult) : values.Max();
+        }
+
+        /// <summary>
         /// Every item except those equal to item.
         /// </summary>
         public static IEnumerable<T> NotEqual<T>(this IEnumerable<T> source, T item)

@@ -223,5 +223,34 @@ namespace CalsaLia.Tests
             Assert.Equal(ActionTypes.Call, action.GetModel().Type);
             Assert.False(action.GetModel().IsPlayersAction);
         }
+
+        /// <summary>
+        /// Hand strength tab: cells and a nested card joined by operators are saved with the
+        /// filter; removing the first cell and undoing it gives back the same card.
+        /// </summary>
+        [Fact]
+        public void HandStrength_NestedCardSavedAndRemovalUndone()
+        {
+            var filter = new Filter { Name = "made hands" };
+            var editor = new FilterViewModel(filter);
+            var tab = editor.HandStrengthTab;
+            var root = tab.ExpressionPanelPanel.RootCard;
+            root.AddCell(new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair }, HandStrengthOperators.And);
+            root.AddCell(new HandStrengthCardCell { RequiresBoardHit = true }, HandStrengthOperators.Or);
+            root.AddCard(HandStrengthOperators.And).AddCell(new HandStrengthCardCell(), HandStrengthOperators.And);
+            Assert.Equal(1, tab.ExpressionPanelPanel.MaxCardsTreeLevel);
+
+            var saved = editor.GetModel().HandStregth.Card;
+            root.Remove(root.Cells[0]);
+            tab.UndoRedoManager.Undo();
+
+            var restored = editor.GetModel().HandStregth.Card;
+            Assert.Equal(new[] { HandStrengthOperators.Or, HandStrengthOperators.And }, restored.Operators.Select(x => x.Operator).ToArray());
+            Assert.Equal(HandValues.TwoPair, restored.Cells[0].FlopHandValueMask);
+            Assert.True(restored.Cells[1].RequiresBoardHit);
+            Assert.Single(restored.Cards);
+            Assert.False(tab.IsDefault);
+            Assert.Equal(saved.Operators.Count, restored.CloneByProto().Operators.Count);
+        }
     }
 }

@@ -4,8 +4,9 @@ using ProtoBuf;
 namespace ZenreVex.Model
 {
     /// <summary>
-    /// A hand-strength condition as the editor builds it: cells joined in order by operators, so
-    /// Operators[i] stands between Cells[i] and Cells[i + 1].
+    /// A hand-strength condition as the editor builds it: a card holds cells and nested cards,
+    /// which are joined in order (its cells, then its cards) by its operators, so Operators[i]
+    /// stands between the i-th and the (i + 1)-th of them.
     /// </summary>
     [ProtoContract]
     public class HandStrengthCard
@@ -16,7 +17,10 @@ namespace ZenreVex.Model
         [ProtoMember(2)]
         public List<HandStrengthCardOperator> Operators { get; set; } = new List<HandStrengthCardOperator>();
 
-        public bool IsEmpty => Cells.Count == 0;
+        [ProtoMember(3)]
+        public List<HandStrengthCard> Cards { get; set; } = new List<HandStrengthCard>();
+
+        public bool IsEmpty => Cells.Count == 0 && Cards.TrueForAll(x => x.IsEmpty);
     }
 
     [ProtoContract]
