@@ -126,6 +126,20 @@ namespace CalsaLia.Tests
             Assert.Null(TableTitleDataHelperFactory.GeTableTitleDataHelper(Rooms.PokerStars));
         }
 
+        [Theory]
+        [InlineData("Kansas", Rooms.WinningPokerNetwork, "Kansas - $0.25/$0.50 NL Hold'em", true)]
+        [InlineData("Kansas", Rooms.WinningPokerNetwork, "Kansas - 512 - $0.25/$0.50", false)]
+        [InlineData("T 1", Rooms.IPoker, "T 12 - NL Hold'em", false)]
+        [InlineData("T 1", Rooms.IPoker, "T 1 - NL Hold'em", true)]
+        [InlineData("Table", Rooms.IPoker, "Table 1234", true)]
+        [InlineData("Table", Rooms.IPoker, "Table 7", false)]
+        [InlineData("Tahiti", Rooms.PokerStars, "Tahiti 2 - $0.01/$0.02", true)]
+        [InlineData("Tahiti", Rooms.PokerStars, "Bora - $0.01/$0.02", false)]
+        public void TableWindowTitle_MatchesOnlyItsTable(string tableName, Rooms room, string title, bool isMatch)
+        {
+            Assert.Equal(isMatch, new FindTableHelper().IsTableMatch(tableName, room, title));
+        }
+
         [Fact]
         public void SavedOffset_PlacesThePanelThereNextTime_AndAnOffTableOneIsDropped()
         {

@@ -22,5 +22,12 @@ namespace ZenreVex.Config
         /// </summary>
         [ProtoMember(2)]
         public bool DisablePopups;
+
+        /// <summary>
+        /// Tables are also looked for among windows of any class, for hands converted from
+        /// another room's histories.
+        /// </summary>
+        [ProtoMember(3)]
+        public bool EnableHudBasedOnConvertedHh;
     }
 }
