@@ -4,7 +4,10 @@ using System.Linq;
 using Common;
 using ProtoBuf.Meta;
 using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.FilterEditor;
+using ZenreVex.PopupHudEditor;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -103,6 +106,73 @@ namespace CalsaLia.Tests
             Assert.Equal(3, table.RowCount);
             Assert.Equal(6, table.Cells.Count);
             Assert.NotNull(table.GetCell(1, 2).TextContent);
+        }
+
+        /// <summary>
+        /// Job 2, display conditions: options loaded into the editor come back as they were; a
+        /// stack in M stays in M; "before hero" alone is not also "doesn't matter"; rooms picked
+        /// down to one are stored as that room, all of them as no condition.
+        /// </summary>
+        [Fact]
+        public void DisplayOptions_RoundTripThroughEditor()
+        {
+            var options = new DisplayOptions
+            {
+                HerosInitialStacksizeInMRange = new ZenreVex.Range(10, 20),
+                IsOutOfPositionToHeroPreflop = true,
+                PokerGame = PokerGames.Omaha,
+                ShowOnRiver = false
+            };
+            var editor = new DisplayOptionsViewModel { Model = options };
+            editor.SetModel(options);
+            Assert.True(editor.IsActsOnPreflopBeforeHero);
+            Assert.False(editor.IsActsOnPreflopDoesntMatter);
+
+            var saved = editor.GetModel(new DisplayOptions());
+            Assert.Equal(new ZenreVex.Range(10, 20), saved.HerosInitialStacksizeInMRange);
+            Assert.True(saved.HerosInitialStacksizeInBBRange.IsZeroToInf);
+            Assert.True(saved.IsOutOfPositionToHeroPreflop);
+            Assert.False(saved.IsInPositionToHeroPreflop);
+            Assert.Equal(PokerGames.Omaha, saved.PokerGame);
+            Assert.False(saved.ShowOnRiver);
+            Assert.Null(saved.IncludingRooms);
+            Assert.False(saved.IsDefault());
+
+            foreach (var room in editor.RoomsDialog.Rooms.Skip(1))
+                room.IsSelected = false;
+            saved = editor.GetModel(new DisplayOptions());
+            Assert.Equal(editor.RoomsDialog.Rooms[0].Room, Assert.Single(saved.IncludingRooms));
+            Assert.Null(saved.ExcludingRooms);
+
+            foreach (var room in editor.RoomsDialog.Rooms)
+                room.IsSelected = true;
+            saved = editor.GetModel(new DisplayOptions());
+            Assert.Null(saved.IncludingRooms);
+            Assert.Null(saved.ExcludingRooms);
+        }
+
+        /// <summary>
+        /// Job 2, styles: a template applied over a cell's own font is stored by the template and
+        /// survives a copy through protobuf; undo brings the own font back and redo the template.
+        /// </summary>
+        [Fact]
+        public void Style_TemplateAppliedUndoable()
+        {
+            var undoRedo = new UndoRedoManager();
+            var font = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), undoRedo);
+
+            using (new UndoTransaction(undoRedo))
+                font.SetValuesUndoable(null, new Template<FontOptions> { Id = 5, Value = new FontOptions { Foreground = "Red", FontSize = 14 } });
+            var stored = font.GetModelOrNull().CloneByProto();
+            Assert.Equal(5, stored.Template.Id);
+            Assert.Equal("Red", stored.Value.Foreground);
+
+            undoRedo.Undo();
+            Assert.Null(font.Template);
+            Assert.Equal("White", font.Value.Foreground);
+            undoRedo.Redo();
+            Assert.Equal(14, font.GetModel().Value.FontSize);
+            Assert.False(undoRedo.HasRedoOperations);
         }
     }
 }
