@@ -60,7 +60,8 @@ namespace CalsaLia.Tests
         /// <summary>
         /// A pack that LockConfig wrote, put into the program's folders, loads back at start:
         /// its filter is locked, named among the user's packs and, the pack not purchased, blocked
-        /// from editing; its HUD profile, marked to go when not purchased, is removed.
+        /// from editing, and saved again it stays encrypted; its HUD profile, marked to go when
+        /// not purchased, is removed.
         /// </summary>
         [Fact]
         public void ModelModule_LoadsLockedPackBehindTheLicence()
@@ -97,6 +98,13 @@ namespace CalsaLia.Tests
                 Assert.True(packFilter.IsLocked && !LicenseProvider.IsPackPurchased(packFilter.PackId));
                 Assert.False(filters.Single(x => x.Id == 3).IsLocked);
                 Assert.Equal(new[] { "7" }, PacksProvider.UsedPacksIds);
+
+                // Saved again, the pack's filter stays encrypted and locked.
+                packFilter.Name = "3bet v2";
+                packFilter.SaveEntity();
+                var reloaded = new Repository<Filter>().Load().GetById(1);
+                Assert.Equal("3bet v2", reloaded.Name);
+                Assert.True(reloaded.IsLocked);
 
                 Assert.Single(Workflow.Get<Repository<HudProfile>>().ListObjects);
                 ModelModule.RemoveHighlyLockedMultiEntities<HudProfile>();

@@ -1,7 +1,3 @@
-using System.IO;
-using System.Linq;
-using System.Security.Cryptography;
-using ClientServerCommon;
 using Common;
 using ProtoBuf.Meta;
 
@@ -11,73 +7,18 @@ namespace ZenreVex.Model
     {
         /// <summary>
         /// Loads the user's filters, expression stats, HUD and popup profiles and filter groups from their folders
-        /// into the repositories that Workflow hands out. The files of a locked pack are
-        /// decrypted with the pack key (the obsolete one for older packs), and their entities
-        /// are locked.
+        /// into the repositories that Workflow hands out (a locked pack's files too, see
+        /// Repository.Load), and registers the factory of filters.
         /// </summary>
         public void Initialize()
         {
             LoadProtoMetadata();
-            Load<Filter>();
-            Load<ExpressionStat>();
-            Load<HudProfile>();
-            Load<PopupProfile>();
-            Load<FilterGroup>();
+            Workflow.RegisterInstance(new Repository<Filter>().Load());
+            Workflow.RegisterInstance(new Repository<ExpressionStat>().Load());
+            Workflow.RegisterInstance(new Repository<HudProfile>().Load());
+            Workflow.RegisterInstance(new Repository<PopupProfile>().Load());
+            Workflow.RegisterInstance(new Repository<FilterGroup>().Load());
             Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
-        }
-
-        private static void Load<T>() where T : MultiEntity
-        {
-            var repository = new Repository<T>();
-            var directory = PathsProvider.GetAbsoluteDir<T>();
-            if (Directory.Exists(directory))
-            {
-                foreach (var path in Directory.GetFiles(directory, "*", SearchOption.AllDirectories).OrderBy(x => x))
-                {
-                    var extension = Path.GetExtension(path);
-                    T entity = null;
-                    if (extension == PathsProvider.GetExtension<T>())
-                    {
-                        entity = new SaveLoadObjectProto().TryLoadObject<T>(path);
-                    }
-                    else if (extension == PathsProvider.GetExtensionLocked<T>())
-                    {
-                        entity = LoadLocked<T>(path);
-                        if (entity != null)
-                            entity.IsLocked = true;
-                    }
-
-                    if (entity != null)
-                        repository.ListObjects.Add(entity);
-                }
-            }
-
-            Workflow.RegisterInstance(repository);
-        }
-
-        private static T LoadLocked<T>(string path) where T : MultiEntity
-        {
-            var data = File.ReadAllBytes(path);
-            byte[] decrypted;
-            try
-            {
-                decrypted = SymmetricCryptHelper.Decrypt(data, PacksProvider.Key, PacksProvider.IV);
-            }
-            catch (CryptographicException)
-            {
-                try
-                {
-                    decrypted = SymmetricCryptHelper.Decrypt(data, PacksProvider.KeyObsolete, PacksProvider.IVObsolete);
-                }
-                catch (CryptographicException e)
-                {
-                    ZenreVex.Common.LogSessions.Main.LogException("Locked file " + path, e);
-                    return null;
-                }
-            }
-
-            using (var stream = new MemoryStream(decrypted))
-                return (T)RuntimeTypeModel.Default.Deserialize(stream, null, typeof(T));
         }
 
         /// <summary>

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using ClientServerCommon;
 using Common;
 using ProtoBuf;
 
@@ -36,20 +38,56 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// Reads every file of the folder; the first file found for an id wins.
+        /// Reads every file of the folder and its subfolders; the first file found for an id wins.
+        /// The files of a locked pack are decrypted with the pack key (the obsolete one for older
+        /// packs), as LockConfig encrypts them, and their entities are locked.
         /// </summary>
         public Repository<T> Load()
         {
             if (!Directory.Exists(dir))
                 return this;
-            foreach (var path in Directory.GetFiles(dir, "*" + PathsProvider.GetExtension<T>())
-                .Concat(Directory.GetFiles(dir, "*" + PathsProvider.GetExtensionLocked<T>())))
+            foreach (var path in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(x => x))
             {
-                var entity = new SaveLoadObjectProto().LoadObject<T>(path);
-                if (GetById(entity.Id) == null)
+                T entity = null;
+                if (Path.GetExtension(path) == PathsProvider.GetExtension<T>())
+                {
+                    entity = new SaveLoadObjectProto().TryLoadObject<T>(path);
+                }
+                else if (Path.GetExtension(path) == PathsProvider.GetExtensionLocked<T>())
+                {
+                    entity = LoadLocked(path);
+                    if (entity != null)
+                        entity.IsLocked = true;
+                }
+
+                if (entity != null && GetById(entity.Id) == null)
                     ListObjects.Add(entity);
             }
             return this;
+        }
+
+        private static T LoadLocked(string path)
+        {
+            var data = File.ReadAllBytes(path);
+            byte[] decrypted;
+            try
+            {
+                decrypted = SymmetricCryptHelper.Decrypt(data, PacksProvider.Key, PacksProvider.IV);
+            }
+            catch (CryptographicException)
+            {
+                try
+                {
+                    decrypted = SymmetricCryptHelper.Decrypt(data, PacksProvider.KeyObsolete, PacksProvider.IVObsolete);
+                }
+                catch (CryptographicException e)
+                {
+                    ZenreVex.Common.LogSessions.Main.LogException("Locked file " + path, e);
+                    return null;
+                }
+            }
+
+            return decrypted.Deserialize<T>();
         }
 
         public int GetNextId()
@@ -70,7 +108,14 @@ namespace ZenreVex.Model
                 ListObjects.Add(entity);
             else
                 ListObjects[index] = entity;
-            new SaveLoadObjectProto().SaveObject(GetPath(entity), entity);
+            // A locked entity stays encrypted with the pack key, as its pack was written.
+            if (entity.IsLocked)
+            {
+                DirectoryHelper.CreateIfNotExists(dir);
+                File.WriteAllBytes(GetPath(entity), SymmetricCryptHelper.Encrypt(entity.SerializeToBytes(), PacksProvider.Key, PacksProvider.IV));
+            }
+            else
+                new SaveLoadObjectProto().SaveObject(GetPath(entity), entity);
         }
 
         /// <summary>
