@@ -46,8 +46,8 @@ namespace ZenreVex
 								              Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 |
 								              Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
 							});
-						x.SaveEntity();
 						x.IsUpdatedIn3_2_1_177 = true;
+						x.SaveEntity();
 						break;
 					}
 				});

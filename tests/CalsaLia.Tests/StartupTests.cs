@@ -13,42 +13,47 @@ using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests
 {
     public class StartupTests
     {
-        private class CountingUpdate : IUpdateStartupHandler
-        {
-            public int Runs;
-
-            public string Version => "9.9.9.1";
-
-            public void OnUpdatedFirstRun()
-            {
-                Runs++;
-            }
-        }
-
         /// <summary>
-        /// The first start after an update runs its work and records the version; the next start
-        /// (the record read back from its file) does nothing.
+        /// The first start after 3.2.1.177 widens a filter's all-seats action (in a file written
+        /// before the straddle came) to the straddle and stores the filter marked as updated; the
+        /// next start does nothing.
         /// </summary>
         [Fact]
-        public void UpdateFirstRunner_RunsOnlyOnTheFirstStart()
+        public void Update3_2_1_177_RunsOnlyOnTheFirstStart()
         {
             string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string oldDir = Environment.CurrentDirectory;
             Environment.CurrentDirectory = Directory.CreateDirectory(root).FullName;
             try
             {
-                var update = new CountingUpdate();
+                ModelModule.LoadProtoMetadata();
+                // EditorTests gives protobuf-net the filter action's stored members (Mono).
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(EditorTests).TypeHandle);
+                const Positions allButStraddle = Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 |
+                                                 Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+                var action = new ActionInFilter(ActionTypes.Raise, true) { Positions = allButStraddle };
+                var filter = new Filter { Name = "open" };
+                filter.GetOrCreateStreetOptions(Streets.Preflop).ActionRows.Add(new ActionInFilterRow { Actions = { action } });
+                var repository = new Repository<Filter>();
+                Workflow.RegisterInstance(repository);
+                repository.Save(filter);
+                File.SetLastWriteTime(filter.GetFilePath(), new DateTime(2017, 12, 1));
 
-                UpdateFirstRunner.Run(update);
-                UpdateFirstRunner.Run(update);
+                UpdateFirstRunner.Run(new Update3_2_1_177());
 
-                Assert.Equal(1, update.Runs);
-                Assert.True(new ConfigUpdates().Load().IsRunned(update.Version));
+                Assert.Equal(allButStraddle | Positions.Straddle, action.Positions);
+                Assert.True(new Repository<Filter>().Load().GetById(filter.Id).IsUpdatedIn3_2_1_177);
+
+                action.Positions = allButStraddle;
+                UpdateFirstRunner.Run(new Update3_2_1_177());
+
+                Assert.Equal(allButStraddle, action.Positions);
             }
             finally
             {
@@ -56,7 +61,7 @@ namespace CalsaLia.Tests
                 Directory.Delete(root, true);
             }
         }
-    
+
         /// <summary>
         /// A pack that LockConfig wrote, put into the program's folders, loads back at start:
         /// its filter is locked, named among the user's packs and, the pack not purchased, blocked
@@ -148,6 +153,11 @@ namespace CalsaLia.Tests
             new LicenseModule().Initialize();
             var sender = Workflow.Get<EncryptedMessageSender>();
             var observer = new RecordingObserver();
+            // A port of its own, free now (other test runs may hold the default one).
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            ConfigServer.I.Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
             var server = new stub::LicenseServer.LicenseServer(ConfigServer.I.Port);
 
             var connecting = sender.RequestKeyUntilConnectedAsync(observer);

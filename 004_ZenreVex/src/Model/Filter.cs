@@ -68,6 +68,12 @@ namespace ZenreVex.Model
         public List<int> PreflopRange { get; set; } = new List<int>();
 
         /// <summary>
+        /// The 3.2.1.177 update has widened its all-seats actions to the straddle.
+        /// </summary>
+        [ProtoMember(12)]
+        public bool IsUpdatedIn3_2_1_177 { get; set; }
+
+        /// <summary>
         /// Null when the filter sets nothing on this street.
         /// </summary>
         public StreetFilterOptions GetStreetOptions(Streets street)
@@ -92,6 +98,14 @@ namespace ZenreVex.Model
         public IEnumerable<ActionInFilter> GetAllActions(Streets street)
         {
             return GetStreetOptions(street)?.ActionRows.SelectMany(x => x.Actions) ?? Enumerable.Empty<ActionInFilter>();
+        }
+
+        /// <summary>
+        /// Every action of every street.
+        /// </summary>
+        public IEnumerable<ActionInFilter> GetAllActions()
+        {
+            return Streets.SelectMany(x => x.ActionRows).SelectMany(x => x.Actions);
         }
 
         /// <summary>

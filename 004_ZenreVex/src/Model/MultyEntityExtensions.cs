@@ -56,6 +56,15 @@ namespace ZenreVex.Model
             return entity.Id + PathsProvider.GetExtension<T>();
         }
 
+        /// <summary>
+        /// Where the repository keeps the entity: its id and the type's extension (the locked one
+        /// for a locked entity) in its type's folder.
+        /// </summary>
+        public static string GetFilePath<T>(this T entity) where T : MultiEntity
+        {
+            return System.IO.Path.Combine(PathsProvider.GetAbsoluteDir<T>(), entity.Id + (entity.IsLocked ? PathsProvider.GetExtensionLocked<T>() : PathsProvider.GetExtension<T>()));
+        }
+
         public static Filter GetFilter(this int id)
         {
             return id.GetEntityOrThrow<Filter>();

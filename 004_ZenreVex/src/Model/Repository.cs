@@ -106,7 +106,9 @@ namespace ZenreVex.Model
             int index = ListObjects.FindIndex(x => x.Id == entity.Id);
             if (index < 0)
                 ListObjects.Add(entity);
-            else
+            // The list is left untouched when the entity is already in it, so an entity can be
+            // saved while the list is walked (the 3.2.1.177 update does).
+            else if (!ReferenceEquals(ListObjects[index], entity))
                 ListObjects[index] = entity;
             // A locked entity stays encrypted with the pack key, as its pack was written.
             if (entity.IsLocked)
