@@ -65,16 +65,6 @@ namespace Common
         /// The first item with the largest key, or the default of T for an empty sequence.
         /// </summary>
         /// <summary>
-        /// The largest value the selector gives, or the default (0 for numbers) when there are no
-        /// items.
-        /// </summary>
-        public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
-        {
-            var values = source.Select(selector).ToList();
-            return values.Count == 0 ? default(TResult) : values.Max();
-        }
-
-        /// <summary>
         /// The items that are not null.
         /// </summary>
         public static IEnumerable<T> NotNull<T>(this IEnumerable<T> source) where T : class
