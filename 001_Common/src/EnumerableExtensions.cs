@@ -7,6 +7,15 @@ namespace Common
     public static class EnumerableExtensions
     {
         /// <summary>
+        /// The greatest value the selector gives, or default(TResult) for an empty sequence.
+        /// </summary>
+        public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
+        {
+            var values = source.Select(selector).ToList();
+            return values.Count == 0 ? default(TResult) : values.Max();
+        }
+
+        /// <summary>
         /// Every item except those equal to item.
         /// </summary>
         public static IEnumerable<T> NotEqual<T>(this IEnumerable<T> source, T item)
@@ -55,16 +64,6 @@ namespace Common
         /// <summary>
         /// The first item with the largest key, or the default of T for an empty sequence.
         /// </summary>
-        /// <summary>
-        /// The largest value the selector gives, or the default (0 for numbers) when there are no
-        /// items.
-        /// </summary>
-        public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
-        {
-            var values = source.Select(selector).ToList();
-            return values.Count == 0 ? default(TResult) : values.Max();
-        }
-
         /// <summary>
         /// The items that are not null.
         /// </summary>
