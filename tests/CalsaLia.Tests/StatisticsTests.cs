@@ -63,7 +63,7 @@ namespace CalsaLia.Tests
             hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 3, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 100});
             foreach (ActionInHand x in actions)
                 x.Street = Streets.Preflop;
-            hand.StreetDatas.Add(new StreetData {Street = Streets.Preflop, Actions = new List<ActionInHand>(actions)});
+            hand.StreetDatas.Insert(0, new StreetData {Street = Streets.Preflop, Actions = new List<ActionInHand>(actions)});
             hand.FindPlayer(winner).PotWonAtSd = pot;
             return hand.Process(new RegHelper_EveryoneFish());
         }
@@ -268,6 +268,35 @@ namespace CalsaLia.Tests
             Assert.Equal(TimeSpan.FromMinutes(20), sessions.Sessions[0].Duration);
             Assert.Equal(150, sessions.Sessions[0].WinRate, 6);
             Assert.Equal(1, sessions.Sessions[1].HandsCount);
+        }
+    
+        [Fact]
+        public void TheHandPlotShowsEachStreetWithFoldsInARowTakenTogether()
+        {
+            // Zed raises, Bob folds, Amy calls; on the flop Amy checks, Zed bets and Amy folds.
+            var hand = new Hand {GameNumber = 9, GameTypeOption = new GameTypeOption()};
+            hand.StreetDatas.Add(new StreetData {Street = Streets.Flop, StreetBoardCards = "AhKs7d".ReadCards(), Actions = new List<ActionInHand>
+            {
+                new ActionInHand {Nickname = "Amy", Type = ActionTypes.Check, Street = Streets.Flop},
+                new ActionInHand {Nickname = "Zed", Type = ActionTypes.Bet, Amount = 4, Street = Streets.Flop},
+                new ActionInHand {Nickname = "Amy", Type = ActionTypes.Fold, Street = Streets.Flop}
+            }});
+            hand = PreflopHand(hand, "Zed", 6.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Call, 2));
+
+            HandPlotInfo plot = HandPlotInfo.FromHand(hand);
+
+            Assert.Equal(new[] {Streets.Preflop, Streets.Flop}, plot.Streets.Select(x => x.Street).ToArray());
+            StreetHandPlotInfo preflop = plot.Streets[0], flop = plot.Streets[1];
+            Assert.Equal(3, preflop.Actions.Count);
+            Assert.Equal(ActionTypes.Raise, ((SingleActionHandPlotInfo)preflop.Actions[0]).Type);
+            Assert.Equal(1, ((MultipleFoldsActionHandPlotInfo)preflop.Actions[1]).FoldsCount);
+            Assert.Equal("Amy", ((SingleActionHandPlotInfo)preflop.Actions[2]).Nickname);
+            Assert.Equal("AhKs7d", flop.Board);
+            Assert.Equal(6.5, flop.Pot, 6);
+            Assert.Equal(4, ((SingleActionHandPlotInfo)flop.Actions[1]).Amount, 6);
+            Assert.IsType<MultipleFoldsActionHandPlotInfo>(flop.Actions[2]);
+            Assert.Equal(3, plot.PlayersCount);
+            Assert.Equal(Positions.BTN, plot.GetPlayer("Zed").Position);
         }
     }
 }

@@ -21,6 +21,15 @@ namespace ZenreVex.DataView
         private bool _showBetSizing;
 
         /// <summary>
+        /// Every later change of a setting is saved at once (OnPropertyChanged).
+        /// </summary>
+        public ConfigHandPlotViewModel(ConfigHandPlot model) : base(model)
+        {
+            AvailableFontSizes = new List<int> { 10, 11, 12, 13, 14, 16, 18 };
+            PropertyChanged += OnPropertyChanged;
+        }
+
+        /// <summary>
         /// Runs on a property change. It copies every field into the shared instance before saving,
         /// so the file holds the new values before Changed fires.
         /// </summary>

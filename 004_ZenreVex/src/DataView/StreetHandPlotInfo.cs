@@ -19,7 +19,7 @@ namespace ZenreVex.DataView
 		[ProtoMember(3)] public double PotInBb;
 		[ProtoMember(4)] public string Board;
 		[ProtoMember(5)] public int PlayersCount;
-		[ProtoMember(6)] public List<IActionHandPlotInfo> Actions;
+		[ProtoMember(6)] public List<IActionHandPlotInfo> Actions = new List<IActionHandPlotInfo>();
 
 		/// <summary>
 		/// Consecutive folds collapse into one MultipleFolds entry placed before the next non-fold
@@ -41,7 +41,7 @@ namespace ZenreVex.DataView
 
 			foreach (var action in streetData.Actions)
 			{
-				if (action.Type == ActionType.Fold)
+				if (action.Type == ActionTypes.Fold)
 				{
 					foldsCount++;
 					foldActions.Add(action);
