@@ -4,6 +4,9 @@ namespace Common
 {
     public static class DateTimeHelper
     {
+        public const string Format_dd_mmmm_yyyy = "dd MMMM yyyy";
+        public const string Format_dd_mmmm_yyyy_H_mm_ss = "dd MMMM yyyy H:mm:ss";
+
         public static DateTime Min(DateTime first, DateTime second)
         {
             return first < second ? first : second;
