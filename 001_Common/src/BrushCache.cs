@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.Windows.Media;
+
+namespace Common
+{
+    /// <summary>
+    /// Frozen brushes by colour text ("#RRGGBB" or a colour name), made once each.
+    /// </summary>
+    public class BrushCache
+    {
+        public static readonly BrushCache Default = new BrushCache();
+
+        private readonly Dictionary<string, Brush> _brushes = new Dictionary<string, Brush>();
+
+        public Brush GetBrush(string color)
+        {
+            lock (_brushes)
+            {
+                Brush brush;
+                if (!_brushes.TryGetValue(color, out brush))
+                {
+                    brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color));
+                    brush.Freeze();
+                    _brushes.Add(color, brush);
+                }
+
+                return brush;
+            }
+        }
+    }
+}
