@@ -3,6 +3,14 @@ using System.Windows.Media;
 
 namespace Common
 {
+    public static class BrushExtensions
+    {
+        public static Brush ToBrush(this string color)
+        {
+            return BrushCache.Default.GetBrush(color);
+        }
+    }
+
     /// <summary>
     /// Frozen brushes by colour text ("#RRGGBB" or a colour name), made once each.
     /// </summary>

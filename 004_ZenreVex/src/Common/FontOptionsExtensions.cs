@@ -21,5 +21,18 @@ namespace ZenreVex.Common
 
             return element;
         }
+
+        public static System.Windows.Controls.TextBlock WithFontOptions(this System.Windows.Controls.TextBlock element, FontOptions font)
+        {
+            if (font == null)
+                return element;
+
+            if (font.FontSize > 0)
+                element.FontSize = font.FontSize;
+            if (font.Foreground != null)
+                element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
+
+            return element;
+        }
     }
 }

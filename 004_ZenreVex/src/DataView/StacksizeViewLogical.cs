@@ -15,6 +15,17 @@ namespace ZenreVex.DataView
 		private readonly StatisticsViewContext _context;
 
 		/// <summary>
+		/// Shows the player's stack now and again whenever the HUD reports his stack changed.
+		/// </summary>
+		public StacksizeViewLogical(SystemStatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
+		{
+			_statCellContent = statCellContent;
+			_context = context;
+			Update(statCellContent, data, context);
+			Workflow.Get<PlayerStacksizeDataChangedEventAggregator>()?.Subscribe(data.Player, UpdateBasedOnPlayer);
+		}
+
+		/// <summary>
 		/// Only the alias key survives from the old Data. RequiresUpdate is set only when the
 		/// displayed text changes, not when only the colour does.
 		/// </summary>

@@ -18,5 +18,10 @@ namespace ZenreVex.Model
 
         [ProtoMember(2)]
         public double FontSize { get; set; }
+
+        public FontOptions Clone()
+        {
+            return (FontOptions)MemberwiseClone();
+        }
     }
 }

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Windows;
+using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.Model.Interfaces;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A stat shown in a stats table cell: the filter or expression stat (EntityId), its font and
+    /// colour ranges, the vs-hero figure and the popup assigned to it.
+    /// </summary>
+    [ProtoContract]
+    [ProtoInclude(100, typeof(StatCellContent<Filter>))]
+    [ProtoInclude(101, typeof(StatCellContent<ExpressionStat>))]
+    public abstract class StatCellContent : ProtoObject
+    {
+        [ProtoMember(1)]
+        public int EntityId { get; set; }
+
+        [ProtoMember(2)]
+        public FontOptions FontOptions { get; set; }
+
+        [ProtoMember(3)]
+        public List<ColorRange> ColorRanges { get; set; } = new List<ColorRange>();
+
+        /// <summary>
+        /// The stat whose value picks the colour; 0 for this one.
+        /// </summary>
+        [ProtoMember(4)]
+        public int ColorRangesDependancyId { get; set; }
+
+        [ProtoMember(5)]
+        public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Center;
+
+        [ProtoMember(6)]
+        public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Center;
+
+        [ProtoMember(7)]
+        public bool DoNotShowVsHeroStatInScopes { get; set; }
+
+        [ProtoMember(8)]
+        public bool DoNotSubstituteByVsHeroStat { get; set; }
+
+        [ProtoMember(9)]
+        public bool IsPopupAssigned { get; set; }
+
+        [ProtoMember(10)]
+        public int AssignedPopupId { get; set; }
+    }
+
+    [ProtoContract]
+    public class StatCellContent<T> : StatCellContent, IMultiEntityContainer<T> where T : MultiEntity
+    {
+        public StatCellContent()
+        {
+        }
+
+        public StatCellContent(T entity)
+        {
+            EntityId = entity?.Id ?? 0;
+        }
+    }
+
+    /// <summary>
+    /// The figures the program works out itself rather than from a filter.
+    /// </summary>
+    public enum SystemStats
+    {
+        StacksizeInBb,
+        EffStacksizeInBb,
+        EffStacksizeVsHeroInBb
+    }
+
+    /// <summary>
+    /// A figure of the program's own (SystemStats) shown in a stats table cell.
+    /// </summary>
+    [ProtoContract]
+    public class SystemStatCellContent : ProtoObject
+    {
+        [ProtoMember(1)]
+        public SystemStats Stat { get; set; }
+
+        [ProtoMember(2)]
+        public FontOptions FontOptions { get; set; }
+
+        [ProtoMember(3)]
+        public List<ColorRange> ColorRanges { get; set; } = new List<ColorRange>();
+
+        [ProtoMember(4)]
+        public int ColorRangesDependancyId { get; set; }
+    }
+}
