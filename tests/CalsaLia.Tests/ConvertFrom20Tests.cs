@@ -3,9 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using Common;
 using ConvertFrom2_0Lib;
-using Newtonsoft.Json;
 using Xunit;
 using ZenreVex.Config;
+using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -43,6 +43,7 @@ namespace CalsaLia.Tests
                 Directory.CreateDirectory(Path.Combine(root, "Config", "FilterGroups"));
                 Directory.CreateDirectory(Path.Combine(root, "ColorMarkers"));
                 Directory.CreateDirectory(Path.Combine(root, "FilterGroup"));
+                Directory.CreateDirectory(Path.Combine(root, "Notes", "PS"));
                 test(root);
             }
             finally
@@ -54,8 +55,8 @@ namespace CalsaLia.Tests
 
         /// <summary>
         /// The colour-marker config, two players' markers (one the config already has under its
-        /// id, one new) and a filter group become today's files, in MainConverter's order; the old
-        /// files are gone.
+        /// id, one new), a filter group and a note become today's files, in MainConverter's order,
+        /// and today's code reads them; the old files are gone.
         /// </summary>
         [Fact]
         public void Convert_OldFolder_BecomesTodaysFiles()
@@ -70,27 +71,30 @@ namespace CalsaLia.Tests
                 File.WriteAllText(oldFish, OldPlayerMarker("Bob/1", "Winamax", OldMarker(FishId, "#FF0000FF", "Fish", false)));
                 string oldGroup = Path.Combine(root, "Config", "FilterGroups", "3.fgroup");
                 SaveOldFilterGroup(oldGroup, 3, "Weak");
+                string oldNote = Path.Combine(root, "Notes", "PS", "Ann.h2nnote");
+                File.WriteAllText(oldNote, "<?xml version=\"1.0\"?><PlayerNotes><Player><Nickname>Ann</Nickname><Room>PokerStars</Room></Player>"
+                    + "<Notes><Note><NoteGroupName>Preflop</NoteGroupName><NoteBoxData><DocumentsXaml>limps</DocumentsXaml></NoteBoxData></Note></Notes></PlayerNotes>");
 
                 Assert.NotNull(ConfigConverter.ConvertConfigColorMarkers());
                 new ColorMarkersConverter().ConvertColorMarkers();
                 new FilterGroupsConverter().ConvertFilterGroups();
+                NotesConverter.ConvertAllNotes();
 
-                Assert.False(File.Exists(oldConfig) || File.Exists(oldReg) || File.Exists(oldFish) || File.Exists(oldGroup));
+                Assert.False(File.Exists(oldConfig) || File.Exists(oldReg) || File.Exists(oldFish) || File.Exists(oldGroup) || File.Exists(oldNote));
                 var config = new ConfigColorMarkers().Load();
                 Assert.Equal(new[] {Guid.Parse(RegId), Guid.Parse(FishId)}, config.ColorMarkers.ConvertAll(x => x.Id));
-                string markersDir = PathsProvider.GetAbsoluteDir<PlayerColorMarker>();
-                var ann = JsonConvert.DeserializeObject<PlayerColorMarker>(File.ReadAllText(Path.Combine(markersDir, "Ann,PS.playercolormarker")));
+                var markers = new ColorMarkersProvider();
+                var ann = markers.GetMarkerSetByUser("Ann".ToNicknameRoom(Rooms.PokerStars).ToPlayerAliasKey());
                 // The config's marker wins over the player's old copy of it.
-                Assert.Equal(Rooms.PokerStars, ann.Player.Room);
-                Assert.Equal("#FFFF0000", ann.ColorMarker.Color);
-                Assert.Equal("Reg", ann.ColorMarker.Description);
-                Assert.True(ann.ColorMarker.IsReg);
-                var bob = JsonConvert.DeserializeObject<PlayerColorMarker>(File.ReadAllText(Path.Combine(markersDir, "Bob_1,WNX.playercolormarker")));
-                Assert.Equal("Bob/1", bob.Player.Nickname);
-                Assert.Equal(Guid.Parse(FishId), bob.ColorMarker.Id);
+                Assert.Equal("#FFFF0000", ann.Color);
+                Assert.Equal("Reg", ann.Description);
+                Assert.True(ann.IsReg);
+                Assert.Equal(Guid.Parse(FishId), markers.GetMarkerSetByUser("Bob/1".ToNicknameRoom(Rooms.Winamax).ToPlayerAliasKey()).Id);
                 var group = new SaveLoadObjectProto().LoadObject<FilterGroup>(Path.Combine(PathsProvider.GetAbsoluteDir<FilterGroup>(), "3.filtergroup"));
                 Assert.Equal(new object[] {3, "Weak", "W", "#FF808080", 5, true},
                     new object[] {group.Id, group.Name, group.Abbreviation, group.Color, group.FilterId, group.IsWeak});
+                var notes = new PlayerNotesSaveLoad().LoadItem("Ann".ToNicknameRoom(Rooms.PokerStars));
+                Assert.Equal("limps", Assert.Single(notes.Notes).NoteBoxData.DocumentsXaml);
             });
         }
 
