@@ -90,7 +90,8 @@ namespace CalsaLia.Tests
                 Assert.Equal("Reg", ann.Description);
                 Assert.True(ann.IsReg);
                 Assert.Equal(Guid.Parse(FishId), markers.GetMarkerSetByUser("Bob/1".ToNicknameRoom(Rooms.Winamax).ToPlayerAliasKey()).Id);
-                var group = new SaveLoadObjectProto().LoadObject<FilterGroup>(Path.Combine(PathsProvider.GetAbsoluteDir<FilterGroup>(), "3.filtergroup"));
+                new ModelModule().Initialize();
+                var group = 3.GetEntity<FilterGroup>();
                 Assert.Equal(new object[] {3, "Weak", "W", "#FF808080", 5, true},
                     new object[] {group.Id, group.Name, group.Abbreviation, group.Color, group.FilterId, group.IsWeak});
                 var notes = new PlayerNotesSaveLoad().LoadItem("Ann".ToNicknameRoom(Rooms.PokerStars));
