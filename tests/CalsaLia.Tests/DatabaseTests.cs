@@ -193,6 +193,33 @@ namespace CalsaLia.Tests
             }
         }
 
+        /// <summary>
+        /// Cash filters on VPIP and on winnings, and a tournament filter on ROI that players with
+        /// no tournaments pass (their ROI counts as 0).
+        /// </summary>
+        [Fact]
+        public void PlayersListFiltersTheStoredPlayers()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            ImportFolderFiles();
+            var baseStats = new PlayersBaseStatsRepository();
+            global::Common.Workflow.RegisterInstance(baseStats);
+            var players = new PlayersRepository();
+            global::Common.Workflow.RegisterInstance(players);
+            ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
+            var rows = players.GetAllPlayers().Select(x =>
+            {
+                var row = new PlayerInListViewModel();
+                row.Update(x, baseStats.Get(x.Player.Nickname, x.Player.Room), false);
+                return row;
+            }).ToList();
+            Func<Func<PlayerInListViewModel, bool>, string> hits = filter => string.Join(",", rows.Where(filter).Select(x => x.PlayerTitle).OrderBy(x => x));
+
+            Assert.Equal("Cid,Zed", hits(x => x.HitsFilter(new PlayersCashFilter {VpipRange = new Range(0, 40)})));
+            Assert.Equal("Bob,Cid,Zed", hits(x => x.HitsFilter(new PlayersCashFilter {WonRange = new Range(0, double.PositiveInfinity)})));
+            Assert.Equal("Amy,Bob,Cid,Zed", hits(x => x.HitsFilter(new PlayersTournametnsFilter {RoiRange = new Range(-100, 100)})));
+        }
+
         private static LightImportObserver ImportFolderFiles()
         {
             var observer = new LightImportObserver(0);

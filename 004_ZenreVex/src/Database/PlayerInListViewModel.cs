@@ -122,7 +122,7 @@ namespace ZenreVex.Database
                 || !filter.VpipRange.Contains(BaseStats?.Vpip ?? 0)
                 || !filter.PfrRange.Contains(BaseStats?.Pfr ?? 0)
                 || !filter.WonRange.Contains(HandsData.WinningsSummary?.TournamentsWinData.NetWon ?? 0)
-                || !filter.RoiRange.Contains(HandsData.WinningsSummary?.TournamentsWinData.Roi ?? 0)
+                || !filter.RoiRange.Contains(HandsData.WinningsSummary?.TournamentsWinData.RoiInPercents ?? 0)
                 || !filter.TournamentsCountRange.Contains(HandsData.WinningsSummary?.TournamentsWinData.CompletedTournamentsCount ?? 0))
                 return false;
             return true;

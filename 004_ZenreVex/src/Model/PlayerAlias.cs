@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using ZenreVex.Poker;
 
@@ -15,5 +16,14 @@ namespace ZenreVex.Model
 
         [ProtoMember(2)]
         public List<NicknameRoom> Players { get; set; } = new List<NicknameRoom>();
+
+        /// <summary>
+        /// The room of the accounts when they all play in one, else null.
+        /// </summary>
+        public Rooms? GetRoom()
+        {
+            var rooms = Players.Select(x => x.Room).Distinct().ToList();
+            return rooms.Count == 1 ? rooms[0] : (Rooms?) null;
+        }
     }
 }
