@@ -252,5 +252,23 @@ namespace CalsaLia.Tests
             Assert.False(tab.IsDefault);
             Assert.Equal(saved.Operators.Count, restored.CloneByProto().Operators.Count);
         }
+
+        /// <summary>
+        /// The entity store reads a pack's filter, which LockConfig writes encrypted, beside the
+        /// user's own filters.
+        /// </summary>
+        [Fact]
+        public void Repository_LoadsEncryptedPackFilter()
+        {
+            filters.Save(new Filter { Name = "own" });
+            var packFilter = new Filter { Id = 7, Name = "pack", IsLocked = true, PackId = "3" };
+            File.WriteAllBytes(Path.Combine(dir, "7" + PathsProvider.GetExtensionLocked<Filter>()),
+                ClientServerCommon.SymmetricCryptHelper.Encrypt(ProtoHelper.SerializeToBytes(packFilter), ZenreVex.PacksProvider.Key, ZenreVex.PacksProvider.IV));
+
+            var loaded = new Repository<Filter>(dir).Load();
+            Assert.Equal(2, loaded.ListObjects.Count);
+            Assert.Equal("pack", loaded.GetById(7).Name);
+            Assert.True(loaded.GetById(7).IsLocked);
+        }
     }
 }

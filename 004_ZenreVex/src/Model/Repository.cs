@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Common;
+using System.Security.Cryptography;
+using ClientServerCommon;
 using ProtoBuf;
 
 namespace ZenreVex.Model
@@ -36,20 +38,39 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// Reads every file of the folder; the first file found for an id wins.
+        /// Reads every file of the folder, the packs' files among them; the first file found for
+        /// an id wins.
         /// </summary>
         public Repository<T> Load()
         {
             if (!Directory.Exists(dir))
                 return this;
-            foreach (var path in Directory.GetFiles(dir, "*" + PathsProvider.GetExtension<T>())
-                .Concat(Directory.GetFiles(dir, "*" + PathsProvider.GetExtensionLocked<T>())))
+            var entities = Directory.GetFiles(dir, "*" + PathsProvider.GetExtension<T>()).Select(x => new SaveLoadObjectProto().LoadObject<T>(x))
+                .Concat(Directory.GetFiles(dir, "*" + PathsProvider.GetExtensionLocked<T>()).Select(LoadLocked));
+            foreach (var entity in entities)
             {
-                var entity = new SaveLoadObjectProto().LoadObject<T>(path);
                 if (GetById(entity.Id) == null)
                     ListObjects.Add(entity);
             }
             return this;
+        }
+
+        /// <summary>
+        /// A pack's file is encrypted with the pack key (LockConfig) unless it holds a profile,
+        /// which LockConfig writes as it is.
+        /// </summary>
+        private static T LoadLocked(string path)
+        {
+            byte[] bytes = File.ReadAllBytes(path);
+            try
+            {
+                bytes = SymmetricCryptHelper.Decrypt(bytes, PacksProvider.Key, PacksProvider.IV);
+            }
+            catch (CryptographicException)
+            {
+            }
+            using (var stream = new MemoryStream(bytes))
+                return Serializer.Deserialize<T>(stream);
         }
 
         public int GetNextId()
