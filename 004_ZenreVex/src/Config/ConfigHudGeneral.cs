@@ -29,5 +29,11 @@ namespace ZenreVex.Config
         /// </summary>
         [ProtoMember(3)]
         public bool EnableHudBasedOnConvertedHh;
+
+        /// <summary>
+        /// HUD panels cannot be dragged.
+        /// </summary>
+        [ProtoMember(4)]
+        public bool IsHudLocked;
     }
 }
