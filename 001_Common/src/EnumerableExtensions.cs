@@ -64,6 +64,14 @@ namespace Common
         /// <summary>
         /// The first item with the largest key, or the default of T for an empty sequence.
         /// </summary>
+        /// <summary>
+        /// The items that are not null.
+        /// </summary>
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> source) where T : class
+        {
+            return source.Where(x => x != null);
+        }
+
         public static T WithMaxValue<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {
             var comparer = Comparer<TKey>.Default;

@@ -18,14 +18,6 @@ namespace Common
         }
 
         /// <summary>
-        /// A deep copy made through protobuf: only the stored members are copied.
-        /// </summary>
-        public static T CloneByProto<T>(this T obj)
-        {
-            return Serializer.DeepClone(obj);
-        }
-
-        /// <summary>
         /// The object read back from its protobuf form, through the given type model or the
         /// default one.
         /// </summary>
@@ -35,6 +27,14 @@ namespace Common
             {
                 return model == null ? Serializer.Deserialize<T>(stream) : (T)model.Deserialize(stream, null, typeof(T));
             }
+        }
+
+        /// <summary>
+        /// A deep copy made through protobuf: only the stored members are copied.
+        /// </summary>
+        public static T CloneByProto<T>(this T obj)
+        {
+            return Serializer.DeepClone(obj);
         }
     }
 }

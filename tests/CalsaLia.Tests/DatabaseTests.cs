@@ -8,6 +8,8 @@ using Common.Database;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.Config;
+using ZenreVex.Model;
 using ZenreVex.Database;
 using ZenreVex.Import;
 using ZenreVex.Poker;
@@ -105,6 +107,92 @@ namespace CalsaLia.Tests
             Assert.True(DatabaseService.IsBuilt(_server, _database));
         }
 
+        /// <summary>
+        /// Zed 33% VPIP / 33% PFR (3 hands), Bob 50/50 (2), Amy 67/0 (3), Cid 0/0 (1), against
+        /// the limits 40% VPIP and 20% PFR; a marker and a hero name win over the stats; an alias
+        /// is what most of its hands say, a tie being a regular.
+        /// </summary>
+        [Fact]
+        public void RegularsAreToldByTheirStatsMarkersHeroNamesAndAliasHands()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            ImportFolderFiles();
+            var repository = new PlayersBaseStatsRepository();
+            global::Common.Workflow.RegisterInstance(repository);
+            ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
+            global::Common.Workflow.RegisterInstance<IColorMarkersProvider>(new ColorMarkersProvider());
+            var aliases = new Repository<PlayerAlias>();
+            aliases.ListObjects.Add(new PlayerAlias {Id = 1, Players = {"Zed".ToNicknameRoom(Rooms.WinningPokerNetwork), "Bob".ToNicknameRoom(Rooms.WinningPokerNetwork)}});
+            aliases.ListObjects.Add(new PlayerAlias {Id = 2, Players = {"Amy".ToNicknameRoom(Rooms.WinningPokerNetwork), "Cid".ToNicknameRoom(Rooms.WinningPokerNetwork)}});
+            global::Common.Workflow.RegisterInstance(aliases);
+            var gameType = new GameTypeOption {FishRegOption = {MaxVpip = 40, MinPfr = 20}};
+            var regHelper = new RegHelper();
+
+            Assert.Equal(new[] {true, false, false, false}, new[] {"Zed", "Bob", "Amy", "Cid"}.Select(x => regHelper.IsReg(x, Rooms.WinningPokerNetwork, gameType)).ToArray());
+            Assert.False(regHelper.IsReg("Nobody", Rooms.WinningPokerNetwork, gameType));
+            Assert.True(regHelper.IsReg(1, gameType));
+            Assert.False(regHelper.IsReg(2, gameType));
+
+            var amy = "Amy".ToNicknameRoom(Rooms.WinningPokerNetwork);
+            var markerFile = Path.Combine(PathsProvider.GetAbsoluteDir<PlayerColorMarker>(), "Amy," + Rooms.WinningPokerNetwork.ToAbbreviation() + PathsProvider.GetExtension<PlayerColorMarker>());
+            new SaveLoadObjectJson().SaveObject(markerFile, new PlayerColorMarker {Player = amy, ColorMarker = new ColorMarker {IsReg = true}});
+            ConfigHeronames.I.Heronames[Rooms.WinningPokerNetwork] = new List<string> {"Cid"};
+            try
+            {
+                regHelper.RemoveFromCache(amy);
+                regHelper.RemoveFromCache("Cid".ToNicknameRoom(Rooms.WinningPokerNetwork));
+                regHelper.RemoveFromCache(2);
+
+                Assert.True(regHelper.IsReg("Amy", Rooms.WinningPokerNetwork, gameType));
+                Assert.True(regHelper.IsReg("Cid", Rooms.WinningPokerNetwork, gameType));
+                Assert.True(regHelper.IsReg(2, gameType));
+            }
+            finally
+            {
+                File.Delete(markerFile);
+                ConfigHeronames.I.Heronames.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Another tracker's database, made in the form its service reads: the two files' hands
+        /// and one text of another format; the hands before the date asked for stay out.
+        /// </summary>
+        [Fact]
+        public void HandsOfAnotherTrackersDatabaseAreImported()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            var sideDatabase = _database + "_side";
+            PgDatabaseHelper.CreateDatabase(_server, sideDatabase);
+            try
+            {
+                using (var connection = new Npgsql.NpgsqlConnection(_server.GetConnectionString(sideDatabase)))
+                {
+                    connection.Open();
+                    connection.ExecuteNonQuery("CREATE TABLE hand_histories (hh_database_id int, hh text, room int, date_played timestamp)");
+                    var dates = new[] {new DateTime(2026, 12, 3), new DateTime(2026, 12, 1, 10, 0, 0), new DateTime(2026, 12, 1, 10, 1, 0), new DateTime(2026, 12, 2, 11, 0, 0)};
+                    var texts = HandsFromFilesProvider.GetHhFiles(ImportFolder).OrderBy(x => x).SelectMany(HandsFromFilesProvider.GetHandHistories).ToList();
+                    for (var i = 0; i < texts.Count; i++)
+                        connection.ExecuteNonQuery("INSERT INTO hand_histories VALUES (@id, @hh, @room, @date)",
+                            new Npgsql.NpgsqlParameter("id", i + 1), new Npgsql.NpgsqlParameter("hh", texts[i].Hh),
+                            new Npgsql.NpgsqlParameter("room", (int) Rooms.WinningPokerNetwork),
+                            new Npgsql.NpgsqlParameter("date", dates[i]));
+                }
+
+                var observer = new LightImportObserver(0);
+                var minDatePlayed = new DateTime(2026, 12, 1, 10, 1, 0);
+                var service = SideTrackersHelper.GetSideTrackerService(_server, sideDatabase);
+                ImportHelper.ImportLightFromHh(service.GetAllHands(minDatePlayed), CancellationToken.None, observer, minDatePlayed);
+
+                Assert.Equal(new[] {2, 1}, new[] {observer.HandsProcessedCount, observer.ErrorsCount});
+                Assert.Equal(2, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+            }
+            finally
+            {
+                PgDatabaseHelper.DropDatabase(_server, sideDatabase);
+            }
+        }
+
         private static LightImportObserver ImportFolderFiles()
         {
             var observer = new LightImportObserver(0);
@@ -119,6 +207,8 @@ namespace CalsaLia.Tests
             ImportFolderFiles();
             var repository = new PlayersBaseStatsRepository();
             global::Common.Workflow.RegisterInstance(repository);
+            var players = new PlayersRepository();
+            global::Common.Workflow.RegisterInstance(players);
 
             var observer = new BuildStatsWorkerObserver(0);
             ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, observer);
@@ -131,6 +221,10 @@ namespace CalsaLia.Tests
             };
             Assert.Equal(new[] {"3 33 33", "2 50 50", "3 67 0", "1 0 0"}, new[] {"Zed", "Bob", "Amy", "Cid"}.Select(stats).ToArray());
             Assert.Null(repository.Get("Zed", Rooms.PokerStars));
+            Assert.Equal(new[] {"Zed 3 2.5", "Bob 2 1", "Amy 3 -4.5", "Cid 1 1"},
+                new[] {"Zed", "Bob", "Amy", "Cid"}.Select(x => players.GetPlayer(x.ToNicknameRoom(Rooms.WinningPokerNetwork)))
+                    .Select(x => $"{x.PlayerTitle} {x.HandsCount} {x.WinningsSummary.CashWinData.NetWon}").ToArray());
+            Assert.Equal(new[] {4, 9, 0}, new[] {players.PlayersCount, players.CashHandsCount, players.TourneyHandsCount});
             Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
         }
 

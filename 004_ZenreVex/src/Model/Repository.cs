@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Common;
 using System.Security.Cryptography;
 using ClientServerCommon;
+using Common;
 using ProtoBuf;
 
 namespace ZenreVex.Model
@@ -38,39 +38,56 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// Reads every file of the folder, the packs' files among them; the first file found for
-        /// an id wins.
+        /// Reads every file of the folder and its subfolders; the first file found for an id wins.
+        /// The files of a locked pack are decrypted with the pack key (the obsolete one for older
+        /// packs), as LockConfig encrypts them, and their entities are locked.
         /// </summary>
         public Repository<T> Load()
         {
             if (!Directory.Exists(dir))
                 return this;
-            var entities = Directory.GetFiles(dir, "*" + PathsProvider.GetExtension<T>()).Select(x => new SaveLoadObjectProto().LoadObject<T>(x))
-                .Concat(Directory.GetFiles(dir, "*" + PathsProvider.GetExtensionLocked<T>()).Select(LoadLocked));
-            foreach (var entity in entities)
+            foreach (var path in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(x => x))
             {
-                if (GetById(entity.Id) == null)
+                T entity = null;
+                if (Path.GetExtension(path) == PathsProvider.GetExtension<T>())
+                {
+                    entity = new SaveLoadObjectProto().TryLoadObject<T>(path);
+                }
+                else if (Path.GetExtension(path) == PathsProvider.GetExtensionLocked<T>())
+                {
+                    entity = LoadLocked(path);
+                    if (entity != null)
+                        entity.IsLocked = true;
+                }
+
+                if (entity != null && GetById(entity.Id) == null)
                     ListObjects.Add(entity);
             }
             return this;
         }
 
-        /// <summary>
-        /// A pack's file is encrypted with the pack key (LockConfig) unless it holds a profile,
-        /// which LockConfig writes as it is.
-        /// </summary>
         private static T LoadLocked(string path)
         {
-            byte[] bytes = File.ReadAllBytes(path);
+            var data = File.ReadAllBytes(path);
+            byte[] decrypted;
             try
             {
-                bytes = SymmetricCryptHelper.Decrypt(bytes, PacksProvider.Key, PacksProvider.IV);
+                decrypted = SymmetricCryptHelper.Decrypt(data, PacksProvider.Key, PacksProvider.IV);
             }
             catch (CryptographicException)
             {
+                try
+                {
+                    decrypted = SymmetricCryptHelper.Decrypt(data, PacksProvider.KeyObsolete, PacksProvider.IVObsolete);
+                }
+                catch (CryptographicException e)
+                {
+                    ZenreVex.Common.LogSessions.Main.LogException("Locked file " + path, e);
+                    return null;
+                }
             }
-            using (var stream = new MemoryStream(bytes))
-                return Serializer.Deserialize<T>(stream);
+
+            return decrypted.Deserialize<T>();
         }
 
         public int GetNextId()
@@ -89,9 +106,18 @@ namespace ZenreVex.Model
             int index = ListObjects.FindIndex(x => x.Id == entity.Id);
             if (index < 0)
                 ListObjects.Add(entity);
-            else
+            // The list is left untouched when the entity is already in it, so an entity can be
+            // saved while the list is walked (the 3.2.1.177 update does).
+            else if (!ReferenceEquals(ListObjects[index], entity))
                 ListObjects[index] = entity;
-            new SaveLoadObjectProto().SaveObject(GetPath(entity), entity);
+            // A locked entity stays encrypted with the pack key, as its pack was written.
+            if (entity.IsLocked)
+            {
+                DirectoryHelper.CreateIfNotExists(dir);
+                File.WriteAllBytes(GetPath(entity), SymmetricCryptHelper.Encrypt(entity.SerializeToBytes(), PacksProvider.Key, PacksProvider.IV));
+            }
+            else
+                new SaveLoadObjectProto().SaveObject(GetPath(entity), entity);
         }
 
         /// <summary>
