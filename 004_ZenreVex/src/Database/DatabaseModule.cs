@@ -3,13 +3,17 @@ using Common;
 namespace ZenreVex.Database
 {
     /// <summary>
-    /// Registers what the program reads from the database: the players' base stats (loading in
-    /// the background), the colour markers, the regular/fish helper and the notes.
+    /// Registers what the program reads from the database: the players and their base stats
+    /// (loading in the background), the colour markers, the regular/fish helper, the notes and
+    /// the tournaments.
     /// </summary>
     public class DatabaseModule
     {
         public void Initialize()
         {
+            var playersRepository = new PlayersRepository();
+            playersRepository.LoadAsync();
+            Workflow.RegisterInstance(playersRepository);
             var baseStatsRepository = new PlayersBaseStatsRepository();
             baseStatsRepository.LoadAsync();
             Workflow.RegisterInstance(baseStatsRepository);
@@ -17,6 +21,7 @@ namespace ZenreVex.Database
             Workflow.RegisterInstance<IRegHelper>(new RegHelper());
             Workflow.RegisterInstance(new PlayerNotesProvider());
             Workflow.RegisterInstance(new AliasNotesProvider());
+            Workflow.RegisterInstance(new TournamentInfoRepository());
         }
     }
 }

@@ -22,6 +22,12 @@ CREATE TABLE players (
     UNIQUE (nickname, room)
 );
 
+-- One row a tournament: its TournamentInfo as JSON, from its hands and its summary.
+CREATE TABLE tournaments (
+    tournament_id bigint PRIMARY KEY,
+    info text NOT NULL
+);
+
 CREATE TABLE reports (
     report_id int PRIMARY KEY,
     header bytea NOT NULL,

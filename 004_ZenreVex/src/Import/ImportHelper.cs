@@ -145,6 +145,8 @@ namespace ZenreVex.Import
                         new NpgsqlParameter("pfr", didPfr ? 1 : 0));
                 }
 
+                if (hand.IsTourney && hand.TournamentInfo != null)
+                    new TournamentInfoRepository().Save(connection, hand.TournamentInfo);
                 connection.ExecuteNonQuery("UPDATE hands SET is_built = true WHERE hand_id = @id", new NpgsqlParameter("id", handId));
                 transaction.Commit();
             }

@@ -23,6 +23,7 @@ namespace ZenreVex.Model
             Load<HudProfile>();
             Load<PopupProfile>();
             Load<FilterGroup>();
+            Load<PlayerAlias>();
             Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
         }
 
@@ -109,7 +110,8 @@ namespace ZenreVex.Model
                     .AddSubType(101, typeof(ExpressionStat))
                     .AddSubType(102, typeof(HudProfile))
                     .AddSubType(103, typeof(PopupProfile))
-                    .AddSubType(104, typeof(FilterGroup));
+                    .AddSubType(104, typeof(FilterGroup))
+                    .AddSubType(105, typeof(PlayerAlias));
                 _protoMetadataLoaded = true;
             }
         }
