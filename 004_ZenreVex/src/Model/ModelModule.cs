@@ -18,6 +18,7 @@ namespace ZenreVex.Model
             Workflow.RegisterInstance(new Repository<HudProfile>().Load());
             Workflow.RegisterInstance(new Repository<PopupProfile>().Load());
             Workflow.RegisterInstance(new Repository<FilterGroup>().Load());
+            Workflow.RegisterInstance(new Repository<PlayerAlias>().Load());
             Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
         }
 
@@ -51,7 +52,8 @@ namespace ZenreVex.Model
                     .AddSubType(102, typeof(HudProfile))
                     .AddSubType(103, typeof(PopupProfile))
                     .AddSubType(104, typeof(FilterGroup))
-                    .AddSubType(105, typeof(RangeResearch.RangeReport));
+                    .AddSubType(105, typeof(RangeResearch.RangeReport))
+                    .AddSubType(106, typeof(PlayerAlias));
                 _protoMetadataLoaded = true;
             }
         }
