@@ -7,6 +7,15 @@ namespace Common
     public static class EnumerableExtensions
     {
         /// <summary>
+        /// The greatest value the selector gives, or default(TResult) for an empty sequence.
+        /// </summary>
+        public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
+        {
+            var values = source.Select(selector).ToList();
+            return values.Count == 0 ? default(TResult) : values.Max();
+        }
+
+        /// <summary>
         /// Every item except those equal to item.
         /// </summary>
         public static IEnumerable<T> NotEqual<T>(this IEnumerable<T> source, T item)
@@ -55,6 +64,14 @@ namespace Common
         /// <summary>
         /// The first item with the largest key, or the default of T for an empty sequence.
         /// </summary>
+        /// <summary>
+        /// The items that are not null.
+        /// </summary>
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> source) where T : class
+        {
+            return source.Where(x => x != null);
+        }
+
         public static T WithMaxValue<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {
             var comparer = Comparer<TKey>.Default;

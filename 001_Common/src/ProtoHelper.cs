@@ -28,5 +28,13 @@ namespace Common
                 return model == null ? Serializer.Deserialize<T>(stream) : (T)model.Deserialize(stream, null, typeof(T));
             }
         }
+
+        /// <summary>
+        /// A deep copy made through protobuf: only the stored members are copied.
+        /// </summary>
+        public static T CloneByProto<T>(this T obj)
+        {
+            return Serializer.DeepClone(obj);
+        }
     }
 }

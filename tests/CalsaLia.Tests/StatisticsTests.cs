@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Config;
@@ -13,6 +15,29 @@ namespace CalsaLia.Tests
 {
     public class StatisticsTests
     {
+        private static GameTypeOption Option(int id, bool isZoom = false, bool isCap = false, double maxTableSize = 10)
+        {
+            return new GameTypeOption
+            {
+                Id = id,
+                GameType = new GameType
+                {
+                    IsHoldem = true, IsNoLimit = true, IsCash = true, IsZoom = isZoom, IsCap = isCap, PlayersInHandRange = new Range(2, 10),
+                    TableSizeRange = new Range(2, maxTableSize), BBAmountRange = Range.ZeroToInf, AnteRange = Range.ZeroToInf
+                }
+            };
+        }
+
+        /// <summary>
+        /// Game types: 1 NL Hold'em cash; under it 2 (its fast tables) and 3 (cap tables); under 2,
+        /// 4 (fast, up to 6 seats).
+        /// </summary>
+        public StatisticsTests()
+        {
+            ConfigGameTypes.I.GameTypeOptions.Clear();
+            ConfigGameTypes.I.GameTypeOptions.AddRange(new[] {Option(1), Option(2, true), Option(3, false, true), Option(4, true, false, 6)});
+        }
+
         private static ActionInHand Act(string nickname, ActionTypes type, double amount = 0)
         {
             return new ActionInHand {Nickname = nickname, Type = type, Amount = amount};
@@ -29,6 +54,7 @@ namespace CalsaLia.Tests
         private static Hand PreflopHand(Hand hand, string winner, double pot, params ActionInHand[] actions)
         {
             hand.Room = hand.HhFormatRoom = Rooms.PokerStars;
+            hand.IdInDatabase = (int)hand.GameNumber;
             hand.TableSize = 6;
             hand.SBAmount = 0.5;
             hand.BBAmount = 1;
@@ -49,8 +75,9 @@ namespace CalsaLia.Tests
         {
             var row = new ActionInFilterRow();
             row.Actions.Add(new ActionInFilter(ActionTypes.Raise, true).SetPar(ActionParameters.IsFirstRaiseOnStreetPossible));
-            return CompiledFilter.Create(new Filter {Id = 1, Name = "RFI"},
-                new[] {new KeyValuePair<Streets, List<ActionInFilterRow>>(Streets.Preflop, new List<ActionInFilterRow> {row})});
+            var filter = new Filter {Id = 1, Name = "RFI"};
+            filter.GetOrCreateStreetOptions(Streets.Preflop).ActionRows.Add(row);
+            return CompiledFilter.FromFilter(filter);
         }
 
         [Fact]
@@ -160,6 +187,87 @@ namespace CalsaLia.Tests
             var after3bet = new DisplayOptions {IsPlayerDid3bet = true};
             Assert.True(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {Did3betPreflop = true, PlayersLeftCount = 2}));
             Assert.False(DisplayOptionsHelper.HitsDynamicOptions(after3bet, new PlayerDynamicDisplayData {PlayersLeftCount = 2}));
+        }
+    
+        [Fact]
+        public void AReportKeepsTheRowsOfItsDatesGameTypeAndPreflopAction()
+        {
+            Hand Dated(Hand hand, int day)
+            {
+                hand.DatePlayed = new DateTime(2026, 3, day, 20, 0, 0);
+                return hand;
+            }
+
+            // Zed raises first at 0.5/1 on the 1st and the 2nd, folds on the 2nd, raises first at
+            // 1/2 on the 2nd and at 0.5/1 on the 5th.
+            PlayerStatisticsData psd = Build(
+                Dated(PreflopHand(1, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), 1),
+                Dated(PreflopHand(2, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), 2),
+                Dated(PreflopHand(3, "Amy", 1.5, Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Fold)), 2),
+                Dated(PreflopHand(4, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), 5));
+            Hand bigger = PreflopHand(new Hand {GameNumber = 5, GameTypeOption = new GameTypeOption()}, "Zed", 2.5,
+                Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold));
+            bigger.BBAmount = 2;
+            psd.AddData(Build(Dated(bigger, 2)), true);
+
+            var dates = new ReportDateRange {From = new DateTime(2026, 3, 1), To = new DateTime(2026, 3, 2)};
+            var filter = new ReportHandDataFilter {BbAmount = new Range(0, 1), IsNoLimit = true};
+            filter.ActionFilter.PreflopActionRows.Add(PreflopActionRows.R);
+            var rows = psd.ReportData.CashDatas.Where(x => dates.Hits(x.Date) && filter.Hits(x))
+                .GroupBy(ReportGameType.FromReportHandData).ToList();
+
+            Assert.Single(rows);
+            Assert.Equal("NL 100$, 6max", rows[0].Key.ToString());
+            Assert.Equal(2, rows[0].Count());
+            Assert.Equal(3, rows[0].Sum(x => x.AmountWon), 6);
+
+            filter.ActionFilter.PreflopActionFacing.Add(PreflopActionFacing.ThreeBet);
+            Assert.DoesNotContain(psd.ReportData.CashDatas, x => dates.Hits(x.Date) && filter.Hits(x));
+        }
+    
+        [Fact]
+        public void AGameTypesFigureAddsItsSubtypes()
+        {
+            var psd = new PlayerStatisticsData();
+            var hero = "Hero".ToNicknameRoom(Rooms.PokerStars);
+            foreach (var (id, hands) in new[] {(2, 5), (3, 2), (4, 1)})
+            {
+                psd.GetOrCreateGameTypeData(id).HandsCount = hands;
+                psd.GetOrCreateGameTypeData(id).GetOrCreateStatData(7).Opportunities = hands;
+                psd.GetOrCreateHerosGameTypeData(new GameTypeStatDataKey(id, hero)).HandsCount = hands;
+            }
+
+            Assert.Equal(8, psd.GetHandsCount(1));
+            Assert.Equal(8, psd.GetGameTypeDataFull(1).GetOpportunities(7));
+            Assert.Equal(6, psd.GetHandsCount(2));
+            Assert.Equal(2, psd.GetHandsCount(3));
+            Assert.Equal(8, psd.GetHerosGameTypeDataFull(new GameTypeStatDataKey(1, hero)).HandsCount);
+            Assert.Equal(1, psd.GetHerosGameTypeDataFull(new GameTypeStatDataKey(4, hero)).HandsCount);
+
+            // A hand added later shows in the figures.
+            psd.GetOrCreateGameTypeData(4).HandsCount++;
+            Assert.Equal(9, psd.GetHandsCount(1));
+        }
+    
+        [Fact]
+        public void HandsTwoHoursApartMakeTwoSessions()
+        {
+            Hand At(int number, int hour, int minute)
+            {
+                Hand hand = PreflopHand(number, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold));
+                hand.DatePlayed = new DateTime(2026, 3, 1, hour, minute, 0);
+                return hand;
+            }
+
+            var sessions = new CashSessionsViewModel {Psd = Build(At(1, 10, 0), At(2, 10, 20), At(3, 12, 20))};
+            sessions.Load().Wait();
+
+            Assert.True(sessions.IsLoaded);
+            Assert.Equal(2, sessions.Sessions.Count);
+            Assert.Equal(2, sessions.Sessions[0].HandsCount);
+            Assert.Equal(TimeSpan.FromMinutes(20), sessions.Sessions[0].Duration);
+            Assert.Equal(150, sessions.Sessions[0].WinRate, 6);
+            Assert.Equal(1, sessions.Sessions[1].HandsCount);
         }
     }
 }
