@@ -11,6 +11,7 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.Import;
 using ZenreVex.Poker;
 
@@ -31,6 +32,10 @@ namespace CalsaLia.Tests
             ConfigDbServer.I.SetCustomServer(_server, _database);
             ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
             global::Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
+            // No store of another test (and its database) is filled by this one's import.
+            global::Common.Workflow.RegisterInstance<PsdCache>(null);
+            global::Common.Workflow.RegisterInstance<PlayersRepository>(null);
+            global::Common.Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
         }
 
         public void Dispose()
@@ -236,6 +241,7 @@ namespace CalsaLia.Tests
             global::Common.Workflow.RegisterInstance(repository);
             var players = new PlayersRepository();
             global::Common.Workflow.RegisterInstance(players);
+            global::Common.Workflow.RegisterInstance(new PsdCache());
 
             var observer = new BuildStatsWorkerObserver(0);
             ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, observer);
@@ -252,6 +258,7 @@ namespace CalsaLia.Tests
                 new[] {"Zed", "Bob", "Amy", "Cid"}.Select(x => players.GetPlayer(x.ToNicknameRoom(Rooms.WinningPokerNetwork)))
                     .Select(x => $"{x.PlayerTitle} {x.HandsCount} {x.WinningsSummary.CashWinData.NetWon}").ToArray());
             Assert.Equal(new[] {4, 9, 0}, new[] {players.PlayersCount, players.CashHandsCount, players.TourneyHandsCount});
+            Assert.Equal(3, new PsdFromDatabaseProvider().GetPsd("Amy".ToNicknameRoom(Rooms.WinningPokerNetwork)).WinnningsSummary.CashWinData.HandsCount);
             Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
         }
 

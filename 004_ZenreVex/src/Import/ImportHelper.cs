@@ -55,13 +55,18 @@ namespace ZenreVex.Import
             observer.OnStarted();
             DatabaseService.IsPlayersPdiConsistent = false;
             var regHelper = Workflow.GetOrThrow<IRegHelper>();
+            // The players' statistics (hands, winnings, report rows); no compiled filters are
+            // handed to the import yet, so no filter's statistic is counted.
+            var psdCache = Workflow.Get<PsdCache>();
             foreach (var hh in handHistories)
             {
                 if (cancellationToken.IsCancellationRequested)
                     break;
                 try
                 {
-                    SaveHand(hh.HhDatabaseId, Hand.FromHandHistory(new StringBuilder(hh.Hh)).Process(regHelper));
+                    var hand = Hand.FromHandHistory(new StringBuilder(hh.Hh)).Process(regHelper);
+                    SaveHand(hh.HhDatabaseId, hand);
+                    psdCache?.AddHands(new[] {hand}, new CompiledFilter[0]);
                     observer.OnHandBuilt();
                 }
                 catch (Exception e) when (e is HandParsingException || e is HandProcessingException)
@@ -71,6 +76,7 @@ namespace ZenreVex.Import
                 }
             }
 
+            psdCache?.Save();
             DatabaseService.IsPlayersPdiConsistent = !cancellationToken.IsCancellationRequested;
             Workflow.Get<PlayersRepository>()?.Load();
             Workflow.Get<PlayersBaseStatsRepository>()?.Load();
