@@ -21,8 +21,14 @@ namespace CalsaLia.Tests
     /// Runs against the PostgreSQL server that .ci/run starts on 127.0.0.1:54329, each test in a
     /// database of its own that it drops.
     /// </summary>
+    [Collection("Working directory")]
     public class DatabaseTests : IDisposable
     {
+        /// <summary>
+        /// Where .ci/run puts initdb and pg_ctl for the tests (Debian's, run as postgres).
+        /// </summary>
+        private const string PgTools = "/var/lib/postgresql/calsalia-bin";
+
         private static readonly string ImportFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Import");
         private readonly ServerConnection _server = new ServerConnection {Host = "127.0.0.1", Port = 54329};
         private readonly string _database = "calsalia_test_" + Guid.NewGuid().ToString("N");
@@ -80,23 +86,54 @@ namespace CalsaLia.Tests
             DatabaseService.UpdateDatabase();
         }
 
+        /// <summary>
+        /// The bundled server for real: a cluster made in a new data directory, started on a free
+        /// port, the database created; the second run finds all of it and changes nothing.
+        /// </summary>
         [Fact]
         public void LoaderCreatesTheDatabaseOnceAndASecondRunChangesNothing()
         {
-            UseTheRunningClusterAsBundledServer();
-            var observer = new StatusObserver();
+            var root = Path.Combine(Path.GetTempPath(), "calsalia-" + Guid.NewGuid().ToString("N"));
+            var workingDirectory = Environment.CurrentDirectory;
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            var bundled = new ServerConnection {Host = "127.0.0.1", Port = port};
+            ConfigDbServer.I.IsUsingCustomServer = false;
+            ConfigDbServer.I.BundledServerConnection = bundled;
+            ConfigDbServer.I.BundledDatabaseName = _database;
+            ConfigDbServer.I.DataDirectory = root + "-data";
+            ConfigDbServer.I.PgsqlBinDirectory = PgTools;
+            Directory.CreateDirectory(root);
+            // The server writes its log beside the working directory (DatabaseLogFilesHelper).
+            Environment.CurrentDirectory = root;
+            try
+            {
+                var observer = new StatusObserver();
 
-            LoadDatabase(observer);
+                LoadDatabase(observer);
 
-            Assert.Equal(new[] {"Creating database..."}, observer.Statuses);
-            Assert.True(DatabaseService.IsBuilt(_server, _database));
-            ImportFolderFiles();
+                Assert.Equal(new[] {"Initializing database cluster...", "Starting database server...", "Creating database..."}, observer.Statuses);
+                Assert.True(DatabaseService.IsBuilt(bundled, _database));
+                ImportFolderFiles();
 
-            LoadDatabase(observer);
+                LoadDatabase(observer);
 
-            Assert.Single(observer.Statuses);
-            Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
-            Assert.Equal("1", "SELECT version FROM db_info".ExecuteInt().ToString());
+                Assert.Equal(3, observer.Statuses.Count);
+                Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+                Assert.Equal(1, "SELECT version FROM db_info".ExecuteInt());
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingDirectory;
+                Npgsql.NpgsqlConnection.ClearAllPools();
+                System.Diagnostics.Process.Start(Path.Combine(PgTools, "pg_ctl"), $"stop -D \"{root}-data\" -m immediate").WaitForExit();
+                Directory.Delete(root + "-data", true);
+                Directory.Delete(root, true);
+                foreach (var log in new DirectoryInfo(Path.GetTempPath()).GetFiles(Path.GetFileName(root) + "*"))
+                    log.Delete();
+            }
         }
 
         [Fact]
