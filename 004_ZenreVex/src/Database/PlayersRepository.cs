@@ -82,11 +82,10 @@ namespace ZenreVex.Database
         }
 
         /// <summary>
-        /// Forgets what the last reload reported, so a new screen starts from the stored state.
+        /// Reads the stored players again, so a new screen starts from the stored state.
         /// </summary>
         public void ResetRefreshingState()
         {
-            IsLoaded = false;
             Load();
         }
     }
