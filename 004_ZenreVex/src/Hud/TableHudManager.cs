@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Management.Instrumentation;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
@@ -195,7 +194,7 @@ namespace ZenreVex.Hud
 
                     // Once hero's fold has been seen in the current game number, further messages
                     // for that same hand leave the HUD as it is.
-                    if (_tableDynamicHandsFlow.СurrentGamenumber == hand.GameNumber && _tableDynamicHandsFlow.IsHerosFoldHappened)
+                    if (_tableDynamicHandsFlow.CurrentGamenumber == hand.GameNumber && _tableDynamicHandsFlow.IsHerosFoldHappened)
                     {
                         return;
                     }
@@ -465,7 +464,7 @@ namespace ZenreVex.Hud
                 {
                     _logicalHud = new HudViewLogical(hudData, HudScaleHelper.GetHudTableArea(windowArea.Value), this);
 
-                    _tableHudViewManager = new TableHudViewManager();
+                    _tableHudViewManager = new TableHudViewManager { HudBaseController = Workflow.Get<global::HudBase.HudBaseController>() };
                     CurrentHudData = hudData;
 
                     // The view is built on the UI dispatcher, and Wait blocks this thread (still
