@@ -114,7 +114,7 @@ namespace ZenreVex.Hud {
                 if (hand.HasStraddle && action.Amount / hand.Straddle > 4 || !hand.HasStraddle && action.Amount / hand.BBAmount > 4)
                     return true;
 
-                if (action.Type == ActionType.Fold)
+                if (action.Type == Poker.ActionTypes.Fold)
                     continue;
 
                 if (hasAction)
