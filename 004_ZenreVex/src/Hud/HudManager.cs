@@ -201,8 +201,8 @@ namespace ZenreVex.Hud
                         }
                         else
                             LogSessions.Hud.LogErrorUnqiue(
-                                string.Format("Can't find descriptor for table \"{0}\"", hand.TableName, "hudcontroller.descriptor"),
-                                null, Level.Warning);
+                                string.Format("Can't find descriptor for table \"{0}\"", hand.TableName),
+                                "hudcontroller.descriptor", Level.Warning);
 
                         // The hand is marked known even when no table window was found, so a later
                         // import of the same hand will not retry the table lookup on this path.
