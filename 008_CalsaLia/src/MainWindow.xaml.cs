@@ -1,5 +1,7 @@
 using System;
+using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.Telemetry;
 
 namespace CalsaLia
 {
@@ -8,6 +10,14 @@ namespace CalsaLia
         public MainWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Reports the window shown and how long the loading took (the loader's clock).
+        /// </summary>
+        private void OnLoaded(object sender, EventArgs e)
+        {
+            Telemetric.TrackEvent(TeleEvents.MainWindowLoaded, TeleMetrics.ApplicationLoadingTimeSec, Loader.LoadingClock?.Elapsed.TotalSeconds ?? 0);
         }
 
         /// <summary>

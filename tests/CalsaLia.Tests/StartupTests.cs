@@ -63,6 +63,41 @@ namespace CalsaLia.Tests
         }
 
         /// <summary>
+        /// The first start after 3.2.1.208 gives a user without Omaha game types the default
+        /// ones, under ids of their own; the next start adds nothing.
+        /// </summary>
+        [Fact]
+        public void Update3_2_1_208_AddsOmahaGameTypesOnlyOnTheFirstStart()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string oldDir = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(root).FullName;
+            var gameTypes = ConfigGameTypes.I.GameTypes.ToList();
+            try
+            {
+                ConfigGameTypes.I.GameTypes.Clear();
+                ConfigGameTypes.I.GameTypes.Add(new GameTypeOption { Id = 1, GameType = new GameType { IsHoldem = true, IsCash = true } });
+
+                UpdateFirstRunner.Run(new Update3_2_1_208());
+
+                Assert.Equal(2, ConfigGameTypes.I.GameTypes.Count(x => x.GameType.IsOmaha));
+                Assert.Equal(3, ConfigGameTypes.I.GameTypes.Select(x => x.Id).Distinct().Count());
+
+                ConfigGameTypes.I.GameTypes.RemoveAll(x => x.GameType.IsOmaha);
+                UpdateFirstRunner.Run(new Update3_2_1_208());
+
+                Assert.DoesNotContain(ConfigGameTypes.I.GameTypes, x => x.GameType.IsOmaha);
+            }
+            finally
+            {
+                ConfigGameTypes.I.GameTypes.Clear();
+                ConfigGameTypes.I.GameTypes.AddRange(gameTypes);
+                Environment.CurrentDirectory = oldDir;
+                Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>
         /// A pack that LockConfig wrote, put into the program's folders, loads back at start:
         /// its filter is locked, named among the user's packs and, the pack not purchased, blocked
         /// from editing, and saved again it stays encrypted; its HUD profile, marked to go when

@@ -15,14 +15,43 @@ namespace ZenreVex.Model
         private static ConfigGameTypes _instance;
 
         [ProtoMember(1)]
-        public List<GameTypeOption> GameTypeOptions = new List<GameTypeOption>();
+        public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
+
+        /// <summary>
+        /// The program's own game types: hold'em and Omaha, cash and tournaments, of any stakes
+        /// and table size.
+        /// </summary>
+        public ConfigGameTypes Default()
+        {
+            GameTypes = new List<GameTypeOption>();
+            foreach (var isOmaha in new[] { false, true })
+            foreach (var isTourney in new[] { false, true })
+            {
+                GameTypes.Add(new GameTypeOption
+                {
+                    Id = GameTypes.Count + 1,
+                    GameType = new Poker.GameType
+                    {
+                        IsHoldem = !isOmaha,
+                        IsOmaha = isOmaha,
+                        IsCash = !isTourney,
+                        IsTourney = isTourney,
+                        PlayersInHandRange = Range.ZeroToInf,
+                        TableSizeRange = Range.ZeroToInf,
+                        BBAmountRange = Range.ZeroToInf,
+                        AnteRange = Range.ZeroToInf
+                    }
+                });
+            }
+            return this;
+        }
 
         /// <summary>
         /// Null when no option has this id.
         /// </summary>
         public GameTypeOption FindGameType(int id)
         {
-            return GameTypeOptions.FirstOrDefault(x => x.Id == id);
+            return GameTypes.FirstOrDefault(x => x.Id == id);
         }
 
         public GameTypeOption GetGameTypeOrThrow(int id)
@@ -36,7 +65,7 @@ namespace ZenreVex.Model
         /// </summary>
         public IEnumerable<GameTypeOption> GetSubtypes(GameTypeOption option)
         {
-            var under = GameTypeOptions.Where(x => x != option && x.GameType != null && option.GameType != null && x.GameType.IsSubtypeOf(option.GameType)).ToList();
+            var under = GameTypes.Where(x => x != option && x.GameType != null && option.GameType != null && x.GameType.IsSubtypeOf(option.GameType)).ToList();
             return under.Where(x => !under.Any(y => y != x && x.GameType.IsSubtypeOf(y.GameType) && !y.GameType.IsSubtypeOf(x.GameType)));
         }
     }
