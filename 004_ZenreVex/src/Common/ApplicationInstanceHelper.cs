@@ -16,7 +16,7 @@ namespace ZenreVex.Common
         /// </summary>
         public static bool IsAnotherInstanceExisted(int waitMs)
         {
-            _instanceMutex = new Mutex(false, "Global\\CalsaLia.SingleInstance");
+            _instanceMutex = new Mutex(false, "CalsaLia.SingleInstance");
             try
             {
                 return !_instanceMutex.WaitOne(waitMs);
