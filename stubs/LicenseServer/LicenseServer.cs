@@ -1,8 +1,8 @@
 // Stand-in for the licence and version server (not the real one): it listens on 127.0.0.1 only,
-// opens a session for each key request, reports the client's running version as current and not
-// required, and refuses every trial, licence and PokerMaster licence, whatever it is sent.
+// opens a session for each key request (checking the client's key), reports the client's running
+// version as current and not required, and refuses every trial, licence and PokerMaster licence,
+// whatever it is sent.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -20,7 +20,6 @@ namespace LicenseServer
         public const int DefaultPort = 7431;
 
         private readonly TcpListener _listener;
-        private readonly Dictionary<string, string> _sessions = new Dictionary<string, string>();
 
         public LicenseServer(int port = DefaultPort)
         {
@@ -83,13 +82,11 @@ namespace LicenseServer
             switch (message.Type)
             {
                 case nameof(KeyRequest):
-                    var keyRequest = Read<KeyRequest>(message);
+                    // The key is read to check it; as nothing is ever granted, no answer is
+                    // encrypted with it.
                     using (var key = new RSACryptoServiceProvider())
-                        key.FromXmlString(keyRequest.PublicKeyXml);
-                    var sessionId = Guid.NewGuid().ToString();
-                    lock (_sessions)
-                        _sessions[sessionId] = keyRequest.PublicKeyXml;
-                    return new KeyAnswer { SessionId = sessionId };
+                        key.FromXmlString(Read<KeyRequest>(message).PublicKeyXml);
+                    return new KeyAnswer { SessionId = Guid.NewGuid().ToString() };
 
                 case nameof(VersionInfoRequest):
                     return new VersionInfoAnswer
