@@ -99,7 +99,7 @@ namespace CalsaLia.Tests
             ModelModule.LoadProtoMetadata();
             new RangeResearchModule().Init();
             if (ConfigGameTypes.I.FindGameType(2) == null)
-                ConfigGameTypes.I.GameTypeOptions.Add(new GameTypeOption {Id = 2});
+                ConfigGameTypes.I.GameTypes.Add(new GameTypeOption {Id = 2});
             var cache = new PsdCache();
             cache.AddHands(new[] {Hand(1, new DateTime(2026, 1, 1, 10, 0, 0), true), Hand(2, new DateTime(2026, 1, 1, 10, 5, 0), false)},
                 new[] {Filter(1, ActionTypes.Call)});

@@ -34,8 +34,8 @@ namespace CalsaLia.Tests
         /// </summary>
         public StatisticsTests()
         {
-            ConfigGameTypes.I.GameTypeOptions.Clear();
-            ConfigGameTypes.I.GameTypeOptions.AddRange(new[] {Option(1), Option(2, true), Option(3, false, true), Option(4, true, false, 6)});
+            ConfigGameTypes.I.GameTypes.Clear();
+            ConfigGameTypes.I.GameTypes.AddRange(new[] {Option(1), Option(2, true), Option(3, false, true), Option(4, true, false, 6)});
         }
 
         private static ActionInHand Act(string nickname, ActionTypes type, double amount = 0)

@@ -15,14 +15,14 @@ namespace ZenreVex.Model
         private static ConfigGameTypes _instance;
 
         [ProtoMember(1)]
-        public List<GameTypeOption> GameTypeOptions = new List<GameTypeOption>();
+        public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
 
         /// <summary>
         /// Null when no option has this id.
         /// </summary>
         public GameTypeOption FindGameType(int id)
         {
-            return GameTypeOptions.FirstOrDefault(x => x.Id == id);
+            return GameTypes.FirstOrDefault(x => x.Id == id);
         }
 
         public GameTypeOption GetGameTypeOrThrow(int id)
@@ -36,7 +36,7 @@ namespace ZenreVex.Model
         /// </summary>
         public IEnumerable<GameTypeOption> GetSubtypes(GameTypeOption option)
         {
-            var under = GameTypeOptions.Where(x => x != option && x.GameType != null && option.GameType != null && x.GameType.IsSubtypeOf(option.GameType)).ToList();
+            var under = GameTypes.Where(x => x != option && x.GameType != null && option.GameType != null && x.GameType.IsSubtypeOf(option.GameType)).ToList();
             return under.Where(x => !under.Any(y => y != x && x.GameType.IsSubtypeOf(y.GameType) && !y.GameType.IsSubtypeOf(x.GameType)));
         }
     }

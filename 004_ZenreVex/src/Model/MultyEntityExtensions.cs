@@ -32,11 +32,12 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// Stores the entity in the registered repository of its type.
+        /// Stores the entity in the registered repository of its type, and gives it back.
         /// </summary>
-        public static void SaveEntity<T>(this T entity) where T : MultiEntity
+        public static T SaveEntity<T>(this T entity) where T : MultiEntity
         {
             Workflow.GetOrThrow<Repository<T>>().Save(entity);
+            return entity;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
+using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -9,7 +10,7 @@ namespace ZenreVex.RangeResearch
 {
     /// <summary>
     /// A range research report: which stored players it takes (room, alias, regs or fish, colour
-    /// marker) in which game type, and the stats it counts over their hands (a custom filter, or
+    /// marker, base stats, an expression over their stats) in which game type, and the stats it counts over their hands (a custom filter, or
     /// the filters of a custom popup); with neither, the players' stored statistics.
     /// </summary>
     [ProtoContract]
@@ -43,19 +44,68 @@ namespace ZenreVex.RangeResearch
         public Filter CustomFilter { get; set; }
 
         [ProtoMember(10)]
-        public List<Filter> CustomPopupFilters { get; set; } = new List<Filter>();
+        public Popup CustomPopup { get; set; }
+
+        /// <summary>
+        /// The players' VPIP, PFR and hands must lie in these ranges.
+        /// </summary>
+        [ProtoMember(11)]
+        public BaseStatsRange BaseStatsRange { get; set; } = new BaseStatsRange();
+
+        /// <summary>
+        /// A boolean expression over the players' stats, named by their filters; empty for none.
+        /// </summary>
+        [ProtoMember(12)]
+        public string Expression { get; set; }
 
         public bool IsCustomFilterReport => CustomFilter != null;
 
-        public bool IsCustomPopupReport => CustomPopupFilters.Count > 0;
+        public bool IsCustomPopupReport => CustomPopup != null;
 
-        public IEnumerable<Filter> StatsToCalculate => IsCustomFilterReport ? new[] { CustomFilter } : CustomPopupFilters.AsEnumerable();
+        /// <summary>
+        /// The custom filter, or the filters of the custom popup's cells.
+        /// </summary>
+        public IEnumerable<Filter> StatsToCalculate => IsCustomFilterReport
+            ? new[] { CustomFilter }
+            : (CustomPopup?.GetAllCells() ?? new List<StatsTableCell>()).Where(x => x.ContentFilterId != null)
+                .Select(x => x.ContentFilterId.Value.GetEntity<Filter>()).Where(x => x != null).Distinct();
 
         public bool HasStatsToCalculate => StatsToCalculate.Any();
 
         public bool HitsAllPlayers()
         {
-            return Room == null && AliasId == 0 && !IsReg && !IsFish && ColorMarkerId == Guid.Empty;
+            return Room == null && AliasId == 0 && !IsReg && !IsFish && ColorMarkerId == Guid.Empty
+                && (BaseStatsRange?.IsDefault ?? true) && string.IsNullOrWhiteSpace(Expression);
+        }
+    }
+
+    /// <summary>
+    /// Ranges of a player's base stats (VPIP and PFR in percent, hands); a range left null takes
+    /// every player (0-100%, any number of hands).
+    /// </summary>
+    [ProtoContract]
+    public class BaseStatsRange
+    {
+        [ProtoMember(1)]
+        public Range Vpip { get; set; }
+
+        [ProtoMember(2)]
+        public Range Pfr { get; set; }
+
+        [ProtoMember(3)]
+        public Range Hands { get; set; }
+
+        public bool IsDefault => (Vpip ?? ZenreVex.Range.ZeroTo100).Equals(ZenreVex.Range.ZeroTo100)
+            && (Pfr ?? ZenreVex.Range.ZeroTo100).Equals(ZenreVex.Range.ZeroTo100) && (Hands ?? ZenreVex.Range.ZeroToInf).IsZeroToInf;
+
+        /// <summary>
+        /// Null stats (no built hands) count as none.
+        /// </summary>
+        public bool Contains(BaseStats stats)
+        {
+            stats = stats ?? new BaseStats();
+            return (Vpip ?? ZenreVex.Range.ZeroTo100).Contains(stats.Vpip) && (Pfr ?? ZenreVex.Range.ZeroTo100).Contains(stats.Pfr)
+                && (Hands ?? ZenreVex.Range.ZeroToInf).Contains(stats.Hands);
         }
     }
 }

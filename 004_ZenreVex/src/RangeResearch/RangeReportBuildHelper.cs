@@ -14,13 +14,24 @@ namespace ZenreVex.RangeResearch
     public static class RangeReportBuildHelper
     {
         /// <summary>
-        /// The stored players the report takes: of its room, of its alias, regs or fish.
+        /// The stored players the report takes: of its room, of its alias, regs or fish, with its
+        /// colour marker, within its base stats ranges, and for whom its expression holds.
         /// </summary>
         public static IEnumerable<NicknameRoom> FindPlayers(RangeReport report, CancellationToken cancellationToken, IRangeReportBuildObserver observer)
         {
             HashSet<NicknameRoom> aliasPlayers = report.AliasId != 0 ? new HashSet<NicknameRoom>(report.AliasId.GetEntityOrThrow<PlayerAlias>().Players) : null;
             IRegHelper regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
             GameTypeOption gameType = ConfigGameTypes.I.FindGameType(report.GameTypeOptionId);
+            PlayersBaseStatsRepository baseStats = null;
+            if (!(report.BaseStatsRange?.IsDefault ?? true))
+            {
+                baseStats = Workflow.Get<PlayersBaseStatsRepository>();
+                if (baseStats == null)
+                    (baseStats = new PlayersBaseStatsRepository()).Load();
+                baseStats.WaitLoadingPlayers();
+            }
+
+            var psdProvider = new PsdFromDatabaseProvider {IgnoreReportData = true, PsdProtoModel = PlayerStatisticsData.RangeReseachTypeModel};
             foreach (NicknameRoom player in new PsdFromDatabaseProvider().GetPlayers())
             {
                 if (cancellationToken.IsCancellationRequested)
@@ -33,6 +44,18 @@ namespace ZenreVex.RangeResearch
                     continue;
                 if ((report.IsReg || report.IsFish) && regHelper.IsReg(player.Nickname, player.Room, gameType) != report.IsReg)
                     continue;
+                if (report.ColorMarkerId != System.Guid.Empty && Workflow.Get<IColorMarkersProvider>()?
+                        .GetMarkerSetByUser(new PlayerAliasKey {SinglePlayer = player})?.Id != report.ColorMarkerId)
+                    continue;
+                if (baseStats != null && !report.BaseStatsRange.Contains(baseStats.Get(player.Nickname, player.Room)))
+                    continue;
+                if (!string.IsNullOrWhiteSpace(report.Expression))
+                {
+                    GameTypeStatData data = psdProvider.GetPsd(player)?.GetGameTypeDataFull(report.GameTypeOptionId);
+                    if (!(StatisticalExpressionHelper.Evaluate(report.Expression,
+                            filter => data?.GetStatData(filter.Id)?.StatValueDouble() ?? 0) is bool hits && hits))
+                        continue;
+                }
 
                 observer?.OnPlayerFound();
                 yield return player;

@@ -16,6 +16,15 @@ namespace ZenreVex.RangeResearch
         private readonly IRangeReportBuildObserver observer = null;
         private RangeReportResultData result;
 
+        public RangeReportBuilder()
+        {
+        }
+
+        public RangeReportBuilder(IRangeReportBuildObserver observer)
+        {
+            this.observer = observer;
+        }
+
         public async Task<RangeReportResultData> BuildReportAsync(RangeReport report, CancellationToken cancellationToken)
         {
             // The token is not passed to StartNew, so the work starts even if it is already

@@ -26,6 +26,21 @@ namespace ZenreVex.RangeResearch
     [ProtoContract]
     public class RangeReportResultHeader
     {
+        public RangeReportResultHeader()
+        {
+        }
+
+        public RangeReportResultHeader(RangeReport report, int playersFound, int playersProcessed, int playersLoaded,
+            int handsProcessed, DateTime dateBuilt)
+        {
+            Report = report;
+            PlayersFound = playersFound;
+            PlayersProcessed = playersProcessed;
+            PlayersLoaded = playersLoaded;
+            HandsProcessed = handsProcessed;
+            DateBuilt = dateBuilt;
+        }
+
         [ProtoMember(1)]
         public RangeReport Report;
 
@@ -71,6 +86,8 @@ namespace ZenreVex.RangeResearch
 
         [ProtoMember(2)]
         public GameTypeStatData Data;
+
+        public int PlayersFound => FoundPlayers.Count;
 
         /// <summary>
         /// The data in parts of filtersPerPart filters each; the first part keeps the players and

@@ -17,7 +17,7 @@ namespace ZenreVex.RangeResearch
 {
 	public class RangeReportViewModel : MultiEntityViewModel<RangeReport>, IReportLoadingObserver
 	{
-		private readonly IRangeResearchDbService dbService;
+		private readonly IRangeResearchDbService dbService = Workflow.Get<IRangeResearchDbService>();
 		private CancellationTokenSource _buildCancellationTokenSource;
 		private List<Poker.Rooms> availableRooms;
 		private bool _isSaving;
@@ -46,6 +46,19 @@ namespace ZenreVex.RangeResearch
 		private CustomPopupDialogViewModel customPopupDialog;
 		private bool isCustomPopupDialogAvailable;
 		private bool isCustomFilterDialogAvailable;
+
+		/// <summary>
+		/// Fills the lists to choose from, then saves the report on each change of an option.
+		/// </summary>
+		public RangeReportViewModel(RangeReport model) : base(model)
+		{
+			AvailableRooms = Enum.GetValues(typeof(Poker.Rooms)).Cast<Poker.Rooms>().ToList();
+			ObserveColorMarkers();
+			OnGameTypesChanged(ConfigGameTypes.I);
+			ObserveProfile();
+			ObserveAlias();
+			PropertyChanged += ModelPropertyChanged;
+		}
 
 		//
 		// App

@@ -1,4 +1,5 @@
 using Common;
+using ZenreVex.Model;
 
 namespace ZenreVex.RangeResearch
 {
@@ -8,6 +9,8 @@ namespace ZenreVex.RangeResearch
         {
             // Registers the one instance that the builder resolves through Workflow.Get.
             Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbServiceOnlyPlayers());
+            // The reports themselves, which the report view model saves as the user edits them.
+            Workflow.RegisterInstance(new Repository<RangeReport>().Load());
         }
     }
 }
