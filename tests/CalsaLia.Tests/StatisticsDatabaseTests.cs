@@ -43,7 +43,7 @@ namespace CalsaLia.Tests
         /// <summary>
         /// Heads-up, blinds 0.5/1: Zed on the button raises, Amy calls or folds.
         /// </summary>
-        private static Hand Hand(int number, DateTime date, bool amyCalls)
+        internal static Hand Hand(int number, DateTime date, bool amyCalls)
         {
             var hand = new Hand
             {
@@ -64,7 +64,7 @@ namespace CalsaLia.Tests
             return hand.Process(new RegHelper_EveryoneFish());
         }
 
-        private static CompiledFilter Filter(int id, ActionTypes type)
+        internal static CompiledFilter Filter(int id, ActionTypes type)
         {
             var row = new ActionInFilterRow();
             row.Actions.Add(new ActionInFilter(ActionTypes.Raise, false));

@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Common;
+using Common.Database;
+using Xunit;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+using ZenreVex.RangeResearch;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// Range reports over the statistics stored in PostgreSQL (127.0.0.1:54329, a database of the
+    /// test's own); the hands are those of StatisticsDatabaseTests: Zed raises, Amy calls once and
+    /// folds once.
+    /// </summary>
+    public class RangeResearchTests : IDisposable
+    {
+        private readonly ServerConnection _server = new ServerConnection {Host = "127.0.0.1", Port = 54329};
+        private readonly string _database = "calsalia_range_" + Guid.NewGuid().ToString("N");
+
+        public RangeResearchTests()
+        {
+            DatabaseService.CreateDatabase(_server, _database);
+            ConfigDbServer.I.SetCustomServer(_server, _database);
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            ModelModule.LoadProtoMetadata();
+            if (ConfigGameTypes.I.FindGameType(2) == null)
+                ConfigGameTypes.I.GameTypes.Add(new GameTypeOption {Id = 2});
+            var filters = new Repository<Filter>(Path.Combine(Path.GetTempPath(), _database));
+            filters.ListObjects.Add(new Filter {Id = 1, Name = "Calls a raise"});
+            Workflow.RegisterInstance(filters);
+            var cache = new PsdCache();
+            cache.AddHands(new[]
+                {
+                    StatisticsDatabaseTests.Hand(1, new DateTime(2026, 1, 1, 10, 0, 0), true),
+                    StatisticsDatabaseTests.Hand(2, new DateTime(2026, 1, 1, 10, 5, 0), false)
+                },
+                new[] {StatisticsDatabaseTests.Filter(1, ActionTypes.Call)});
+            cache.Save();
+        }
+
+        public void Dispose()
+        {
+            PgDatabaseHelper.DropDatabase(_server, _database);
+        }
+
+        /// <summary>
+        /// Amy called 1 raise of 2 (50%), Zed none: "more than 40%" finds Amy alone, whose data the
+        /// report then holds; the stored report keeps its expression and counts.
+        /// </summary>
+        [Fact]
+        public void AReportKeepsThePlayersItsExpressionFindsAndIsSavedListedAndReadBack()
+        {
+            new RangeResearchModule().Init();
+            var report = new RangeReport {Id = 7, Name = "Callers", GameTypeOptionId = 2, Expression = "[Calls a raise] > 40"};
+            var observer = new RangeReportBuildObserver(2);
+
+            RangeReportResultData data = new RangeReportBuilder(observer).BuildReport(report, CancellationToken.None);
+            Workflow.Get<IRangeResearchDbService>().SaveReport(new RangeReportResult
+            {
+                Data = data,
+                Header = new RangeReportResultHeader(report, data.PlayersFound, observer.PlayersProcessedWhileFinding,
+                    observer.LoadedPlayers, observer.HandsProcessed, DateTime.Now)
+            });
+
+            Assert.Equal(new[] {"Amy".ToNicknameRoom(Rooms.PokerStars)}, data.FoundPlayers);
+            RangeReportResultHeader header = Workflow.Get<IRangeResearchDbService>().GetAllReportHeaders().Single();
+            Assert.Equal("[Calls a raise] > 40", header.Report.Expression);
+            Assert.Equal(new[] {1, 2, 1}, new[] {header.PlayersFound, header.PlayersProcessed, header.PlayersLoaded});
+            RangeReportResultData read = Workflow.Get<IRangeResearchDbService>().GetReportData(7, 2, null);
+            Assert.Equal(2, read.Data.HandsCount);
+            Assert.Equal(2, read.Data.GetStatData(1).Opportunities);
+        }
+
+        /// <summary>
+        /// A report's expression must read, name existing stats and give true or false.
+        /// </summary>
+        [Fact]
+        public void OnlyABooleanExpressionOfKnownStatsIsVerified()
+        {
+            foreach (var (expression, verified) in new[] {("[Calls a raise] > 40", true), ("[Calls a raise] + 1", false), ("[Nobody] > 1", false), ("[Calls a raise] >", false)})
+            {
+                var vm = new StatisticalExpressionViewModel(expression) {ShouldBeBoolean = true};
+                vm.VerifyCommand.Execute(null);
+                Assert.True(verified == vm.IsVerified, expression);
+            }
+        }
+    }
+}
