@@ -101,5 +101,41 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("VerifyExpressoinMsg", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Finding players.
+        /// </summary>
+        public static string FindingPlayers {
+            get {
+                return ResourceManager.GetString("FindingPlayers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Loading players' data.
+        /// </summary>
+        public static string LoadingPlayersData {
+            get {
+                return ResourceManager.GetString("LoadingPlayersData", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Calculating stats.
+        /// </summary>
+        public static string CalculatingStats {
+            get {
+                return ResourceManager.GetString("CalculatingStats", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Saving.
+        /// </summary>
+        public static string Saving {
+            get {
+                return ResourceManager.GetString("Saving", resourceCulture);
+            }
+        }
     }
 }

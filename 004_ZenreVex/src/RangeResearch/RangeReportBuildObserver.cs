@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Common;
 using ZenreVex.Common;
 
 namespace ZenreVex.RangeResearch
@@ -12,7 +13,9 @@ namespace ZenreVex.RangeResearch
     {
         private readonly int totalPlayers;
         private readonly Stopwatch stopwatch = new Stopwatch();
-        private string operation;
+        private enum Phase { None, FindingPlayers, LoadingPlayersData, CalculatingStats, Saving }
+
+        private Phase phase;
         private int handsToProcess;
 
         /// <summary>
@@ -36,10 +39,6 @@ namespace ZenreVex.RangeResearch
 
         public int HandsProcessed { get; set; }
 
-        public int Cases { get; private set; }
-
-        public int Opportunities { get; private set; }
-
         public event Action Started;
 
         public event Action Completed;
@@ -47,7 +46,7 @@ namespace ZenreVex.RangeResearch
         public void OnFindingPlayersStarted()
         {
             stopwatch.Start();
-            operation = "Finding players";
+            phase = Phase.FindingPlayers;
             Started?.Invoke();
         }
 
@@ -67,19 +66,19 @@ namespace ZenreVex.RangeResearch
 
         public void OnSavingStarted()
         {
-            operation = "Saving";
+            phase = Phase.Saving;
         }
 
         public void OnSavingCompleted()
         {
             stopwatch.Stop();
-            operation = null;
+            phase = Phase.None;
             Completed?.Invoke();
         }
 
         public void OnLoadingDataStarted()
         {
-            operation = "Loading players' data";
+            phase = Phase.LoadingPlayersData;
         }
 
         public void OnPlayersDataLoaded()
@@ -93,44 +92,45 @@ namespace ZenreVex.RangeResearch
 
         public void OnCalculatingStatsStarted()
         {
-            operation = "Calculating stats";
+            phase = Phase.CalculatingStats;
         }
 
         public void OnCalculatingStatsCompleted()
         {
         }
 
+        /// <summary>
+        /// The progress shows no stat's figures.
+        /// </summary>
         public void OnStatCaseOppsFound(int cases, int opps)
         {
-            Cases += cases;
-            Opportunities += opps;
         }
 
         public string ProgressDetails
         {
             get
             {
-                switch (operation)
+                switch (phase)
                 {
-                    case "Finding players": return $"{PlayersProcessedWhileFinding}/{totalPlayers}, {FoundPlayers} found";
-                    case "Loading players' data": return $"{LoadedPlayers}/{FoundPlayers}";
-                    case "Calculating stats": return $"{HandsProcessed}/{handsToProcess}";
+                    case Phase.FindingPlayers: return $"{PlayersProcessedWhileFinding}/{totalPlayers}, {FoundPlayers} {Properties.RangeResearch.PlayersFound}";
+                    case Phase.LoadingPlayersData: return $"{LoadedPlayers}/{FoundPlayers}";
+                    case Phase.CalculatingStats: return $"{HandsProcessed}/{handsToProcess}";
                     default: return null;
                 }
             }
         }
 
-        public string CurrentOperationDescription => operation;
+        public string CurrentOperationDescription => phase == Phase.None ? null : PropertiesHelper<Properties.RangeResearch>.GetValue(phase.ToString());
 
         public double ProgressPercents
         {
             get
             {
-                switch (operation)
+                switch (phase)
                 {
-                    case "Finding players": return Percents(PlayersProcessedWhileFinding, totalPlayers);
-                    case "Loading players' data": return Percents(LoadedPlayers, FoundPlayers);
-                    case "Calculating stats": return Percents(HandsProcessed, handsToProcess);
+                    case Phase.FindingPlayers: return Percents(PlayersProcessedWhileFinding, totalPlayers);
+                    case Phase.LoadingPlayersData: return Percents(LoadedPlayers, FoundPlayers);
+                    case Phase.CalculatingStats: return Percents(HandsProcessed, handsToProcess);
                     default: return 0;
                 }
             }
@@ -139,7 +139,7 @@ namespace ZenreVex.RangeResearch
         /// <summary>
         /// Saving has no figures to show.
         /// </summary>
-        public bool PerformingProgresslessOperation => operation == "Saving";
+        public bool PerformingProgresslessOperation => phase == Phase.Saving;
 
         public TimeSpan ElapsedTime => stopwatch.Elapsed;
 
