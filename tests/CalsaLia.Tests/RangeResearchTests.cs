@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Common;
 using Common.Database;
 using Xunit;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -47,6 +49,8 @@ namespace CalsaLia.Tests
         public void Dispose()
         {
             PgDatabaseHelper.DropDatabase(_server, _database);
+            if (Directory.Exists(Path.Combine(Path.GetTempPath(), _database)))
+                Directory.Delete(Path.Combine(Path.GetTempPath(), _database), true);
         }
 
         /// <summary>
@@ -89,6 +93,35 @@ namespace CalsaLia.Tests
                 vm.VerifyCommand.Execute(null);
                 Assert.True(verified == vm.IsVerified, expression);
             }
+        }
+
+        /// <summary>
+        /// A custom popup and a custom filter exclude each other: picking a popup drops the filter,
+        /// and the report is stored as the view model shows it ("no marker" and "no room" as none).
+        /// </summary>
+        [Fact]
+        public void PickingACustomPopupDropsTheCustomFilterAndSavesTheReport()
+        {
+            new RangeResearchModule().Init();
+            string dir = Path.Combine(Path.GetTempPath(), _database);
+            Workflow.RegisterInstance(new Repository<RangeReport>(dir));
+            Workflow.RegisterInstance(new Repository<PopupProfile>(dir));
+            Workflow.RegisterInstance(new Repository<PlayerAlias>(dir));
+            var report = new RangeReport {Id = 3, Name = "Custom", GameTypeOptionId = 2, CustomFilter = new Filter {Id = 1, Name = "Calls a raise"}};
+            var vm = new RangeReportViewModel(report);
+            // The view model read the colour markers of this folder; later tests read their own.
+            typeof(ConfigColorMarkers).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Assert.False(vm.IsCustomPopupDialogAvailable);
+
+            vm.CustomPopupDialog.Entity = new Popup();
+
+            RangeReport stored = Workflow.Get<Repository<RangeReport>>().GetById(3);
+            Assert.Null(stored.CustomFilter);
+            Assert.NotNull(stored.CustomPopup);
+            Assert.Equal(Guid.Empty, stored.ColorMarkerId);
+            Assert.Null(stored.Room);
+            Assert.False(vm.IsCustomFilterDialogAvailable);
+            Assert.True(vm.IsCustomPopupDialogAvailable);
         }
     }
 }
