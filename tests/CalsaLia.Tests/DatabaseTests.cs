@@ -262,6 +262,24 @@ namespace CalsaLia.Tests
             Assert.Equal("Amy,Bob,Cid,Zed", hits(x => x.HitsFilter(new PlayersTournametnsFilter {RoiRange = new Range(-100, 100)})));
         }
 
+        /// <summary>
+        /// A database whose creation was cut off (no schema) is dropped and made again.
+        /// </summary>
+        [Fact]
+        public void AnUnbuiltDatabaseIsMadeAgain()
+        {
+            UseTheRunningClusterAsBundledServer();
+            PgDatabaseHelper.CreateDatabase(_server, _database);
+            Assert.False(DatabaseService.IsBuilt(_server, _database));
+
+            var observer = new StatusObserver();
+
+            LoadDatabase(observer);
+
+            Assert.Equal(new[] {"Creating database..."}, observer.Statuses);
+            Assert.True(DatabaseService.IsBuilt(_server, _database));
+        }
+
         private static LightImportObserver ImportFolderFiles()
         {
             var observer = new LightImportObserver(0);
