@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Documents;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
