@@ -213,7 +213,8 @@ namespace CalsaLia.Tests
             var dates = new ReportDateRange {From = new DateTime(2026, 3, 1), To = new DateTime(2026, 3, 2)};
             var filter = new ReportHandDataFilter {BbAmount = new Range(0, 1), IsNoLimit = true};
             filter.ActionFilter.PreflopActionRows.Add(PreflopActionRows.R);
-            var rows = psd.ReportData.CashDatas.Where(x => dates.Hits(x.Date) && filter.Hits(x))
+            var helper = new ReportFilterHelper(new ReportFilter {ReportHandDataFilter = filter}, psd, false);
+            var rows = psd.ReportData.CashDatas.Where(x => dates.Hits(x.Date) && helper.ProcessReportHandData(x))
                 .GroupBy(ReportGameType.FromReportHandData).ToList();
 
             Assert.Single(rows);
@@ -222,7 +223,8 @@ namespace CalsaLia.Tests
             Assert.Equal(3, rows[0].Sum(x => x.AmountWon), 6);
 
             filter.ActionFilter.PreflopActionFacing.Add(PreflopActionFacing.ThreeBet);
-            Assert.DoesNotContain(psd.ReportData.CashDatas, x => dates.Hits(x.Date) && filter.Hits(x));
+            helper = new ReportFilterHelper(new ReportFilter {ReportHandDataFilter = filter}, psd, false);
+            Assert.DoesNotContain(psd.ReportData.CashDatas, x => dates.Hits(x.Date) && helper.ProcessReportHandData(x));
         }
     
         [Fact]

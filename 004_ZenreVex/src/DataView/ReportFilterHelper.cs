@@ -1,7 +1,6 @@
 using System;
 using ZenreVex.DataModel;
 using ZenreVex.Database;
-using ZenreVex.Database.Entities;
 
 namespace ZenreVex.DataView
 {
