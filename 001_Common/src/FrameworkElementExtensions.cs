@@ -189,6 +189,17 @@ namespace Common
         }
 
         /// <summary>
+        /// The nearest visual ancestor of type T; null when there is none.
+        /// </summary>
+        public static T FindParent<T>(this DependencyObject element) where T : DependencyObject
+        {
+            var parent = element == null ? null : VisualTreeHelper.GetParent(element);
+            while (parent != null && !(parent is T))
+                parent = VisualTreeHelper.GetParent(parent);
+            return parent as T;
+        }
+
+        /// <summary>
         /// Returns the parent itself when it is already a T, else the first T found depth-first.
         /// </summary>
         public static T FindChild<T>(this DependencyObject parent) where T : DependencyObject

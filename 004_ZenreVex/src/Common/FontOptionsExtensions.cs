@@ -18,6 +18,8 @@ namespace ZenreVex.Common
                 element.FontSize = font.FontSize;
             if (font.Foreground != null)
                 element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
+            if (font.IsUnderlined && element is Inline inline)
+                inline.TextDecorations = System.Windows.TextDecorations.Underline;
 
             return element;
         }

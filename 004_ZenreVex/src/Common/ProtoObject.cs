@@ -10,6 +10,8 @@ namespace ZenreVex.Common
     [ProtoContract]
     [ProtoInclude(100, typeof(TextCellContent))]
     [ProtoInclude(101, typeof(StatsTable))]
+    [ProtoInclude(102, typeof(StatCellContent))]
+    [ProtoInclude(103, typeof(PostflopDiagramCellContent))]
     public abstract class ProtoObject
     {
     }

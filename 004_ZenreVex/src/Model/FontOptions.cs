@@ -18,5 +18,13 @@ namespace ZenreVex.Model
 
         [ProtoMember(2)]
         public double FontSize { get; set; }
+
+        [ProtoMember(3)]
+        public bool IsUnderlined { get; set; }
+
+        public FontOptions Clone()
+        {
+            return (FontOptions)MemberwiseClone();
+        }
     }
 }
