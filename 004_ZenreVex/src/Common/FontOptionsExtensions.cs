@@ -1,3 +1,5 @@
+using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using ZenreVex.Model;
@@ -19,9 +21,28 @@ namespace ZenreVex.Common
             if (font.Foreground != null)
                 element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
             if (font.IsUnderlined && element is Inline inline)
-                inline.TextDecorations = System.Windows.TextDecorations.Underline;
+                inline.TextDecorations = TextDecorations.Underline;
 
             return element;
+        }
+
+        /// <summary>
+        /// Applies the font's colour, size and underline to a whole text block; without a font the
+        /// default font applies, and without either the block stays as it is.
+        /// </summary>
+        public static TextBlock WithFontOptions(this TextBlock textBlock, FontOptions font, FontOptions defaultFont = null)
+        {
+            font ??= defaultFont;
+            if (font == null)
+                return textBlock;
+
+            if (font.FontSize > 0)
+                textBlock.FontSize = font.FontSize;
+            if (font.Foreground != null)
+                textBlock.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
+            textBlock.TextDecorations = font.IsUnderlined ? TextDecorations.Underline : null;
+
+            return textBlock;
         }
     }
 }

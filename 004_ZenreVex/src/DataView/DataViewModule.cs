@@ -11,6 +11,7 @@ namespace ZenreVex.DataView
         public void Initialize()
         {
             Workflow.RegisterInstance<PsdCache>(new PsdCache());
+            Workflow.RegisterInstance(new PreflopChartsDetectionManager());
         }
     }
 }

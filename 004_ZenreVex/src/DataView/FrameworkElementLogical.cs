@@ -26,7 +26,7 @@ namespace ZenreVex.DataView
 
         public HorizontalAlignment HorizontalAlignment;
 
-        public List<FrameworkElementLogical> Children;
+        public List<FrameworkElementLogical> Children = new List<FrameworkElementLogical>();
 
         public int Column;
         public int Row;

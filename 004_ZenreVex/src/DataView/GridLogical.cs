@@ -13,8 +13,8 @@ namespace ZenreVex.DataView
     /// </summary>
     public class GridLogical : FrameworkElementLogical
     {
-        public List<ColumnDefinitionLogical> Columns;
-        public List<RowDefinitionLogical> Rows;
+        public List<ColumnDefinitionLogical> Columns = new List<ColumnDefinitionLogical>();
+        public List<RowDefinitionLogical> Rows = new List<RowDefinitionLogical>();
 
         /// <summary>
         /// Appends count columns sharing one minimum width; Columns must already exist, and a count

@@ -1,4 +1,5 @@
 using Common;
+using ZenreVex.Poker;
 using ZenreVex.Model;
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,22 @@ namespace ZenreVex.DataView
 	{
 		private readonly SystemStatCellContent _statCellContent;
 		private readonly StatisticsViewContext _context;
+
+		/// <summary>
+		/// Shows the stat for the player in hand and follows his stack through the HUD's
+		/// stack-size updates.
+		/// </summary>
+		public StacksizeViewLogical(SystemStatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
+		{
+			_statCellContent = statCellContent;
+			_context = context;
+			Update(statCellContent, data, context);
+
+			var player = data.PlayerInHand != null && data.CurrentHand != null
+				? data.PlayerInHand.Nickname.ToNicknameRoom(data.CurrentHand.Room)
+				: data.Player;
+			context.PlayerStacksizeDataChangedEventAggregator?.Subscribe(player, UpdateBasedOnPlayer);
+		}
 
 		/// <summary>
 		/// Only the alias key survives from the old Data. RequiresUpdate is set only when the

@@ -48,6 +48,11 @@ namespace ZenreVex.DataView
         /// </summary>
         public PlayerAliasKey? PlayerAliasKeyBuf;
 
+        /// <summary>
+        /// The HUD's stack-size updates, which the stack-size cells follow; null outside the HUD.
+        /// </summary>
+        public PlayerStacksizeDataChangedEventAggregator PlayerStacksizeDataChangedEventAggregator;
+
         public bool IsPackPurchased(string packId)
         {
             return LicenseProvider.IsPackPurchased(packId);

@@ -15,5 +15,10 @@ namespace ZenreVex.Model
         public int AliasId { get; set; }
 
         public bool IsAlias => AliasId != 0;
+
+        /// <summary>
+        /// The alias's name, or the player's nickname and room, read afresh each time.
+        /// </summary>
+        public string TitleUncached => IsAlias ? AliasId.GetEntity<PlayerAlias>()?.Name : SinglePlayer.ToString();
     }
 }
