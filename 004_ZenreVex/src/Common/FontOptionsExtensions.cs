@@ -1,5 +1,3 @@
-using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using ZenreVex.Model;
@@ -21,7 +19,7 @@ namespace ZenreVex.Common
             if (font.Foreground != null)
                 element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
             if (font.IsUnderlined && element is Inline inline)
-                inline.TextDecorations = TextDecorations.Underline;
+                inline.TextDecorations = System.Windows.TextDecorations.Underline;
 
             return element;
         }
@@ -30,19 +28,19 @@ namespace ZenreVex.Common
         /// Applies the font's colour, size and underline to a whole text block; without a font the
         /// default font applies, and without either the block stays as it is.
         /// </summary>
-        public static TextBlock WithFontOptions(this TextBlock textBlock, FontOptions font, FontOptions defaultFont = null)
+        public static System.Windows.Controls.TextBlock WithFontOptions(this System.Windows.Controls.TextBlock element, FontOptions font, FontOptions defaultFont = null)
         {
             font ??= defaultFont;
             if (font == null)
-                return textBlock;
+                return element;
 
             if (font.FontSize > 0)
-                textBlock.FontSize = font.FontSize;
+                element.FontSize = font.FontSize;
             if (font.Foreground != null)
-                textBlock.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
-            textBlock.TextDecorations = font.IsUnderlined ? TextDecorations.Underline : null;
+                element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
+            element.TextDecorations = font.IsUnderlined ? System.Windows.TextDecorations.Underline : null;
 
-            return textBlock;
+            return element;
         }
     }
 }

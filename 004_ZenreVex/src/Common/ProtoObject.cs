@@ -11,7 +11,8 @@ namespace ZenreVex.Common
     [ProtoInclude(100, typeof(TextCellContent))]
     [ProtoInclude(101, typeof(StatsTable))]
     [ProtoInclude(102, typeof(StatCellContent))]
-    [ProtoInclude(103, typeof(PostflopDiagramCellContent))]
+    [ProtoInclude(103, typeof(SystemStatCellContent))]
+    [ProtoInclude(104, typeof(PostflopDiagramCellContent))]
     public abstract class ProtoObject
     {
     }

@@ -5,39 +5,36 @@ using ZenreVex.Poker;
 namespace ZenreVex.DataView
 {
     /// <summary>
-    /// Hands a player's changed data to the views subscribed to that player, keyed by an id (e.g. a
-    /// filter's), the player and an optional game type id. One aggregator lives with one HUD.
+    /// Hands a player's changed data to the views that subscribed for that player under the same
+    /// id and key.
     /// </summary>
     public class PlayerDataEventAggregator<T>
     {
-        private readonly Dictionary<(int id, NicknameRoom player, int? gameTypeOptionId), List<Action<T>>> _subscribers =
-            new Dictionary<(int, NicknameRoom, int?), List<Action<T>>>();
+        private readonly Dictionary<Tuple<int, NicknameRoom, object>, List<Action<T>>> _subscribers = new Dictionary<Tuple<int, NicknameRoom, object>, List<Action<T>>>();
 
-        private readonly object _lock = new object();
-
-        public void Subscribe(int id, NicknameRoom player, int? gameTypeOptionId, Action<T> action)
+        public void Subscribe(int id, NicknameRoom player, object key, Action<T> action)
         {
-            lock (_lock)
+            lock (_subscribers)
             {
-                var key = (id, player, gameTypeOptionId);
-                if (!_subscribers.TryGetValue(key, out var actions))
-                    _subscribers[key] = actions = new List<Action<T>>();
+                var subscription = Tuple.Create(id, player, key);
+                List<Action<T>> actions;
+                if (!_subscribers.TryGetValue(subscription, out actions))
+                    _subscribers[subscription] = actions = new List<Action<T>>();
                 actions.Add(action);
             }
         }
 
-        public void OnDataChanged(NicknameRoom player, int id, int? gameTypeOptionId, T data)
+        public void OnDataChanged(NicknameRoom player, int id, object key, T data)
         {
-            Action<T>[] actions;
-            lock (_lock)
+            List<Action<T>> actions;
+            lock (_subscribers)
             {
-                if (!_subscribers.TryGetValue((id, player, gameTypeOptionId), out var list))
+                if (!_subscribers.TryGetValue(Tuple.Create(id, player, key), out actions))
                     return;
-                actions = list.ToArray();
+                actions = new List<Action<T>>(actions);
             }
 
-            foreach (var action in actions)
-                action(data);
+            actions.ForEach(x => x(data));
         }
     }
 }

@@ -1,5 +1,4 @@
 using Common;
-using ZenreVex.Poker;
 using ZenreVex.Model;
 using System;
 using System.Collections.Generic;
@@ -16,19 +15,14 @@ namespace ZenreVex.DataView
 		private readonly StatisticsViewContext _context;
 
 		/// <summary>
-		/// Shows the stat for the player in hand and follows his stack through the HUD's
-		/// stack-size updates.
+		/// Shows the player's stack now and again whenever the HUD reports his stack changed.
 		/// </summary>
 		public StacksizeViewLogical(SystemStatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
 		{
 			_statCellContent = statCellContent;
 			_context = context;
 			Update(statCellContent, data, context);
-
-			var player = data.PlayerInHand != null && data.CurrentHand != null
-				? data.PlayerInHand.Nickname.ToNicknameRoom(data.CurrentHand.Room)
-				: data.Player;
-			context.PlayerStacksizeDataChangedEventAggregator?.Subscribe(player, UpdateBasedOnPlayer);
+			Workflow.Get<PlayerStacksizeDataChangedEventAggregator>()?.Subscribe(data.Player, UpdateBasedOnPlayer);
 		}
 
 		/// <summary>

@@ -7,27 +7,30 @@ using ZenreVex.Poker;
 namespace ZenreVex.DataView
 {
     /// <summary>
-    /// Where and how the statistics views are shown (HUD, popup, replayer, range research...), handed
-    /// down the view tree with the data.
+    /// Where and how statistics are shown (HUD, popup, replayer, range research report...) and
+    /// for whom; the view logicals read it, the HUD gives each player's panels a clone of its own.
     /// </summary>
     public class StatisticsViewContext
     {
         public bool IsHud;
         public bool IsInnerPopup;
         public bool IsReplayer;
+        public bool IsLive;
         public bool IsAnonimousTable;
         public bool IsHudOnHero;
         public bool IsTableStatsMode;
         public bool IsStatisticsProhibited;
         public bool IsRestrictionsApplied;
         public bool IsPreflopChartsRestricted;
-        public bool IsLive;
         public bool IsHerosStatisticsMode;
         public bool IsRangeResearchReport;
         public bool IsAssignedPopup;
         public bool IsOpenedFromPlayersList;
         public bool IsDynamicHudEnabled;
 
+        /// <summary>
+        /// The hero whose vs-hero figures are shown; 0 for all heroes.
+        /// </summary>
         public byte HeroId;
 
         /// <summary>
@@ -40,52 +43,43 @@ namespace ZenreVex.DataView
         public Filter RangeResearchReportCustomFilter;
 
         public NicknameRoom? Player;
-
         public PlayerAliasKey? PlayerAliasKey;
 
         /// <summary>
-        /// The alias key kept aside while table-stats mode narrows PlayerAliasKey to one player.
+        /// The alias key put aside while the panel shows the single player in table-stats mode.
         /// </summary>
         public PlayerAliasKey? PlayerAliasKeyBuf;
 
         /// <summary>
-        /// The HUD's stack-size updates, which the stack-size cells follow; null outside the HUD.
+        /// Whether the pack of a locked filter is bought; licence checks decide.
         /// </summary>
-        public PlayerStacksizeDataChangedEventAggregator PlayerStacksizeDataChangedEventAggregator;
-
         public bool IsPackPurchased(string packId)
         {
             return LicenseProvider.IsPackPurchased(packId);
         }
 
-        /// <summary>
-        /// A shallow copy: lists and data are shared.
-        /// </summary>
         public StatisticsViewContext Clone()
         {
             return (StatisticsViewContext)MemberwiseClone();
         }
 
-        /// <summary>
-        /// A copy with each change applied in turn.
-        /// </summary>
         public StatisticsViewContext Clone(params Action<StatisticsViewContext>[] changes)
         {
-            var clone = Clone();
+            StatisticsViewContext clone = Clone();
             foreach (var change in changes)
                 change(clone);
             return clone;
         }
 
-        public StatisticsViewContext TableStatsMode(bool isTableStatsMode)
-        {
-            IsTableStatsMode = isTableStatsMode;
-            return this;
-        }
-
         public StatisticsViewContext WithPlayer(NicknameRoom player)
         {
             Player = player;
+            return this;
+        }
+
+        public StatisticsViewContext TableStatsMode(bool isTableStatsMode)
+        {
+            IsTableStatsMode = isTableStatsMode;
             return this;
         }
     }

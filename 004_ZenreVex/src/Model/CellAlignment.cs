@@ -6,9 +6,9 @@ namespace ZenreVex.Model
     internal static class CellAlignment
     {
         /// <summary>
-        /// WPF's Stretch, which a cell takes when it sets none.
+        /// WPF's Center, which a cell takes when it sets none.
         /// </summary>
-        public const int Stretch = 3;
+        public const int Center = 1;
     }
 
     public readonly struct VerticalCellAlignment

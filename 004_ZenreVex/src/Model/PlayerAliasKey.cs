@@ -17,8 +17,8 @@ namespace ZenreVex.Model
         public bool IsAlias => AliasId != 0;
 
         /// <summary>
-        /// The alias's name, or the player's nickname and room, read afresh each time.
+        /// The alias's name or the player's nickname, looked up on every read.
         /// </summary>
-        public string TitleUncached => IsAlias ? AliasId.GetEntity<PlayerAlias>()?.Name : SinglePlayer.ToString();
+        public string TitleUncached => IsAlias ? AliasId.GetEntity<PlayerAlias>()?.Name : SinglePlayer.Nickname;
     }
 }

@@ -6,40 +6,35 @@ using ZenreVex.Model.Interfaces;
 namespace ZenreVex.Model
 {
     /// <summary>
-    /// A stats table cell that shows the value of a stat (a filter or an expression stat, named by
-    /// EntityId), with its font, colours by value, alignment and popup.
+    /// A stat shown in a stats table cell: the filter or expression stat (EntityId), its font and
+    /// colour ranges, the vs-hero figure and the popup assigned to it.
     /// </summary>
     [ProtoContract]
     [ProtoInclude(100, typeof(StatCellContent<Filter>))]
     [ProtoInclude(101, typeof(StatCellContent<ExpressionStat>))]
-    [ProtoInclude(102, typeof(SystemStatCellContent))]
-    public class StatCellContent : ProtoObject
+    public abstract class StatCellContent : ProtoObject
     {
         [ProtoMember(1)]
         public int EntityId { get; set; }
 
         [ProtoMember(2)]
-        public Templatable<FontOptions> TemplatableFontOptions { get; set; }
-
-        /// <summary>
-        /// The font that applies; null when the cell sets none.
-        /// </summary>
-        public FontOptions FontOptions => TemplatableFontOptions?.Value;
+        public FontOptions FontOptions { get; set; }
 
         [ProtoMember(3)]
-        public List<ColorRange> ColorRanges { get; set; }
+        public List<ColorRange> ColorRanges { get; set; } = new List<ColorRange>();
 
         /// <summary>
-        /// The filter whose stat picks the colour; 0: the cell's own stat.
+        /// The stat whose value picks the colour; 0 for this one.
         /// </summary>
         [ProtoMember(4)]
         public int ColorRangesDependancyId { get; set; }
 
+        // Kept as WPF's numbers (VerticalCellAlignment): the Model loads where WPF does not.
         [ProtoMember(5)]
-        private int verticalAlignment = CellAlignment.Stretch;
+        private int verticalAlignment = (int)CellAlignment.Center;
 
         [ProtoMember(6)]
-        private int horizontalAlignment = CellAlignment.Stretch;
+        private int horizontalAlignment = (int)CellAlignment.Center;
 
         public VerticalCellAlignment VerticalAlignment
         {
@@ -66,9 +61,6 @@ namespace ZenreVex.Model
         public int AssignedPopupId { get; set; }
     }
 
-    /// <summary>
-    /// A stat cell of one kind of entity.
-    /// </summary>
     [ProtoContract]
     public class StatCellContent<T> : StatCellContent, IMultiEntityContainer<T> where T : MultiEntity
     {
@@ -82,4 +74,32 @@ namespace ZenreVex.Model
         }
     }
 
+    /// <summary>
+    /// The figures the program works out itself rather than from a filter.
+    /// </summary>
+    public enum SystemStats
+    {
+        StacksizeInBb,
+        EffStacksizeInBb,
+        EffStacksizeVsHeroInBb
+    }
+
+    /// <summary>
+    /// A figure of the program's own (SystemStats) shown in a stats table cell.
+    /// </summary>
+    [ProtoContract]
+    public class SystemStatCellContent : ProtoObject
+    {
+        [ProtoMember(1)]
+        public SystemStats Stat { get; set; }
+
+        [ProtoMember(2)]
+        public FontOptions FontOptions { get; set; }
+
+        [ProtoMember(3)]
+        public List<ColorRange> ColorRanges { get; set; } = new List<ColorRange>();
+
+        [ProtoMember(4)]
+        public int ColorRangesDependancyId { get; set; }
+    }
 }
