@@ -18,12 +18,19 @@ namespace ZenreVex.Common
                 element.FontSize = font.FontSize;
             if (font.Foreground != null)
                 element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
+            if (font.IsUnderlined && element is Inline inline)
+                inline.TextDecorations = System.Windows.TextDecorations.Underline;
 
             return element;
         }
 
-        public static System.Windows.Controls.TextBlock WithFontOptions(this System.Windows.Controls.TextBlock element, FontOptions font)
+        /// <summary>
+        /// Applies the font's colour, size and underline to a whole text block; without a font the
+        /// default font applies, and without either the block stays as it is.
+        /// </summary>
+        public static System.Windows.Controls.TextBlock WithFontOptions(this System.Windows.Controls.TextBlock element, FontOptions font, FontOptions defaultFont = null)
         {
+            font ??= defaultFont;
             if (font == null)
                 return element;
 
@@ -31,6 +38,7 @@ namespace ZenreVex.Common
                 element.FontSize = font.FontSize;
             if (font.Foreground != null)
                 element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
+            element.TextDecorations = font.IsUnderlined ? System.Windows.TextDecorations.Underline : null;
 
             return element;
         }

@@ -12,6 +12,7 @@ namespace ZenreVex.Common
     [ProtoInclude(101, typeof(StatsTable))]
     [ProtoInclude(102, typeof(StatCellContent))]
     [ProtoInclude(103, typeof(SystemStatCellContent))]
+    [ProtoInclude(104, typeof(PostflopDiagramCellContent))]
     public abstract class ProtoObject
     {
     }
