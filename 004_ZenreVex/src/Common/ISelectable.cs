@@ -8,3 +8,16 @@ namespace ZenreVex.Common
         bool IsSelected { get; set; }
     }
 }
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// A selectable item that tells its scope when it is selected or unselected.
+    /// </summary>
+    public interface ISelectable<T> : ISelectable
+    {
+        event System.Action<T> Selected;
+
+        event System.Action<T> Unselected;
+    }
+}

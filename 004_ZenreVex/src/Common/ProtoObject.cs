@@ -10,6 +10,7 @@ namespace ZenreVex.Common
     [ProtoContract]
     [ProtoInclude(100, typeof(TextCellContent))]
     [ProtoInclude(101, typeof(StatsTable))]
+    [ProtoInclude(102, typeof(BadgeCellContent))]
     public abstract class ProtoObject
     {
     }

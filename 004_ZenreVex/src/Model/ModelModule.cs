@@ -51,7 +51,8 @@ namespace ZenreVex.Model
                     .AddSubType(102, typeof(HudProfile))
                     .AddSubType(103, typeof(PopupProfile))
                     .AddSubType(104, typeof(FilterGroup))
-                    .AddSubType(105, typeof(RangeResearch.RangeReport));
+                    .AddSubType(105, typeof(RangeResearch.RangeReport))
+                    .AddSubType(106, typeof(Badge));
                 _protoMetadataLoaded = true;
             }
         }

@@ -1,3 +1,4 @@
+using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -20,5 +21,37 @@ namespace ZenreVex.Model
         /// </summary>
         [ProtoMember(3)]
         public DisplayOptions DisplayOptions { get; set; }
+
+        [ProtoMember(4)]
+        double left;
+
+        [ProtoMember(5)]
+        double top;
+
+        [ProtoMember(6)]
+        double width;
+
+        [ProtoMember(7)]
+        double height;
+
+        /// <summary>
+        /// Where the item lies on its stat page.
+        /// </summary>
+        public Rect Bounds
+        {
+            get { return new Rect(left, top, width, height); }
+            set
+            {
+                left = value.X;
+                top = value.Y;
+                width = value.Width;
+                height = value.Height;
+            }
+        }
+
+        public DisplayOptions GetOrCreateDisplayOptions()
+        {
+            return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Model.Interfaces;
@@ -32,6 +33,55 @@ namespace ZenreVex.Model
 
         [ProtoMember(7)]
         public bool IsDisplayOptionsHidden { get; set; }
+
+        [ProtoMember(8)]
+        public Templatable<CellBackground> Background { get; set; }
+
+        [ProtoMember(9)]
+        public Templatable<BorderOptions> Border { get; set; }
+
+        [ProtoMember(10)]
+        public SerializableThickness BorderThickness { get; set; }
+
+        [ProtoMember(11)]
+        public SerializableThickness Padding { get; set; }
+
+        /// <summary>
+        /// Null while the cell has the default conditions (shown always).
+        /// </summary>
+        [ProtoMember(12)]
+        public DisplayOptions DisplayOptions { get; set; }
+
+        [ProtoMember(13)]
+        public SerializableVerticalAlignment VerticalAlignment { get; set; } = SerializableVerticalAlignment.Center;
+
+        [ProtoMember(14)]
+        public SerializableHorizontalAlignment HorizontalAlignment { get; set; } = SerializableHorizontalAlignment.Center;
+
+        [ProtoMember(15)]
+        public bool ShowOnlyOnHero { get; set; }
+
+        /// <summary>
+        /// A new cell's look: two points of padding on each side.
+        /// </summary>
+        public static StatsTableCell Default => new StatsTableCell { Padding = new SerializableThickness(2, 2, 2, 2) };
+
+        public StatsTableCell()
+        {
+        }
+
+        public StatsTableCell(int column, int row, ProtoObject content)
+        {
+            Column = column;
+            Row = row;
+            Content = content;
+            Padding = Default.Padding;
+        }
+
+        public DisplayOptions GetOrCreateDisplayOptions()
+        {
+            return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+        }
 
         public TextCellContent TextContent => Content as TextCellContent;
 

@@ -13,6 +13,14 @@ namespace ZenreVex.PopupHudEditor
 	{
 		public bool IsSettingModel;
 
+		public DisplayOptionsViewModel()
+		{
+		}
+
+		public DisplayOptionsViewModel(DisplayOptions model) : base(model)
+		{
+		}
+
 		public static List<Rooms> _allRoomsList;
 
 		private RangeViewModel _playersInHandRange;

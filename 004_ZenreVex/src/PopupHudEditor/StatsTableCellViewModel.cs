@@ -2,6 +2,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
+using ZenreVex.Model.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +16,7 @@ namespace ZenreVex.PopupHudEditor
     /// made through the Set*, Increment*, Apply* and Receive methods push an undo step before
     /// changing state.
     /// </summary>
-    public class StatsTableCellViewModel : ViewModelBase<StatsTableCell>, IFocusable<StatsTableCellViewModel>,
+    public partial class StatsTableCellViewModel : ViewModelBase<StatsTableCell>, IFocusable<StatsTableCellViewModel>,
         IDropReceiver<Filter>, 
         IDropReceiver<Badge>,
         IDropReceiver<ExpressionStat>,

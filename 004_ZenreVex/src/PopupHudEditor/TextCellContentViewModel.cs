@@ -21,6 +21,19 @@ namespace ZenreVex.PopupHudEditor
         bool isPopupAssigned;
         AssignedPopupDialogViewModel assignedPopupDialog;
 
+        /// <summary>
+        /// The manager is set before the model is read, as the font takes it; a caption the user
+        /// has just started typing opens in edit mode.
+        /// </summary>
+        public TextCellContentViewModel(TextCellContent model, UndoRedoManager undoRedoManager, object parent, bool isInEditMode)
+        {
+            this.undoRedoManager = undoRedoManager;
+            Parent = parent;
+            Model = model;
+            SetModel(model);
+            IsInEditMode = isInEditMode;
+        }
+
         public override void SetModel(TextCellContent model)
         {
             // While this flag is set, the Text setter records no undo step, so loading a model
@@ -33,13 +46,13 @@ namespace ZenreVex.PopupHudEditor
             {
                 // Stored font options are used only when present and valid; otherwise the cell
                 // falls back to the default font. Both branches share the same undo manager.
-                FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(model?.TemplatableFontOptions?.IsValid() ?? false ? model.TemplatableFontOptions : new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
+                FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(model?.TemplatableFontOptions?.IsValid() ?? false ? model.TemplatableFontOptions : new Templatable<FontOptions>(global::ZenreVex.Model.FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
             }
             catch (InvalidOperationException)
             {
                 // If checking or wrapping the stored options throws InvalidOperationException, the
                 // cell falls back to default font options rather than failing to load.
-                FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
+                FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(global::ZenreVex.Model.FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
             }
 
             // With a null model only Text and the font are reset; alignment and popup assignment

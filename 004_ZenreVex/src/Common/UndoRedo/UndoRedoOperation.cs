@@ -1,6 +1,6 @@
 using System;
 
-namespace ZenreVex.Common.UndoRedo
+namespace ZenreVex.Common.UndoRedo.Zenmenia
 {
     /// <summary>
     /// What brings a target back to its previous state; it usually calls the same undoable method

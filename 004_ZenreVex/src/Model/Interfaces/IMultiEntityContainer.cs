@@ -3,8 +3,16 @@ namespace ZenreVex.Model.Interfaces
     /// <summary>
     /// Content that shows an entity of type T, named by its id.
     /// </summary>
-    public interface IMultiEntityContainer<T> where T : MultiEntity
+    public interface IMultiEntityContainer<T> : IMultiEntityContainer where T : MultiEntity
     {
-        int EntityId { get; set; }
+        new int EntityId { get; set; }
+    }
+
+    /// <summary>
+    /// Content that shows an entity, whatever its type.
+    /// </summary>
+    public interface IMultiEntityContainer
+    {
+        int EntityId { get; }
     }
 }

@@ -1,0 +1,88 @@
+using Common;
+using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Model;
+using ZenreVex.Model.Interfaces;
+
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// A stat (a filter or an expression stat) in a table cell of the editor, kept by its id.
+    /// </summary>
+    public abstract class StatCellContentViewModel<T> : ViewModelBase<StatCellContent<T>>, IMultiEntityContainer<T> where T : MultiEntity
+    {
+        protected StatCellContentViewModel(StatCellContent<T> model, UndoRedoManager undoRedoManager, object parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            Parent = parent;
+            Model = model;
+            SetModel(model);
+        }
+
+        public UndoRedoManager UndoRedoManager { get; }
+
+        public int EntityId { get; set; }
+
+        public override void SetModel(StatCellContent<T> model)
+        {
+            EntityId = model.EntityId;
+        }
+
+        public override StatCellContent<T> GetModel(StatCellContent<T> model)
+        {
+            model.EntityId = EntityId;
+            return model;
+        }
+
+        public override string ToString()
+        {
+            return typeof(T).Name + " " + EntityId;
+        }
+    }
+
+    public class FilterCellContentViewModel : StatCellContentViewModel<Filter>
+    {
+        public FilterCellContentViewModel(StatCellContent<Filter> model, UndoRedoManager undoRedoManager, object parent)
+            : base(model, undoRedoManager, parent)
+        {
+        }
+    }
+
+    public class ExpressionStatCellContentViewModel : StatCellContentViewModel<ExpressionStat>
+    {
+        public ExpressionStatCellContentViewModel(StatCellContent<ExpressionStat> model, UndoRedoManager undoRedoManager, object parent)
+            : base(model, undoRedoManager, parent)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A postflop diagram filling a block of merged cells of the editor.
+    /// </summary>
+    public class PostflopDiagramCellContentViewModel : ViewModelBase<PostflopDiagramCellContent>
+    {
+        public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, object parent, UndoRedoManager undoRedoManager, bool isNew)
+        {
+            UndoRedoManager = undoRedoManager;
+            IsNew = isNew;
+            Parent = parent;
+            Model = model;
+            SetModel(model);
+        }
+
+        public UndoRedoManager UndoRedoManager { get; }
+
+        /// <summary>
+        /// Dropped in by the user rather than loaded.
+        /// </summary>
+        public bool IsNew { get; }
+
+        public override void SetModel(PostflopDiagramCellContent model)
+        {
+        }
+
+        public override PostflopDiagramCellContent GetModel(PostflopDiagramCellContent model)
+        {
+            return model;
+        }
+    }
+}
