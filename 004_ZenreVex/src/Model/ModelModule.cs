@@ -53,7 +53,8 @@ namespace ZenreVex.Model
                     .AddSubType(103, typeof(PopupProfile))
                     .AddSubType(104, typeof(FilterGroup))
                     .AddSubType(105, typeof(RangeResearch.RangeReport))
-                    .AddSubType(106, typeof(PlayerAlias));
+                    .AddSubType(106, typeof(PlayerAlias))
+                    .AddSubType(107, typeof(Badge));
                 _protoMetadataLoaded = true;
             }
         }
