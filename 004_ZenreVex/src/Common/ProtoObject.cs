@@ -13,6 +13,7 @@ namespace ZenreVex.Common
     [ProtoInclude(102, typeof(StatCellContent))]
     [ProtoInclude(103, typeof(SystemStatCellContent))]
     [ProtoInclude(104, typeof(PostflopDiagramCellContent))]
+    [ProtoInclude(105, typeof(BadgeCellContent))]
     public abstract class ProtoObject
     {
     }
