@@ -11,6 +11,7 @@ namespace ZenreVex.DataView
         public void Initialize()
         {
             Workflow.RegisterInstance<PsdCache>(new PsdCache());
+            Workflow.RegisterInstance(new Database.AliasPsdCache { ClearOnManualImportStopped = true });
             Workflow.RegisterInstance(new PreflopChartsDetectionManager());
         }
     }

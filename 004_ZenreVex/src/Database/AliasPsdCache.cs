@@ -11,7 +11,7 @@ namespace ZenreVex.Database
 {
     public class AliasPsdCache : KeyValueCache<int, PlayerStatisticsData>
     {
-        readonly PsdCache Cache;
+        readonly PsdCache Cache = Workflow.Get<PsdCache>();
 
         /// <summary>
         /// Each true assignment adds another subscription. Assigning false never unsubscribes.

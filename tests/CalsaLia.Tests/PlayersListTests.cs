@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Common.Database;
+using Common;
+using Xunit;
+using ZenreVex.Config;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Import;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// The players list's stores, search and alias statistics on the hands of Data/Import, built
+    /// into a database of its own on the server that .ci/run starts.
+    /// </summary>
+    [Collection("Working directory")]
+    public class PlayersListTests : IDisposable
+    {
+        private readonly ServerConnection _server = new ServerConnection {Host = "127.0.0.1", Port = 54329};
+        private readonly string _database = "calsalia_test_" + Guid.NewGuid().ToString("N");
+        private readonly PlayersRepository _players = new PlayersRepository();
+        private readonly PlayersBaseStatsRepository _baseStats = new PlayersBaseStatsRepository();
+
+        public PlayersListTests()
+        {
+            ConfigDbServer.I.SetCustomServer(_server, _database);
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            global::Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
+            DatabaseService.CreateDatabase(_server, _database);
+            ImportHelper.ImportLightFromFiles(HandsFromFilesProvider.GetHhFiles(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Import")).OrderBy(x => x),
+                CancellationToken.None, new LightImportObserver(0), DateTime.MinValue);
+            global::Common.Workflow.RegisterInstance(_baseStats);
+            global::Common.Workflow.RegisterInstance(_players);
+            global::Common.Workflow.RegisterInstance(new PsdCache());
+            ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
+        }
+
+        public void Dispose()
+        {
+            global::Common.Workflow.RegisterInstance<PlayersRepository>(null);
+            global::Common.Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
+            global::Common.Workflow.RegisterInstance<PsdCache>(null);
+            PgDatabaseHelper.DropDatabase(_server, _database);
+        }
+
+        /// <summary>
+        /// An alias's statistics add up its accounts' (one with no hands is skipped), and are
+        /// read again once a manual import stops.
+        /// </summary>
+        [Fact]
+        public void AliasStatisticsAddUpItsAccountsAndAreDroppedWhenAnImportStops()
+        {
+            var zed = "Zed".ToNicknameRoom(Rooms.WinningPokerNetwork);
+            var aliases = new Repository<PlayerAlias>();
+            aliases.ListObjects.Add(new PlayerAlias {Id = 1, Players = {zed, "Nobody".ToNicknameRoom(Rooms.WinningPokerNetwork)}});
+            global::Common.Workflow.RegisterInstance(aliases);
+            var cache = new AliasPsdCache {ClearOnManualImportStopped = true};
+
+            var psd = cache.GetAliasPsd(1);
+            Assert.Equal(new[] {1, 3}, new[] {psd.AliasId, psd.WinnningsSummary.CashWinData.HandsCount});
+
+            aliases.ListObjects[0].Players.Add("Bob".ToNicknameRoom(Rooms.WinningPokerNetwork));
+            Assert.Same(psd, cache.GetAliasPsd(1));
+            global::Common.Workflow.EventAggregator.GetEvent<ManualImportStopped>().Publish(null);
+            Assert.Equal(5, cache.GetAliasPsd(1).WinnningsSummary.CashWinData.HandsCount);
+        }
+    }
+}
