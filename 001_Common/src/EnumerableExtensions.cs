@@ -55,6 +55,11 @@ namespace Common
             list.AddRange(sorted);
         }
 
+        public static System.Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source)
+        {
+            return new System.Collections.ObjectModel.ObservableCollection<T>(source);
+        }
+
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {
             foreach (T item in source)

@@ -4,6 +4,7 @@ using System.Threading;
 using Common.Database;
 using Common;
 using Xunit;
+using ZenreVex.Common.SearchDialog;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
@@ -67,6 +68,21 @@ namespace CalsaLia.Tests
             Assert.Same(psd, cache.GetAliasPsd(1));
             global::Common.Workflow.EventAggregator.GetEvent<ManualImportStopped>().Publish(null);
             Assert.Equal(5, cache.GetAliasPsd(1).WinnningsSummary.CashWinData.HandsCount);
+        }
+
+        /// <summary>
+        /// The players list's search (PlayersListViewModel._SearchPlayers) over the stored players:
+        /// part of a nickname in any case finds them, a text that no one has finds none.
+        /// </summary>
+        [Fact]
+        public void PlayersAreFoundByPartOfTheirNicknameAndASearchForNobodyFindsNone()
+        {
+            Func<string, string> search = text => string.Join(",", SearchHelper.SearchByContain(text, _players.GetAllPlayers(), x => x.PlayerTitle, int.MaxValue)
+                .Select(x => x.PlayerTitle).OrderBy(x => x));
+
+            Assert.Equal("Zed", search("ZE"));
+            Assert.Equal("Cid,Zed", search("d"));
+            Assert.Equal("", search("Nobody"));
         }
     }
 }

@@ -42,5 +42,11 @@ namespace ClientServerCommon
 
         [ProtoMember(6)]
         public bool IsBoundToNickname;
+
+        /// <summary>
+        /// The subscription opens the preflop charts of the popups that the players list opens.
+        /// </summary>
+        [ProtoMember(7)]
+        public bool IsSymmetric;
     }
 }

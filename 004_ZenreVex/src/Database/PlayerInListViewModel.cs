@@ -20,6 +20,15 @@ namespace ZenreVex.Database
         private bool _hasNotes;
         private ColorMarkerViewModel _colorMarker;
 
+        public PlayerInListViewModel()
+        {
+        }
+
+        public PlayerInListViewModel(PlayerHandsData handsData, BaseStats baseStats, bool hasNotes)
+        {
+            Update(handsData, baseStats, hasNotes);
+        }
+
         /// <summary>
         /// handsData must not be null. PlayerAliasKey and PlayerTitle raise no change notification,
         /// so bindings to them do not refresh from this call.

@@ -9,6 +9,11 @@ namespace ZenreVex.Database
     /// </summary>
     public partial class PlayersListView
     {
+        public PlayersListView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Both grids share this handler, and a double-click with no selected row does nothing.
         /// </summary>

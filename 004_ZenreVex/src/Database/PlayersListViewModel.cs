@@ -18,7 +18,6 @@ using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
 using ZenreVex.Poker;
-using Microsoft.Practices.Prism.Logging;
 
 #endregion
 
@@ -630,6 +629,7 @@ namespace ZenreVex.Database
         public PlayersListViewModel([NotNull] PlayersRepository playersRepository, [NotNull] PlayersBaseStatsRepository playerBaseStatsRepository, [NotNull] PlayerNotesProvider notesProvider)
         {
             _updateSemaphore = new SemaphoreSlim(1);
+            RefreshCommand = new RelayCommand(RefreshExecute);
             PlayersCount = 0;
             _playersRepository = playersRepository;
             _playersRepository.ResetRefreshingState();
