@@ -19,7 +19,15 @@ namespace Common
         /// </summary>
         public void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
         {
-            RaisePropertyChanged(((MemberExpression)propertyExpression.Body).Member.Name);
+            RaisePropertyChanged(PropertyName(propertyExpression));
+        }
+
+        /// <summary>
+        /// The name of the property the expression reads, e.g. "Language" for () => Language.
+        /// </summary>
+        protected static string PropertyName<T>(Expression<Func<T>> propertyExpression)
+        {
+            return ((MemberExpression)propertyExpression.Body).Member.Name;
         }
     }
 }

@@ -4,8 +4,8 @@ namespace ZenreVex.Database
 {
     /// <summary>
     /// Registers what the program reads from the database: the players and their base stats
-    /// (loading in the background), the colour markers, the regular/fish helper, the notes and
-    /// the tournaments.
+    /// (loading in the background), the colour markers, the regular/fish helper, the notes,
+    /// the tournaments and the database dialog.
     /// </summary>
     public class DatabaseModule
     {
@@ -22,6 +22,7 @@ namespace ZenreVex.Database
             Workflow.RegisterInstance(new PlayerNotesProvider());
             Workflow.RegisterInstance(new AliasNotesProvider());
             Workflow.RegisterInstance(new TournamentInfoRepository());
+            Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
         }
     }
 }

@@ -28,6 +28,16 @@ CREATE TABLE tournaments (
     info text NOT NULL
 );
 
+-- One row a tournament summary (TournamentSummaryParseData in protobuf form); built once
+-- counted into the tournament's info.
+CREATE TABLE tournament_summaries (
+    tournament_id bigint NOT NULL,
+    room int NOT NULL,
+    data bytea NOT NULL,
+    is_built boolean NOT NULL DEFAULT false,
+    PRIMARY KEY (tournament_id, room)
+);
+
 CREATE TABLE reports (
     report_id int PRIMARY KEY,
     header bytea NOT NULL,

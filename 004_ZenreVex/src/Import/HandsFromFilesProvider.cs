@@ -12,7 +12,7 @@ namespace ZenreVex.Import
     /// </summary>
     public static class HandsFromFilesProvider
     {
-        private static readonly Regex HandStart = new Regex("^(?=Game started at: )", RegexOptions.Multiline);
+        internal static readonly Regex HandStart = new Regex("^(?=Game started at: )", RegexOptions.Multiline);
 
         public static IEnumerable<string> GetHhFiles(string directory)
         {

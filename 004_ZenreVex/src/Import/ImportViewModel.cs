@@ -23,10 +23,10 @@ namespace ZenreVex.Import
     {
         #region Events
 
-        public event Action FirstLightImportStarted;
-        public event Action NotFirstLightImportStarted;
-        public event Action BuildStatsAfterLightImportStarted;
-        public event Action BuildStatsWithoutLightImportStarted;
+        public event Action FirstLightImportStarted = delegate { };
+        public event Action NotFirstLightImportStarted = delegate { };
+        public event Action BuildStatsAfterLightImportStarted = delegate { };
+        public event Action BuildStatsWithoutLightImportStarted = delegate { };
 
         #endregion
 
@@ -262,6 +262,20 @@ namespace ZenreVex.Import
 
         #region Init
 
+        /// <summary>
+        /// The periods offered are all hands (index 0) and the last 1 to 12 months, so a period's
+        /// index is its months.
+        /// </summary>
+        public ImportViewModel()
+        {
+            InitCommands();
+            AvailableImportPeriods = new[] {Properties.Common.AllPeriod}.Concat(Enumerable.Range(1, 12).Select(GetImportPeriodName)).ToList();
+            _userPreferencesAreChanging = true;
+            ImportPeriod = AvailableImportPeriods[ConfigImport.I.LastMonthsToImport];
+            _userPreferencesAreChanging = false;
+            UpdateUiState();
+        }
+
         private void InitCommands()
         {
             ImportFromDirectoryCommand =
@@ -358,7 +372,7 @@ namespace ZenreVex.Import
 
             var sideTrackerDbDialogResult = Workflow.Get<IDatabaseDialogService>()
                 .ShowDialog(ConfigAutoImport.I.SideServerConnection ?? new ServerConnection(),
-                    DatabaseTypesHelper.AllDatabaseTypes, null, false, false, new DatabaseFilterImport());
+                    DatabaseTypesExtensions.AllDatabaseTypes, null, false, false, new DatabaseFilterImport());
 
             if (sideTrackerDbDialogResult == null || sideTrackerDbDialogResult.ServerConnection == null ||
                 string.IsNullOrWhiteSpace(sideTrackerDbDialogResult.DatabaseName)) return;

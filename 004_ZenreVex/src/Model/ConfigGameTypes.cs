@@ -18,6 +18,13 @@ namespace ZenreVex.Model
         public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
 
         /// <summary>
+        /// A game type's HUD profile was switched since the last import, so the next import asks
+        /// first.
+        /// </summary>
+        [ProtoMember(2)]
+        public bool RequiresProfilesDialog;
+
+        /// <summary>
         /// The program's own game types: hold'em and Omaha, cash and tournaments, of any stakes
         /// and table size.
         /// </summary>

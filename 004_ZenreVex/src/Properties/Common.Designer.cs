@@ -48,6 +48,30 @@ namespace ZenreVex.Properties {
             }
         }
 
+        public static string AllPeriod {
+            get {
+                return ResourceManager.GetString("AllPeriod", resourceCulture);
+            }
+        }
+
+        public static string ImportWithCurrentProfiles {
+            get {
+                return ResourceManager.GetString("ImportWithCurrentProfiles", resourceCulture);
+            }
+        }
+
+        public static string LastRoot {
+            get {
+                return ResourceManager.GetString("LastRoot", resourceCulture);
+            }
+        }
+
+        public static string MonthRoot {
+            get {
+                return ResourceManager.GetString("MonthRoot", resourceCulture);
+            }
+        }
+
         /// <summary>
         ///   Looks up a localized string similar to Stat.
         /// </summary>

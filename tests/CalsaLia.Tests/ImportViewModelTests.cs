@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Common;
+using Common.Database;
+using Xunit;
+using ZenreVex.Config;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Import;
+using ZenreVex.ParseAndProcess.Entities;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// The import screen's view model against a database of its own on the server that .ci/run
+    /// starts.
+    /// </summary>
+    [Collection("Working directory")]
+    public class ImportViewModelTests : IDisposable
+    {
+        private static readonly string ImportFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Import");
+        private readonly ServerConnection _server = new ServerConnection {Host = "127.0.0.1", Port = 54329};
+        private readonly string _database = "calsalia_test_" + Guid.NewGuid().ToString("N");
+
+        public ImportViewModelTests()
+        {
+            ConfigDbServer.I.SetCustomServer(_server, _database);
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            global::Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
+            global::Common.Workflow.RegisterInstance<PsdCache>(null);
+            DatabaseService.CreateDatabase(_server, _database);
+            new ImportModule().Initialize();
+        }
+
+        public void Dispose()
+        {
+            PgDatabaseHelper.DropDatabase(_server, _database);
+        }
+
+        /// <summary>
+        /// What the import screen calls besides the import itself (its view model needs WPF):
+        /// choosing a folder of files of the program's format, and building a stored tournament
+        /// summary into its tournament, once.
+        /// </summary>
+        [Fact]
+        public void AFolderWithHandsIsSupportedAndAStoredSummaryIsBuiltIntoItsTournamentOnce()
+        {
+            Assert.Equal(new[] {false, true, true}, Directory.GetFiles(ImportFolder).OrderBy(x => x).Select(HhFileFormatHelper.HasSupportedHhFileFormat).ToArray());
+
+            global::Common.Workflow.RegisterInstance(new TournamentInfoRepository());
+            var summary = new TournamentSummaryParseData {TournamentId = 7, Room = Rooms.WinningPokerNetwork, BuyIn = 10, Rake = 1};
+            "INSERT INTO tournament_summaries (tournament_id, room, data) VALUES (7, @room, @data)".ExecuteNonQuery(
+                new Npgsql.NpgsqlParameter("room", (int) Rooms.WinningPokerNetwork), new Npgsql.NpgsqlParameter("data", summary.SerializeToBytes()));
+            var provider = global::Common.Workflow.Get<UnbuiltTournamentSummariesProvider>();
+            Assert.Equal(new[] {true, false}, new[] {provider.HasAnyUnbuiltSummaries(), provider.HasAnyBuiltSummary()});
+            var observer = new BuildStatsWorkerObserver(0);
+
+            TournamentSummariesImportHelper.ImportSummaries(provider.GetUnbuiltSummaries(), CancellationToken.None, observer);
+            TournamentSummariesImportHelper.ImportSummaries(provider.GetUnbuiltSummaries(), CancellationToken.None, observer);
+
+            Assert.Equal(11, new TournamentInfoRepository().Get(7).BuyIn);
+            Assert.Equal(1, observer.TournamentSummariesBuilt);
+            Assert.Equal(new[] {false, true}, new[] {provider.HasAnyUnbuiltSummaries(), provider.HasAnyBuiltSummary()});
+        }
+    }
+}
