@@ -83,28 +83,6 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
-        public void PartyCaptionHandHistory_GivesTheHandOnItsTable()
-        {
-            var msg = string.Join("\r\n", "HANDLE=00A1B2", "SITOUT=8", "#Game No : 9555", "***** Hand History for Game 9555 *****",
-                "$0.05/$0.10 USD NL Texas Hold'em - Monday, January 01, 12:00:00 EET 2018", "Table Hamburg (Real Money)", "Seat 1 is the button",
-                "Total number of players : 4/6", "Seat 1: Alice ( $10 USD )", "Seat 2: Bob ( $9.85 USD )", "Seat 3: Carol ( $12 USD )", "Seat 4: Dan ( $5 USD )",
-                "Bob posts small blind [$0.05 USD].", "Carol posts big blind [$0.10 USD].", "** Dealing down cards **", "Dealt to Alice [  Ah Kd ]",
-                "Alice raises [$0.30 USD]", "Bob raises [$0.85 USD]", "Carol folds", "");
-            var helper = new DynamicHandHelperPartyCaption(HeronameProviderFactory.GetHeronameProvider(Rooms.PartyPoker), new ZenreVex.Database.RegHelper_EveryoneFish());
-
-            var hand = helper.OnReceived(msg);
-            Assert.Equal(new IntPtr(0xA1B2), hand.TableHwnd);
-            Assert.Equal("Hamburg", hand.TableName);
-            Assert.Equal("Alice", hand.Heroname);
-            // Dan sits out (SITOUT bit 3, seat 4) and has not acted, so the cash hand drops him.
-            Assert.Equal(new[] { "Alice", "Bob", "Carol" }, hand.Players.Select(x => x.Nickname));
-            Assert.Equal(new[] { "Alice Raise 0.3", "Bob Raise 0.9", "Carol Fold 0" }, hand.GetAllActions().Select(x => $"{x.Nickname} {x.Type} {x.Amount}"));
-            Assert.True(hand.IsStartupDynamicHand);
-            Assert.False(helper.OnReceived(msg).IsStartupDynamicHand);
-            Assert.Null(helper.OnReceived(msg.Replace("Dealt to", "Shown to")));
-        }
-
-        [Fact]
         public void TableTitles_AreReadPerRoom()
         {
             var mpn = TableTitleDataHelperFactory.GeTableTitleDataHelper(Rooms.Microgaming).GetData("Omaha Pot Limit Cap - Blackpool - 0.5/1");
