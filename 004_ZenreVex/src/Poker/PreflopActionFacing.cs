@@ -18,6 +18,16 @@ namespace ZenreVex.Poker
     public static class PreflopActionFacingHelper
     {
         /// <summary>
+        /// The spots a report can ask for: all but Other.
+        /// </summary>
+        public static readonly System.Collections.Generic.List<PreflopActionFacing> AllPreflopActionFacingExceptOther =
+            new System.Collections.Generic.List<PreflopActionFacing>
+            {
+                PreflopActionFacing.Unopened, PreflopActionFacing.Limpers, PreflopActionFacing.Raise, PreflopActionFacing.ThreeBet,
+                PreflopActionFacing.FourBetAndMore, PreflopActionFacing.AllFoldedToBB, PreflopActionFacing.AllFoldedToStraddle
+            };
+
+        /// <summary>
         /// Reads the preflop actions before the player's first one, one letter each ("F", "C",
         /// "R", "X"): null or folds only is unopened, calls only are limpers, then by the number
         /// of raises.

@@ -65,5 +65,140 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("UnknownBuyin", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Preflop spot.
+        /// </summary>
+        public static string PreflopActionFacing {
+            get {
+                return ResourceManager.GetString("PreflopActionFacing", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Preflop.
+        /// </summary>
+        public static string Preflop {
+            get {
+                return ResourceManager.GetString("Preflop", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Flop.
+        /// </summary>
+        public static string Flop {
+            get {
+                return ResourceManager.GetString("Flop", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Turn.
+        /// </summary>
+        public static string Turn {
+            get {
+                return ResourceManager.GetString("Turn", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to River.
+        /// </summary>
+        public static string River {
+            get {
+                return ResourceManager.GetString("River", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All-in street.
+        /// </summary>
+        public static string AllInStreet {
+            get {
+                return ResourceManager.GetString("AllInStreet", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Last street.
+        /// </summary>
+        public static string LastStreet {
+            get {
+                return ResourceManager.GetString("LastStreet", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Players on the flop.
+        /// </summary>
+        public static string PlayersCountOnFlop {
+            get {
+                return ResourceManager.GetString("PlayersCountOnFlop", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Unopened.
+        /// </summary>
+        public static string Unopened {
+            get {
+                return ResourceManager.GetString("Unopened", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Limpers.
+        /// </summary>
+        public static string Limpers {
+            get {
+                return ResourceManager.GetString("Limpers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Raise.
+        /// </summary>
+        public static string Raise {
+            get {
+                return ResourceManager.GetString("Raise", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to 3-bet.
+        /// </summary>
+        public static string ThreeBet {
+            get {
+                return ResourceManager.GetString("ThreeBet", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to 4-bet and more.
+        /// </summary>
+        public static string FourBetAndMore {
+            get {
+                return ResourceManager.GetString("FourBetAndMore", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All folded to the big blind.
+        /// </summary>
+        public static string AllFoldedToBB {
+            get {
+                return ResourceManager.GetString("AllFoldedToBB", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All folded to the straddle.
+        /// </summary>
+        public static string AllFoldedToStraddle {
+            get {
+                return ResourceManager.GetString("AllFoldedToStraddle", resourceCulture);
+            }
+        }
     }
 }
