@@ -11,6 +11,7 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.Import;
 using ZenreVex.Poker;
 
@@ -20,8 +21,14 @@ namespace CalsaLia.Tests
     /// Runs against the PostgreSQL server that .ci/run starts on 127.0.0.1:54329, each test in a
     /// database of its own that it drops.
     /// </summary>
+    [Collection("Working directory")]
     public class DatabaseTests : IDisposable
     {
+        /// <summary>
+        /// Where .ci/run puts initdb and pg_ctl for the tests (Debian's, run as postgres).
+        /// </summary>
+        private const string PgTools = "/var/lib/postgresql/calsalia-bin";
+
         private static readonly string ImportFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Import");
         private readonly ServerConnection _server = new ServerConnection {Host = "127.0.0.1", Port = 54329};
         private readonly string _database = "calsalia_test_" + Guid.NewGuid().ToString("N");
@@ -31,6 +38,10 @@ namespace CalsaLia.Tests
             ConfigDbServer.I.SetCustomServer(_server, _database);
             ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
             global::Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
+            // No store of another test (and its database) is filled by this one's import.
+            global::Common.Workflow.RegisterInstance<PsdCache>(null);
+            global::Common.Workflow.RegisterInstance<PlayersRepository>(null);
+            global::Common.Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
         }
 
         public void Dispose()
@@ -75,23 +86,54 @@ namespace CalsaLia.Tests
             DatabaseService.UpdateDatabase();
         }
 
+        /// <summary>
+        /// The bundled server for real: a cluster made in a new data directory, started on a free
+        /// port, the database created; the second run finds all of it and changes nothing.
+        /// </summary>
         [Fact]
         public void LoaderCreatesTheDatabaseOnceAndASecondRunChangesNothing()
         {
-            UseTheRunningClusterAsBundledServer();
-            var observer = new StatusObserver();
+            var root = Path.Combine(Path.GetTempPath(), "calsalia-" + Guid.NewGuid().ToString("N"));
+            var workingDirectory = Environment.CurrentDirectory;
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            var bundled = new ServerConnection {Host = "127.0.0.1", Port = port};
+            ConfigDbServer.I.IsUsingCustomServer = false;
+            ConfigDbServer.I.BundledServerConnection = bundled;
+            ConfigDbServer.I.BundledDatabaseName = _database;
+            ConfigDbServer.I.DataDirectory = root + "-data";
+            ConfigDbServer.I.PgsqlBinDirectory = PgTools;
+            Directory.CreateDirectory(root);
+            // The server writes its log beside the working directory (DatabaseLogFilesHelper).
+            Environment.CurrentDirectory = root;
+            try
+            {
+                var observer = new StatusObserver();
 
-            LoadDatabase(observer);
+                LoadDatabase(observer);
 
-            Assert.Equal(new[] {"Creating database..."}, observer.Statuses);
-            Assert.True(DatabaseService.IsBuilt(_server, _database));
-            ImportFolderFiles();
+                Assert.Equal(new[] {"Initializing database cluster...", "Starting database server...", "Creating database..."}, observer.Statuses);
+                Assert.True(DatabaseService.IsBuilt(bundled, _database));
+                ImportFolderFiles();
 
-            LoadDatabase(observer);
+                LoadDatabase(observer);
 
-            Assert.Single(observer.Statuses);
-            Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
-            Assert.Equal("1", "SELECT version FROM db_info".ExecuteInt().ToString());
+                Assert.Equal(3, observer.Statuses.Count);
+                Assert.Equal(3, new UnbuiltHandsProvider().GetUnbuiltHandsCount());
+                Assert.Equal(1, "SELECT version FROM db_info".ExecuteInt());
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingDirectory;
+                Npgsql.NpgsqlConnection.ClearAllPools();
+                System.Diagnostics.Process.Start(Path.Combine(PgTools, "pg_ctl"), $"stop -D \"{root}-data\" -m immediate").WaitForExit();
+                Directory.Delete(root + "-data", true);
+                Directory.Delete(root, true);
+                foreach (var log in new DirectoryInfo(Path.GetTempPath()).GetFiles(Path.GetFileName(root) + "*"))
+                    log.Delete();
+            }
         }
 
         [Fact]
@@ -220,6 +262,24 @@ namespace CalsaLia.Tests
             Assert.Equal("Amy,Bob,Cid,Zed", hits(x => x.HitsFilter(new PlayersTournametnsFilter {RoiRange = new Range(-100, 100)})));
         }
 
+        /// <summary>
+        /// A database whose creation was cut off (no schema) is dropped and made again.
+        /// </summary>
+        [Fact]
+        public void AnUnbuiltDatabaseIsMadeAgain()
+        {
+            UseTheRunningClusterAsBundledServer();
+            PgDatabaseHelper.CreateDatabase(_server, _database);
+            Assert.False(DatabaseService.IsBuilt(_server, _database));
+
+            var observer = new StatusObserver();
+
+            LoadDatabase(observer);
+
+            Assert.Equal(new[] {"Creating database..."}, observer.Statuses);
+            Assert.True(DatabaseService.IsBuilt(_server, _database));
+        }
+
         private static LightImportObserver ImportFolderFiles()
         {
             var observer = new LightImportObserver(0);
@@ -236,6 +296,7 @@ namespace CalsaLia.Tests
             global::Common.Workflow.RegisterInstance(repository);
             var players = new PlayersRepository();
             global::Common.Workflow.RegisterInstance(players);
+            global::Common.Workflow.RegisterInstance(new PsdCache());
 
             var observer = new BuildStatsWorkerObserver(0);
             ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, observer);
@@ -252,6 +313,7 @@ namespace CalsaLia.Tests
                 new[] {"Zed", "Bob", "Amy", "Cid"}.Select(x => players.GetPlayer(x.ToNicknameRoom(Rooms.WinningPokerNetwork)))
                     .Select(x => $"{x.PlayerTitle} {x.HandsCount} {x.WinningsSummary.CashWinData.NetWon}").ToArray());
             Assert.Equal(new[] {4, 9, 0}, new[] {players.PlayersCount, players.CashHandsCount, players.TourneyHandsCount});
+            Assert.Equal(3, new PsdFromDatabaseProvider().GetPsd("Amy".ToNicknameRoom(Rooms.WinningPokerNetwork)).WinnningsSummary.CashWinData.HandsCount);
             Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
         }
 

@@ -43,7 +43,7 @@ namespace CalsaLia.Tests
         /// <summary>
         /// Heads-up, blinds 0.5/1: Zed on the button raises, Amy calls or folds.
         /// </summary>
-        private static Hand Hand(int number, DateTime date, bool amyCalls)
+        internal static Hand Hand(int number, DateTime date, bool amyCalls)
         {
             var hand = new Hand
             {
@@ -64,7 +64,7 @@ namespace CalsaLia.Tests
             return hand.Process(new RegHelper_EveryoneFish());
         }
 
-        private static CompiledFilter Filter(int id, ActionTypes type)
+        internal static CompiledFilter Filter(int id, ActionTypes type)
         {
             var row = new ActionInFilterRow();
             row.Actions.Add(new ActionInFilter(ActionTypes.Raise, false));
@@ -99,7 +99,7 @@ namespace CalsaLia.Tests
             ModelModule.LoadProtoMetadata();
             new RangeResearchModule().Init();
             if (ConfigGameTypes.I.FindGameType(2) == null)
-                ConfigGameTypes.I.GameTypeOptions.Add(new GameTypeOption {Id = 2});
+                ConfigGameTypes.I.GameTypes.Add(new GameTypeOption {Id = 2});
             var cache = new PsdCache();
             cache.AddHands(new[] {Hand(1, new DateTime(2026, 1, 1, 10, 0, 0), true), Hand(2, new DateTime(2026, 1, 1, 10, 5, 0), false)},
                 new[] {Filter(1, ActionTypes.Call)});

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Model.Interfaces;
@@ -30,11 +29,24 @@ namespace ZenreVex.Model
         [ProtoMember(4)]
         public int ColorRangesDependancyId { get; set; }
 
+        // Kept as WPF's numbers (VerticalCellAlignment): the Model loads where WPF does not.
         [ProtoMember(5)]
-        public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Center;
+        private int verticalAlignment = (int)CellAlignment.Center;
 
         [ProtoMember(6)]
-        public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Center;
+        private int horizontalAlignment = (int)CellAlignment.Center;
+
+        public VerticalCellAlignment VerticalAlignment
+        {
+            get => new VerticalCellAlignment(verticalAlignment);
+            set => verticalAlignment = value.Value;
+        }
+
+        public HorizontalCellAlignment HorizontalAlignment
+        {
+            get => new HorizontalCellAlignment(horizontalAlignment);
+            set => horizontalAlignment = value.Value;
+        }
 
         [ProtoMember(7)]
         public bool DoNotShowVsHeroStatInScopes { get; set; }
