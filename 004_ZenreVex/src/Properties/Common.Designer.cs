@@ -56,5 +56,32 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("Stat", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Two.
+        /// </summary>
+        public static string Two {
+            get {
+                return ResourceManager.GetString("Two", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Three.
+        /// </summary>
+        public static string Three {
+            get {
+                return ResourceManager.GetString("Three", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Four or more.
+        /// </summary>
+        public static string FourOrMore {
+            get {
+                return ResourceManager.GetString("FourOrMore", resourceCulture);
+            }
+        }
     }
 }
