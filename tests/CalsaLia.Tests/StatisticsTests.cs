@@ -275,15 +275,7 @@ namespace CalsaLia.Tests
         [Fact]
         public void TheHandPlotShowsEachStreetWithFoldsInARowTakenTogether()
         {
-            // Zed raises, Bob folds, Amy calls; on the flop Amy checks, Zed bets and Amy folds.
-            var hand = new Hand {GameNumber = 9, GameTypeOption = new GameTypeOption()};
-            hand.StreetDatas.Add(new StreetData {Street = Streets.Flop, StreetBoardCards = "AhKs7d".ReadCards(), Actions = new List<ActionInHand>
-            {
-                new ActionInHand {Nickname = "Amy", Type = ActionTypes.Check, Street = Streets.Flop},
-                new ActionInHand {Nickname = "Zed", Type = ActionTypes.Bet, Amount = 4, Street = Streets.Flop},
-                new ActionInHand {Nickname = "Amy", Type = ActionTypes.Fold, Street = Streets.Flop}
-            }});
-            hand = PreflopHand(hand, "Zed", 6.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Call, 2));
+            Hand hand = FlopHand();
 
             HandPlotInfo plot = HandPlotInfo.FromHand(hand);
 
@@ -299,6 +291,55 @@ namespace CalsaLia.Tests
             Assert.IsType<MultipleFoldsActionHandPlotInfo>(flop.Actions[2]);
             Assert.Equal(3, plot.PlayersCount);
             Assert.Equal(Positions.BTN, plot.GetPlayer("Zed").Position);
+        }
+    
+        private static Hand FlopHand()
+        {
+            // Zed raises, Bob folds, Amy calls; on the flop Amy checks, Zed bets and Amy folds.
+            var hand = new Hand {GameNumber = 9, GameTypeOption = new GameTypeOption {Id = 3}};
+            hand.StreetDatas.Add(new StreetData {Street = Streets.Flop, StreetBoardCards = "AhKs7d".ReadCards(), Actions = new List<ActionInHand>
+            {
+                new ActionInHand {Nickname = "Amy", Type = ActionTypes.Check, Street = Streets.Flop},
+                new ActionInHand {Nickname = "Zed", Type = ActionTypes.Bet, Amount = 4, Street = Streets.Flop},
+                new ActionInHand {Nickname = "Amy", Type = ActionTypes.Fold, Street = Streets.Flop}
+            }});
+            return PreflopHand(hand, "Zed", 6.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Call, 2));
+        }
+
+        private static Filter TwoStreets(ActionTypes preflop, ActionTypes flop, bool isStreetsOR)
+        {
+            var filter = new Filter {Id = 2, IsStreetsOR = isStreetsOR};
+            var preflopRow = new ActionInFilterRow();
+            preflopRow.Actions.Add(new ActionInFilter(preflop, true));
+            filter.GetOrCreateStreetOptions(Streets.Preflop).ActionRows.Add(preflopRow);
+            var flopRow = new ActionInFilterRow();
+            flopRow.Actions.Add(new ActionInFilter(flop, true));
+            filter.GetOrCreateStreetOptions(Streets.Flop).ActionRows.Add(flopRow);
+            return filter;
+        }
+
+        /// <summary>
+        /// Streets of a filter: by default the earlier ones are conditions and the last one holds
+        /// the decision; with IsStreetsOR one street is enough.
+        /// </summary>
+        [Fact]
+        public void AFilterOfTwoStreetsNeedsBothOrOneOfThem()
+        {
+            Hand hand = FlopHand();
+            var analyzer = new HandStrengthAnalyzer(hand);
+            CompiledFilter cbet = CompiledFilter.FromFilter(TwoStreets(ActionTypes.Raise, ActionTypes.Bet, false));
+            CompiledFilter callOrCheck = CompiledFilter.FromFilter(TwoStreets(ActionTypes.Call, ActionTypes.Check, true));
+
+            HitCaseOpp zed = FilterChecker.Check(hand, hand.FindPlayer("Zed"), cbet, analyzer).HitCaseOpp;
+            Assert.True(zed.Opp && zed.Case);
+            Assert.Equal(ActionTypes.Bet, FilterChecker.Check(hand, hand.FindPlayer("Zed"), cbet, analyzer).HitedActionType);
+            Assert.False(FilterChecker.Check(hand, hand.FindPlayer("Amy"), cbet, analyzer).HitCaseOpp.Opp);
+
+            HitCaseOpp amy = FilterChecker.Check(hand, hand.FindPlayer("Amy"), callOrCheck, analyzer).HitCaseOpp;
+            Assert.True(amy.Opp && amy.Case);
+            zed = FilterChecker.Check(hand, hand.FindPlayer("Zed"), callOrCheck, analyzer).HitCaseOpp;
+            Assert.True(zed.Opp);
+            Assert.False(zed.Case);
         }
     }
 }

@@ -51,13 +51,15 @@ namespace ZenreVex.DataModel
                 hsProxy.Exression = expression.ToString();
             }
 
-            return Create(filter, filter.Streets.Select(x => new KeyValuePair<Streets, List<ActionInFilterRow>>(x.Street, x.ActionRows)), hsProxy);
+            return Create(filter, filter.Streets.Select(x => new KeyValuePair<Streets, List<ActionInFilterRow>>(x.Street, x.ActionRows)), hsProxy, filter.IsStreetsOR);
         }
 
         /// <summary>
         /// Builds the streets from the rows of expected actions per street.
         /// </summary>
-        public static CompiledFilter Create(Filter filter, IEnumerable<KeyValuePair<Streets, List<ActionInFilterRow>>> streetRows, HandStrengthProxy hsProxy = null)
+        /// <remarks>With isStreetsOR every street is checked on its own and one is enough.</remarks>
+        public static CompiledFilter Create(Filter filter, IEnumerable<KeyValuePair<Streets, List<ActionInFilterRow>>> streetRows, HandStrengthProxy hsProxy = null,
+            bool isStreetsOR = false)
         {
             var compiled = new CompiledFilter { Filter = filter, HsProxy = hsProxy };
             foreach (var pair in streetRows.Where(x => x.Value.Any(r => r.Actions.Count > 0)).OrderBy(x => x.Key))
@@ -71,12 +73,11 @@ namespace ZenreVex.DataModel
                 });
             }
 
-            if (compiled.Streets.Count > 0)
+            foreach (StreetInFilter street in compiled.Streets.Where(x => isStreetsOR || x == compiled.Streets.Last()))
             {
-                var last = compiled.Streets.Last();
-                last.IsLastStreet = true;
-                last.CheckOppsIsNotRequired = false;
-                last.ActionsOpp = last.ActionsCase.Select(FilterChecker.GetOppRow).ToList();
+                street.IsLastStreet = street == compiled.Streets.Last();
+                street.CheckOppsIsNotRequired = false;
+                street.ActionsOpp = street.ActionsCase.Select(FilterChecker.GetOppRow).ToList();
             }
 
             return compiled;
@@ -116,8 +117,12 @@ namespace ZenreVex.DataModel
             bool isOpp = true;
             int hitedIndex = -1;
             ActionInHand hitedAction = null;
+            bool isDecisionSeen = false;
             foreach (StreetInFilter street in filter.Streets)
             {
+                if (isCase && isDecisionSeen)
+                    break;
+
                 List<ActionInHand> actions = hand.GetStreetData(street.Street)?.Actions ?? new List<ActionInHand>();
                 if (street.CheckOppsIsNotRequired)
                 {
@@ -130,8 +135,14 @@ namespace ZenreVex.DataModel
                     continue;
                 }
 
-                isOpp = false;
-                isCase = false;
+                // Decision streets (the last one, or each of an OR filter) add up: one is enough.
+                if (!isDecisionSeen)
+                {
+                    isOpp = false;
+                    isCase = false;
+                    isDecisionSeen = true;
+                }
+
                 for (int i = 0; i < street.ActionsOpp.Count; i++)
                 {
                     // The situation: the row up to the player's decision, then his next action.

@@ -149,6 +149,19 @@ namespace ZenreVex.DataModel
             return GetGameTypeDataFull(gameTypeOptionId)?.HandsCount ?? 0;
         }
 
+        /// <summary>
+        /// The game type (of the tournament or the cash ones) where the player has most hands;
+        /// null when he has none there.
+        /// </summary>
+        public Model.GameTypeOption GetMajorGameType(bool isTourney)
+        {
+            return GameTypeDatas.Where(x => x.Value.HandsCount > 0)
+                .Select(x => new { Option = Model.ConfigGameTypes.I.FindGameType(x.Key), x.Value.HandsCount })
+                .Where(x => x.Option?.GameType != null && x.Option.GameType.IsTourney == isTourney)
+                .OrderByDescending(x => x.HandsCount)
+                .FirstOrDefault()?.Option;
+        }
+
         public bool HasCashDatas()
         {
             return WinnningsSummary.CashWinData.HandsCount > 0;
