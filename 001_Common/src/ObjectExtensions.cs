@@ -9,5 +9,14 @@ namespace Common
         {
             return (T)obj;
         }
+
+        /// <summary>
+        /// Runs the action on the object and returns the object, for use inside expressions.
+        /// </summary>
+        public static T Do<T>(this T obj, System.Action<T> action)
+        {
+            action(obj);
+            return obj;
+        }
     }
 }

@@ -25,6 +25,21 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// Shows the text's colour through the opacity (1 leaves it as it is).
+        /// </summary>
+        public static T WithForegroundOpacity<T>(this T element, double opacity) where T : TextElement
+        {
+            if (opacity >= 1 || element.Foreground == null)
+                return element;
+
+            var brush = element.Foreground.Clone();
+            brush.Opacity = opacity;
+            brush.Freeze();
+            element.Foreground = brush;
+            return element;
+        }
+
+        /// <summary>
         /// Applies the font's colour, size and underline to a whole text block; without a font the
         /// default font applies, and without either the block stays as it is.
         /// </summary>
@@ -38,7 +53,8 @@ namespace ZenreVex.Common
                 element.FontSize = font.FontSize;
             if (font.Foreground != null)
                 element.Foreground = (Brush)new BrushConverter().ConvertFromString(font.Foreground);
-            element.TextDecorations = font.IsUnderlined ? System.Windows.TextDecorations.Underline : null;
+            if (font.IsUnderlined)
+                element.TextDecorations = System.Windows.TextDecorations.Underline;
 
             return element;
         }

@@ -42,6 +42,17 @@ namespace ZenreVex.DataView
         private double m_opacityVsHero;
         private bool m_isRestricted;
 
+        /// <summary>
+        /// The cell of a filter's stat; values show in full until a small sample lowers them.
+        /// </summary>
+        public FilterCellContentViewLogical(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
+        {
+            m_filter = statCellContent.EntityId.GetEntity<Filter>() ?? context.RangeResearchReportCustomFilter;
+            Opacity = 1;
+            m_opacityVsHero = 1;
+            Update(statCellContent, data.StatData != null ? data : data.Clone().WithStatData(data.GameTypeStatData?.GetStatData(statCellContent.EntityId)), context);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
         {

@@ -116,6 +116,8 @@ namespace ZenreVex.DataView
                     return string.IsNullOrEmpty(text.Text) ? null : new TextCellContentViewLogical(text);
                 case SystemStatCellContent systemStat:
                     return CreateSystemStatLogical(systemStat);
+                case StatCellContent<Filter> filterStat:
+                    return new FilterCellContentViewLogical(filterStat, _data, _context);
                 default:
                     return null;
             }

@@ -121,6 +121,24 @@ namespace ZenreVex.Model
         {
             return HandOptions.Count == 0;
         }
+
+        /// <summary>
+        /// The filter asks about the board: a street's board, hand strength or postflop groups.
+        /// </summary>
+        public bool DependsOnBoard()
+        {
+            return Streets.Any(x => x.StreetDetails != null && !x.StreetDetails.IsDefault())
+                || !HandStregth.IsDefault()
+                || PostflopGroupsIdsHoldem.Count > 0 || PostflopGroupsIdsOmaha.Count > 0;
+        }
+
+        /// <summary>
+        /// The filter asks about the player's hole cards: a preflop range or hand strength.
+        /// </summary>
+        public bool DependsOnHoleCardsPs()
+        {
+            return PreflopRange.Count > 0 || !HandStregth.IsDefault();
+        }
     }
 
     /// <summary>
