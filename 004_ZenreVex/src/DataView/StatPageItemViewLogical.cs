@@ -71,6 +71,32 @@ namespace ZenreVex.DataView
             set { playerAliasKey = value; }
         }
 
+        /// <summary>
+        /// The panel of one stat page item for one player; a stats table item gets its table as the
+        /// panel's content. In the HUD the panel follows the moves of its twins on other tables.
+        /// </summary>
+        public StatPageItemViewLogical(StatPageItem statPageItem, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+        {
+            Context = context;
+            StatPageItem = statPageItem;
+            Data = data;
+            HudDeltaParams = hudDeltaParams;
+            Player = data.PlayerInHand != null && data.CurrentHand != null
+                ? data.PlayerInHand.Nickname.ToNicknameRoom(data.CurrentHand.Room)
+                : data.Player;
+            PlayerAliasKey = data.PlayerAliasKey;
+
+            // The context is the player's own, so table-stats mode can narrow and restore its key.
+            Context.Player ??= Player;
+            Context.PlayerAliasKey ??= PlayerAliasKey;
+
+            if (statPageItem.Content is StatsTable statsTable)
+                AddLogicalChild(new StatsTableViewLogical(statsTable, data, context));
+
+            if (context.IsHud)
+                Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
+        }
+
         public override FrameworkElement GetRootView()
         {
             FrameworkElement root;
