@@ -1,5 +1,6 @@
 using Common;
 using Xunit;
+using ZenreVex.DataModel;
 using ZenreVex.Model;
 
 namespace CalsaLia.Tests
@@ -24,6 +25,17 @@ namespace CalsaLia.Tests
             Assert.Equal(VerticalAlignmentCenter, stat.VerticalAlignment.Value);
             Assert.Equal(SystemStats.EffStacksizeVsHeroInBb, Assert.IsType<SystemStatCellContent>(stored.Cells[1].Content).Stat);
             Assert.Equal(4, Assert.IsType<PostflopDiagramCellContent>(stored.Cells[2].Content).FilterId);
+        }
+
+        // A note body that was stored without hands reads back as empty rather than failing on
+        // its list of hands.
+        [Fact]
+        public void NoteBodyWithoutHandsIsEmptyWhenReadBack()
+        {
+            var stored = new NoteBoxData { DocumentsXaml = " " }.CloneByProto();
+
+            Assert.True(stored.IsEmpty());
+            Assert.False(new NoteBoxData { DocumentsXaml = "<FlowDocument />" }.CloneByProto().IsEmpty());
         }
 
         // WPF's number for VerticalAlignment.Center, the alignment of a new cell.

@@ -16,7 +16,7 @@ namespace ZenreVex.DataModel
 		public String DocumentsXaml;
 
 		[ProtoMember(2)]
-		public List<NotedHand> NotedHands;
+		public List<NotedHand> NotedHands = new List<NotedHand>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsEmpty()

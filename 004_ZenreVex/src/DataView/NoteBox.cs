@@ -65,6 +65,18 @@ namespace ZenreVex.DataView
         {
         }
 
+        /// <summary>
+        /// Hands can be dropped into the note; clicks and keys mark it as edited.
+        /// </summary>
+        public NoteBox()
+        {
+            AllowDrop = true;
+            PreviewMouseLeftButtonDown += OnMouseLeftButtonDown;
+            Drop += OnDrop;
+            DragOver += OnDragOver;
+            KeyUp += NoteBoxOnKeyDown;
+        }
+
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             IsDirty = true;

@@ -14,6 +14,14 @@ namespace ZenreVex.DataView
     {
         private readonly PlayerAliasKey _currentPlayerAliasKey;
 
+        /// <summary>
+        /// The hands of a note show the cards of the note's player.
+        /// </summary>
+        public NoteDocumentConverter(PlayerAliasKey currentPlayerAliasKey)
+        {
+            _currentPlayerAliasKey = currentPlayerAliasKey;
+        }
+
         public FlowDocument Convert(NoteBoxData data)
         {
             if (data == null)

@@ -145,6 +145,19 @@ namespace ZenreVex.ParseAndProcess
             return Players.FirstOrDefault(x => x.Nickname == nickname);
         }
 
+        /// <summary>
+        /// The player of the key in this hand: the single player at this room, or any account of
+        /// the alias.
+        /// </summary>
+        public PlayerInHand FindPlayer(PlayerAliasKey playerAliasKey)
+        {
+            if (!playerAliasKey.IsAlias)
+                return playerAliasKey.SinglePlayer.Room == Room ? FindPlayer(playerAliasKey.SinglePlayer.Nickname) : null;
+
+            var accounts = playerAliasKey.AliasId.GetEntity<PlayerAlias>()?.Players;
+            return accounts == null ? null : Players.FirstOrDefault(x => accounts.Contains(x.Nickname.ToNicknameRoom(Room)));
+        }
+
         public PlayerInHand GetPlayer(int seatNmb)
         {
             return Players.FirstOrDefault(x => x.SeatNmb == seatNmb);
