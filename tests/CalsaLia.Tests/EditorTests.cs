@@ -20,6 +20,16 @@ namespace CalsaLia.Tests
 
         static EditorTests()
         {
+            RegisterActionInFilter();
+        }
+
+        private static bool actionInFilterRegistered;
+
+        internal static void RegisterActionInFilter()
+        {
+            if (actionInFilterRegistered)
+                return;
+            actionInFilterRegistered = true;
             // ActionInFilter's description methods return WPF inlines, which do not load under
             // Mono, so its stored members are given to protobuf-net here instead of being found by
             // reflection over the whole type.

@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using Common;
 using Xunit;
+using ZenreVex;
 using ZenreVex.Model;
+using ZenreVex.Poker;
+using ZenreVex.PopupHudEditor;
 
 namespace CalsaLia.Tests
 {
@@ -13,6 +16,7 @@ namespace CalsaLia.Tests
 
         public PopupEditorTests()
         {
+            EditorTests.RegisterActionInFilter();
             ModelModule.LoadProtoMetadata();
         }
 
@@ -35,7 +39,7 @@ namespace CalsaLia.Tests
             caption.Content = new TextCellContent("VPIP")
             {
                 TemplatableFontOptions = new Templatable<FontOptions>(new FontOptions { Foreground = "Red", FontSize = 14 }),
-                HorizontalAlignment = new SerializableHorizontalAlignment { Value = 2 },
+                HorizontalAlignment = new HorizontalCellAlignment(2),
             };
             caption.Background = new Templatable<CellBackground>(new Template<CellBackground> { Id = 3, Value = new CellBackground { Background = "#FF000000" } });
             caption.Border = new Templatable<BorderOptions>(new BorderOptions { EdgeValue = 2, BorderBrush = "White" });
@@ -62,6 +66,55 @@ namespace CalsaLia.Tests
             Assert.Equal(0, cell.BorderThickness.Top);
             Assert.Equal(1, cell.Padding.Left);
             Assert.Null(cells.Single(x => x.Column == 1).TextContent.Text);
+        }
+    
+        /// <summary>
+        /// Job 3: the cells of a table cloned with a hero position and a stack range get new
+        /// filters, saved, that carry those conditions; the original filter and cells stay as
+        /// they were; a clone whose dialog sets nothing keeps every condition as it was.
+        /// </summary>
+        [Fact]
+        public void MassClone_CarriesHeroPositionAndStackIntoNewFilters_OriginalUntouched()
+        {
+            var filters = new Repository<Filter>(dir);
+            Workflow.RegisterInstance(filters);
+            Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
+            var original = new Filter { Name = "3bet" };
+            original.GetOrCreateStreetOptions(Streets.Preflop).ActionRows.Add(new ActionInFilterRow());
+            original.GetOrCreateStreetOptions(Streets.Preflop).ActionRows[0].Actions.Add(new ActionInFilter(ActionTypes.Raise, true));
+            original.GetOrCreateStreetOptions(Streets.Preflop).ActionRows[0].Actions.Add(new ActionInFilter(ActionTypes.Raise, false));
+            filters.Save(original);
+            var table = new StatsTable(2, 1);
+            table.GetCell(0, 0).Content = new TextCellContent("3bet");
+            table.GetCell(1, 0).Content = new StatCellContent<Filter>(original);
+
+            var result = new MassCloneDialogResult
+            {
+                PlayerPosition = Positions.BTN,
+                EffStackOnFirstActionRange = new Range(20, 40),
+                Prefix = "BTN ",
+            };
+            var clone = new MassCloneHelper().CloneCells(table.Cells, result);
+
+            var cloneId = ((StatCellContent<Filter>)clone.GetCell(1, 0).Content).EntityId;
+            Assert.NotEqual(original.Id, cloneId);
+            Assert.Equal("3bet", clone.GetCell(0, 0).TextContent.Text);
+            var stored = new Repository<Filter>(dir).Load();
+            var cloned = stored.GetById(cloneId);
+            Assert.Equal("BTN 3bet", cloned.Name);
+            Assert.Equal((int)Positions.BTN, cloned.HandOptions[HandOptionParameters.PlayersPosition]);
+            var hero = cloned.GetAllActions(Streets.Preflop).First(x => x.IsPlayersAction);
+            Assert.Equal(20, hero.Pars[ActionParameters.EffStacksizeInBBLeft]);
+            Assert.Equal(40, hero.Pars[ActionParameters.EffStacksizeInBBRight]);
+            Assert.Empty(stored.GetById(original.Id).HandOptions);
+            Assert.Empty(stored.GetById(original.Id).GetAllActions(Streets.Preflop).First().Pars);
+            Assert.Equal(original.Id, ((StatCellContent<Filter>)table.GetCell(1, 0).Content).EntityId);
+
+            var plain = new MassCloneHelper().CloneCells(table.Cells, new MassCloneDialogResult { Suffix = " copy" });
+            var plainFilter = new Repository<Filter>(dir).Load().GetById(((StatCellContent<Filter>)plain.GetCell(1, 0).Content).EntityId);
+            Assert.Equal("3bet copy", plainFilter.Name);
+            Assert.Empty(plainFilter.HandOptions);
+            Assert.All(plainFilter.GetAllActions(Streets.Preflop), x => Assert.Empty(x.Pars));
         }
     }
 }

@@ -12,11 +12,24 @@ namespace ZenreVex.Model
         [ProtoMember(1)]
         public Templatable<FontOptions> FontOptions { get; set; }
 
+        // Kept as WPF's numbers (VerticalCellAlignment): the Model loads where WPF does not.
         [ProtoMember(2)]
-        public SerializableVerticalAlignment VerticalAlignment { get; set; }
+        private int verticalAlignment;
+
+        public VerticalCellAlignment VerticalAlignment
+        {
+            get => new VerticalCellAlignment(verticalAlignment);
+            set => verticalAlignment = value.Value;
+        }
 
         [ProtoMember(3)]
-        public SerializableHorizontalAlignment HorizontalAlignment { get; set; }
+        private int horizontalAlignment;
+
+        public HorizontalCellAlignment HorizontalAlignment
+        {
+            get => new HorizontalCellAlignment(horizontalAlignment);
+            set => horizontalAlignment = value.Value;
+        }
 
         [ProtoMember(4)]
         public Templatable<CellBackground> Background { get; set; }

@@ -52,11 +52,24 @@ namespace ZenreVex.Model
         [ProtoMember(12)]
         public DisplayOptions DisplayOptions { get; set; }
 
+        // Kept as WPF's numbers (VerticalCellAlignment): the Model loads where WPF does not.
         [ProtoMember(13)]
-        public SerializableVerticalAlignment VerticalAlignment { get; set; } = SerializableVerticalAlignment.Center;
+        private int verticalAlignment = CellAlignment.Center;
+
+        public VerticalCellAlignment VerticalAlignment
+        {
+            get => new VerticalCellAlignment(verticalAlignment);
+            set => verticalAlignment = value.Value;
+        }
 
         [ProtoMember(14)]
-        public SerializableHorizontalAlignment HorizontalAlignment { get; set; } = SerializableHorizontalAlignment.Center;
+        private int horizontalAlignment = CellAlignment.Center;
+
+        public HorizontalCellAlignment HorizontalAlignment
+        {
+            get => new HorizontalCellAlignment(horizontalAlignment);
+            set => horizontalAlignment = value.Value;
+        }
 
         [ProtoMember(15)]
         public bool ShowOnlyOnHero { get; set; }

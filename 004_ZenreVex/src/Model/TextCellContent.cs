@@ -32,11 +32,24 @@ namespace ZenreVex.Model
         [ProtoMember(4)]
         public int ColorRangesDependancyId { get; set; }
 
+        // Kept as WPF's numbers (VerticalCellAlignment): the Model loads where WPF does not.
         [ProtoMember(5)]
-        public SerializableVerticalAlignment VerticalAlignment { get; set; } = SerializableVerticalAlignment.Center;
+        private int verticalAlignment = CellAlignment.Center;
+
+        public VerticalCellAlignment VerticalAlignment
+        {
+            get => new VerticalCellAlignment(verticalAlignment);
+            set => verticalAlignment = value.Value;
+        }
 
         [ProtoMember(6)]
-        public SerializableHorizontalAlignment HorizontalAlignment { get; set; } = SerializableHorizontalAlignment.Center;
+        private int horizontalAlignment = CellAlignment.Center;
+
+        public HorizontalCellAlignment HorizontalAlignment
+        {
+            get => new HorizontalCellAlignment(horizontalAlignment);
+            set => horizontalAlignment = value.Value;
+        }
 
         /// <summary>
         /// The caption opens the popup AssignedPopupId.

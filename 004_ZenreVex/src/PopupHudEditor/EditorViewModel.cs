@@ -457,6 +457,22 @@ namespace ZenreVex.PopupHudEditor
         #endregion
 
         #region Constructors
+        /// <summary>
+        /// The commands, the style dialogs, the add-table dialog and the filters to drag in; the
+        /// panels open as the user left them.
+        /// </summary>
+        public EditorViewModel()
+        {
+            InitializeCommands();
+            FontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>(this);
+            BackgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this);
+            EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this);
+            AddTableDialog = new AddTableDialogViewModel(this);
+            FiltersTree = new MultiEntityRootFolder<Filter>(Workflow.Get<Repository<Filter>>()?.ListObjects ?? new System.Collections.Generic.List<Filter>());
+            IsFiltersPanelCollapsed = ConfigPopupHudEditor.I.IsFiltersPanelCollapsed;
+            IsPropertiesPanelCollapsed = ConfigPopupHudEditor.I.IsPropertiesPanelCollapsed;
+        }
+
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeCommands()

@@ -1,4 +1,5 @@
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.Model.Interfaces;
@@ -58,15 +59,33 @@ namespace ZenreVex.PopupHudEditor
     /// <summary>
     /// A postflop diagram filling a block of merged cells of the editor.
     /// </summary>
-    public class PostflopDiagramCellContentViewModel : ViewModelBase<PostflopDiagramCellContent>
+    public class PostflopDiagramCellContentViewModel : ViewModelBase<PostflopDiagramCellContent>, IResizableCellContent
     {
         public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, object parent, UndoRedoManager undoRedoManager, bool isNew)
         {
             UndoRedoManager = undoRedoManager;
             IsNew = isNew;
             Parent = parent;
+            SetParentCell(parent as StatsTableCellViewModel);
             Model = model;
             SetModel(model);
+        }
+
+        /// <summary>
+        /// How far the diagram may be resized over the table, set by the view as it resizes.
+        /// </summary>
+        public RectViewModel ResizingContainerBounds { get; set; }
+
+        public StatsTableCellViewModel ParentCell { get; set; }
+
+        /// <summary>
+        /// The cells the resized diagram would cover.
+        /// </summary>
+        public RectViewModel HighlightingRectBounds { get; set; }
+
+        public void SetParentCell(StatsTableCellViewModel cell)
+        {
+            ParentCell = cell;
         }
 
         public UndoRedoManager UndoRedoManager { get; }

@@ -9,10 +9,11 @@ namespace ZenreVex.PopupHudEditor
     /// An item of a stat page in the editor (a table, a diagram): its content's view model, where
     /// it lies, and its display conditions.
     /// </summary>
-    public class StatPageItemViewModel : ViewModelBase<StatPageItem>
+    public class StatPageItemViewModel : ViewModelBase<StatPageItem>, ZenreVex.Common.ISelectable
     {
         ViewModelBase content;
         Rect bounds;
+        bool isSelected;
 
         public StatPageItemViewModel(StatPageItem model, UndoRedoManager undoRedoManager, object parent)
         {
@@ -41,6 +42,16 @@ namespace ZenreVex.PopupHudEditor
             {
                 bounds = value;
                 RaisePropertyChanged(nameof(Bounds));
+            }
+        }
+
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set
+            {
+                isSelected = value;
+                RaisePropertyChanged(nameof(IsSelected));
             }
         }
 
