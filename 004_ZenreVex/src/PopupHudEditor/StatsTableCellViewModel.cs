@@ -708,7 +708,6 @@ namespace ZenreVex.PopupHudEditor
 
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableCellViewModel>(x => x.SetContent(contentBuf)), this);
             Content = content;
-            content.Parent = this;
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using HandEvaluator;
+using KellermanSoftware.CompareNetObjects;
 
 #endregion
 
@@ -39,7 +40,7 @@ namespace ZenreVex.PopupHudEditor
 
             // No marker is shown when the first cell has default options, or when any selected
             // cell has different options from it.
-            if (firstOptions.IsDefault() || SelectedCells.Any(cell => cell.DisplayOptions.GetModel() != firstOptions))
+            if (firstOptions.IsDefault() || SelectedCells.Any(cell => !new CompareLogic().Compare(cell.DisplayOptions.GetModel(), firstOptions).AreEqual))
                 return;
 
             var topCell = GetTopRightCell(SelectedCells);
@@ -91,7 +92,7 @@ namespace ZenreVex.PopupHudEditor
         /// <returns>Количество пикселей</returns>
         public double GetColumnActualWidth(int column)
         {
-            var minColumnSpan = int.MinValue;
+            var minColumnSpan = int.MaxValue;
             var width = 0.0;
 
             foreach (var cell in Cells.Where(c => c.Column <= column && column < c.Column + c.ColumnSpan))
@@ -137,7 +138,7 @@ namespace ZenreVex.PopupHudEditor
         /// <returns>Количество пикселей</returns>
         public double GetRowActualHeight(int row)
         {
-            var minRowSpan = int.MinValue;
+            var minRowSpan = int.MaxValue;
             var height = 0.0;
 
             foreach (var cell in Cells.Where(c => c.Row <= row && row < c.Row + c.RowSpan))
@@ -386,7 +387,7 @@ namespace ZenreVex.PopupHudEditor
                 while (ColumnsCount < cellsToHighlight.Width)
                     AddColumn(ColumnsCount - 1);
                 while (RowsCount < cellsToHighlight.Height)
-                    AddColumn(ColumnsCount - 1);
+                    AddRow(RowsCount - 1);
 
                 var cell = MergeCells(GetCells(cellsToHighlight).ToList());
                 cell.SetContent(new PostflopDiagramCellContentViewModel(dragInfo.Diagram, cell, UndoRedoManager, true));

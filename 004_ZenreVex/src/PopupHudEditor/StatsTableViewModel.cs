@@ -218,7 +218,7 @@ namespace ZenreVex.PopupHudEditor
                {
                     SetColumnsCount(ColumnsCount - 1);
 
-                    foreach (var cell in GetWideCells().Where(x => x.Column > refIndex))
+                    foreach (var cell in GetWideCells().Where(x => x.Column < refIndex && x.Column + x.ColumnSpan > refIndex))
                          cell.DecrementColumnSpan();
 
                     // This undo entry repeats the left shift of the cells after the deleted
@@ -262,7 +262,7 @@ namespace ZenreVex.PopupHudEditor
                     indexes.SortBy(a => a);
                     var cells = GetWideCells();
                     foreach (var index in indexes)
-                         cells.Where(x => x.Column > index).ForEach(x => x.DecrementColumnSpan());
+                         cells.Where(x => x.Column < index && x.Column + x.ColumnSpan > index).ForEach(x => x.DecrementColumnSpan());
 
                     indexes.ForEach(idx => ShiftCells(idx + 1, 0, -1, 0));
                }
@@ -320,7 +320,7 @@ namespace ZenreVex.PopupHudEditor
                {
                     SetRowsCount(RowsCount - 1);
 
-                    foreach (var cell in GetWideCells().Where(x => x.Row > refIndex))
+                    foreach (var cell in GetWideCells().Where(x => x.Row < refIndex && x.Row + x.RowSpan > refIndex))
                          cell.DecrementRowSpan();
 
                     // Same ordering as in DeleteColumn: this extra shift entry is recorded before
@@ -359,7 +359,7 @@ namespace ZenreVex.PopupHudEditor
 
                     var cells = GetWideCells();
                     foreach (var index in indexes)
-                         cells.Where(x => x.Row > index).ForEach(x => x.DecrementRowSpan());
+                         cells.Where(x => x.Row < index && x.Row + x.RowSpan > index).ForEach(x => x.DecrementRowSpan());
 
                     indexes.ForEach(idx => ShiftCells(0, idx + 1, 0, -1));
                }
