@@ -183,10 +183,9 @@ namespace ZenreVex.PopupHudEditor
 
                     ShiftCells(refIndex, 0, 1, 0);
 
-                    // Cells ending in the column just left of the insert point are widened to
-                    // cover the new column. If refIndex is 0 there is no such column, so every row
-                    // gets a fresh empty text cell.
-                    var cellsBeforeColumn = Cells.Where(x => x.Column == refIndex - 1).ToList();
+                    // Merged cells that span the insert point are widened to cover the new
+                    // column; every other row gets a fresh empty text cell there.
+                    var cellsBeforeColumn = Cells.Where(x => x.Column < refIndex && x.Column + x.ColumnSpan > refIndex).ToList();
                     var columnSpancedCells = new List<StatsTableCellViewModel>();
 
                     for (var row = 0; row < RowsCount; row++)
@@ -288,9 +287,9 @@ namespace ZenreVex.PopupHudEditor
                     SetRowsCount(RowsCount + 1);
 
                     ShiftCells(0, refIndex, 0, 1);
-                    // Mirrors AddColumn: cells in the row above are stretched down once each, and
-                    // gaps get new empty text cells.
-                    var cellsBeforeRow = Cells.Where(x => x.Row == refIndex - 1).ToList();
+                    // Mirrors AddColumn: merged cells that span the insert point are stretched
+                    // down once each, and every other column gets a new empty text cell.
+                    var cellsBeforeRow = Cells.Where(x => x.Row < refIndex && x.Row + x.RowSpan > refIndex).ToList();
                     var rowSpancedCells = new List<StatsTableCellViewModel>();
 
                     for (var col = 0; col < ColumnsCount; col++)
