@@ -220,17 +220,6 @@ namespace ZenreVex.PopupHudEditor
                     foreach (var cell in GetWideCells().Where(x => x.Column < refIndex && x.Column + x.ColumnSpan > refIndex))
                          cell.DecrementColumnSpan();
 
-                    // This undo entry repeats the left shift of the cells after the deleted
-                    // column. It is pushed before the cells are removed, so in the undo log it
-                    // sits between the span changes and the removal, apart from the entry that
-                    // ShiftCells records for itself.
-                    UndoRedoManager.Push(
-                         vm =>
-                         {
-                              vm.ShiftCells(refIndex + 1, 0, -1, 0);
-                         }
-                         , this);
-
                     Cells.Where(x => x.Column == refIndex).ToList().ForEach(RemoveCell);
 
                     ShiftCells(refIndex + 1, 0, -1, 0);
@@ -256,14 +245,15 @@ namespace ZenreVex.PopupHudEditor
                          .ToList()
                          .ForEach(RemoveCell);
 
-                    // Indexes are sorted ascending before the span and shift passes, which walk
-                    // them in that order.
+                    // Indexes are sorted ascending before the span pass, which walks them in that
+                    // order; the shift pass walks them back.
                     indexes.SortBy(a => a);
                     var cells = GetWideCells();
                     foreach (var index in indexes)
                          cells.Where(x => x.Column < index && x.Column + x.ColumnSpan > index).ForEach(x => x.DecrementColumnSpan());
 
-                    indexes.ForEach(idx => ShiftCells(idx + 1, 0, -1, 0));
+                    // From the last index back, so the indexes still to come have not moved yet.
+                    indexes.AsEnumerable().Reverse().ForEach(idx => ShiftCells(idx + 1, 0, -1, 0));
                }
           }
 
@@ -322,13 +312,6 @@ namespace ZenreVex.PopupHudEditor
                     foreach (var cell in GetWideCells().Where(x => x.Row < refIndex && x.Row + x.RowSpan > refIndex))
                          cell.DecrementRowSpan();
 
-                    // Same ordering as in DeleteColumn: this extra shift entry is recorded before
-                    // the row's cells are removed and before ShiftCells records its own inverse.
-                    UndoRedoManager.Push(vm =>
-                    {
-                         vm.ShiftCells(0, refIndex + 1, 0, -1);
-                    }, this);
-
                     Cells.Where(x => x.Row == refIndex).ToList().ForEach(RemoveCell);
 
                     ShiftCells(0, refIndex + 1, 0, -1);
@@ -360,18 +343,19 @@ namespace ZenreVex.PopupHudEditor
                     foreach (var index in indexes)
                          cells.Where(x => x.Row < index && x.Row + x.RowSpan > index).ForEach(x => x.DecrementRowSpan());
 
-                    indexes.ForEach(idx => ShiftCells(0, idx + 1, 0, -1));
+                    indexes.AsEnumerable().Reverse().ForEach(idx => ShiftCells(0, idx + 1, 0, -1));
                }
           }
 
           [MethodImpl(MethodImplOptions.NoInlining)]
           public void ShiftCells(int startColumn, int startRow, int dx, int dy)
           {
-               // Records the inverse shift before moving anything, so undoing replays the same
-               // range with negated deltas. Only cells at or beyond both start coordinates move;
-               // for example, (startColumn 3, startRow 0, dx -1) moves every cell in column 3 and
-               // beyond one column left.
-               UndoRedoManager.Push(vm => { vm.ShiftCells(startColumn, startRow, -dx, -dy); }, this);
+               // Records the inverse shift before moving anything: the moved cells start dx, dy
+               // further on, and move back from there. Only cells at or beyond both start
+               // coordinates move; for example, (startColumn 3, startRow 0, dx -1) moves every cell
+               // in column 3 and beyond one column left, and undo moves those from column 2 on
+               // back right.
+               UndoRedoManager.Push(vm => { vm.ShiftCells(startColumn + dx, startRow + dy, -dx, -dy); }, this);
 
                foreach (var cell in Cells.Where(x => x.Column >= startColumn && x.Row >= startRow))
                {
