@@ -17,5 +17,23 @@ namespace Common
                 return null;
             return new Point(scale.ScaleX, scale.ScaleY);
         }
+
+        public static T AddChild<T>(this Panel panel, T child) where T : UIElement
+        {
+            panel.Children.Add(child);
+            return child;
+        }
+
+        public static TextBlock AddTextBlock(this Panel panel, string text)
+        {
+            return panel.AddChild(new TextBlock { Text = text });
+        }
+
+        public static T WithChildren<T>(this T panel, params UIElement[] children) where T : Panel
+        {
+            foreach (var child in children)
+                panel.Children.Add(child);
+            return panel;
+        }
     }
 }

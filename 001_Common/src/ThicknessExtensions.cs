@@ -11,5 +11,13 @@ namespace Common
         {
             return new Thickness(t.Left + left, t.Top + top, t.Right + right, t.Bottom + bottom);
         }
+
+        /// <summary>
+        /// True for the zero thickness, which a Thickness field holds until it is set.
+        /// </summary>
+        public static bool IsDefault(this Thickness t)
+        {
+            return t == default(Thickness);
+        }
     }
 }

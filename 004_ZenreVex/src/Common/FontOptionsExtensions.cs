@@ -22,8 +22,12 @@ namespace ZenreVex.Common
             return element;
         }
 
-        public static System.Windows.Controls.TextBlock WithFontOptions(this System.Windows.Controls.TextBlock element, FontOptions font)
+        /// <summary>
+        /// A null font takes defaultFont; with neither the text stays as it is.
+        /// </summary>
+        public static System.Windows.Controls.TextBlock WithFontOptions(this System.Windows.Controls.TextBlock element, FontOptions font, FontOptions defaultFont = null)
         {
+            font = font ?? defaultFont;
             if (font == null)
                 return element;
 

@@ -11,6 +11,14 @@ namespace ZenreVex.DataView
     {
         private readonly HandPlotInfo hand;
 
+        public HandPlotCopyButton(HandPlotInfo hand)
+        {
+            this.hand = hand;
+            Content = Properties.HandPlot.Copy.ToUpper();
+            FontSize = HandPlotView.ButtonsFont.FontSize;
+            Click += (sender, e) => copyHandHistory();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnApplyTemplate()
         {

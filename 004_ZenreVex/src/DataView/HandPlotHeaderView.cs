@@ -24,6 +24,13 @@ namespace ZenreVex.DataView
 
         private readonly IHandPlotViewStateObserver stateObserver;
 
+        public HandPlotHeaderView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver stateObserver)
+        {
+            this.hand = hand;
+            this.options = options;
+            this.stateObserver = stateObserver;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Populate()
         {
@@ -107,8 +114,8 @@ namespace ZenreVex.DataView
                     nicknameBlock.Cursor = Cursors.Hand;
                 }
 
-                this.AddTextBlock(string.Format("{0}{1}", hand.Currency.ToAbbreviation(), player.Stacksize.Rounded(2).ToInvariantString()), HandPlotView.TextFont, 2, row, 1, 1).WithMargin(20.0, 0.0, 0.0, 0.0);
-                this.AddTextBlock(string.Format("{0} bb", player.StacksizeInBb.RoundAmountInBb().ToInvariantString()), HandPlotView.SecondaryTextFont, 3, row, 1, 1).WithMargin(16.0, 0.0, 0.0, 0.0);
+                this.AddTextBlock(string.Format("{0}{1}", hand.Currency.ToAbbreviation(), player.Stacksize.Rounded(2).ToStringInv()), HandPlotView.TextFont, 2, row, 1, 1).WithMargin(20.0, 0.0, 0.0, 0.0);
+                this.AddTextBlock(string.Format("{0} bb", player.StacksizeInBb.RoundAmountInBb().ToStringInv()), HandPlotView.SecondaryTextFont, 3, row, 1, 1).WithMargin(16.0, 0.0, 0.0, 0.0);
 
                 // Stats are skipped when VPIP is zero, which also covers players without data, so
                 // 0/0 is never shown.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
+using ZenreVex.Game;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
@@ -85,13 +86,6 @@ namespace ZenreVex.DataView
     {
         public bool HasShowdown;
         public List<PlayerResultHandPlotInfo> PlayerResults = new List<PlayerResultHandPlotInfo>();
-    }
-
-    public class RunItTwiceHandPlotInfo
-    {
-        public string BaseBoard;
-        public string FirstRunCards;
-        public string SecondRunCards;
     }
 
     /// <summary>

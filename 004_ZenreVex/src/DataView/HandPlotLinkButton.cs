@@ -14,6 +14,13 @@ namespace ZenreVex.DataView
 		private Thickness padding;
 		private bool isPosting;
 
+		public HandPlotLinkButton(HandPlotInfo hand)
+		{
+			this.hand = hand;
+			IsPosting = false;
+			Click += (sender, e) => GetLinkExecute();
+		}
+
 		public bool IsPosting
 		{
 			get

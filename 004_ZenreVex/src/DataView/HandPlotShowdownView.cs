@@ -14,6 +14,13 @@ namespace ZenreVex.DataView
 		private readonly HandPlotOptions options;
 		private readonly IHandPlotViewStateObserver observer;
 
+		public HandPlotShowdownView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver observer)
+		{
+			this.hand = hand;
+			this.options = options;
+			this.observer = observer;
+		}
+
 		public void Populate()
 		{
 			// показ
@@ -108,11 +115,11 @@ namespace ZenreVex.DataView
 				if (options.AmountsInBigBlinds)
 				{
 					// In big blinds: for example, 5 won at a 2 big blind gives 2.5 bb.
-					resultText += " " + (Math.Abs(player.AmountWon) / hand.GameType.BBAmount).RoundAmountInBb().ToInvariantString() + " bb";
+					resultText += " " + (Math.Abs(player.AmountWon) / hand.GameType.BBAmount).RoundAmountInBb().ToStringInv() + " bb";
 				}
 				else
 				{
-					resultText += " " + hand.Currency.ToAbbreviation() + Math.Abs(player.AmountWon).Rounded(2).ToInvariantString();
+					resultText += " " + hand.Currency.ToAbbreviation() + Math.Abs(player.AmountWon).Rounded(2).ToStringInv();
 				}
 			}
 

@@ -27,6 +27,14 @@ namespace ZenreVex.DataView
 
         private readonly IHandPlotViewStateObserver stateObserver;
 
+        public HandPlotStreetView(StreetHandPlotInfo street, HandPlotOptions options, HandPlotInfo hand, IHandPlotViewStateObserver stateObserver)
+        {
+            this.street = street;
+            this.options = options;
+            this.hand = hand;
+            this.stateObserver = stateObserver;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Populate()
         {
@@ -49,8 +57,8 @@ namespace ZenreVex.DataView
             grid.AddTextBlock(street.Street.ToString().HandPlotViewLoc().ToUpper(), HandPlotView.TitleFont, 0, 0, 1, 1);
 
             string potText = options.AmountsInBigBlinds
-                ? street.PotInBb.RoundAmountInBb().ToInvariantString()
-                : hand.Currency.ToAbbreviation() + street.Pot.Rounded(2).ToInvariantString();
+                ? street.PotInBb.RoundAmountInBb().ToStringInv()
+                : hand.Currency.ToAbbreviation() + street.Pot.Rounded(2).ToStringInv();
             grid.AddTextBlock(string.Format("{0} {1}{2}, {3}", street.PlayersCount, "player".HandPlotViewLoc(), LanguageHelper.GetNumericSuffix(street.PlayersCount, NumericStringKeys.Players, ConfigLanguage.I.Language), potText), HandPlotView.CaptionFont, 0, 1, 1, 1);
 
             // Street 0 shows the hero's hole cards and the logo instead of a board. Every later
@@ -58,7 +66,7 @@ namespace ZenreVex.DataView
             if (street.Street == 0)
             {
                 DockPanel dockPanel = new DockPanel();
-                grid.Add(dockPanel.WithMargin(32.0, 0.0, 0.0, 0.0), 1, 0, 0.0, 1, 2);
+                grid.AddChild(dockPanel.WithMargin(32.0, 0.0, 0.0, 0.0), 1, 0, 0.0, 1, 2);
                 // A null result means there are no hero cards, so only the logo is added.
                 string herosCards = hand.GetHerosCards();
                 if (herosCards != null)
@@ -78,7 +86,7 @@ namespace ZenreVex.DataView
             }
             else
             {
-                grid.Add(HandPlotView.CreateCardsView(street.Board).WithMargin(32.0, 0.0, 0.0, 0.0), 1, 0, 0.0, 1, 2);
+                grid.AddChild(HandPlotView.CreateCardsView(street.Board).WithMargin(32.0, 0.0, 0.0, 0.0), 1, 0, 0.0, 1, 2);
             }
 
             List<IActionHandPlotInfo> actions = street.Actions;
@@ -148,8 +156,8 @@ namespace ZenreVex.DataView
                     // Amounts in big blinds divide by the game's big blind. For example, 3.0 with
                     // BB 0.5 shows "6 bb".
                     amountText = options.AmountsInBigBlinds
-                        ? (singleAction.Amount / hand.GameType.BBAmount).RoundAmountInBb().ToInvariantString() + " bb"
-                        : hand.Currency.ToAbbreviation() + singleAction.Amount.Rounded(2).ToInvariantString();
+                        ? (singleAction.Amount / hand.GameType.BBAmount).RoundAmountInBb().ToStringInv() + " bb"
+                        : hand.Currency.ToAbbreviation() + singleAction.Amount.Rounded(2).ToStringInv();
                     if (singleAction.IsAllin)
                     {
                         amountText = amountText + " " + "and is all-in".HandPlotViewLoc();

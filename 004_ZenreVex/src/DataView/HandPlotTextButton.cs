@@ -10,6 +10,14 @@ namespace ZenreVex.DataView
 	{
 		private readonly HandPlotInfo hand;
 
+		public HandPlotTextButton(HandPlotInfo hand)
+		{
+			this.hand = hand;
+			Content = Properties.HandPlot.ShowText.ToUpper();
+			FontSize = HandPlotView.ButtonsFont.FontSize;
+			Click += (sender, e) => TextButtonExecute();
+		}
+
 		private void TextButtonExecute()
 		{
 			// The history is shown first, then copied to the clipboard.

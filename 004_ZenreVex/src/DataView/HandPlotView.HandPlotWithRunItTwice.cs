@@ -11,6 +11,11 @@ namespace ZenreVex.DataView
     {
         private readonly RunItTwiceHandPlotInfo _runItTwice;
 
+        public HandPlotRunItTwiceView(RunItTwiceHandPlotInfo runItTwice)
+        {
+            _runItTwice = runItTwice;
+        }
+
         /// <summary>
         /// Appends to Children without clearing, so each call adds another full block.
         /// </summary>

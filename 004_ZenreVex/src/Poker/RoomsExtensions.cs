@@ -34,6 +34,21 @@ namespace ZenreVex.Poker
             return room.GetAttribute<SupportedAttribute>() != null ? RoomsPriority.High : RoomsPriority.Low;
         }
 
+        /// <summary>
+        /// What the room calls its fast-fold tables; "Fast" where it names them otherwise.
+        /// </summary>
+        public static string GetZoomName(this Rooms room)
+        {
+            switch (room)
+            {
+                case Rooms.PokerStars: return "Zoom";
+                case Rooms.PartyPoker: return "Fastforward";
+                case Rooms.GGNet: return "Rush & Cash";
+                case Rooms.Pacific: return "Snap";
+                default: return "Fast";
+            }
+        }
+
         private static TAttribute GetAttribute<TAttribute>(this Rooms room) where TAttribute : Attribute
         {
             var field = typeof(Rooms).GetField(room.ToString());

@@ -56,5 +56,14 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("Stat", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Get link.
+        /// </summary>
+        public static string GetLink {
+            get {
+                return ResourceManager.GetString("GetLink", resourceCulture);
+            }
+        }
     }
 }
