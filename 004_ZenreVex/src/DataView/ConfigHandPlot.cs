@@ -19,7 +19,7 @@ namespace ZenreVex.DataView
 		public bool HideNicknames { get; set; }
 
 	    [ProtoMember(3)]
-	    public int FontSize { get; set; }
+	    public int FontSize { get; set; } = 12;
 
 	    public int GeneralFontSize => this.FontSize;
 	    /// <summary>
