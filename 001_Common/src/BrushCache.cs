@@ -9,6 +9,19 @@ namespace Common
         {
             return BrushCache.Default.GetBrush(color);
         }
+
+        /// <summary>
+        /// A frozen brush of the colour seen through the opacity (1 gives the shared cached brush).
+        /// </summary>
+        public static Brush ToBrush(this string color, double opacity)
+        {
+            if (opacity == 1)
+                return color.ToBrush();
+
+            var brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color)) { Opacity = opacity };
+            brush.Freeze();
+            return brush;
+        }
     }
 
     /// <summary>
