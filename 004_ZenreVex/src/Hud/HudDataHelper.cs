@@ -7,7 +7,6 @@ using ZenreVex.ParseAndProcess;
 using ZenreVex.DataModel;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
-using ZenreVex.ViewModel;
 using ZenreVex.Replayer;
 
 namespace ZenreVex.Hud

@@ -7,25 +7,17 @@ using System.Windows;
 using System.Windows.Controls;
 using ClientServerCommon;
 using Common;
-using Common.Hud;
 using Gurock.SmartInspect;
-using CalsaLia.Controls;
 using CalsaLia.PokerMasterCore;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Entities;
-using ZenreVex.Enums;
-using ZenreVex.Hotkeys;
-using ZenreVex.Huds;
 using ZenreVex.Hud.Entities;
-using ZenreVex.HudStatTypes;
-using ZenreVex.Intellectual;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using ZenreVex.Replayer;
-using ZenreVex.Session;
 
 namespace ZenreVex.Hud
 {

@@ -3,7 +3,6 @@ using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Entities;
-using ZenreVex.Hud.Sits;
 using HandEvaluator;
 using HudBase;
 using MaterialDalronexDesign;
