@@ -1,4 +1,6 @@
 using System;
+using System.Windows;
+using Microsoft.Win32;
 using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Telemetry;
@@ -18,6 +20,16 @@ namespace CalsaLia
         private void OnLoaded(object sender, EventArgs e)
         {
             Telemetric.TrackEvent(TeleEvents.MainWindowLoaded, TeleMetrics.ApplicationLoadingTimeSec, Loader.LoadingClock?.Elapsed.TotalSeconds ?? 0);
+        }
+
+        /// <summary>
+        /// Opens the replayer over the hands of a hand-history file the user picks.
+        /// </summary>
+        private void OnOpenReplayer(object sender, RoutedEventArgs e)
+        {
+            var dialog = new OpenFileDialog { Filter = "Hand histories (*.txt)|*.txt|All files (*.*)|*.*" };
+            if (dialog.ShowDialog(this) == true)
+                ((MainWindowViewModel)DataContext).OpenReplayer(dialog.FileName);
         }
 
         /// <summary>

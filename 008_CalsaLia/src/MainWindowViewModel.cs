@@ -1,25 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text;
 using System.Windows.Input;
 using Common;
 using ZenreVex;
+using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Database;
+using ZenreVex.DataView;
+using ZenreVex.Import;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.ParseAndProcess.Helpers;
+using ZenreVex.Poker;
+using ZenreVex.RangeResearch;
+using ZenreVex.Replayer;
 
 namespace CalsaLia
 {
     /// <summary>
-    /// The main window's screens: today the database settings, saved for the next start.
+    /// The main window's screens: the settings pages, the filters with their editor, the range
+    /// research reports and the replayer.
     /// </summary>
     public class MainWindowViewModel : ObservableObject
     {
+        private RangeReport _selectedReport;
+        private RangeReportViewModel _report;
+        private ReplayerViewModel _replayer;
+
         public MainWindowViewModel()
         {
+            // Pages over a model given to their constructor keep it; the language and hand plot
+            // pages save each change themselves.
             Databases = new ConfigDatabasesViewModel(ConfigDbServer.I);
-            SaveSettingsCommand = new RelayCommand(() => Databases.GetModel().Save());
+            Languages = new ConfigLanguagesViewModel(ConfigLanguage.I);
+            HandPlot = new ConfigHandPlotViewModel(ConfigHandPlot.I);
+            Currencies = new ConfigCurrenciesViewModel { AvailableCurrencieses = Enum.GetValues(typeof(Currencies)).Cast<Currencies>().ToList() };
+            Currencies.SetModel(ConfigCurrencies.I);
+            Notes = new ConfigNotesViewModel();
+            Notes.SetModel(ConfigNotes.I);
+            var rooms = new[] { new NullableItem<Rooms?>(null) }.Concat(Enum.GetValues(typeof(Rooms)).Cast<Rooms?>().Select(x => new NullableItem<Rooms?>(x))).ToList();
+            GameTypes = ConfigGameTypes.I.GameTypes.Where(x => x.GameType != null).Select(x =>
+            {
+                var viewModel = new GameTypeViewModel { Model = x.GameType, AvailableRooms = rooms };
+                viewModel.SetModel(x.GameType);
+                return viewModel;
+            }).ToList();
+            Maintainance = new ConfigMaintainanceViewModel { FiltersMaintainance = new FiltersMaintainaceViewModel() };
+            SaveSettingsCommand = new RelayCommand(SaveSettings);
+
+            Filters = new ObservableCollection<Filter>(Workflow.Get<Repository<Filter>>()?.ListObjects ?? new List<Filter>());
+            NewFilterCommand = new RelayCommand(() => EditFilter(new Filter()));
+            EditFilterCommand = new RelayCommand<Filter>(x => EditFilter(x), x => x != null);
+
+            Reports = new ObservableCollection<RangeReport>(Workflow.Get<Repository<RangeReport>>()?.ListObjects ?? new List<RangeReport>());
+            NewReportCommand = new RelayCommand(NewReport);
         }
 
         public string Title => "CalsaLia " + VersionProvider.VersionString;
 
         public ConfigDatabasesViewModel Databases { get; }
 
+        public ConfigLanguagesViewModel Languages { get; }
+
+        public ConfigHandPlotViewModel HandPlot { get; }
+
+        public ConfigCurrenciesViewModel Currencies { get; }
+
+        public ConfigNotesViewModel Notes { get; }
+
+        public List<GameTypeViewModel> GameTypes { get; }
+
+        public ConfigMaintainanceViewModel Maintainance { get; }
+
         public ICommand SaveSettingsCommand { get; }
+
+        public ObservableCollection<Filter> Filters { get; }
+
+        public ICommand NewFilterCommand { get; }
+
+        public ICommand EditFilterCommand { get; }
+
+        public ObservableCollection<RangeReport> Reports { get; }
+
+        public ICommand NewReportCommand { get; }
+
+        /// <summary>
+        /// Choosing a report opens it; its view model saves the report as the user edits it.
+        /// </summary>
+        public RangeReport SelectedReport
+        {
+            get { return _selectedReport; }
+            set
+            {
+                _selectedReport = value;
+                RaisePropertyChanged();
+                Report = value == null ? null : new RangeReportViewModel(value);
+            }
+        }
+
+        public RangeReportViewModel Report
+        {
+            get { return _report; }
+            private set { _report = value; RaisePropertyChanged(); }
+        }
+
+        public ReplayerViewModel Replayer
+        {
+            get { return _replayer; }
+            private set { _replayer = value; RaisePropertyChanged(); }
+        }
+
+        /// <summary>
+        /// The pages whose model is set through SetModel write it back into their Config object.
+        /// </summary>
+        private void SaveSettings()
+        {
+            Databases.GetModel().Save();
+            Currencies.GetModel(ConfigCurrencies.I).Save();
+            Notes.GetModel(ConfigNotes.I).Save();
+            GameTypes.ForEach(x => x.GetModel());
+            ConfigGameTypes.I.Save();
+        }
+
+        /// <summary>
+        /// The editor saves the filter on OK; the saved filter takes its place in the list, a new
+        /// one joins it.
+        /// </summary>
+        private void EditFilter(Filter filter)
+        {
+            Filter saved = Workflow.Get<IMultiEntityEditorService<Filter>>().ShowEditorDialog(filter);
+            if (saved == null) return;
+            int index = Filters.IndexOf(Filters.FirstOrDefault(x => x.Id == saved.Id));
+            if (index < 0)
+                Filters.Add(saved);
+            else
+                Filters[index] = saved;
+        }
+
+        private void NewReport()
+        {
+            var report = new RangeReport { Name = "Report " + (Reports.Count + 1) }.SaveEntity();
+            Reports.Add(report);
+            SelectedReport = report;
+        }
+
+        /// <summary>
+        /// Replays the hands of a hand-history file; a hand that does not parse is left out.
+        /// </summary>
+        public void OpenReplayer(string file)
+        {
+            var regHelper = Workflow.Get<IRegHelper>();
+            var hands = new List<Hand>();
+            foreach (var hh in HandsFromFilesProvider.GetHandHistories(file))
+            {
+                try
+                {
+                    hands.Add(Hand.FromHandHistory(new StringBuilder(hh.Hh)).Process(regHelper));
+                }
+                catch (Exception e) when (e is HandParsingException || e is HandProcessingException)
+                {
+                    LogSessions.Main.LogException("Hand is not replayed", e);
+                }
+            }
+            Replayer = new ReplayerViewModel(hands, hands.FirstOrDefault()?.Heroname);
+        }
     }
 }
