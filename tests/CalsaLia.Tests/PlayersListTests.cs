@@ -84,5 +84,23 @@ namespace CalsaLia.Tests
             Assert.Equal("Cid,Zed", search("d"));
             Assert.Equal("", search("Nobody"));
         }
+
+        /// <summary>
+        /// Clearing the statistics (the import screen's command) forgets the stored and cached
+        /// ones, so building the hands again counts each hand once.
+        /// </summary>
+        [Fact]
+        public void StatisticsClearedAndBuiltAgainCountEachHandOnce()
+        {
+            var amy = "Amy".ToNicknameRoom(Rooms.WinningPokerNetwork);
+
+            UnbuiltHandsProvider.ClearAllStatistics();
+
+            Assert.Null(global::Common.Workflow.Get<PsdCache>().GetPsd(amy));
+            Assert.Equal(0, _players.PlayersCount);
+            ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
+            Assert.Equal(3, new PsdFromDatabaseProvider().GetPsd(amy).WinnningsSummary.CashWinData.HandsCount);
+            Assert.Equal(3, _players.GetPlayer(amy).HandsCount);
+        }
     }
 }

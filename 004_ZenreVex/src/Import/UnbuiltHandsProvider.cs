@@ -43,11 +43,16 @@ namespace ZenreVex.Import
         public bool HasBuiltHands() => "SELECT 1 FROM hands WHERE is_built LIMIT 1".ExecuteInt() == 1;
 
         /// <summary>
-        /// Forgets every player's statistics; the stored hand histories stay, to be built again.
+        /// Forgets every player's statistics, stored and held in memory; the stored hand histories
+        /// and tournament summaries stay, to be built again.
         /// </summary>
         public static void ClearAllStatistics()
         {
-            "DELETE FROM players; UPDATE hands SET is_built = false".ExecuteNonQuery();
+            "DELETE FROM players; DELETE FROM player_statistics; UPDATE hands SET is_built = false; UPDATE tournament_summaries SET is_built = false".ExecuteNonQuery();
+            Workflow.Get<DataModel.PsdCache>()?.Clear();
+            Workflow.Get<Database.AliasPsdCache>()?.Clear();
+            Workflow.Get<Database.PlayersRepository>()?.Load();
+            Workflow.Get<Database.PlayersBaseStatsRepository>()?.Load();
         }
 
         private static NpgsqlParameter DateParameter(DateTime minDatePlayed)
