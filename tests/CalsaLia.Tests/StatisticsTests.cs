@@ -327,12 +327,21 @@ namespace CalsaLia.Tests
         {
             Hand hand = FlopHand();
             var analyzer = new HandStrengthAnalyzer(hand);
-            CompiledFilter cbet = CompiledFilter.FromFilter(TwoStreets(ActionTypes.Raise, ActionTypes.Bet, false));
+            Filter cbetFilter = TwoStreets(ActionTypes.Raise, ActionTypes.Bet, false);
+            // Bets of up to two thirds of the pot, and of more.
+            cbetFilter.BetSizing.BetSizingOptions.Add(new BetSizingOption {IdShort = 1, ActionType = ActionTypes.Bet, HandStage = HandStage.Postflop, ToPot = true}.WithAmountRange(0, 0.67));
+            cbetFilter.BetSizing.BetSizingOptions.Add(new BetSizingOption {IdShort = 2, ActionType = ActionTypes.Bet, HandStage = HandStage.Postflop, ToPot = true}.WithAmountRange(0.67, 5));
+            CompiledFilter cbet = CompiledFilter.FromFilter(cbetFilter);
             CompiledFilter callOrCheck = CompiledFilter.FromFilter(TwoStreets(ActionTypes.Call, ActionTypes.Check, true));
 
             HitCaseOpp zed = FilterChecker.Check(hand, hand.FindPlayer("Zed"), cbet, analyzer).HitCaseOpp;
             Assert.True(zed.Opp && zed.Case);
-            Assert.Equal(ActionTypes.Bet, FilterChecker.Check(hand, hand.FindPlayer("Zed"), cbet, analyzer).HitedActionType);
+            CheckFilterData zedCbet = FilterChecker.Check(hand, hand.FindPlayer("Zed"), cbet, analyzer);
+            Assert.Equal(ActionTypes.Bet, zedCbet.HitedActionType);
+            BetSizingDataSet sizings = new StatData().Update(zedCbet).BetSizingDataSet;
+            Assert.Equal(1, sizings.Get(1).Cases);
+            Assert.Equal(0, sizings.Get(2).Cases);
+            Assert.Equal(1, sizings.Get(2).Opportunities);
             Assert.False(FilterChecker.Check(hand, hand.FindPlayer("Amy"), cbet, analyzer).HitCaseOpp.Opp);
 
             HitCaseOpp amy = FilterChecker.Check(hand, hand.FindPlayer("Amy"), callOrCheck, analyzer).HitCaseOpp;

@@ -195,9 +195,43 @@ namespace ZenreVex.DataModel
                 data.NextHerosActionType = nextHerosAction?.Type;
                 data.NextVillainsAction = nextVillainsAction;
                 data.NextVillainsActionType = nextVillainsAction?.Type;
+                data.BetSizingData = CheckBetSizings(filter.Filter, hitedAction);
             }
 
             return data;
+        }
+
+        /// <summary>
+        /// The filter's bet sizings of the street stage of the player's action: an option is an
+        /// opportunity when its action was open to him there, a case when he made it in its range.
+        /// </summary>
+        private static List<BetSizingCheckData> CheckBetSizings(Filter filter, ActionInHand action)
+        {
+            HandStage stage = action.Street == Poker.Streets.Preflop ? HandStage.Preflop : HandStage.Postflop;
+            return filter.BetSizing.BetSizingOptions.Where(x => x.HandStage == stage).Select(x =>
+            {
+                bool isOpen = x.ActionType == ActionTypes.None || x.ActionType == action.Type ||
+                              (action.Type.GetAnalogActionTypes().Contains(x.ActionType) && (x.ActionType != ActionTypes.Raise || action.IsRaisePossible));
+                return new BetSizingCheckData
+                {
+                    Id = x.IdShort,
+                    BetSizingOption = x,
+                    Opp = isOpen,
+                    Case = isOpen && (x.ActionType == ActionTypes.None || x.ActionType == action.Type) && HitsAmount(x, action)
+                };
+            }).Where(x => x.Opp).ToList();
+        }
+
+        private static bool HitsAmount(BetSizingOption option, ActionInHand action)
+        {
+            double amount = option.InBB ? action.AmountEffInBB
+                : option.InM ? action.AmountEffInM
+                : option.ToPrevAction ? action.AmountToPrevAction
+                : action.AmountToPot;
+            return In(option.AmountRange, amount)
+                   && In(option.StacksizeToXRange, action.EffStacksizeToPrevAction)
+                   && (!option.IsAllin || action.IsAllin)
+                   && (!option.NotAllin || !action.IsAllin);
         }
 
         private static CaseOpp HandStrengthAnalyzerCheck(HandStrengthAnalyzer hsAnalyzer, HandStrengthProxy hsProxy, string nickname)
