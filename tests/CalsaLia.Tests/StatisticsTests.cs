@@ -249,6 +249,11 @@ namespace CalsaLia.Tests
             // A hand added later shows in the figures.
             psd.GetOrCreateGameTypeData(4).HandsCount++;
             Assert.Equal(9, psd.GetHandsCount(1));
+
+            // The hero's data is stored with the rest.
+            var read = global::Common.ProtoHelper.Deserialize<PlayerStatisticsData>(global::Common.ProtoHelper.SerializeToBytes(psd));
+            Assert.Equal(8, read.GetHerosGameTypeDataFull(new GameTypeStatDataKey(1, hero)).HandsCount);
+            Assert.Equal(9, read.GetHandsCount(1));
         }
     
         [Fact]
