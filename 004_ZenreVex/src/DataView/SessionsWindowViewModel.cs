@@ -124,6 +124,27 @@ namespace ZenreVex.DataView
         #endregion
 
 
+        /// <summary>
+        /// Opens on the player or alias, tab and dates chosen last time.
+        /// </summary>
+        public SessionsWindowViewModel()
+        {
+            m_playersRepository = global::Common.Workflow.Get<PlayersRepository>();
+            DateRange = new ReportDateRangeViewModel(ConfigSessions.I.DateRange);
+            DateRange.DateRangeChaged += DateRange_OnDateRangeChaged;
+            CashSessions = new CashSessionsViewModel { ReportDateRange = DateRange.GetModel() };
+            TournamentSessions = new TournamentSessionsViewModel { ReportDateRange = DateRange.GetModel() };
+            PlayerDialog = new PlayerDialogViewModel(this);
+            NavigationMenu = new NavigationMenuViewModel();
+            m_isTourneysMode = ConfigSessions.I.IsTourniesSessionsSelected;
+
+            PlayerAlias alias = ConfigSessions.I.LastSelectedAliasId != 0 ? ConfigSessions.I.LastSelectedAliasId.GetEntity<PlayerAlias>() : null;
+            if (alias != null)
+                LoadInternalAsync(alias);
+            else if (ConfigSessions.I.LastSelectedPlayer.HasValue)
+                LoadInternalAsync(ConfigSessions.I.LastSelectedPlayer.Value);
+        }
+
         #region public methods
 
         private async void LoadInternalAsync(IPlayersProvider playersProvider)

@@ -9,13 +9,18 @@ namespace ZenreVex.Model
     /// Several accounts that the user knows to be one player, shown under one name.
     /// </summary>
     [ProtoContract]
-    public class PlayerAlias : MultiEntity
+    public class PlayerAlias : MultiEntity, IPlayersProvider
     {
         [ProtoMember(1)]
         public string Name { get; set; }
 
         [ProtoMember(2)]
         public List<NicknameRoom> Players { get; set; } = new List<NicknameRoom>();
+
+        public IEnumerable<NicknameRoom> GetPlayers()
+        {
+            return Players;
+        }
 
         /// <summary>
         /// The room of the accounts when they all play in one, else null.
