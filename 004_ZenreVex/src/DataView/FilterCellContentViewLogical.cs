@@ -50,7 +50,7 @@ namespace ZenreVex.DataView
             m_filter = statCellContent.EntityId.GetEntity<Filter>() ?? context.RangeResearchReportCustomFilter;
             Opacity = 1;
             m_opacityVsHero = 1;
-            Update(statCellContent, data.StatData != null ? data : data.Clone().WithStatData(data.GameTypeStatData?.GetStatData(statCellContent.EntityId)), context);
+            Update(statCellContent, data, context);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -94,10 +94,10 @@ namespace ZenreVex.DataView
             }
             else
             {
-                // Opacity is only ever set to the small-sample value here and never reset, so a
-                // value lowered by an earlier Update stays lowered after the sample grows.
-                if (statData.Opportunities < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity)
-                    Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
+                // A small sample is dimmed; once the sample grows the value shows in full again.
+                Opacity = statData.Opportunities < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity
+                    ? ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample
+                    : 1;
 
                 var statValue = StatValueHelper.GetStatValue(statData.Cases, statData.Opportunities);
                 StatValueString = StatValueHelper.AddPrecedingZeroIfNeeded(statValue.ValueString, context);
@@ -117,8 +117,9 @@ namespace ZenreVex.DataView
                 OpportunitiesVsHero = vsHeroStatValue.Opps;
                 // The vs-hero opacity follows the same small-sample rule as the main value, but it
                 // is based on the vs-hero opportunities.
-                if (OpportunitiesVsHero < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity)
-                    m_opacityVsHero = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
+                m_opacityVsHero = OpportunitiesVsHero < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity
+                    ? ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample
+                    : 1;
                 // Substitution replaces the main value with the vs-hero value. It never happens in
                 // hero statistics mode and uses its own minimum opportunities setting, separate
                 // from the one for showing.

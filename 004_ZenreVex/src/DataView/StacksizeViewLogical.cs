@@ -1,5 +1,6 @@
 using Common;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,7 +23,11 @@ namespace ZenreVex.DataView
 			_statCellContent = statCellContent;
 			_context = context;
 			Update(statCellContent, data, context);
-			Workflow.Get<PlayerStacksizeDataChangedEventAggregator>()?.Subscribe(data.Player, UpdateBasedOnPlayer);
+			// The HUD publishes by the nickname at the table, which an alias's statistics do not carry.
+			var player = data.PlayerInHand != null && data.CurrentHand != null
+				? data.PlayerInHand.Nickname.ToNicknameRoom(data.CurrentHand.Room)
+				: data.Player;
+			context.PlayerStacksizeDataChangedEventAggregator?.Subscribe(player, UpdateBasedOnPlayer);
 		}
 
 		/// <summary>
