@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
+using ZenreVex.Hud;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView
@@ -26,7 +27,7 @@ namespace ZenreVex.DataView
             if (popupProfile?.Popup == null || gameType == null)
                 return;
 
-            psd ??= context.TablePsd ?? Workflow.Get<PsdCache>()?.GetPsd(playerAliasKey.SinglePlayer);
+            psd ??= context.TablePsd ?? PsdCacheHelper.GetPsd(playerAliasKey);
             var data = new StatisticsViewData
             {
                 Psd = psd,
