@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -43,14 +44,16 @@ namespace ZenreVex.DataView
             return (StatNoteMarkerVisibilityController)textBlock.GetValue(StatNoteMarkerVisibilityControllerProperty);
         }
 
+        /// <summary>
+        /// The marker is the text's only overline: an earlier one is replaced, or dropped when the
+        /// notes are gone.
+        /// </summary>
         private void UpdateMarker()
         {
-            if (!IsMarkerVisible)
-                return;
-
-            var marker = new TextDecoration(TextDecorationLocation.OverLine, new Pen(ConfigNotes.I.StatNoteMarkerBrush.ToBrush(), 1), 0, TextDecorationUnit.FontRecommended, TextDecorationUnit.FontRecommended);
-            var decorations = _textBlock.TextDecorations?.Clone() ?? new TextDecorationCollection();
-            decorations.Add(marker);
+            var decorations = new TextDecorationCollection((_textBlock.TextDecorations ?? new TextDecorationCollection())
+                .Where(x => x.Location != TextDecorationLocation.OverLine));
+            if (IsMarkerVisible)
+                decorations.Add(new TextDecoration(TextDecorationLocation.OverLine, new Pen(ConfigNotes.I.StatNoteMarkerBrush.ToBrush(), 1), 0, TextDecorationUnit.FontRecommended, TextDecorationUnit.FontRecommended));
             _textBlock.TextDecorations = decorations;
         }
     }
