@@ -14,7 +14,7 @@ namespace Common
         /// On the UI thread the action runs at once and null is returned; from another thread it
         /// is queued and the operation returned (to Wait on).
         /// </summary>
-        public static DispatcherOperation InvokeIfNotSTA(Action action, DispatcherPriority priority)
+        public static DispatcherOperation InvokeIfNotSTA(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
         {
             if (Dispatcher.CheckAccess())
             {
@@ -25,11 +25,12 @@ namespace Common
         }
 
         /// <summary>
-        /// Runs the action on the UI thread and waits for it.
+        /// Runs the action on the UI thread and waits for it; the task returned is done by then.
         /// </summary>
-        public static void Invoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
+        public static System.Threading.Tasks.Task Invoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
         {
             Dispatcher.Invoke(action, priority);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -222,6 +223,47 @@ namespace Common
             return foundChild as T;
         }
 
+        /// <summary>
+        /// The element inside a border of this background with corners rounded by the radius.
+        /// </summary>
+        public static Border PackIntoBorder(this FrameworkElement el, Brush background, double cornerRadius)
+        {
+            return new Border { Child = el, Background = background, CornerRadius = new CornerRadius(cornerRadius) };
+        }
+
+        /// <summary>
+        /// The element collapses the given milliseconds after it is first shown.
+        /// </summary>
+        public static T HideAfterLoaded<T>(this T el, int milliseconds) where T : FrameworkElement
+        {
+            el.Loaded += (sender, args) =>
+            {
+                var timer = new System.Windows.Threading.DispatcherTimer { Interval = TimeSpan.FromMilliseconds(milliseconds) };
+                timer.Tick += (o, e) =>
+                {
+                    timer.Stop();
+                    el.Visibility = Visibility.Collapsed;
+                };
+                timer.Start();
+            };
+            return el;
+        }
+
+        /// <summary>
+        /// The window opens centred on the mouse pointer.
+        /// </summary>
+        public static T SetOpenInCenterMouse<T>(this T window) where T : Window
+        {
+            window.WindowStartupLocation = WindowStartupLocation.Manual;
+            window.Loaded += (sender, args) =>
+            {
+                Point mouse = MousePositionProvider.GetMousePositionOnScreen();
+                window.Left = mouse.X - window.ActualWidth / 2;
+                window.Top = mouse.Y - window.ActualHeight / 2;
+            };
+            return window;
+        }
+
         public static T WithMaxHeight<T>(this T el, double maxHeight)
             where T : FrameworkElement
         {
@@ -233,6 +275,16 @@ namespace Common
             where T : FrameworkElement
         {
             el.MaxWidth = maxWidth;
+            return el;
+        }
+
+        /// <summary>
+        /// As for a control: a border is no control, yet has padding.
+        /// </summary>
+        public static Border WithPadding(this Border el,
+            double left, double top = 0, double right = 0, double bottom = 0)
+        {
+            el.Padding = new Thickness(left, top, right, bottom);
             return el;
         }
 

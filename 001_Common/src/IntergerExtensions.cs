@@ -10,5 +10,16 @@ namespace Common
         {
             return value.ToString("#,0");
         }
+
+        /// <summary>
+        /// Device-independent units (1/96 inch) to the screen's pixels, by the scale of the
+        /// program's windows: at 144 dpi 100 gives 150.
+        /// </summary>
+        public static int FromDpiPixelsToPixels(this int value)
+        {
+            var source = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<System.Windows.Interop.HwndSource>(System.Windows.PresentationSource.CurrentSources));
+            double scale = source?.CompositionTarget?.TransformToDevice.M11 ?? 1;
+            return (int)System.Math.Round(value * scale);
+        }
     }
 }

@@ -48,6 +48,14 @@ namespace Common
         /// <summary>
         /// The first item that matches, or a new one made from the argument and added to the list.
         /// </summary>
+        /// <summary>
+        /// Inserts into a bound collection, whose views refresh by its change notice.
+        /// </summary>
+        public static void InsertAndRefresh<T>(this System.Collections.ObjectModel.ObservableCollection<T> list, int index, T item)
+        {
+            list.Insert(index, item);
+        }
+
         public static T GetOrCreate<T, TArg>(this List<T> list, System.Func<T, bool> predicate, TArg ctorArg)
         {
             foreach (var item in list)

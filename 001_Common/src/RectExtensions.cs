@@ -20,5 +20,21 @@ namespace Common
             return rect.X < other.X + other.Width && other.X < rect.X + rect.Width
                 && rect.Y < other.Y + other.Height && other.Y < rect.Y + rect.Height;
         }
+
+        /// <summary>
+        /// The rectangle shrunk by the margin on every side; never below zero size.
+        /// </summary>
+        public static Rect SubsctractMargin(this Rect rect, double margin)
+        {
+            return new Rect(rect.X + margin, rect.Y + margin, System.Math.Max(0, rect.Width - 2 * margin), System.Math.Max(0, rect.Height - 2 * margin));
+        }
+
+        /// <summary>
+        /// The top edge moved up by the amount (down for a negative one), the bottom kept.
+        /// </summary>
+        public static Rect ExtentTop(this Rect rect, double amount)
+        {
+            return new Rect(rect.X, rect.Y - amount, rect.Width, System.Math.Max(0, rect.Height + amount));
+        }
     }
 }

@@ -17,7 +17,15 @@ namespace Gurock.SmartInspect
 
         public SmartInspect Parent { get; }
 
-        public string Name { get; }
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Whether the log is written at all.
+        /// </summary>
+        public bool IsOn()
+        {
+            return Parent.Enabled;
+        }
 
         protected void Write(Level level, string text)
         {
@@ -32,6 +40,31 @@ namespace Gurock.SmartInspect
         public void LeaveMethod(string methodName)
         {
             Write(Level.Verbose, "Leave: " + methodName);
+        }
+
+        public void EnterThread(string threadName)
+        {
+            Write(Level.Verbose, "Enter thread: " + threadName);
+        }
+
+        public void LeaveThread(string threadName)
+        {
+            Write(Level.Verbose, "Leave thread: " + threadName);
+        }
+
+        public void LogVerbose(string title)
+        {
+            Write(Level.Verbose, title);
+        }
+
+        public void LogObjectValue(string name, object value)
+        {
+            Write(Level.Debug, name + " = " + value);
+        }
+
+        public void LogCustomContext(string title, LogEntryType type, ViewerContext context)
+        {
+            Write(Level.Debug, title + Environment.NewLine + context);
         }
 
         public void LogMessage(string title)

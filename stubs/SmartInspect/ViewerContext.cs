@@ -1,5 +1,6 @@
 // Replaces Gurock.SmartInspect's viewer contexts (see SmartInspect.cs): text gathered for one
 // custom log entry.
+using System;
 using System.Text;
 
 namespace Gurock.SmartInspect
@@ -38,5 +39,20 @@ namespace Gurock.SmartInspect
         {
             Text.AppendLine(key + "=" + value);
         }
+    }
+
+    /// <summary>
+    /// Plain text.
+    /// </summary>
+    public class DataViewerContext : ViewerContext, IDisposable
+    {
+        public void Dispose()
+        {
+        }
+    }
+
+    public enum LogEntryType
+    {
+        Text
     }
 }

@@ -35,5 +35,23 @@ namespace ZenreVex.Config
         /// </summary>
         [ProtoMember(4)]
         public bool IsHudLocked;
+
+        /// <summary>
+        /// During a hand the HUD changes only when the hero is next to act.
+        /// </summary>
+        [ProtoMember(5)]
+        public bool UpdateHudOnlyOnHerosAction;
+
+        /// <summary>
+        /// All panels are hidden once the hero folds.
+        /// </summary>
+        [ProtoMember(6)]
+        public bool HideHudIfHeroFolded;
+
+        /// <summary>
+        /// The cards shown at the last showdown are laid over the seats.
+        /// </summary>
+        [ProtoMember(7)]
+        public bool ShowLastShowdown = true;
     }
 }

@@ -24,5 +24,19 @@ namespace ZenreVex.Config
         {
             return Heronames.GetValue(room);
         }
+
+        /// <summary>
+        /// The seat the hero is shown on, by room and table size; the HUD turns the table so.
+        /// </summary>
+        [ProtoMember(2)]
+        public Dictionary<Rooms, Dictionary<int, int>> PreferedSeats = new Dictionary<Rooms, Dictionary<int, int>>();
+
+        /// <summary>
+        /// 0 when none is set: the table is not turned.
+        /// </summary>
+        public int GetPreferedSeat(int tableSize, Rooms room)
+        {
+            return PreferedSeats.GetValue(room)?.GetValue(tableSize) ?? 0;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using ProtoBuf;
 using ZenreVex.Poker;
@@ -20,6 +21,14 @@ namespace ZenreVex.DataModel
         public List<Note> Notes = new List<Note>();
 
         public bool IsAliasNotes => AliasId != 0;
+
+        /// <summary>
+        /// The filters some note was written under (0: none).
+        /// </summary>
+        public HashSet<int> GetFilterIdsWithNotes()
+        {
+            return new HashSet<int>(Notes.Where(x => x.FilterId != 0).Select(x => x.FilterId));
+        }
 
         public bool IsEmpty()
         {

@@ -40,6 +40,11 @@ namespace ZenreVex.DataView
 
         public List<NoteGroup> NoteGroups;
 
+        /// <summary>
+        /// The HUD of the table the statistics are shown at; null outside the HUD.
+        /// </summary>
+        public Hud.TableHudManager TableHudManager;
+
         public Filter RangeResearchReportCustomFilter;
 
         public NicknameRoom? Player;

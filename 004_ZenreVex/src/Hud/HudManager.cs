@@ -33,6 +33,22 @@ namespace ZenreVex.Hud
         private TablesPsdCache _tablesPsdCache;
         private readonly HashSet<long> _knownHandNumbers;
 
+        public HudManager(IFindTable findTable, IRegHelper regHelper, TablesPsdCache tablesPsdCache)
+        {
+            _findTable = findTable;
+            _regHelper = regHelper;
+            _tablesPsdCache = tablesPsdCache;
+            TableHudManagers = new Dictionary<IntPtr, TableHudManager>();
+            _lockTableHudManagers = new object();
+            _knownHandNumbers = new HashSet<long>();
+
+            // Dragged panels' offsets are saved as they move.
+            EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMovedInHud);
+            EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnMenuMoved);
+            EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
+            EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnBoardMoved);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnDynamicMessagesReceived(DynamicMessagesSequence msg)
         {

@@ -28,6 +28,12 @@ namespace ZenreVex.Hud {
         
         public bool IsReplayer { get; set; }
 
+        public HudMenuLogical(StatisticsViewContext context)
+        {
+            _context = context;
+            Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(TableMoved_OnEvent);
+        }
+
         public override FrameworkElement GetRootView() {
             // A nearly transparent background (alpha 01) is still a brush, so empty parts of the
             // menu stay hit-testable and a drag can start anywhere on it.

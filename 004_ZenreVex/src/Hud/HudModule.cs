@@ -1,21 +1,46 @@
 using Common;
 using ZenreVex.Database;
+using ZenreVex.DataView;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
     /// <summary>
-    /// Starts the HUD's parts that are built: finding a hand's table window, and reading the
-    /// PartyPoker caption tool's hands. HudManager, which these feed, is not built yet.
+    /// Starts the HUD: the parts its tables read (profiles by game type, per-table statistics,
+    /// the players' display data), HudManager, and its feeds: the side software's messages
+    /// (DynamicMessagesReceiver), the live module's hands (it finds HudManager here) and the
+    /// overlay host's closed table windows.
     /// </summary>
     public class HudModule
     {
         public void Initialize()
         {
-            Workflow.RegisterInstance<IFindTable>(new FindTableHelper());
+            var findTable = new FindTableHelper();
+            IRegHelper regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
+            Workflow.RegisterInstance<IFindTable>(findTable);
             Workflow.RegisterInstance<IDynamicHandHelper>(new DynamicHandHelperPartyCaption(
-                HeronameProviderFactory.GetHeronameProvider(Rooms.PartyPoker),
-                Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish()));
+                HeronameProviderFactory.GetHeronameProvider(Rooms.PartyPoker), regHelper));
+
+            var tablesPsdCache = new TablesPsdCache();
+            Workflow.RegisterInstance(tablesPsdCache);
+            Workflow.RegisterInstance<IProfileForGametypeProvider>(new ProfileForGametypeProvider());
+            Workflow.RegisterInstance(new HudProfileProxyProvider());
+            Workflow.RegisterInstance(new DisplayDataChangedEventAggregator());
+            Workflow.RegisterInstance(new PlayerStacksizeDataChangedEventAggregator());
+            var handsOnTableProvider = new HandsOnTableProvider();
+            Workflow.RegisterInstance(handsOnTableProvider);
+            Workflow.RegisterInstance<IHandsOnTableProvider>(handsOnTableProvider);
+
+            var hudManager = new HudManager(findTable, regHelper, tablesPsdCache);
+            Workflow.RegisterInstance(hudManager);
+            Workflow.RegisterInstance(new DynamicMessagesReceiver(hudManager.OnDynamicMessagesReceived));
+
+            var hudBaseController = Workflow.Get<global::HudBase.HudBaseController>();
+            if (hudBaseController != null)
+            {
+                hudBaseController.WindowClosed += hudManager.OnTableClosed;
+                hudBaseController.WindowClosed += handsOnTableProvider.OnTableClosed;
+            }
         }
     }
 }

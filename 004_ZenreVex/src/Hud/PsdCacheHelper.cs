@@ -1,4 +1,5 @@
 using Common;
+using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
@@ -15,20 +16,9 @@ namespace ZenreVex.Hud
         /// </summary>
         public static PlayerStatisticsData GetPsd(PlayerAliasKey key)
         {
-            PsdCache cache = Workflow.Get<PsdCache>();
-            if (!key.IsAlias)
-                return cache.GetPsd(key.SinglePlayer);
-
-            PlayerAlias alias = key.AliasId.GetEntityOrThrow<PlayerAlias>();
-            var aliasPsd = new PlayerStatisticsData { AliasPlayers = alias.Players, AliasId = alias.Id };
-            foreach (NicknameRoom player in alias.Players)
-            {
-                PlayerStatisticsData playerData = cache.GetPsd(player);
-                if (playerData != null)
-                    aliasPsd.AddData(playerData, false);
-            }
-
-            return aliasPsd;
+            return key.IsAlias
+                ? Workflow.Get<AliasPsdCache>().GetAliasPsd(key.AliasId)
+                : Workflow.Get<PsdCache>().GetPsd(key.SinglePlayer);
         }
     }
 

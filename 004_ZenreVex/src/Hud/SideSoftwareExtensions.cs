@@ -17,6 +17,19 @@ namespace ZenreVex.Hud
             return sideSoftware.ToString().Contains("Caption");
         }
 
+        public static bool IsPacific(this SideSoftware sideSoftware)
+        {
+            return sideSoftware == SideSoftware.PacificCaption || sideSoftware == SideSoftware.PacificCaption2;
+        }
+
+        /// <summary>
+        /// The capitals of the name, for log lines: PartyCaption gives PC.
+        /// </summary>
+        public static string ToAbbr(this SideSoftware sideSoftware)
+        {
+            return new string(sideSoftware.ToString().Where(char.IsUpper).ToArray());
+        }
+
         /// <summary>
         /// The room whose SideSoftware attribute names this tool; Unrecognized when none does.
         /// </summary>

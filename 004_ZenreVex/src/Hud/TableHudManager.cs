@@ -14,6 +14,7 @@ using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Entities;
 using ZenreVex.Hud.Entities;
+using ZenreVex.Hud.Helpers;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -92,6 +93,19 @@ namespace ZenreVex.Hud
         /// When an auto imported hand comes, we compare its gameNumber with this one. If it is less, then this hand won't be processed. 
         /// </summary>
         private long? _lastTableHudUpdatedHand;
+
+        public TableHudManager(IntPtr tableHwnd, Rooms room, bool isReplayer)
+        {
+            TableHwnd = tableHwnd;
+            Room = room;
+            IsReplayer = isReplayer;
+            Log = LogSessions.GetSession($"Table {tableHwnd}");
+            _regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
+            _tableDynamicHandsFlow = new TableDynamicHandsFlow();
+            _tablePsdCache = Workflow.Get<TablesPsdCache>() ?? new TablesPsdCache();
+            _handFromMessagesProviders = new Dictionary<SideSoftware, HandFromMessageManager>();
+            _nicknamesInTableStatsMode = new List<string>();
+        }
 
         #region Оставьте этот метод, так кидаются исключения для AOP в TableHudManagerMethodHandler
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -428,7 +442,7 @@ namespace ZenreVex.Hud
                                 (!hand.IsTourney && hand.IsLimit && hand.BBAmount * 100 > subscriptionInfo.LimCashMaxBb) ||
                                 (!hand.IsTourney && !hand.IsLimit && hand.BBAmount * 100 > subscriptionInfo.NlCashMaxBb))
                             {
-                                Log.LogWarning("Out of stakes : " + (string.IsNullOrWhiteSpace(hand.HHString) ? hand.TableTitle : hand.HH.GetStrokes().FirstOrDefault()));
+                                Log.LogWarning("Out of stakes : " + (string.IsNullOrWhiteSpace(hand.HHString) ? hand.TableTitle : hand.HH.ToString().GetStrokes().FirstOrDefault()));
                                 // Over the limit, no HUD is created and IsHudCreated stays false,
                                 // so every following hand on this table reaches CreateHud and is
                                 // checked again.
@@ -714,7 +728,7 @@ namespace ZenreVex.Hud
 
             // Profile and popup proxy are looked up by profileId, replacing whatever HudDataHelper
             // put there.
-            newHudData.HudProfile = Common.MultyEntityExtensions.GetEntity<HudProfile>(profileId);
+            newHudData.HudProfile = Model.MultyEntityExtensions.GetEntity<HudProfile>(profileId);
             newHudData.HudPopupProxy = global::Common.Workflow.Get<HudProfileProxyProvider>().GetProxy(profileId);
             newHudData.TableHudManager = this;
 

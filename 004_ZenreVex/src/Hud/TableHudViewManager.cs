@@ -3,6 +3,7 @@ using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Entities;
+using ZenreVex.Hud.Helpers;
 using HandEvaluator;
 using HudBase;
 using MaterialDalronexDesign;

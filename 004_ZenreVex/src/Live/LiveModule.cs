@@ -5,7 +5,9 @@ using CalsaLia.PokerMasterCore;
 using CalsaLia.PokerMasterCore.Packets;
 using CalsaLia.PokerMasterCore.Services;
 using JalriVo;
+using Common;
 using ZenreVex.Common;
+using ZenreVex.Hud;
 using ZenreVex.PokerMaster;
 using ZenreVex.Poker;
 
@@ -47,6 +49,21 @@ namespace ZenreVex.Live
             }
         }
 
+        /// <summary>
+        /// Each state of a hand goes to the HUD, over the table window found for it.
+        /// </summary>
+        private static void ShowInHud(ParseAndProcess.Hand hand)
+        {
+            var hudManager = Workflow.Get<HudManager>();
+            if (hudManager == null || hand == null)
+                return;
+
+            if (hand.TableHwnd == IntPtr.Zero)
+                hand.TableHwnd = Workflow.Get<IFindTable>()?.FindTable(hand) ?? IntPtr.Zero;
+            if (hand.TableHwnd != IntPtr.Zero)
+                hudManager.OnLiveHandReceived(hand);
+        }
+
         private void OnPacketPartReceived(PacketReceivedEventArgs e)
         {
             try
@@ -70,10 +87,12 @@ namespace ZenreVex.Live
 
                 foreach (var result in _gameFlowManager.HandleSCState(scState))
                 {
+                    ShowInHud(result.Hand);
                     if (result.IsHandCompleted)
                     {
                         var hand = result.Hand;
                         _hhSaver.SaveLiveHh(_hhConverter.Convert(hand), hand.DatePlayed, hand.TableName, hand.Room.FullName());
+                        Workflow.Get<HandsOnTableProvider>()?.OnHandFinished(hand);
                     }
                 }
             }

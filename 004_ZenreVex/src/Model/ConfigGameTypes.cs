@@ -18,6 +18,18 @@ namespace ZenreVex.Model
         public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
 
         /// <summary>
+        /// The game types last chosen in a HUD menu, the latest first.
+        /// </summary>
+        [ProtoMember(2)]
+        public System.Collections.ObjectModel.ObservableCollection<GameTypeOption> PreviousGameTypesInHud = new System.Collections.ObjectModel.ObservableCollection<GameTypeOption>();
+
+        /// <summary>
+        /// Set once a profile has been chosen for a game type from a HUD menu.
+        /// </summary>
+        [ProtoMember(3)]
+        public bool RequiresProfilesDialog;
+
+        /// <summary>
         /// The program's own game types: hold'em and Omaha, cash and tournaments, of any stakes
         /// and table size.
         /// </summary>

@@ -18,5 +18,11 @@ namespace ZenreVex.Model
         public Poker.GameType GameType;
 
         public FishRegOption FishRegOption = new FishRegOption();
+
+        /// <summary>
+        /// The HUD profile its tables show; 0 for none chosen.
+        /// </summary>
+        [ProtoBuf.ProtoMember(3)]
+        public int HudProfileId;
     }
 }

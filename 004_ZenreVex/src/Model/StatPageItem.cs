@@ -49,6 +49,24 @@ namespace ZenreVex.Model
             }
         }
 
+        /// <summary>
+        /// Names the item among its page's items; a HUD panel's saved offset belongs to it.
+        /// </summary>
+        [ProtoMember(8)]
+        public System.Guid IdInPage { get; set; } = System.Guid.NewGuid();
+
+        /// <summary>
+        /// The filter the content shows, if it shows one.
+        /// </summary>
+        public int? ContentFilterId => (Content as Interfaces.IMultiEntityContainer<Filter>)?.EntityId;
+
+        /// <summary>
+        /// Whether the hero's own seat shows it: only a stats table set to.
+        /// </summary>
+        public bool ShowOnHero() => Content is StatsTable statsTable && statsTable.ShowOnHero;
+
+        public bool ShouldBeShownIfStatisticsProhibited => (Content as StatsTable)?.HasCellToShowIfStatisticsProhibited ?? false;
+
         public DisplayOptions GetOrCreateDisplayOptions()
         {
             return DisplayOptions ?? (DisplayOptions = new DisplayOptions());

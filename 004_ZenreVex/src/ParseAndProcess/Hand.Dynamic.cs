@@ -15,6 +15,11 @@ namespace ZenreVex.ParseAndProcess
         public DynamicMessagesSequence DynamicMessage;
 
         /// <summary>
+        /// The kind of game the hand is (stakes, limit, table size...), read afresh each time.
+        /// </summary>
+        public GameTypeInHand GameType => GameTypeInHand.FromHand(this);
+
+        /// <summary>
         /// A side-software hand as far as its messages go: the seats of the StartHand, then each
         /// Action on the street of the last Deal before it. Unprocessed.
         /// </summary>

@@ -22,6 +22,14 @@ namespace ZenreVex.Hud.Controls
         private readonly HudDeltaParams _hudDeltaParams;
         public HudDeltaParams HudDeltaParams => _hudDeltaParams;
 
+        public ShowdownHudBoardViewLogical(string board, StatisticsViewContext viewContext, HudDeltaParams hudDeltaParams)
+        {
+            _board = board;
+            _viewContext = viewContext;
+            _hudDeltaParams = hudDeltaParams;
+            EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnShowdownBoardViewMoved);
+        }
+
         public void OnBoardChanged(string board)
         {
             // Null is ignored, so the last board stays. An empty or blank string is stored, but

@@ -27,6 +27,15 @@ namespace ZenreVex.Hud.Controls
 
         public int SeatNmb => _seatNmb;
 
+        public ShowdownHudSeatViewLogical(int seatNmb, StatisticsViewContext viewContext, HudDeltaParams hudDeltaParams, ShowdownSeatHudInfo info)
+        {
+            _seatNmb = seatNmb;
+            _viewContext = viewContext;
+            HudDeltaParams = hudDeltaParams;
+            _info = info;
+            EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
+        }
+
         public void OnShowdownSeatHudInfoChanged(ShowdownSeatHudInfo info)
         {
             // Each instance keeps only the info for its own seat number. Info for other seats is
