@@ -10,6 +10,7 @@ using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Import.Entities;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
@@ -55,9 +56,9 @@ namespace ZenreVex.Import
             observer.OnStarted();
             DatabaseService.IsPlayersPdiConsistent = false;
             var regHelper = Workflow.GetOrThrow<IRegHelper>();
-            // The players' statistics (hands, winnings, report rows); no compiled filters are
-            // handed to the import yet, so no filter's statistic is counted.
+            // The players' statistics (hands, winnings, report rows, and each filter's statistic).
             var psdCache = Workflow.Get<PsdCache>();
+            var filters = (Workflow.Get<Repository<Filter>>()?.ListObjects ?? new List<Filter>()).Select(CompiledFilter.FromFilter).ToList();
             foreach (var hh in handHistories)
             {
                 if (cancellationToken.IsCancellationRequested)
@@ -66,7 +67,7 @@ namespace ZenreVex.Import
                 {
                     var hand = Hand.FromHandHistory(new StringBuilder(hh.Hh)).Process(regHelper);
                     SaveHand(hh.HhDatabaseId, hand);
-                    psdCache?.AddHands(new[] {hand}, new CompiledFilter[0]);
+                    psdCache?.AddHands(new[] {hand}, filters);
                     observer.OnHandBuilt();
                 }
                 catch (Exception e) when (e is HandParsingException || e is HandProcessingException)
