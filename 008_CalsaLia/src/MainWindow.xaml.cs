@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Input;
 using Microsoft.Win32;
 using ZenreVex;
 using ZenreVex.Common;
@@ -23,6 +24,14 @@ namespace CalsaLia
         }
 
         /// <summary>
+        /// The editor's keys (undo, redo, delete) while it has the focus.
+        /// </summary>
+        private void OnEditorKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = ((MainWindowViewModel)DataContext).Editor.OnKeyPressed(e);
+        }
+
+        /// <summary>
         /// Opens the replayer over the hands of a hand-history file the user picks.
         /// </summary>
         private void OnOpenReplayer(object sender, RoutedEventArgs e)
@@ -33,10 +42,12 @@ namespace CalsaLia
         }
 
         /// <summary>
-        /// The program shuts down explicitly (App), so closing the main window ends it here.
+        /// The program shuts down explicitly (App), so closing the main window ends it here; the editor
+        /// keeps its panels' state first.
         /// </summary>
         private void OnClosed(object sender, EventArgs e)
         {
+            ((MainWindowViewModel)DataContext).Editor.OnParentWindowClosing();
             ApplicationHelper.ShutDown();
         }
     }

@@ -15,20 +15,24 @@ using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
+using ZenreVex.PopupHudEditor;
 using ZenreVex.RangeResearch;
 using ZenreVex.Replayer;
 
 namespace CalsaLia
 {
     /// <summary>
-    /// The main window's screens: the settings pages, the filters with their editor, the range
-    /// research reports and the replayer.
+    /// The main window's screens: the settings pages, the filters with their editor, the HUD and
+    /// popup editor, the range research reports and the replayer.
     /// </summary>
     public class MainWindowViewModel : ObservableObject
     {
         private RangeReport _selectedReport;
         private RangeReportViewModel _report;
         private ReplayerViewModel _replayer;
+        private HudProfile _selectedHudProfile;
+        private PopupProfile _selectedPopupProfile;
+        private Action _saveProfile;
 
         public MainWindowViewModel()
         {
@@ -54,6 +58,11 @@ namespace CalsaLia
             Filters = new ObservableCollection<Filter>(Workflow.Get<Repository<Filter>>()?.ListObjects ?? new List<Filter>());
             NewFilterCommand = new RelayCommand(() => EditFilter(new Filter()));
             EditFilterCommand = new RelayCommand<Filter>(x => EditFilter(x), x => x != null);
+
+            Editor = new EditorViewModel();
+            HudProfiles = Workflow.Get<Repository<HudProfile>>()?.ListObjects ?? new List<HudProfile>();
+            PopupProfiles = Workflow.Get<Repository<PopupProfile>>()?.ListObjects ?? new List<PopupProfile>();
+            SaveProfileCommand = new RelayCommand(() => _saveProfile(), () => _saveProfile != null);
 
             Reports = new ObservableCollection<RangeReport>(Workflow.Get<Repository<RangeReport>>()?.ListObjects ?? new List<RangeReport>());
             NewReportCommand = new RelayCommand(NewReport);
@@ -82,6 +91,42 @@ namespace CalsaLia
         public ICommand NewFilterCommand { get; }
 
         public ICommand EditFilterCommand { get; }
+
+        public EditorViewModel Editor { get; }
+
+        public List<HudProfile> HudProfiles { get; }
+
+        public List<PopupProfile> PopupProfiles { get; }
+
+        public ICommand SaveProfileCommand { get; }
+
+        /// <summary>
+        /// Choosing a HUD or popup profile opens its popup in the editor; Save stores the edited
+        /// popup in that profile.
+        /// </summary>
+        public HudProfile SelectedHudProfile
+        {
+            get { return _selectedHudProfile; }
+            set
+            {
+                _selectedHudProfile = value;
+                RaisePropertyChanged();
+                if (value != null)
+                    OpenInEditor(value.Popup, () => { value.Popup = Editor.RootPopup.GetModel(); value.SaveEntity(); });
+            }
+        }
+
+        public PopupProfile SelectedPopupProfile
+        {
+            get { return _selectedPopupProfile; }
+            set
+            {
+                _selectedPopupProfile = value;
+                RaisePropertyChanged();
+                if (value != null)
+                    OpenInEditor(value.Popup, () => { value.Popup = Editor.RootPopup.GetModel(); value.SaveEntity(); });
+            }
+        }
 
         public ObservableCollection<RangeReport> Reports { get; }
 
@@ -138,6 +183,12 @@ namespace CalsaLia
                 Filters.Add(saved);
             else
                 Filters[index] = saved;
+        }
+
+        private void OpenInEditor(Popup popup, Action save)
+        {
+            Editor.RootPopup = new PopupViewModel(popup ?? new Popup(), Editor);
+            _saveProfile = save;
         }
 
         private void NewReport()
