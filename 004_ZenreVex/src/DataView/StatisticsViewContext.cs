@@ -40,6 +40,11 @@ namespace ZenreVex.DataView
 
         public List<NoteGroup> NoteGroups;
 
+        /// <summary>
+        /// The HUD of the table the statistics are shown at; null outside the HUD.
+        /// </summary>
+        public Hud.TableHudManager TableHudManager;
+
         public Filter RangeResearchReportCustomFilter;
 
         public NicknameRoom? Player;
@@ -49,6 +54,11 @@ namespace ZenreVex.DataView
         /// The alias key put aside while the panel shows the single player in table-stats mode.
         /// </summary>
         public PlayerAliasKey? PlayerAliasKeyBuf;
+
+        /// <summary>
+        /// The HUD's own stack-size updates, which its stack-size cells follow; null outside the HUD.
+        /// </summary>
+        public PlayerStacksizeDataChangedEventAggregator PlayerStacksizeDataChangedEventAggregator;
 
         /// <summary>
         /// Whether the pack of a locked filter is bought; licence checks decide.

@@ -18,10 +18,15 @@ namespace ZenreVex.Model
         public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
 
         /// <summary>
-        /// A game type's HUD profile was switched since the last import, so the next import asks
-        /// first.
+        /// The game types last chosen in a HUD menu, the latest first.
         /// </summary>
         [ProtoMember(2)]
+        public System.Collections.ObjectModel.ObservableCollection<GameTypeOption> PreviousGameTypesInHud = new System.Collections.ObjectModel.ObservableCollection<GameTypeOption>();
+
+        /// <summary>
+        /// Set once a profile has been chosen for a game type from a HUD menu.
+        /// </summary>
+        [ProtoMember(3)]
         public bool RequiresProfilesDialog;
 
         /// <summary>
