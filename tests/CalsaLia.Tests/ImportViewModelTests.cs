@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -37,21 +38,24 @@ namespace CalsaLia.Tests
 
         public void Dispose()
         {
+            global::Common.Workflow.RegisterInstance<PsdCache>(null);
             PgDatabaseHelper.DropDatabase(_server, _database);
         }
 
         /// <summary>
         /// What the import screen calls besides the import itself (its view model needs WPF):
         /// choosing a folder of files of the program's format, and building a stored tournament
-        /// summary into its tournament, once.
+        /// summary once, which with no licence (as here) leaves its tournament and players alone.
         /// </summary>
         [Fact]
-        public void AFolderWithHandsIsSupportedAndAStoredSummaryIsBuiltIntoItsTournamentOnce()
+        public void AFolderWithHandsIsSupportedAndAStoredSummaryIsBuiltOnceBehindTheLicence()
         {
             Assert.Equal(new[] {false, true, true}, Directory.GetFiles(ImportFolder).OrderBy(x => x).Select(HhFileFormatHelper.HasSupportedHhFileFormat).ToArray());
 
             global::Common.Workflow.RegisterInstance(new TournamentInfoRepository());
-            var summary = new TournamentSummaryParseData {TournamentId = 7, Room = Rooms.WinningPokerNetwork, BuyIn = 10, Rake = 1};
+            global::Common.Workflow.RegisterInstance(new PsdCache());
+            var summary = new TournamentSummaryParseData {TournamentId = 7, Room = Rooms.WinningPokerNetwork, BuyIn = 10, Rake = 1,
+                PlayerDatas = new List<PlayerTournamentSummaryParseData> {new PlayerTournamentSummaryParseData {Nickname = "Amy", Prize = 30, EntriesCount = 1}}};
             "INSERT INTO tournament_summaries (tournament_id, room, data) VALUES (7, @room, @data)".ExecuteNonQuery(
                 new Npgsql.NpgsqlParameter("room", (int) Rooms.WinningPokerNetwork), new Npgsql.NpgsqlParameter("data", summary.SerializeToBytes()));
             var provider = global::Common.Workflow.Get<UnbuiltTournamentSummariesProvider>();
@@ -61,7 +65,8 @@ namespace CalsaLia.Tests
             TournamentSummariesImportHelper.ImportSummaries(provider.GetUnbuiltSummaries(), CancellationToken.None, observer);
             TournamentSummariesImportHelper.ImportSummaries(provider.GetUnbuiltSummaries(), CancellationToken.None, observer);
 
-            Assert.Equal(11, new TournamentInfoRepository().Get(7).BuyIn);
+            Assert.Null(new TournamentInfoRepository().Get(7));
+            Assert.Null(new PsdFromDatabaseProvider().GetPsd("Amy".ToNicknameRoom(Rooms.WinningPokerNetwork)));
             Assert.Equal(1, observer.TournamentSummariesBuilt);
             Assert.Equal(new[] {false, true}, new[] {provider.HasAnyUnbuiltSummaries(), provider.HasAnyBuiltSummary()});
         }

@@ -9,7 +9,7 @@ namespace ZenreVex.DataModel
     /// The players' statistics read from the database once and kept; building statistics adds
     /// hands to them and stores the players it changed.
     /// </summary>
-    public class PsdCache
+    public class PsdCache : Import.Helpers.IPsdForTournamentSummaryProvider
     {
         private readonly Dictionary<NicknameRoom, PlayerStatisticsData> _cache = new Dictionary<NicknameRoom, PlayerStatisticsData>();
         private readonly HashSet<NicknameRoom> _changed = new HashSet<NicknameRoom>();
@@ -32,6 +32,11 @@ namespace ZenreVex.DataModel
 
                 return psd;
             }
+        }
+
+        public PlayerStatisticsData GetPsd(string nickname, Rooms room, long tournamentId)
+        {
+            return GetOrCreatePsd(nickname.ToNicknameRoom(room));
         }
 
         private PlayerStatisticsData GetOrCreatePsd(NicknameRoom player)

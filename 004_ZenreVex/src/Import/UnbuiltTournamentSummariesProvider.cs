@@ -3,6 +3,8 @@ using System.Threading;
 using Common;
 using Npgsql;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Import.Helpers;
 using ZenreVex.ParseAndProcess.Entities;
 
 namespace ZenreVex.Import
@@ -37,20 +39,24 @@ namespace ZenreVex.Import
     public static class TournamentSummariesImportHelper
     {
         /// <summary>
-        /// Counts each summary into its tournament's info and marks it built.
+        /// Builds each summary into its tournament's info and its players' winnings (as far as
+        /// the licence covers its buy-in), marks it built and stores the changed statistics.
         /// </summary>
         public static void ImportSummaries(IEnumerable<TournamentSummaryDbData> summaries, CancellationToken cancellationToken, BuildStatsWorkerObserver observer)
         {
-            var repository = Workflow.Get<TournamentInfoRepository>();
+            var psdCache = Workflow.Get<PsdCache>();
+            var builder = new TournamentSummaryBuildHelper(psdCache, Workflow.Get<TournamentInfoRepository>());
             foreach (var summary in summaries)
             {
                 if (cancellationToken.IsCancellationRequested)
                     break;
-                repository.ImportTournamentSummary(summary.Data, out _);
+                builder.BuildTournamentSummaryOrCatch(summary.Data);
                 "UPDATE tournament_summaries SET is_built = true WHERE tournament_id = @id AND room = @room".ExecuteNonQuery(
                     new NpgsqlParameter("id", summary.TournamentId), new NpgsqlParameter("room", summary.Room));
                 observer.TournamentSummariesBuilt++;
             }
+
+            psdCache.Save();
         }
     }
 }

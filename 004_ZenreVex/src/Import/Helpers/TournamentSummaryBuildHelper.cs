@@ -32,6 +32,12 @@ namespace ZenreVex.Import.Helpers
 
 		#endregion
 
+		public TournamentSummaryBuildHelper(IPsdForTournamentSummaryProvider psdProvider, TournamentInfoRepository tournamentInfoRepository)
+		{
+			this.psdProvider = psdProvider;
+			this.tournamentInfoRepository = tournamentInfoRepository;
+		}
+
 		#region Events
 
 		#endregion
