@@ -27,7 +27,7 @@ namespace ZenreVex.DataView
 			var player = data.PlayerInHand != null && data.CurrentHand != null
 				? data.PlayerInHand.Nickname.ToNicknameRoom(data.CurrentHand.Room)
 				: data.Player;
-			context.PlayerStacksizeDataChangedEventAggregator?.Subscribe(player, UpdateBasedOnPlayer);
+			Workflow.Get<PlayerStacksizeDataChangedEventAggregator>()?.Subscribe(player, UpdateBasedOnPlayer);
 		}
 
 		/// <summary>

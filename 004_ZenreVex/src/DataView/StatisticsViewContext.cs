@@ -56,11 +56,6 @@ namespace ZenreVex.DataView
         public PlayerAliasKey? PlayerAliasKeyBuf;
 
         /// <summary>
-        /// The HUD's own stack-size updates, which its stack-size cells follow; null outside the HUD.
-        /// </summary>
-        public PlayerStacksizeDataChangedEventAggregator PlayerStacksizeDataChangedEventAggregator;
-
-        /// <summary>
         /// Whether the pack of a locked filter is bought; licence checks decide.
         /// </summary>
         public bool IsPackPurchased(string packId)
