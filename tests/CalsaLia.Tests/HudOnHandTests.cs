@@ -38,7 +38,11 @@ namespace CalsaLia.Tests
         private static readonly string[] Table = { "Ann", "Bob", "Cid", "Dan" };
 
         // The user's hold'em cash game type, whose tables show profile 12.
-        private static readonly GameTypeOption CashOption = new GameTypeOption { Id = 90, HudProfileId = 12, GameType = new GameType { IsHoldem = true, IsCash = true } };
+        private static readonly GameTypeOption CashOption = new GameTypeOption { Id = 90, HudProfileId = 12, GameType = new GameType
+        {
+            IsHoldem = true, IsCash = true, PlayersInHandRange = ZenreVex.Range.ZeroToInf, TableSizeRange = ZenreVex.Range.ZeroToInf,
+            BBAmountRange = ZenreVex.Range.ZeroToInf, AnteRange = ZenreVex.Range.ZeroToInf
+        } };
 
         private static Hand Hand(long number, params string[] nicknames)
         {

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,8 +59,10 @@ namespace ZenreVex.Common
 
         public static void RemoveSession(Session session)
         {
+            // By the session, not its name: a table's session is renamed after the table.
             lock (Sessions)
-                Sessions.Remove(session.Name);
+                foreach (string name in Sessions.Where(x => x.Value == session).Select(x => x.Key).ToList())
+                    Sessions.Remove(name);
         }
     }
 }
