@@ -8,8 +8,8 @@ namespace ZenreVex.Hud
     /// <summary>
     /// Starts the HUD: the parts its tables read (profiles by game type, per-table statistics,
     /// the players' display data), HudManager, and its feeds: the side software's messages
-    /// (DynamicMessagesReceiver), the live module's hands (it finds HudManager here) and the
-    /// overlay host's closed table windows.
+    /// (DynamicMessagesReceiver), the live module's hands (it finds HudManager here), the
+    /// auto-imported hands and the overlay host's closed table windows.
     /// </summary>
     public class HudModule
     {
@@ -34,6 +34,7 @@ namespace ZenreVex.Hud
             var hudManager = new HudManager(findTable, regHelper, tablesPsdCache);
             Workflow.RegisterInstance(hudManager);
             Workflow.RegisterInstance(new DynamicMessagesReceiver(hudManager.OnDynamicMessagesReceived));
+            Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(hudManager.HandleHandAutoImported);
 
             var hudBaseController = Workflow.Get<global::HudBase.HudBaseController>();
             if (hudBaseController != null)
