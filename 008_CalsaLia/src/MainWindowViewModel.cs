@@ -22,8 +22,8 @@ using ZenreVex.Replayer;
 namespace CalsaLia
 {
     /// <summary>
-    /// The main window's screens: the settings pages, the filters with their editor, the HUD and
-    /// popup editor, the range research reports and the replayer.
+    /// The main window's screens: the players list, the import, the filters with their editor, the
+    /// HUD and popup editor, the range research reports, the replayer and the settings pages.
     /// </summary>
     public class MainWindowViewModel : ObservableObject
     {
@@ -36,6 +36,9 @@ namespace CalsaLia
 
         public MainWindowViewModel()
         {
+            PlayersList = new PlayersListViewModel(Workflow.Get<PlayersRepository>(), Workflow.Get<PlayersBaseStatsRepository>(), Workflow.Get<PlayerNotesProvider>());
+            Import = new ImportViewModel();
+
             // Pages over a model given to their constructor keep it; the language and hand plot
             // pages save each change themselves.
             Databases = new ConfigDatabasesViewModel(ConfigDbServer.I);
@@ -69,6 +72,10 @@ namespace CalsaLia
         }
 
         public string Title => "CalsaLia " + VersionProvider.VersionString;
+
+        public PlayersListViewModel PlayersList { get; }
+
+        public ImportViewModel Import { get; }
 
         public ConfigDatabasesViewModel Databases { get; }
 
