@@ -22,7 +22,7 @@ using ZenreVex.Replayer;
 namespace CalsaLia
 {
     /// <summary>
-    /// The main window's screens: the players list, the import, the filters with their editor, the
+    /// The main window's screens: the players list, the import, the sessions report, the filters with their editor, the
     /// HUD and popup editor, the range research reports, the replayer and the settings pages.
     /// </summary>
     public class MainWindowViewModel : ObservableObject
@@ -38,6 +38,7 @@ namespace CalsaLia
         {
             PlayersList = new PlayersListViewModel(Workflow.Get<PlayersRepository>(), Workflow.Get<PlayersBaseStatsRepository>(), Workflow.Get<PlayerNotesProvider>());
             Import = new ImportViewModel();
+            Sessions = new SessionsWindowViewModel();
 
             // Pages over a model given to their constructor keep it; the language and hand plot
             // pages save each change themselves.
@@ -76,6 +77,8 @@ namespace CalsaLia
         public PlayersListViewModel PlayersList { get; }
 
         public ImportViewModel Import { get; }
+
+        public SessionsWindowViewModel Sessions { get; }
 
         public ConfigDatabasesViewModel Databases { get; }
 
