@@ -14,7 +14,6 @@ using ZenreVex.Common;
 using ZenreVex.Common.SearchDialog;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
-using ZenreVex.Hud;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
