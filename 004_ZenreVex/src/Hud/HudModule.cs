@@ -34,7 +34,9 @@ namespace ZenreVex.Hud
             var hudManager = new HudManager(findTable, regHelper, tablesPsdCache);
             Workflow.RegisterInstance(hudManager);
             Workflow.RegisterInstance(new DynamicMessagesReceiver(hudManager.OnDynamicMessagesReceived));
+            // After HudManager, which sets the hand's table window when it finds it.
             Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(hudManager.HandleHandAutoImported);
+            Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(handsOnTableProvider.OnHandFinished);
 
             var hudBaseController = Workflow.Get<global::HudBase.HudBaseController>();
             if (hudBaseController != null)
