@@ -14,6 +14,14 @@ namespace Common
         }
 
         /// <summary>
+        /// The string cut to at most maxLength characters.
+        /// </summary>
+        public static string CutOverflow(this string str, int maxLength)
+        {
+            return str.Length > maxLength ? str.Substring(0, maxLength) : str;
+        }
+
+        /// <summary>
         /// The string read as a whole number, e.g. "8080" gives 8080; other text throws.
         /// </summary>
         public static int ToInt(this string str)

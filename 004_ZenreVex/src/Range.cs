@@ -65,6 +65,14 @@ namespace ZenreVex
             return Contains(range, inaccuracy);
         }
 
+        /// <summary>
+        /// E.g. "2-10" or "0.5-inf": the ends rounded to two digits.
+        /// </summary>
+        public string ToStringRounded()
+        {
+            return Left.Rounded(2) + "-" + (double.IsPositiveInfinity(Right) ? "inf" : Right.Rounded(2).ToString());
+        }
+
         public Range Clone()
         {
             return new Range(Left, Right);

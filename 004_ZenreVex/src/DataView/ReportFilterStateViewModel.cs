@@ -57,6 +57,21 @@ namespace ZenreVex.DataView
 
         private bool _isPopupOpened;
 
+        public ReportFilterStateViewModel(IReportFiltersStateChangedObserver observer)
+        {
+            _observer = observer;
+            FilterCells = new ObservableCollection<ReportFilterCellViewModel>();
+            // Created before the first SetModel, whose filter cells read its action filter.
+            ReportFilter = new ReportFilterViewModel(new ReportFilter(), true);
+            RemoveFilterCellCommand = new RelayCommand<ReportFilterCellViewModel>(RemoveFilterCell);
+
+            FileDialog = new ReportFilterFileDialogViewModel(this);
+            FileDialog.FiltersLoaded += OnFiltersLoaded;
+            FileDialog.FilterSaved += OnFilterSaved;
+
+            LastFiltersDialog = new ReportLastFiltersDialogViewModel();
+            LastFiltersDialog.FilterSelected += OnLastFilterSelected;
+        }
 
         public bool IsCustomFilterSelected => ActiveFileFilter == null;
 

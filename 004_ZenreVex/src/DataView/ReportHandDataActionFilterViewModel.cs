@@ -268,14 +268,13 @@ namespace ZenreVex.DataView
                                                    $"{filter.PreflopActionFacing.AggregateToStr(x => PropertiesHelper<Properties.Poker>.GetValue(x.ToString()), ",")}",
                                                    delegate(ReportFilter x) { x.ReportHandDataFilter.ActionFilter.PreflopActionFacing = new List<PreflopActionFacing>(); });
       }
-      // The trailing "+" appears when IsLastPlayersActionOnStreetPreflop is false. The flag is
-      // read from this view model, not from the filter argument, so the chip text follows the
-      // view's current state. Example: rows X and Y with the flag off give "Preflop: X,Y+".
+      // The trailing "+" appears when the filter's IsLastPlayersActionOnStreetPreflop is false.
+      // Example: rows X and Y with the flag off give "Preflop: X,Y+".
       if (filter.PreflopActionRows.Count > 0)
       {
         yield return new ReportFilterCellViewModel($"{Properties.Poker.Preflop}: " +
                                                    $"{filter.PreflopActionRows.AggregateToStr(x => x.ToString(), ",")}" +
-                                                   $"{(IsLastPlayersActionOnStreetPreflop ? "" : "+")}",
+                                                   $"{(filter.IsLastPlayersActionOnStreetPreflop ? "" : "+")}",
                                                    delegate(ReportFilter x) { x.ReportHandDataFilter.ActionFilter.PreflopActionRows = new List<PreflopActionRows>(); });
       }
       // Same pattern as preflop, using the flop list and the flop flag.
@@ -283,7 +282,7 @@ namespace ZenreVex.DataView
       {
         yield return new ReportFilterCellViewModel($"{Properties.Poker.Flop}: " +
                                                    $"{filter.FlopActionRows.AggregateToStr(x => x.ToString(), ",")}" +
-                                                   $"{(IsLastPlayersActionOnStreetFlop ? "" : "+")}",
+                                                   $"{(filter.IsLastPlayersActionOnStreetFlop ? "" : "+")}",
                                                    delegate(ReportFilter x) { x.ReportHandDataFilter.ActionFilter.FlopActionRows = new List<PostflopActionRows>(); });
       }
       // Same pattern as preflop, using the turn list and the turn flag.
@@ -291,7 +290,7 @@ namespace ZenreVex.DataView
       {
         yield return new ReportFilterCellViewModel($"{Properties.Poker.Turn}: " +
                                                    $"{filter.TurnActionRows.AggregateToStr(x => x.ToString(), ",")}" +
-                                                   $"{(IsLastPlayersActionOnStreetTurn ? "" : "+")}",
+                                                   $"{(filter.IsLastPlayersActionOnStreetTurn ? "" : "+")}",
                                                    delegate(ReportFilter x) { x.ReportHandDataFilter.ActionFilter.TurnActionRows = new List<PostflopActionRows>(); });
       }
       // Same pattern as preflop, using the river list and the river flag.
@@ -299,7 +298,7 @@ namespace ZenreVex.DataView
       {
         yield return new ReportFilterCellViewModel($"{Properties.Poker.River}: " +
                                                    $"{filter.RiverActionRows.AggregateToStr(x => x.ToString(), ",")}" +
-                                                   $"{(IsLastPlayersActionOnStreetRiver ? "" : "+")}",
+                                                   $"{(filter.IsLastPlayersActionOnStreetRiver ? "" : "+")}",
                                                    delegate(ReportFilter x) { x.ReportHandDataFilter.ActionFilter.RiverActionRows = new List<PostflopActionRows>(); });
       }
 

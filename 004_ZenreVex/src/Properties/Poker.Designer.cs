@@ -200,5 +200,266 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("AllFoldedToStraddle", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Room.
+        /// </summary>
+        public static string Room {
+            get {
+                return ResourceManager.GetString("Room", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Fish count.
+        /// </summary>
+        public static string FishCount {
+            get {
+                return ResourceManager.GetString("FishCount", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Big blind size.
+        /// </summary>
+        public static string BigBlindSize {
+            get {
+                return ResourceManager.GetString("BigBlindSize", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Players in hand.
+        /// </summary>
+        public static string PlayersInHand {
+            get {
+                return ResourceManager.GetString("PlayersInHand", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Table size.
+        /// </summary>
+        public static string TableSize {
+            get {
+                return ResourceManager.GetString("TableSize", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Distance to fish.
+        /// </summary>
+        public static string DistanceToFish {
+            get {
+                return ResourceManager.GetString("DistanceToFish", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Fish VPIP.
+        /// </summary>
+        public static string FishVpip {
+            get {
+                return ResourceManager.GetString("FishVpip", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Current session length, minutes.
+        /// </summary>
+        public static string CurrentSessionLengthMinutes {
+            get {
+                return ResourceManager.GetString("CurrentSessionLengthMinutes", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Hour played.
+        /// </summary>
+        public static string DateTimeHourPlayed {
+            get {
+                return ResourceManager.GetString("DateTimeHourPlayed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Zoom.
+        /// </summary>
+        public static string IsZoom {
+            get {
+                return ResourceManager.GetString("IsZoom", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cap.
+        /// </summary>
+        public static string IsCap {
+            get {
+                return ResourceManager.GetString("IsCap", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Regular table.
+        /// </summary>
+        public static string RegularTable {
+            get {
+                return ResourceManager.GetString("RegularTable", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Limit.
+        /// </summary>
+        public static string IsLimit {
+            get {
+                return ResourceManager.GetString("IsLimit", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Pot limit.
+        /// </summary>
+        public static string IsPotLimit {
+            get {
+                return ResourceManager.GetString("IsPotLimit", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to No limit.
+        /// </summary>
+        public static string IsNoLimit {
+            get {
+                return ResourceManager.GetString("IsNoLimit", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Hold'em.
+        /// </summary>
+        public static string IsHoldem {
+            get {
+                return ResourceManager.GetString("IsHoldem", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Omaha.
+        /// </summary>
+        public static string IsOmaha {
+            get {
+                return ResourceManager.GetString("IsOmaha", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Rebuys.
+        /// </summary>
+        public static string Rebuys {
+            get {
+                return ResourceManager.GetString("Rebuys", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Went to showdown.
+        /// </summary>
+        public static string WentToShowdown {
+            get {
+                return ResourceManager.GetString("WentToShowdown", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Blinds posted out of queue.
+        /// </summary>
+        public static string BlindPostersOutOfQueue {
+            get {
+                return ResourceManager.GetString("BlindPostersOutOfQueue", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Won hand.
+        /// </summary>
+        public static string WonHand {
+            get {
+                return ResourceManager.GetString("WonHand", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to In position on the flop.
+        /// </summary>
+        public static string IsInPositionFlop {
+            get {
+                return ResourceManager.GetString("IsInPositionFlop", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Out of position on the flop.
+        /// </summary>
+        public static string IsOutOfPositionOnFlop {
+            get {
+                return ResourceManager.GetString("IsOutOfPositionOnFlop", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Positions.
+        /// </summary>
+        public static string Positions {
+            get {
+                return ResourceManager.GetString("Positions", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to first raiser's position.
+        /// </summary>
+        public static string FirstRaiserPositionLower {
+            get {
+                return ResourceManager.GetString("FirstRaiserPositionLower", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Buy-in.
+        /// </summary>
+        public static string BuyIn {
+            get {
+                return ResourceManager.GetString("BuyIn", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Initial tournament stack, BB.
+        /// </summary>
+        public static string InitialTrnyStacksizeInBb {
+            get {
+                return ResourceManager.GetString("InitialTrnyStacksizeInBb", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Players in tournament.
+        /// </summary>
+        public static string TotalPlayerInTrny {
+            get {
+                return ResourceManager.GetString("TotalPlayerInTrny", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Bounty.
+        /// </summary>
+        public static string HasBounty {
+            get {
+                return ResourceManager.GetString("HasBounty", resourceCulture);
+            }
+        }
     }
 }

@@ -74,5 +74,14 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("WrongNamingRules", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Initial stack size.
+        /// </summary>
+        public static string InitialStacksize {
+            get {
+                return ResourceManager.GetString("InitialStacksize", resourceCulture);
+            }
+        }
     }
 }
