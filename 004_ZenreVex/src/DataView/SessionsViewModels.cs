@@ -26,12 +26,12 @@ namespace ZenreVex.DataView
     /// </summary>
     public class SessionViewModel
     {
-        public DateTime Start;
-        public DateTime End;
-        public int HandsCount;
-        public double NetWon;
-        public double NetWonInBB;
-        public int TournamentsCount;
+        public DateTime Start { get; set; }
+        public DateTime End { get; set; }
+        public int HandsCount { get; set; }
+        public double NetWon { get; set; }
+        public double NetWonInBB { get; set; }
+        public int TournamentsCount { get; set; }
 
         public TimeSpan Duration => End - Start;
 
