@@ -13,7 +13,10 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace ZenreVex.Hud {
-    public class HudMenuView : UserControl {
+    public partial class HudMenuView : UserControl {
+        public HudMenuView() {
+            InitializeComponent();
+        }
     }
 
     public partial class HudMenuViewModel : ObservableObject {
