@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Microsoft.Win32;
 using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.PopupHudEditor;
 using ZenreVex.Telemetry;
 
 namespace CalsaLia
@@ -29,6 +30,16 @@ namespace CalsaLia
         private void OnEditorKeyDown(object sender, KeyEventArgs e)
         {
             e.Handled = ((MainWindowViewModel)DataContext).Editor.OnKeyPressed(e);
+        }
+
+        /// <summary>
+        /// The start menu of an empty stat page adds a table of the size set in the editor's add-table
+        /// boxes, at the page's corner like the toolbar's Add table; set again each time the menu opens.
+        /// </summary>
+        private void OnStartMenuOpening(object sender, RoutedEventArgs e)
+        {
+            var dialog = ((MainWindowViewModel)DataContext).Editor.AddTableDialog;
+            ((StatPageStartingDialogView)sender).CreateTableCommandParameter = new CreateTableCommandParameter(0, 0, dialog.Columns, dialog.Rows);
         }
 
         /// <summary>

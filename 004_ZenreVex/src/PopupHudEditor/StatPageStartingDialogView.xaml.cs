@@ -208,5 +208,15 @@ namespace ZenreVex.PopupHudEditor
         {
             Popup.IsOpen = false;
         }
+
+        /// <summary>
+        /// Closes the popup and has the stat page shown (the DataContext) add a table as the
+        /// host set out in <see cref="CreateTableCommandParameter"/>.
+        /// </summary>
+        private void ButtonAddTable_Click(object sender, RoutedEventArgs e)
+        {
+            Popup.IsOpen = false;
+            (DataContext as StatPageViewModel)?.CreateTableInCenterCommand.Execute(CreateTableCommandParameter);
+        }
     }
 }
