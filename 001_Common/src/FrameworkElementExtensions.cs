@@ -232,6 +232,14 @@ namespace Common
         }
 
         /// <summary>
+        /// The same with the background given as a colour string ("#353535").
+        /// </summary>
+        public static Border PackIntoBorder(this FrameworkElement el, string background, double cornerRadius)
+        {
+            return el.PackIntoBorder(background.ToBrush(), cornerRadius);
+        }
+
+        /// <summary>
         /// The element collapses the given milliseconds after it is first shown.
         /// </summary>
         public static T HideAfterLoaded<T>(this T el, int milliseconds) where T : FrameworkElement

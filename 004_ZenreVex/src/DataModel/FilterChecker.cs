@@ -94,6 +94,14 @@ namespace ZenreVex.DataModel
                                                | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO
                                                | Positions.BTN | Positions.SB | Positions.BB;
 
+        /// <summary>
+        /// Whether all the filter's streets are preflop, as its compiled form says.
+        /// </summary>
+        public static bool IsPreflopFilter(this Filter filter)
+        {
+            return CompiledFilter.FromFilter(filter).IsPreflopFilter;
+        }
+
         public static CheckFilterData Check(Hand hand, PlayerInHand player, CompiledFilter filter, HandStrengthAnalyzer hsAnalyzer)
         {
             var data = new CheckFilterData

@@ -47,6 +47,11 @@ namespace ZenreVex.DataView
 
         public Filter RangeResearchReportCustomFilter;
 
+        /// <summary>
+        /// The popup whose stat pages show a range research report's statistics.
+        /// </summary>
+        public Popup RangeResearchReportPopup;
+
         public NicknameRoom? Player;
         public PlayerAliasKey? PlayerAliasKey;
 

@@ -24,6 +24,14 @@ namespace ZenreVex.DataView
             if (popup == null)
                 return null;
 
+            return PopupWindow.Create(GetStatPagesView(popup, data, context)).ToCloseOnRightClick(true, null);
+        }
+
+        /// <summary>
+        /// The popup's stat pages one under another, their stats tables showing the data.
+        /// </summary>
+        public static StackPanel GetStatPagesView(Popup popup, StatisticsViewData data, StatisticsViewContext context)
+        {
             var pages = new StackPanel();
             foreach (var statPage in popup.StatPages)
             {
@@ -34,7 +42,7 @@ namespace ZenreVex.DataView
                 ManualTreeHelper.BuildVisualTree(pages, pageLogical, null);
             }
 
-            return PopupWindow.Create(pages).ToCloseOnRightClick(true, null);
+            return pages;
         }
 
         /// <summary>
@@ -43,7 +51,17 @@ namespace ZenreVex.DataView
         public static PopupWindow GetFilterStatPopupWindow(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
         {
             var panel = new StackPanel { Margin = new Thickness(6) };
-            var filter = statCellContent.EntityId.GetEntity<Filter>();
+            AddFilterStatLines(panel, statCellContent.EntityId.GetEntity<Filter>(), data, context);
+
+            return PopupWindow.Create(panel).ToCloseOnRightClick(true, null);
+        }
+
+        /// <summary>
+        /// The filter's description (when there is a filter), then the stat's value with cases and
+        /// opportunities and, when the hero had some, its value against him.
+        /// </summary>
+        public static void AddFilterStatLines(Panel panel, Filter filter, StatisticsViewData data, StatisticsViewContext context)
+        {
             if (filter != null)
                 panel.Children.Add(filter.GetDescriptionView(true));
 
@@ -57,8 +75,6 @@ namespace ZenreVex.DataView
                 if (vsHero.Opps > 0)
                     panel.Children.Add(new TextBlock { Text = $"vs. Hero: {vsHero.ValueString}% ({vsHero.Cases.ToString(CultureInfo.InvariantCulture)}/{vsHero.Opps.ToString(CultureInfo.InvariantCulture)})" });
             }
-
-            return PopupWindow.Create(panel).ToCloseOnRightClick(true, null);
         }
 
         /// <summary>
