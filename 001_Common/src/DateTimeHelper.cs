@@ -16,5 +16,13 @@ namespace Common
         {
             return first > second ? first : second;
         }
+
+        /// <summary>
+        /// The day as a number of days since 1 January 2000, the date stamp of stored hands.
+        /// </summary>
+        public static ushort ToDateHash(this DateTime date)
+        {
+            return (ushort)(date.Date - new DateTime(2000, 1, 1)).TotalDays;
+        }
     }
 }

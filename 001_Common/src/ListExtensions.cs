@@ -46,9 +46,6 @@ namespace Common
         }
 
         /// <summary>
-        /// The first item that matches, or a new one made from the argument and added to the list.
-        /// </summary>
-        /// <summary>
         /// Inserts into a bound collection, whose views refresh by its change notice.
         /// </summary>
         public static void InsertAndRefresh<T>(this System.Collections.ObjectModel.ObservableCollection<T> list, int index, T item)
@@ -56,6 +53,9 @@ namespace Common
             list.Insert(index, item);
         }
 
+        /// <summary>
+        /// The first item that matches, or a new one made from the argument and added to the list.
+        /// </summary>
         public static T GetOrCreate<T, TArg>(this List<T> list, System.Func<T, bool> predicate, TArg ctorArg)
         {
             foreach (var item in list)
@@ -67,14 +67,6 @@ namespace Common
             var created = (T)System.Activator.CreateInstance(typeof(T), ctorArg);
             list.Add(created);
             return created;
-        }
-
-        /// <summary>
-        /// The day as a number of days since 1 January 2000, the date stamp of stored hands.
-        /// </summary>
-        public static ushort ToDateHash(this System.DateTime date)
-        {
-            return (ushort)(date.Date - new System.DateTime(2000, 1, 1)).TotalDays;
         }
     }
 }
