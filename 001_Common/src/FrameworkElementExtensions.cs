@@ -194,7 +194,7 @@ namespace Common
         /// </summary>
         public static T FindParent<T>(this DependencyObject element) where T : DependencyObject
         {
-            var parent = element == null ? null : VisualTreeHelper.GetParent(element);
+            var parent = VisualTreeHelper.GetParent(element);
             while (parent != null && !(parent is T))
                 parent = VisualTreeHelper.GetParent(parent);
             return parent as T;
