@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Model
@@ -5,13 +6,12 @@ namespace ZenreVex.Model
     public static class GameTypeHelper
     {
         /// <summary>
-        /// The game type option a hand counts under, null when none fits. The options are the
-        /// user's game types, of which this build holds none yet, so every hand gets null and its
-        /// callers fall back to GameTypeOption.Unrecognized.
+        /// The first of the user's game types (ConfigGameTypes) that the hand hits, null when none
+        /// does; its callers then fall back to GameTypeOption.Unrecognized.
         /// </summary>
         public static GameTypeOption GetGameTypeOption(Hand hand)
         {
-            return null;
+            return ConfigGameTypes.I.GameTypes.FirstOrDefault(x => x.GameType != null && x.GameType.Hits(hand));
         }
     }
 }
