@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Npgsql;
-using NpgsqlTypes;
 using ProtoBuf;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
@@ -120,24 +118,6 @@ namespace ZenreVex.RangeResearch
             }
 
             return result;
-        }
-
-        /// <summary>
-        /// Stores the data as a large object of the database and gives its id.
-        /// </summary>
-        public uint SerializeLargeObect()
-        {
-            return "SELECT lo_from_bytea(0, @data)".ExecuteQuery(dr => (uint)dr[0],
-                new NpgsqlParameter("data", NpgsqlDbType.Bytea) { Value = this.SerializeToBytes() }).First();
-        }
-    }
-
-    public static class LargeObjectExtensions
-    {
-        public static T DeserializeLargeObject<T>(this uint oid)
-        {
-            return "SELECT lo_get(@oid)".ExecuteQuery(dr => (byte[])dr[0],
-                new NpgsqlParameter("oid", NpgsqlDbType.Oid) { Value = oid }).First().Deserialize<T>();
         }
     }
 }
