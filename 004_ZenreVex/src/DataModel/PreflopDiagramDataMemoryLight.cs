@@ -111,11 +111,6 @@ namespace ZenreVex.DataModel
             CallOpps += hitOpp ? 1 : 0;
         }
 
-        public IEnumerable<PreflopCellHandData> GetHandsForCell(int cellNmb)
-        {
-            return Hands.Where(x => x.CellNmb == cellNmb);
-        }
-
         public PreflopDiagramDataMemoryLight Clone()
         {
             return new PreflopDiagramDataMemoryLight
