@@ -78,14 +78,5 @@ namespace ZenreVex.PopupHudEditor
         {
             IncrementRowSpan(-1);
         }
-
-        /// <summary>
-        /// Back to the size its span and padding need, before the view measures it again.
-        /// </summary>
-        public void SetDefaultActualSize()
-        {
-            ActualWidth = MinWidth;
-            ActualHeight = MinHeight;
-        }
     }
 }

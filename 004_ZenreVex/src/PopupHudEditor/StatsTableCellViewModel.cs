@@ -733,7 +733,7 @@ namespace ZenreVex.PopupHudEditor
         /// The actual size is never smaller than the minimum size, even when the table's rows or
         /// columns are narrower.
         /// </summary>
-        public void SetActualSizeToDefault()
+        public void SetDefaultActualSize()
         {
             ActualWidth = Math.Max(MinWidth, ParentTable.GetColumnsActualWidth(Column, ColumnSpan));
             ActualHeight = Math.Max(MinHeight, ParentTable.GetRowsActualHeight(Row, RowSpan));
