@@ -39,13 +39,6 @@ namespace ZenreVex.FilterEditor
             }
         }
 
-        public void SetCell(int cell, bool isInRange)
-        {
-            Cells[cell] = isInRange;
-            RaisePropertyChanged(nameof(Cells));
-            RaisePropertyChanged(nameof(IsDefault));
-        }
-
         public override void SetModel(Filter model)
         {
             Cells = new bool[CellsCount];
