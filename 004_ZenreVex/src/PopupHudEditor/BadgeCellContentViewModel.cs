@@ -11,16 +11,10 @@ namespace ZenreVex.PopupHudEditor
     {
         public BadgeCellContentViewModel(BadgeCellContent model, bool isNew, object parent)
         {
-            IsNew = isNew;
             Parent = parent;
             Model = model;
             SetModel(model);
         }
-
-        /// <summary>
-        /// Dropped in by the user rather than loaded.
-        /// </summary>
-        public bool IsNew { get; }
 
         public int EntityId { get; set; }
 

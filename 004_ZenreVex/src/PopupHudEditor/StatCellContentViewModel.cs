@@ -13,13 +13,10 @@ namespace ZenreVex.PopupHudEditor
     {
         protected StatCellContentViewModel(StatCellContent<T> model, UndoRedoManager undoRedoManager, object parent)
         {
-            UndoRedoManager = undoRedoManager;
             Parent = parent;
             Model = model;
             SetModel(model);
         }
-
-        public UndoRedoManager UndoRedoManager { get; }
 
         public int EntityId { get; set; }
 
@@ -63,8 +60,6 @@ namespace ZenreVex.PopupHudEditor
     {
         public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, object parent, UndoRedoManager undoRedoManager, bool isNew)
         {
-            UndoRedoManager = undoRedoManager;
-            IsNew = isNew;
             Parent = parent;
             SetParentCell(parent as StatsTableCellViewModel);
             Model = model;
@@ -87,13 +82,6 @@ namespace ZenreVex.PopupHudEditor
         {
             ParentCell = cell;
         }
-
-        public UndoRedoManager UndoRedoManager { get; }
-
-        /// <summary>
-        /// Dropped in by the user rather than loaded.
-        /// </summary>
-        public bool IsNew { get; }
 
         public override void SetModel(PostflopDiagramCellContent model)
         {
