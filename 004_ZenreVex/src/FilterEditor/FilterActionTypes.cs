@@ -47,11 +47,6 @@ namespace ZenreVex.FilterEditor
                 default: return ActionTypes.Fold;
             }
         }
-
-        public static bool IsPlayersAction(FilterActionTypes filterActionType)
-        {
-            return filterActionType < FilterActionTypes.VillainFold;
-        }
     }
 
     /// <summary>
