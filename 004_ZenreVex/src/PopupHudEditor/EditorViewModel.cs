@@ -464,9 +464,9 @@ namespace ZenreVex.PopupHudEditor
         public EditorViewModel()
         {
             InitializeCommands();
-            FontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>(this);
-            BackgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this);
-            EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this);
+            FontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>();
+            BackgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>();
+            EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>();
             AddTableDialog = new AddTableDialogViewModel(this);
             FiltersTree = new MultiEntityRootFolder<Filter>(Workflow.Get<Repository<Filter>>()?.ListObjects ?? new System.Collections.Generic.List<Filter>());
             IsFiltersPanelCollapsed = ConfigPopupHudEditor.I.IsFiltersPanelCollapsed;
