@@ -12,14 +12,13 @@ CREATE TABLE hands (
 -- One row a player and room: the sums of the built hands, read back by PlayersRepository
 -- (winnings, a protobuf PlayerWinningsSummary) and PlayersBaseStatsRepository (the counts).
 CREATE TABLE players (
-    player_id serial PRIMARY KEY,
     nickname text NOT NULL,
     room int NOT NULL,
     winnings bytea NOT NULL,
     hands int NOT NULL,
     vpip_hands int NOT NULL,
     pfr_hands int NOT NULL,
-    UNIQUE (nickname, room)
+    PRIMARY KEY (nickname, room)
 );
 
 -- One row a tournament: its TournamentInfo as JSON, from its hands and its summary.
