@@ -25,8 +25,6 @@ namespace ZenreVex.Database
         /// </summary>
         public event Action<PlayerHandsData> AnyStatRecordUpdated;
 
-        public event Action<int> PlayersCountChanged;
-
         public int PlayersCount => _players.Count;
 
         public int CashHandsCount { get; private set; }
@@ -69,7 +67,6 @@ namespace ZenreVex.Database
                 })
                 .ToDictionary(x => x.Player);
             var changed = players.Values.Where(x => GetPlayer(x.Player)?.HandsCount != x.HandsCount).ToList();
-            var countChanged = players.Count != _players.Count;
 
             _players = players;
             CashHandsCount = players.Values.Sum(x => x.WinningsSummary.CashWinData.HandsCount);
@@ -77,8 +74,6 @@ namespace ZenreVex.Database
             IsLoaded = true;
 
             changed.ForEach(x => AnyStatRecordUpdated?.Invoke(x));
-            if (countChanged)
-                PlayersCountChanged?.Invoke(players.Count);
         }
 
         /// <summary>
