@@ -1,5 +1,4 @@
 using Common;
-using ZenreVex.Model;
 
 namespace ZenreVex.Database
 {
@@ -8,11 +7,5 @@ namespace ZenreVex.Database
     /// </summary>
     public class ColorMarkerViewModel : ObservableObject
     {
-        public ColorMarkerViewModel(ColorMarker model)
-        {
-            Model = model;
-        }
-
-        public ColorMarker Model { get; }
     }
 }
