@@ -1,12 +1,10 @@
 using System;
-using System.Windows.Input;
 using Common;
 
 namespace ZenreVex.Database
 {
     /// <summary>
-    /// The players list's cash filter as the user edits it: its ranges are edited in place and
-    /// applied, or reset to take every player.
+    /// The players list's cash filter; a reset makes it take every player.
     /// </summary>
     public class PlayersCashFilterViewModel : ObservableObject
     {
@@ -22,15 +20,6 @@ namespace ZenreVex.Database
                 _filter = value;
                 RaisePropertyChanged(nameof(Filter));
             }
-        }
-
-        public ICommand ApplyCommand => new RelayCommand(ApplyExecute);
-
-        public ICommand ResetCommand => new RelayCommand(ResetExecute);
-
-        public void ApplyExecute()
-        {
-            FilterChanged?.Invoke(Filter);
         }
 
         public void ResetExecute()
