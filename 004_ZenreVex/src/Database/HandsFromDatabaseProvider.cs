@@ -22,7 +22,7 @@ namespace ZenreVex.Database
             if (handHistory == null)
                 return null;
 
-            return Hand.FromHandHistory(new StringBuilder(handHistory))?.Process(Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish());
+            return Hand.FromHandHistory(new StringBuilder(handHistory))?.Process(Workflow.Get<IRegHelper>());
         }
     }
 }

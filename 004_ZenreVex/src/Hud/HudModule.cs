@@ -16,7 +16,7 @@ namespace ZenreVex.Hud
         public void Initialize()
         {
             var findTable = new FindTableHelper();
-            IRegHelper regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
+            IRegHelper regHelper = Workflow.Get<IRegHelper>();
             Workflow.RegisterInstance<IFindTable>(findTable);
             Workflow.RegisterInstance<IDynamicHandHelper>(new DynamicHandHelperPartyCaption(
                 HeronameProviderFactory.GetHeronameProvider(Rooms.PartyPoker), regHelper));
@@ -39,11 +39,8 @@ namespace ZenreVex.Hud
             Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(handsOnTableProvider.OnHandFinished);
 
             var hudBaseController = Workflow.Get<global::HudBase.HudBaseController>();
-            if (hudBaseController != null)
-            {
-                hudBaseController.WindowClosed += hudManager.OnTableClosed;
-                hudBaseController.WindowClosed += handsOnTableProvider.OnTableClosed;
-            }
+            hudBaseController.WindowClosed += hudManager.OnTableClosed;
+            hudBaseController.WindowClosed += handsOnTableProvider.OnTableClosed;
         }
     }
 }

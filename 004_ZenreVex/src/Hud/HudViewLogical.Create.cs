@@ -35,10 +35,10 @@ namespace ZenreVex.Hud
 			_preflopChartsDetectionManager = Workflow.Get<PreflopChartsDetectionManager>();
 			_heroIdProvider = new HeroIdProvider();
 			_playerNoteProvider = Workflow.Get<PlayerNotesProvider>();
-			_tablesPsdCache = Workflow.Get<TablesPsdCache>() ?? new TablesPsdCache();
+			_tablesPsdCache = Workflow.Get<TablesPsdCache>();
 			_noteGroups = new List<NoteGroup>();
-			DisplayDataChangedEventAggregator = Workflow.Get<DisplayDataChangedEventAggregator>() ?? new DisplayDataChangedEventAggregator();
-			PlayerStacksizeDataChangedEventAggregator = Workflow.Get<PlayerStacksizeDataChangedEventAggregator>() ?? new PlayerStacksizeDataChangedEventAggregator();
+			DisplayDataChangedEventAggregator = Workflow.Get<DisplayDataChangedEventAggregator>();
+			PlayerStacksizeDataChangedEventAggregator = Workflow.Get<PlayerStacksizeDataChangedEventAggregator>();
 			_statisticsViewContext = new StatisticsViewContext
 			{
 				IsHud = true,

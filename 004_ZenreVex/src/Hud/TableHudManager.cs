@@ -100,9 +100,9 @@ namespace ZenreVex.Hud
             Room = room;
             IsReplayer = isReplayer;
             Log = LogSessions.GetSession($"Table {tableHwnd}");
-            _regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
+            _regHelper = Workflow.Get<IRegHelper>();
             _tableDynamicHandsFlow = new TableDynamicHandsFlow();
-            _tablePsdCache = Workflow.Get<TablesPsdCache>() ?? new TablesPsdCache();
+            _tablePsdCache = Workflow.Get<TablesPsdCache>();
             _handFromMessagesProviders = new Dictionary<SideSoftware, HandFromMessageManager>();
             _nicknamesInTableStatsMode = new List<string>();
         }
