@@ -24,16 +24,6 @@ namespace ZenreVex.Common
             }
         }
 
-        public bool IsSelected(Positions position)
-        {
-            return (SelectedPositions & position) == position;
-        }
-
-        public void SetSelected(Positions position, bool isSelected)
-        {
-            SelectedPositions = isSelected ? SelectedPositions | position : SelectedPositions & ~position;
-        }
-
         public override void SetModel(Positions model)
         {
             SelectedPositions = model;
