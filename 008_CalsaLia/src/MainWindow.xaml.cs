@@ -21,7 +21,7 @@ namespace CalsaLia
         /// </summary>
         private void OnLoaded(object sender, EventArgs e)
         {
-            Telemetric.TrackEvent(TeleEvents.MainWindowLoaded, TeleMetrics.ApplicationLoadingTimeSec, Loader.LoadingClock?.Elapsed.TotalSeconds ?? 0);
+            Telemetric.TrackEvent(TeleEvents.MainWindowLoaded, TeleMetrics.ApplicationLoadingTimeSec, Loader.LoadingClock.Elapsed.TotalSeconds);
         }
 
         /// <summary>

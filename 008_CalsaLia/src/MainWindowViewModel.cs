@@ -59,16 +59,16 @@ namespace CalsaLia
             Maintainance = new ConfigMaintainanceViewModel { FiltersMaintainance = new FiltersMaintainaceViewModel() };
             SaveSettingsCommand = new RelayCommand(SaveSettings);
 
-            Filters = new ObservableCollection<Filter>(Workflow.Get<Repository<Filter>>()?.ListObjects ?? new List<Filter>());
+            Filters = new ObservableCollection<Filter>(Workflow.Get<Repository<Filter>>().ListObjects);
             NewFilterCommand = new RelayCommand(() => EditFilter(new Filter()));
             EditFilterCommand = new RelayCommand<Filter>(x => EditFilter(x), x => x != null);
 
             Editor = new EditorViewModel();
-            HudProfiles = Workflow.Get<Repository<HudProfile>>()?.ListObjects ?? new List<HudProfile>();
-            PopupProfiles = Workflow.Get<Repository<PopupProfile>>()?.ListObjects ?? new List<PopupProfile>();
+            HudProfiles = Workflow.Get<Repository<HudProfile>>().ListObjects;
+            PopupProfiles = Workflow.Get<Repository<PopupProfile>>().ListObjects;
             SaveProfileCommand = new RelayCommand(() => _saveProfile(), () => _saveProfile != null);
 
-            Reports = new ObservableCollection<RangeReport>(Workflow.Get<Repository<RangeReport>>()?.ListObjects ?? new List<RangeReport>());
+            Reports = new ObservableCollection<RangeReport>(Workflow.Get<Repository<RangeReport>>().ListObjects);
             NewReportCommand = new RelayCommand(NewReport);
         }
 
