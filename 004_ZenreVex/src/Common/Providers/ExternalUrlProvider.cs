@@ -12,7 +12,7 @@ namespace ZenreVex.Common.Providers
 
         public static void ReadLinksFromVersionInfo(VersionInfoAnswer versionInfo)
         {
-            Links = new Dictionary<string, string>(versionInfo.Links ?? new Dictionary<string, string>());
+            Links = versionInfo.Links;
         }
     }
 }
