@@ -46,7 +46,7 @@ namespace ClientServerCommon
                 {
                     var answer = await Task.Run(() => Request(request));
                     if (isLost)
-                        observer?.OnReconnected();
+                        observer.OnReconnected();
                     return answer;
                 }
                 catch (Exception e) when (e is SocketException || e is IOException)
@@ -55,7 +55,7 @@ namespace ClientServerCommon
                     if (!isLost)
                     {
                         isLost = true;
-                        observer?.OnConnectionLost();
+                        observer.OnConnectionLost();
                     }
                     await Task.Delay(RetryDelayMs);
                 }
