@@ -6,8 +6,10 @@ using System.Threading.Tasks;
 using CalsaLia.PokerMasterCore.Packets;
 using JalriVo;
 using JalriVo.LiveActions;
+using Common;
 using Xunit;
 using ZenreVex.Database;
+using ZenreVex.Hud;
 using ZenreVex.Live;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -214,6 +216,8 @@ namespace CalsaLia.Tests
             var segments = packets.Take(3).Concat(new[] {packets[3].Take(10).ToArray(), packets[3].Skip(10).ToArray()}).Concat(packets.Skip(4).Take(11))
                 .Concat(new[] {packets[15].Concat(packets[16]).ToArray(), packets[17], packets[18]});
             var module = new LiveModule();
+            var tables = new TablesPsdCache();
+            Workflow.RegisterInstance(tables);
             // Saved in a folder of this test's own: other tests move the working folder.
             string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             ((LiveHhSaver) typeof(LiveModule).GetField("_hhSaver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(module)).Directory = directory;
@@ -234,6 +238,8 @@ namespace CalsaLia.Tests
             Assert.Equal(WholeHandActions, Actions(hand));
             Assert.Equal(515, hand.FinalPotSize);
             Assert.Equal(275, hand.FindPlayer("A").AmountWonInHand);
+            // The finished hand counts into the statistics of its table's players (table-stats mode).
+            Assert.Equal(1, tables.FindPsd(new TablePsdCacheId(), "A").GameTypeDatas.Values.Sum(x => x.HandsCount));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Config;
@@ -354,6 +355,38 @@ namespace CalsaLia.Tests
             zed = FilterChecker.Check(hand, hand.FindPlayer("Zed"), callOrCheck, analyzer).HitCaseOpp;
             Assert.True(zed.Opp);
             Assert.False(zed.Case);
+        }
+
+        private static Filter HandStrength(int id, HandValues flopHandValues)
+        {
+            var filter = new Filter {Id = id};
+            filter.HandStregth.Card.Cells.Add(new HandStrengthCardCell {FlopHandValueMask = flopHandValues});
+            return filter;
+        }
+
+        /// <summary>
+        /// The postflop diagram: a hit of the filter goes to its hand-strength groups whose own
+        /// filter picks the player's hand out.
+        /// </summary>
+        [Fact]
+        public void APostflopHitGoesToTheHandStrengthGroupsItsCardsMake()
+        {
+            Hand hand = FlopHand();
+            hand.FindPlayer("Zed").PocketCards = "AcQd".TryParsePocketCards();
+            var filters = new Repository<Filter>();
+            filters.ListObjects.AddRange(new[] {HandStrength(20, HandValues.TopPair), HandStrength(21, HandValues.HighCard)});
+            Workflow.RegisterInstance(filters);
+            var groups = new Repository<FilterGroup>();
+            groups.ListObjects.AddRange(new[] {new FilterGroup {Id = 10, FilterId = 21}, new FilterGroup {Id = 11, FilterId = 20}});
+            Workflow.RegisterInstance(groups);
+            Filter cbet = TwoStreets(ActionTypes.Raise, ActionTypes.Bet, false);
+            cbet.PostflopGroupsIdsHoldem.AddRange(new[] {10, 11});
+
+            StatData stat = new StatData().Update(FilterChecker.Check(hand, hand.FindPlayer("Zed"), CompiledFilter.FromFilter(cbet), new HandStrengthAnalyzer(hand)));
+
+            PostflopDiagramDataProxy diagram = stat.GetPostlopDiagramDataProxy(cbet, false, toSort: false);
+            Assert.Equal(1, diagram.TotalHands);
+            Assert.Equal(new[] {0, 1}, diagram.ListCellDataProxies.Select(x => x.HitedHandsCount));
         }
     }
 }

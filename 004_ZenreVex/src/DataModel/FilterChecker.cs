@@ -191,6 +191,14 @@ namespace ZenreVex.DataModel
             }
 
             data.HitCaseOpp = new HitCaseOpp { Hit = isHit && isOpp, Case = isCase && isOpp, Opp = isOpp };
+            // The postflop diagram splits the hits into the filter's hand-strength groups, each
+            // taking the hands that its own filter picks out.
+            if (!data.IsPreflopFilter && data.HitCaseOpp.Hit)
+            {
+                data.HitedGroups = (hand.IsOmaha ? filter.Filter.GetPostflopGroupsIdsOmaha() : filter.Filter.GetPostflopGroupsIdsHoldem())
+                    .Where(x => HitsGroup(x.GetEntity<FilterGroup>(), hand, player, hsAnalyzer)).ToList();
+            }
+
             if (hitedAction != null)
             {
                 data.HitedAction = hitedAction;
@@ -246,6 +254,13 @@ namespace ZenreVex.DataModel
         {
             bool hit = hsAnalyzer.HitsCase(hsProxy, nickname);
             return new CaseOpp { Case = hit, Opp = true };
+        }
+
+        private static bool HitsGroup(FilterGroup group, Hand hand, PlayerInHand player, HandStrengthAnalyzer hsAnalyzer)
+        {
+            Filter groupFilter = group?.FilterId.GetEntity<Filter>();
+            HandStrengthProxy hsProxy = groupFilter == null ? null : CompiledFilter.FromFilter(groupFilter).HsProxy;
+            return groupFilter != null && HitsHandOptions(groupFilter, hand, player) && (hsProxy == null || hsAnalyzer.HitsCase(hsProxy, player.Nickname));
         }
 
         /// <summary>

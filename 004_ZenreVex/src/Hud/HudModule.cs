@@ -37,6 +37,7 @@ namespace ZenreVex.Hud
             // After HudManager, which sets the hand's table window when it finds it.
             Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(hudManager.HandleHandAutoImported);
             Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(handsOnTableProvider.OnHandFinished);
+            Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(tablesPsdCache.AddHand);
 
             var hudBaseController = Workflow.Get<global::HudBase.HudBaseController>();
             hudBaseController.WindowClosed += hudManager.OnTableClosed;

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using ZenreVex.DataModel;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Hud
 {
@@ -34,6 +37,22 @@ namespace ZenreVex.Hud
             lock (_tables)
             {
                 return _tables.TryGetValue(id, out var players) && players.TryGetValue(nickname, out var psd) ? psd : null;
+            }
+        }
+
+        /// <summary>
+        /// Counts a finished hand into the statistics of its players at its table window.
+        /// </summary>
+        public void AddHand(Hand hand)
+        {
+            var filters = Workflow.Get<Repository<Filter>>()?.ListObjects ?? new List<Filter>();
+            lock (_tables)
+            {
+                var id = new TablePsdCacheId { TableHwnd = hand.TableHwnd, IsZoom = hand.GameType.IsZoom };
+                if (!_tables.TryGetValue(id, out var players))
+                    _tables[id] = players = new Dictionary<string, PlayerStatisticsData>();
+                new StatsBuilder(filters.Select(CompiledFilter.FromFilter)).AddHand(hand,
+                    x => players.TryGetValue(x.Nickname, out var psd) ? psd : players[x.Nickname] = new PlayerStatisticsData { Player = x });
             }
         }
 

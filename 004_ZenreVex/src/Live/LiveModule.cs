@@ -93,6 +93,7 @@ namespace ZenreVex.Live
                         var hand = result.Hand;
                         _hhSaver.SaveLiveHh(_hhConverter.Convert(hand), hand.DatePlayed, hand.TableName, hand.Room.FullName());
                         Workflow.Get<HandsOnTableProvider>()?.OnHandFinished(hand);
+                        Workflow.Get<TablesPsdCache>()?.AddHand(hand);
                     }
                 }
             }
