@@ -313,7 +313,11 @@ namespace CalsaLia.Tests
                 new[] {"Zed", "Bob", "Amy", "Cid"}.Select(x => players.GetPlayer(x.ToNicknameRoom(Rooms.WinningPokerNetwork)))
                     .Select(x => $"{x.PlayerTitle} {x.HandsCount} {x.WinningsSummary.CashWinData.NetWon}").ToArray());
             Assert.Equal(new[] {4, 9, 0}, new[] {players.PlayersCount, players.CashHandsCount, players.TourneyHandsCount});
-            Assert.Equal(3, new PsdFromDatabaseProvider().GetPsd("Amy".ToNicknameRoom(Rooms.WinningPokerNetwork)).WinnningsSummary.CashWinData.HandsCount);
+            PlayerStatisticsData amy = new PsdFromDatabaseProvider().GetPsd("Amy".ToNicknameRoom(Rooms.WinningPokerNetwork));
+            Assert.Equal(3, amy.WinnningsSummary.CashWinData.HandsCount);
+            // Counted under the user's game type that the hands hit, none as unrecognized.
+            Assert.Equal(3, amy.GameTypeDatas.Single().Value.HandsCount);
+            Assert.NotEqual(GameTypeOption.Unrecognized.Id, amy.GameTypeDatas.Single().Key);
             Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
         }
 

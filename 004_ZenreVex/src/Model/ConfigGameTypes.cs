@@ -11,7 +11,7 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class ConfigGameTypes : global::Common.SingleFileObject<ConfigGameTypes>
     {
-        public static ConfigGameTypes I => _instance ?? (_instance = new ConfigGameTypes().Load());
+        public static ConfigGameTypes I => _instance ?? (_instance = new ConfigGameTypes().Default().Load());
         private static ConfigGameTypes _instance;
 
         [ProtoMember(1)]

@@ -62,7 +62,6 @@ namespace ZenreVex.ParseAndProcess
                 Room = Rooms.WinningPokerNetwork,
                 HhFormatRoom = Rooms.WinningPokerNetwork,
                 Currency = Currencies.Dollar,
-                GameTypeOption = GameTypeOption.Unrecognized,
                 DatePlayed = DateTime.ParseExact(lines[0].Substring("Game started at: ".Length), "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture),
                 GameNumber = long.Parse(game.Groups[1].Value),
                 SBAmount = ReadAmount(game.Groups[2].Value),
@@ -172,6 +171,7 @@ namespace ZenreVex.ParseAndProcess
                 hand.FindPlayer(x.Key).PocketCards = x.Value.TryParsePocketCards();
             }
 
+            hand.GameTypeOption = GameTypeHelper.GetGameTypeOption(hand) ?? GameTypeOption.Unrecognized;
             return hand;
         }
     }
