@@ -230,6 +230,7 @@ namespace Common {
 			zoom = null;
 			switch (GetContainerType(item)) {
 				case ContainerTypes.Grid:
+				case ContainerTypes.Control:
 					// Under a zoomed parent the screen delta is divided by the scale: with scale 2
 					// and a 10 px mouse move the margin shifts by 5, keeping the element under the
 					// cursor.

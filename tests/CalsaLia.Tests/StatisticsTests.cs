@@ -167,6 +167,15 @@ namespace CalsaLia.Tests
             Assert.Equal(2, summary.Place);
             Assert.Equal(1, summary.RebuysCount);
             Assert.Equal(35 - 11 - 11, summary.NetWon(info).Value, 6);
+
+            // An alias of Zed and Bob adds up their summaries of the tournament (as AliasHelper
+            // does), the same each time, and leaves each account's own as it was.
+            var psds = new Dictionary<string, PlayerStatisticsData>();
+            new StatsBuilder(new CompiledFilter[0]).AddHand(hand, x => psds.TryGetValue(x.Nickname, out var p) ? p : psds[x.Nickname] = new PlayerStatisticsData {Player = x});
+            PlayerStatisticsData Alias() => new PlayerStatisticsData().AddData(psds["Zed"], true).AddData(psds["Bob"], true);
+            Alias();
+            Assert.Equal(2, Alias().TournamentSummaries.GetSummary(77).HandsCount);
+            Assert.Equal(1, psds["Zed"].TournamentSummaries.GetSummary(77).HandsCount);
         }
     
         [Fact]

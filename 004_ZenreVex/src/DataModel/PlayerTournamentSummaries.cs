@@ -216,9 +216,8 @@ namespace ZenreVex.DataModel
 						continue;
 					}
 
-					// The entry object from the other collection is stored as is, so both
-					// collections then share it.
-					Summaries.Add(summary.TournamentId, summary);
+					// A copy is stored, so adding to it later leaves the other collection's entry as it was.
+					Summaries.Add(summary.TournamentId, summary.Clone());
 				}
 			}
 		}

@@ -481,6 +481,7 @@ namespace ZenreVex.Hud
                         try
                         {
                             _tableHudViewManager.Create(_logicalHud, hudData, Log);
+                            IsHudCreated = true;
                         }
                         catch (Exception e)
                         {
@@ -488,10 +489,6 @@ namespace ZenreVex.Hud
                             IsHudCreated = false;
                         }
                     }).Wait();
-
-                    // This runs after the dispatcher work, so it overrides the false set inside
-                    // the catch; the HUD counts as created even if the view failed to build.
-                    IsHudCreated = true;
                 }
             }
 
