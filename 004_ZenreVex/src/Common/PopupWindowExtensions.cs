@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using Common;
 
 namespace ZenreVex.Common
 {
@@ -17,6 +18,57 @@ namespace ZenreVex.Common
             {
                 window.Close();
                 onClosed?.Invoke();
+            };
+            return window;
+        }
+    
+        /// <summary>
+        /// A left click (not the end of a drag) closes the window; onClosed, if given, runs after.
+        /// </summary>
+        public static T ToCloseOnLeftClick<T>(this T window, bool value, Action onClosed) where T : Window
+        {
+            if (!value)
+                return window;
+
+            window.MouseLeftButtonUp += (sender, e) =>
+            {
+                window.Close();
+                onClosed?.Invoke();
+            };
+            return window;
+        }
+
+        /// <summary>
+        /// A right click pins the window, or unpins it.
+        /// </summary>
+        public static T ToPinOnRightClick<T>(this T window) where T : Window
+        {
+            window.MouseRightButtonUp += (sender, e) => PinableWindowHelper.SetIsPinned(window, !PinableWindowHelper.GetIsPinned(window));
+            return window;
+        }
+
+        /// <summary>
+        /// Moving the window by the mouse pins it.
+        /// </summary>
+        public static T ToPinOnMoved<T>(this T window, bool value) where T : Window
+        {
+            if (value)
+                MovingHelper.AddMovedHandler(window, (sender, e) => PinableWindowHelper.SetIsPinned(window, true));
+            return window;
+        }
+
+        /// <summary>
+        /// Once shown, the window is no taller than the screen's working area and is moved up
+        /// to end within it.
+        /// </summary>
+        public static T ReduceHeightToFitWorkingArea<T>(this T window) where T : Window
+        {
+            var area = SystemParameters.WorkArea;
+            window.MaxHeight = area.Height;
+            window.Loaded += (sender, e) =>
+            {
+                if (window.Top + window.ActualHeight > area.Bottom)
+                    window.Top = Math.Max(area.Top, area.Bottom - window.ActualHeight);
             };
             return window;
         }

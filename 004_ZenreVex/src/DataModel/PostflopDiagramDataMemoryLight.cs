@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
+using ZenreVex.Database;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataModel
 {
@@ -142,10 +145,35 @@ namespace ZenreVex.DataModel
         public List<PostflopCellHandData> Hands = new List<PostflopCellHandData>();
 
         public int HitedHandsCount => Hands.Count;
+
+        public FilterGroup FilterGroup => _filterGroup ?? (_filterGroup = GroupId.GetEntity<FilterGroup>());
+        private FilterGroup _filterGroup;
+
+        public IEnumerable<PostflopGroupHand> GroupHands => Hands.Select(x => new PostflopGroupHand(x.HandId, FilterGroup));
     }
 
     /// <summary>
-    /// The postflop diagram of a filter split into its hand-strength groups.
+    /// A hand of the postflop diagram with the group it was counted in; the hand itself is read
+    /// from the database when first asked for.
+    /// </summary>
+    public class PostflopGroupHand
+    {
+        public readonly int HandId;
+        public readonly FilterGroup Group;
+        private Hand _hand;
+
+        public PostflopGroupHand(int handId, FilterGroup group)
+        {
+            HandId = handId;
+            Group = group;
+        }
+
+        public Hand Hand => _hand ?? (_hand = HandsFromDatabaseProvider.GetHand(HandId));
+    }
+
+    /// <summary>
+    /// The postflop diagram of a filter split into its hand-strength groups. The hands are
+    /// listed lazily, each read from the database only when its Hand is asked for.
     /// </summary>
     public class PostflopDiagramDataProxy
     {
@@ -153,24 +181,27 @@ namespace ZenreVex.DataModel
         public int TotalHands;
         public List<PostflopCellDataProxy> ListCellDataProxies = new List<PostflopCellDataProxy>();
 
-        public List<PostflopCellHandData> GetHandsForGroup(int groupId)
+        public IEnumerable<PostflopGroupHand> GetHandsForGroup(int groupId)
         {
-            return ListCellDataProxies.FirstOrDefault(x => x.GroupId == groupId)?.Hands ?? new List<PostflopCellHandData>();
+            return ListCellDataProxies.Where(x => x.GroupId == groupId).SelectMany(x => x.GroupHands);
         }
 
-        public List<int> GetHandsIdsForGroup(int groupId)
+        public IEnumerable<PostflopGroupHand> GetHandsIdsForGroup(int groupId)
         {
-            return GetHandsForGroup(groupId).Select(x => x.HandId).ToList();
+            return GetHandsForGroup(groupId);
         }
 
-        public Dictionary<int, List<PostflopCellHandData>> GetAllHandsGrouped()
+        /// <summary>
+        /// The hands of every group, group after group.
+        /// </summary>
+        public IEnumerable<PostflopGroupHand> GetAllHandsGrouped()
         {
-            return ListCellDataProxies.ToDictionary(x => x.GroupId, x => x.Hands);
+            return ListCellDataProxies.SelectMany(x => x.GroupHands);
         }
 
-        public Dictionary<int, List<int>> GetAllHandsIdsGrouped()
+        public IEnumerable<PostflopGroupHand> GetAllHandsIdsGrouped()
         {
-            return ListCellDataProxies.ToDictionary(x => x.GroupId, x => x.Hands.Select(h => h.HandId).ToList());
+            return GetAllHandsGrouped();
         }
     }
 }

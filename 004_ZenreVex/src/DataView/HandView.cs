@@ -1,20 +1,31 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Common;
+using ZenreVex.DataModel;
+using ZenreVex.DataView.HandList;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView
 {
     /// <summary>
-    /// What a hand view shows: the hand, and the player whose cards and result it shows.
+    /// What a hand view shows: the hand, the player whose cards and result it shows (named, or
+    /// found by a provider when not), and the diagram group it was counted in.
     /// </summary>
     public class HandViewProps
     {
         public Hand Hand { get; private set; }
 
         public string PlayerNickname { get; private set; }
+
+        public IFocusedPlayerProvider FocusedPlayerProvider { get; private set; }
+
+        public FilterGroup FilterGroup { get; private set; }
+
+        public List<NoteGroup> NoteGroupsList { get; private set; }
 
         public static HandViewProps Create(Hand hand)
         {
@@ -27,6 +38,32 @@ namespace ZenreVex.DataView
             return this;
         }
 
+        public HandViewProps Player(IFocusedPlayerProvider provider)
+        {
+            FocusedPlayerProvider = provider;
+            return this;
+        }
+
+        public HandViewProps Group(FilterGroup group)
+        {
+            FilterGroup = group;
+            return this;
+        }
+
+        public HandViewProps NoteGroups(List<NoteGroup> noteGroups)
+        {
+            NoteGroupsList = noteGroups;
+            return this;
+        }
+
+        /// <summary>
+        /// The named player, else the one the provider finds; null when neither gives one.
+        /// </summary>
+        public PlayerInHand GetPlayer()
+        {
+            return (PlayerNickname == null ? null : Hand.FindPlayer(PlayerNickname)) ?? FocusedPlayerProvider?.GetFocusedPlayer(Hand);
+        }
+
         public HandViewProps Build()
         {
             return this;
@@ -34,7 +71,8 @@ namespace ZenreVex.DataView
     }
 
     /// <summary>
-    /// A hand in one line: its number and date, the player's position and cards, and the board.
+    /// A hand in one line: its number and date, the player's position and cards, the board and
+    /// the diagram group in its colour. A click opens the hand's plot.
     /// </summary>
     public class HandView : Border
     {
@@ -54,14 +92,23 @@ namespace ZenreVex.DataView
             var text = new TextBlock { Foreground = "White".ToBrush() };
             text.Inlines.Add(new Run("#" + Hand.GameNumber.ToString(CultureInfo.InvariantCulture) + " " + Hand.DatePlayed.ToString("g", CultureInfo.InvariantCulture)));
 
-            var player = props.PlayerNickname == null ? null : Hand.FindPlayer(props.PlayerNickname);
+            var player = props.GetPlayer();
             if (player != null)
                 text.Inlines.Add(new Bold(new Run("  " + player.Nickname + " " + player.Position + (player.IsCardsKnown ? " " + player.PocketCards : null))));
 
             if (!string.IsNullOrEmpty(Hand.Board))
                 text.Inlines.Add(new Run("  " + Hand.Board));
 
+            if (props.FilterGroup != null)
+                text.Inlines.Add(new Run("  " + props.FilterGroup.Abbreviation) { Foreground = props.FilterGroup.Color.ToBrush() });
+
             Child = text;
+
+            MouseLeftButtonUp += (sender, e) =>
+            {
+                HandPlotView.Show(HandPlotInfo.FromHand(Hand), player?.Nickname);
+                e.Handled = true;
+            };
         }
     }
 }

@@ -11,6 +11,7 @@ using ZenreVex.Common.Controls.AttachedEvents;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.HandList;
+using ZenreVex.Model;
 using MaterialDalronexDesign;
 
 namespace ZenreVex.DataView
@@ -40,6 +41,25 @@ namespace ZenreVex.DataView
         private readonly bool _isSingleBoardCard;
         private readonly Brush _separatorForeground;
 
+        /// <summary>
+        /// A board group or sizing filter id of 0 leaves that filter off.
+        /// </summary>
+        public PostflopDiagramViewLogical(Model.PostflopDiagramCellContent targetCell, StatisticsViewData targetData, StatisticsViewContext viewContext,
+            int boardGroupId, int sizingFilterId)
+        {
+            _targetCell = targetCell;
+            _targetData = targetData;
+            _viewContext = viewContext;
+            _isOmaha = targetData.GameTypeOption?.GameType.IsOmaha == true;
+            _boardGroupId = boardGroupId;
+            _sizingFilterId = sizingFilterId;
+            _separatorForeground = "#FF757575".ToBrush();
+            HorizontalAlignment = HorizontalAlignment.Stretch;
+            VerticalAlignment = VerticalAlignment.Stretch;
+            Cells = new List<PostflopDiagramCellRenderData>();
+            refreshData();
+        }
+
         private void refreshData()
         {
             // Cells is cleared before the rebuild so a refresh never stacks new segments on top of
@@ -68,6 +88,12 @@ namespace ZenreVex.DataView
             {
                 Cells.Add(new PostflopDiagramCellRenderData(_targetCell, cellProxy, dataProxy, Cells));
             }
+
+            // The bar's length gives each segment its minimum room.
+            if (_targetCell.IsVertical)
+                MinHeight = Cells.Count * MinHeightPerCell;
+            else
+                MinWidth = Cells.Count * MinWidthPerCell;
 
             // A cell with personal options uses its own flag. Otherwise the global diagram config
             // decides.
@@ -101,8 +127,8 @@ namespace ZenreVex.DataView
             
             // The fourth argument is true everywhere except in the range research report.
             return _targetData.StatData.GetPostlopDiagramDataProxy(
-                filter, _targetData.IsOmaha, c => inputCondition(c),
-                !_viewContext.IsRangeResearchReport, _isSingleBoardCard);
+                filter, _isOmaha, c => inputCondition(c),
+                !_viewContext.IsRangeResearchReport);
         }
 
         /// <summary>

@@ -118,6 +118,9 @@ namespace ZenreVex.DataView
                     return CreateSystemStatLogical(systemStat);
                 case StatCellContent<Filter> filterStat:
                     return new FilterCellContentViewLogical(filterStat, _data, _context);
+                case PostflopDiagramCellContent diagram:
+                    // A table's diagram cell names no board group or sizing filter.
+                    return new PostflopDiagramViewLogical(diagram, _data.Clone().WithStatData(_data.GameTypeStatData?.GetStatData(diagram.FilterId)), _context, 0, 0);
                 default:
                     return null;
             }

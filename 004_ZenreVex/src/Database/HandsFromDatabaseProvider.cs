@@ -22,7 +22,10 @@ namespace ZenreVex.Database
             if (handHistory == null)
                 return null;
 
-            return Hand.FromHandHistory(new StringBuilder(handHistory))?.Process(Workflow.Get<IRegHelper>());
+            var hand = Hand.FromHandHistory(new StringBuilder(handHistory))?.Process(Workflow.Get<IRegHelper>());
+            if (hand != null)
+                hand.IdInDatabase = handId;
+            return hand;
         }
     }
 }

@@ -66,6 +66,7 @@ namespace ZenreVex.Import
                 try
                 {
                     var hand = Hand.FromHandHistory(new StringBuilder(hh.Hh)).Process(regHelper);
+                    hand.IdInDatabase = hh.HhDatabaseId;
                     SaveHand(hh.HhDatabaseId, hand);
                     psdCache?.AddHands(new[] {hand}, filters);
                     observer.OnHandBuilt();
