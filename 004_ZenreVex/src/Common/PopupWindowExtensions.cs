@@ -21,7 +21,7 @@ namespace ZenreVex.Common
             };
             return window;
         }
-    
+
         /// <summary>
         /// A left click (not the end of a drag) closes the window; onClosed, if given, runs after.
         /// </summary>
