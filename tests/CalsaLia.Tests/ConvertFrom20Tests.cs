@@ -4,6 +4,7 @@ using System.IO;
 using Common;
 using ConvertFrom2_0Lib;
 using Xunit;
+using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Model;

@@ -240,9 +240,11 @@ namespace CalsaLia.Tests
         [Fact]
         public void AGameTypesFigureAddsItsSubtypes()
         {
+            // 5 is the same game type as 1: neither is under the other.
+            ConfigGameTypes.I.GameTypes.Add(Option(5));
             var psd = new PlayerStatisticsData();
             var hero = "Hero".ToNicknameRoom(Rooms.PokerStars);
-            foreach (var (id, hands) in new[] {(2, 5), (3, 2), (4, 1)})
+            foreach (var (id, hands) in new[] {(2, 5), (3, 2), (4, 1), (5, 3)})
             {
                 psd.GetOrCreateGameTypeData(id).HandsCount = hands;
                 psd.GetOrCreateGameTypeData(id).GetOrCreateStatData(7).Opportunities = hands;
@@ -250,6 +252,7 @@ namespace CalsaLia.Tests
             }
 
             Assert.Equal(8, psd.GetHandsCount(1));
+            Assert.Equal(11, psd.GetHandsCount(5));
             Assert.Equal(8, psd.GetGameTypeDataFull(1).GetOpportunities(7));
             Assert.Equal(6, psd.GetHandsCount(2));
             Assert.Equal(2, psd.GetHandsCount(3));

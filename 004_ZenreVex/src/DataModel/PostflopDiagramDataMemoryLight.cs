@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
+using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;

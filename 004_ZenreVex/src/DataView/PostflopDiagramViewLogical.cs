@@ -11,7 +11,6 @@ using ZenreVex.Common.Controls.AttachedEvents;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.HandList;
-using ZenreVex.Model;
 using MaterialDalronexDesign;
 
 namespace ZenreVex.DataView

@@ -1,5 +1,6 @@
 using System.Linq;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.Hud

@@ -725,7 +725,7 @@ namespace ZenreVex.Hud
 
             // Profile and popup proxy are looked up by profileId, replacing whatever HudDataHelper
             // put there.
-            newHudData.HudProfile = Model.MultyEntityExtensions.GetEntity<HudProfile>(profileId);
+            newHudData.HudProfile = Common.MultyEntityExtensions.GetEntity<HudProfile>(profileId);
             newHudData.HudPopupProxy = global::Common.Workflow.Get<HudProfileProxyProvider>().GetProxy(profileId);
             newHudData.TableHudManager = this;
 

@@ -73,11 +73,12 @@ namespace ZenreVex.Model
 
         /// <summary>
         /// The options right under this one (GameType.IsSubtypeOf), without those that sit under
-        /// another of its subtypes.
+        /// another of its subtypes; an option of the same game type is not under it.
         /// </summary>
         public IEnumerable<GameTypeOption> GetSubtypes(GameTypeOption option)
         {
-            var under = GameTypes.Where(x => x != option && x.GameType != null && option.GameType != null && x.GameType.IsSubtypeOf(option.GameType)).ToList();
+            var under = GameTypes.Where(x => x != option && x.GameType != null && option.GameType != null && x.GameType.IsSubtypeOf(option.GameType)
+                                             && !option.GameType.IsSubtypeOf(x.GameType)).ToList();
             return under.Where(x => !under.Any(y => y != x && x.GameType.IsSubtypeOf(y.GameType) && !y.GameType.IsSubtypeOf(x.GameType)));
         }
     }

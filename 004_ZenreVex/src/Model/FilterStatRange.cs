@@ -1,4 +1,5 @@
 using ProtoBuf;
+using ZenreVex.Common;
 
 namespace ZenreVex.Model
 {

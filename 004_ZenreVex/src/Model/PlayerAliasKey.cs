@@ -1,4 +1,5 @@
 using ZenreVex.Poker;
+using ZenreVex.Common;
 
 namespace ZenreVex.Model
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;

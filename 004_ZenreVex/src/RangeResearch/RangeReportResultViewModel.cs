@@ -1,4 +1,5 @@
 using Common;
+using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.Model;

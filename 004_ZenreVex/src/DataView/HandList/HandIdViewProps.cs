@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;

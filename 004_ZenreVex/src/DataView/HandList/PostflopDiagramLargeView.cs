@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 

@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
+using ZenreVex.Model;
 
-namespace ZenreVex.Model
+namespace ZenreVex.Common
 {
     /// <summary>
     /// Entity lookups by id in the registered repositories.
