@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Hud;
 using ZenreVex.Model;
@@ -57,11 +58,40 @@ namespace ZenreVex.DataView
                 });
             }
 
+            var noteBox = CreateNoteBox(playerAliasKey);
+            view.Items.Add(new TabItem { Header = Properties.Common.Notes, Content = noteBox });
+
             var window = PopupWindow.Create(view).ToMoveWindowByLeftMouse(true);
             window.Title = playerAliasKey.TitleUncached;
+            window.Closed += (s, e) => SaveNote(playerAliasKey, noteBox);
             window.Show();
             if (isPinned)
                 PinableWindowHelper.SetIsPinned(window, true);
+        }
+
+        /// <summary>
+        /// The player's note that no stat is named in, where hands can be dropped.
+        /// </summary>
+        private static NoteBox CreateNoteBox(PlayerAliasKey playerAliasKey)
+        {
+            var noteBox = new NoteBox { PlayerInFocus = playerAliasKey, MinHeight = 120 };
+            Note note = PlayerAliasNotesProvider.GetNotes(playerAliasKey).Notes.FirstOrDefault(x => x.FilterId == 0);
+            noteBox.SetDocument(new NoteDocumentConverter(playerAliasKey).Convert(note?.NoteBoxData));
+            return noteBox;
+        }
+
+        private static void SaveNote(PlayerAliasKey playerAliasKey, NoteBox noteBox)
+        {
+            if (!noteBox.IsDirty)
+                return;
+
+            PlayerNotes notes = PlayerAliasNotesProvider.GetNotes(playerAliasKey);
+            Note note = notes.Notes.FirstOrDefault(x => x.FilterId == 0);
+            if (note == null)
+                notes.Notes.Add(note = new Note { Id = Guid.NewGuid() });
+            note.NoteBoxData = new NoteDocumentConverter(playerAliasKey).Convert(noteBox.Document);
+            note.DateWritten = DateTime.Now;
+            PlayerAliasNotesProvider.SaveNotes(notes);
         }
     }
 

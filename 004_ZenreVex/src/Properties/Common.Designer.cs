@@ -116,5 +116,14 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("GetLink", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Notes.
+        /// </summary>
+        public static string Notes {
+            get {
+                return ResourceManager.GetString("Notes", resourceCulture);
+            }
+        }
     }
 }
