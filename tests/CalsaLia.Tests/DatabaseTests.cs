@@ -318,6 +318,9 @@ namespace CalsaLia.Tests
             // Counted under the user's game type that the hands hit, none as unrecognized.
             Assert.Equal(3, amy.GameTypeDatas.Single().Value.HandsCount);
             Assert.NotEqual(GameTypeOption.Unrecognized.Id, amy.GameTypeDatas.Single().Key);
+            // Each of her report rows opens its stored hand.
+            Assert.All(amy.ReportData.CashDatas, x => Assert.NotNull(HandsFromDatabaseProvider.GetHand(x.HandId)?.FindPlayer("Amy")));
+            Assert.Equal(3, amy.ReportData.CashDatas.Count);
             Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
         }
 

@@ -5,6 +5,7 @@ using System.Threading;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
+using ZenreVex.Import.Entities;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -74,16 +75,18 @@ namespace ZenreVex.RangeResearch
             var result = new GameTypeStatData();
             var filters = stats.Select(CompiledFilter.FromFilter).ToList();
             IRegHelper regHelper = Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish();
-            List<string> handHistories = "SELECT hand_history FROM hands ORDER BY date_played".ExecuteQuery(dr => (string)dr[0]);
+            List<HandHistoryFromDb> handHistories = "SELECT hand_id, hand_history FROM hands ORDER BY date_played"
+                .ExecuteQuery(dr => new HandHistoryFromDb {HhDatabaseId = dr.GetInt32(0), Hh = dr.GetString(1)});
             if (observer != null)
                 observer.HandsToProcess = handHistories.Count;
 
-            foreach (string handHistory in handHistories)
+            foreach (HandHistoryFromDb handHistory in handHistories)
             {
                 if (cancellationToken.IsCancellationRequested)
                     break;
 
-                Hand hand = Hand.FromHandHistory(new StringBuilder(handHistory)).Process(regHelper);
+                Hand hand = Hand.FromHandHistory(new StringBuilder(handHistory.Hh)).Process(regHelper);
+                hand.IdInDatabase = handHistory.HhDatabaseId;
                 if (observer != null)
                     observer.HandsProcessed++;
                 if (!gameType.GameType.Hits(hand))
