@@ -399,6 +399,18 @@ namespace CalsaLia.Tests
             PostflopDiagramDataProxy diagram = stat.GetPostlopDiagramDataProxy(cbet, false, toSort: false);
             Assert.Equal(1, diagram.TotalHands);
             Assert.Equal(new[] {0, 1}, diagram.ListCellDataProxies.Select(x => x.HitedHandsCount));
+
+            // Hands not stored (live ones, without a database id) each count.
+            var live = new PlayerStatisticsData();
+            var builder = new StatsBuilder(new[] {CompiledFilter.FromFilter(cbet)});
+            for (int i = 0; i < 2; i++)
+            {
+                Hand liveHand = FlopHand();
+                liveHand.IdInDatabase = 0;
+                liveHand.FindPlayer("Zed").PocketCards = "AcQd".TryParsePocketCards();
+                builder.AddHand(liveHand, x => x.Nickname == "Zed" ? live : new PlayerStatisticsData());
+            }
+            Assert.Equal(2, live.GetGameTypeData(3).GetStatData(2).GetPostlopDiagramDataProxy(cbet, false).TotalHands);
         }
     }
 }

@@ -24,13 +24,14 @@ namespace ZenreVex.Common
 
         /// <summary>
         /// A left click (not the end of a drag) closes the window; onClosed, if given, runs after.
+        /// Subscribed once loaded, after MovingHelper, which marks the end of a drag handled.
         /// </summary>
         public static T ToCloseOnLeftClick<T>(this T window, bool value, Action onClosed) where T : Window
         {
             if (!value)
                 return window;
 
-            window.MouseLeftButtonUp += (sender, e) =>
+            window.Loaded += (s, args) => window.MouseLeftButtonUp += (sender, e) =>
             {
                 window.Close();
                 onClosed?.Invoke();

@@ -182,27 +182,30 @@ namespace ZenreVex.DataModel
         public int TotalHands;
         public List<PostflopCellDataProxy> ListCellDataProxies = new List<PostflopCellDataProxy>();
 
+        /// <summary>
+        /// The group's hands that are still stored.
+        /// </summary>
         public IEnumerable<PostflopGroupHand> GetHandsForGroup(int groupId)
         {
-            return ListCellDataProxies.Where(x => x.GroupId == groupId).SelectMany(x => x.GroupHands);
+            return GetHandsIdsForGroup(groupId).Where(x => x.Hand != null);
         }
 
         public IEnumerable<PostflopGroupHand> GetHandsIdsForGroup(int groupId)
         {
-            return GetHandsForGroup(groupId);
+            return ListCellDataProxies.Where(x => x.GroupId == groupId).SelectMany(x => x.GroupHands);
         }
 
         /// <summary>
-        /// The hands of every group, group after group.
+        /// The hands of every group that are still stored, group after group.
         /// </summary>
         public IEnumerable<PostflopGroupHand> GetAllHandsGrouped()
         {
-            return ListCellDataProxies.SelectMany(x => x.GroupHands);
+            return GetAllHandsIdsGrouped().Where(x => x.Hand != null);
         }
 
         public IEnumerable<PostflopGroupHand> GetAllHandsIdsGrouped()
         {
-            return GetAllHandsGrouped();
+            return ListCellDataProxies.SelectMany(x => x.GroupHands);
         }
     }
 }

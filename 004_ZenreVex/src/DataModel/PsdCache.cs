@@ -70,8 +70,9 @@ namespace ZenreVex.DataModel
         /// </summary>
         public void AddHands(IEnumerable<Hand> hands)
         {
-            var filters = global::Common.Workflow.Get<Model.Repository<Model.Filter>>()?.ListObjects ?? new List<Model.Filter>();
-            AddHands(hands, filters.Select(CompiledFilter.FromFilter).ToList());
+            var builder = StatsBuilder.OfProgramFilters();
+            foreach (Hand hand in hands)
+                builder.AddHand(hand, GetOrCreatePsd);
         }
 
         /// <summary>

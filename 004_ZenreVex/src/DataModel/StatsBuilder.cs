@@ -20,6 +20,15 @@ namespace ZenreVex.DataModel
             _filters = filters.ToList();
         }
 
+        /// <summary>
+        /// Counts through every filter of the program.
+        /// </summary>
+        public static StatsBuilder OfProgramFilters()
+        {
+            var filters = global::Common.Workflow.Get<Model.Repository<Model.Filter>>()?.ListObjects ?? new List<Model.Filter>();
+            return new StatsBuilder(filters.Select(CompiledFilter.FromFilter));
+        }
+
         public void AddHand(Hand hand, Func<NicknameRoom, PlayerStatisticsData> getPsd)
         {
             var hsAnalyzer = new HandStrengthAnalyzer(hand);
@@ -44,8 +53,9 @@ namespace ZenreVex.DataModel
                     if (!checkData.HitCaseOpp.Opp)
                         continue;
 
-                    gameTypeData.GetOrCreateStatData(filter.Filter.Id).Update(checkData);
-                    herosData?.GetOrCreateStatData(filter.Filter.Id).Update(checkData);
+                    // A hand not stored (a live one) has no id to tell it apart from others by.
+                    gameTypeData.GetOrCreateStatData(filter.Filter.Id).Update(checkData, true, hand.IdInDatabase == 0);
+                    herosData?.GetOrCreateStatData(filter.Filter.Id).Update(checkData, true, hand.IdInDatabase == 0);
                 }
 
                 AddResults(psd, hand, player);

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.HandList;
 using ZenreVex.Model;
@@ -72,7 +73,7 @@ namespace ZenreVex.DataView
 
     /// <summary>
     /// A hand in one line: its number and date, the player's position and cards, the board and
-    /// the diagram group in its colour. A click opens the hand's plot.
+    /// the diagram group in its colour. A click opens the hand's plot; it can be dragged into a note.
     /// </summary>
     public class HandView : Border
     {
@@ -109,6 +110,10 @@ namespace ZenreVex.DataView
                 HandPlotView.Show(HandPlotInfo.FromHand(Hand), player?.Nickname);
                 e.Handled = true;
             };
+
+            // Dragged, the hand can be dropped into a note (NoteBox).
+            StartDragEvent.SetEnabled(this, true);
+            StartDragEvent.AddDragInitiatedHandler(this, (sender, e) => DragDrop.DoDragDrop(this, new DataObject(typeof(Hand), Hand), DragDropEffects.Copy));
         }
     }
 }

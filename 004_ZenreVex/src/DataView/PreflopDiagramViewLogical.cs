@@ -29,7 +29,7 @@ namespace ZenreVex.DataView
         {
             var popup = (PopupWindow)sender;
             var parent = PopupTreeHelper.GetParentElement(popup);
-            if (parent != null && Equals(DrawnElementMouseEvents.GetDrawnElementUnderMouse(parent), PopupTreeHelper.GetParentDrawnElement(popup)))
+            if (Equals(DrawnElementMouseEvents.GetDrawnElementUnderMouse(parent), PopupTreeHelper.GetParentDrawnElement(popup)))
                 return;
 
             PopupTreeHelper.ClosePopup(popup);

@@ -85,12 +85,15 @@ namespace ZenreVex.DataView
             if (!noteBox.IsDirty)
                 return;
 
+            // The note is replaced by a new one: an alias's notes are its accounts' own objects.
             PlayerNotes notes = PlayerAliasNotesProvider.GetNotes(playerAliasKey);
-            Note note = notes.Notes.FirstOrDefault(x => x.FilterId == 0);
-            if (note == null)
-                notes.Notes.Add(note = new Note { Id = Guid.NewGuid() });
-            note.NoteBoxData = new NoteDocumentConverter(playerAliasKey).Convert(noteBox.Document);
-            note.DateWritten = DateTime.Now;
+            Note old = notes.Notes.FirstOrDefault(x => x.FilterId == 0);
+            notes.Notes.Remove(old);
+            notes.Notes.Add(new Note
+            {
+                Id = old?.Id ?? Guid.NewGuid(), NoteGroupId = old?.NoteGroupId ?? Guid.Empty, NoteGroupName = old?.NoteGroupName,
+                NoteBoxData = new NoteDocumentConverter(playerAliasKey).Convert(noteBox.Document), DateWritten = DateTime.Now
+            });
             PlayerAliasNotesProvider.SaveNotes(notes);
         }
     }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common;
 using ZenreVex.DataModel;
-using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Hud
@@ -45,13 +43,13 @@ namespace ZenreVex.Hud
         /// </summary>
         public void AddHand(Hand hand)
         {
-            var filters = Workflow.Get<Repository<Filter>>()?.ListObjects ?? new List<Filter>();
+            var builder = StatsBuilder.OfProgramFilters();
             lock (_tables)
             {
                 var id = new TablePsdCacheId { TableHwnd = hand.TableHwnd, IsZoom = hand.GameType.IsZoom };
                 if (!_tables.TryGetValue(id, out var players))
                     _tables[id] = players = new Dictionary<string, PlayerStatisticsData>();
-                new StatsBuilder(filters.Select(CompiledFilter.FromFilter)).AddHand(hand,
+                builder.AddHand(hand,
                     x => players.TryGetValue(x.Nickname, out var psd) ? psd : players[x.Nickname] = new PlayerStatisticsData { Player = x });
             }
         }

@@ -1,5 +1,5 @@
-using ZenreVex.Poker;
 using ZenreVex.Common;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Model
 {

@@ -1,3 +1,4 @@
+using System;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView.HandList
@@ -24,9 +25,9 @@ namespace ZenreVex.DataView.HandList
 
         private class FocusedPlayerProvider : IFocusedPlayerProvider
         {
-            private readonly System.Func<Hand, PlayerInHand> _find;
+            private readonly Func<Hand, PlayerInHand> _find;
 
-            public FocusedPlayerProvider(System.Func<Hand, PlayerInHand> find)
+            public FocusedPlayerProvider(Func<Hand, PlayerInHand> find)
             {
                 _find = find;
             }

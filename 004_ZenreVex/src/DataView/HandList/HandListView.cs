@@ -29,10 +29,8 @@ namespace ZenreVex.DataView.HandList
 
             void addPage()
             {
-                // A hand no longer stored (Hand null) is left out.
                 for (var i = 0; i < PageSize && rest.MoveNext(); i++)
-                    if (rest.Current.Hand != null)
-                        _hands.Children.Add(new HandView(rest.Current));
+                    _hands.Children.Add(new HandView(rest.Current));
             }
 
             ScrollChanged += (sender, e) =>

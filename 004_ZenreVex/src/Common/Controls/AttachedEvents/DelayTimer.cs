@@ -19,7 +19,7 @@ namespace ZenreVex.Common.Controls.AttachedEvents
         {
             Stop(element, timerProperty);
 
-            var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(Math.Max(1, delayMs)) };
+            var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(delayMs) };
             timer.Tick += (sender, e) =>
             {
                 timer.Stop();
