@@ -26,8 +26,6 @@ namespace ZenreVex.DataView
 
         public FilterGroup FilterGroup { get; private set; }
 
-        public List<NoteGroup> NoteGroupsList { get; private set; }
-
         public static HandViewProps Create(Hand hand)
         {
             return new HandViewProps { Hand = hand };
@@ -51,9 +49,11 @@ namespace ZenreVex.DataView
             return this;
         }
 
+        /// <summary>
+        /// A hand view shows no notes, so the note groups are not kept.
+        /// </summary>
         public HandViewProps NoteGroups(List<NoteGroup> noteGroups)
         {
-            NoteGroupsList = noteGroups;
             return this;
         }
 

@@ -23,7 +23,6 @@ namespace ZenreVex.DataView.HandList
         private int _filterId;
         private Filter _customFilter;
         private FilterGroup _group;
-        private List<NoteGroup> _noteGroups;
 
         public static HandIdViewProps Create(int handId)
         {
@@ -75,9 +74,11 @@ namespace ZenreVex.DataView.HandList
             return this;
         }
 
+        /// <summary>
+        /// A hand view shows no notes, so the note groups are not kept.
+        /// </summary>
         public HandIdViewProps NoteGroups(List<NoteGroup> noteGroups)
         {
-            _noteGroups = noteGroups;
             return this;
         }
 
@@ -99,7 +100,6 @@ namespace ZenreVex.DataView.HandList
                 .Player(nickname)
                 .Player(_focusedPlayerProvider)
                 .Group(_group)
-                .NoteGroups(_noteGroups)
                 .Build();
         }
 

@@ -37,7 +37,7 @@ namespace ZenreVex.DataView.HandList
                 row.MouseLeftButtonUp += (sender, e) =>
                 {
                     handsHolder.Child = new HandListView(dataProxy.GetHandsForGroup(cell.GroupId)
-                        .Select(h => HandViewProps.Create(h.Hand).Player(focusedPlayerProvider).Group(h.Group).NoteGroups(noteGroups).Build()))
+                        .Select(h => HandViewProps.Create(h.Hand).Player(focusedPlayerProvider).Group(h.Group).Build()))
                         .RestrictHeight();
                     e.Handled = true;
                 };
