@@ -113,5 +113,29 @@ namespace CalsaLia.Tests
                 ConfigGameTypes.I.GameTypes.Remove(CashOption);
             }
         }
+
+        [Fact]
+        public void HandWhoseGameTypeNamesAProfile_GetsThatProfile()
+        {
+            // Another fitting game type, with profile 23, stands first in the user's list.
+            var other = new GameTypeOption { Id = 71, HudProfileId = 23, GameType = CashOption.GameType };
+            ConfigGameTypes.I.GameTypes.Insert(0, other);
+            try
+            {
+                var profiles = new Repository<HudProfile>(Path.GetTempPath());
+                profiles.ListObjects.AddRange(new[] { new HudProfile { Id = 23, Popup = new Popup() }, new HudProfile { Id = 22, Popup = new Popup() } });
+                Workflow.RegisterInstance(profiles);
+                Workflow.RegisterInstance(new HudProfileProxyProvider());
+                Workflow.RegisterInstance<IProfileForGametypeProvider>(new ProfileForGametypeProvider());
+                Hand hand = Hand(1, Table);
+                hand.GameTypeOption = new GameTypeOption { Id = 72, HudProfileId = 22, GameType = CashOption.GameType };
+
+                Assert.Equal(22, GetHudDataOnHandStart(hand).HudProfile.Id);
+            }
+            finally
+            {
+                ConfigGameTypes.I.GameTypes.Remove(other);
+            }
+        }
     }
 }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Windows;
+using ClientServerCommon;
+using Common;
 using Xunit;
 using ZenreVex.Hud;
 using ZenreVex.Poker;
@@ -136,6 +139,20 @@ namespace CalsaLia.Tests
             Assert.DoesNotContain(ConfigHudDeltas.I.HudUserDeltas, x => x.Hits(pars));
 
             Assert.Equal(new Point(15, -5), HudDeltaHelper.GetDeltaToHitVisibleArea(new Point(-15, 845), new Size(840, 840)));
+        }
+
+        /// <summary>
+        /// The check CreateHud applies to a PokerMaster hand: the licence server's refusal (no body)
+        /// gives no HUD; an active trial, encrypted for the client's key as the server sends it, does.
+        /// </summary>
+        [Fact]
+        public void PokerMasterLicence_RefusedGivesNoHud_ActiveTrialGivesHud()
+        {
+            using var key = new RSACryptoServiceProvider(2048);
+            var trial = new PokerMasterLicenseInfo { Trial = new TrialInfo { IsActive = true, DateEnds = DateTime.Now.AddDays(7) } };
+
+            Assert.False(new PokerMasterLicenseAnswer().IsActive(key));
+            Assert.True(new PokerMasterLicenseAnswer { Body = key.Encrypt(trial.SerializeToBytes(), true) }.IsActive(key));
         }
     }
 }

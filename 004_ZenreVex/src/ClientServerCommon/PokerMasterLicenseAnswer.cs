@@ -20,6 +20,14 @@ namespace ClientServerCommon
             return Open<PokerMasterLicenseInfo>(decryptor)?.Subscription;
         }
 
+        /// <summary>
+        /// Whether a PokerMaster hand gets the HUD: the answer holds an active trial or subscription.
+        /// </summary>
+        public bool IsActive(RSACryptoServiceProvider decryptor)
+        {
+            return TrialInfo(decryptor)?.IsActive == true || PokerMasterSubscriptionInfo(decryptor)?.IsActive == true;
+        }
+
         public void Log(Session session, RSACryptoServiceProvider decryptor)
         {
             var trial = TrialInfo(decryptor);

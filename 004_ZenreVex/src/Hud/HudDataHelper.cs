@@ -25,7 +25,7 @@ namespace ZenreVex.Hud
             HudProfile hudProfile = null, ReplayerViewModel replayerHandViewModel = null)
         {
             // An explicitly passed profile wins over the one configured for the game type.
-            hudProfile = hudProfile ?? ProfileForGametypeProvider.GetHudProfile(hand.GameType);
+            hudProfile = hudProfile ?? ProfileForGametypeProvider.GetHudProfile(hand.GameTypeOption);
             if (hudProfile == null)
             {
                 // Without a profile no HUD data is built, and callers get null instead of an
@@ -82,7 +82,7 @@ namespace ZenreVex.Hud
                     throw new InvalidOperationException("ReplayerViewModel should be specified for replayer HUD");
             }
 
-            hudProfile = hudProfile ?? ProfileForGametypeProvider.GetHudProfile(hand.GameType);
+            hudProfile = hudProfile ?? ProfileForGametypeProvider.GetHudProfile(hand.GameTypeOption);
             if (hudProfile == null)
             {
                 logSes.LogErrorUnqiue("HudProfile for GameTypeOption = {0} is null in the ReplayerHudController.OnHandStateChanged", (string)null);

@@ -272,19 +272,21 @@ namespace ZenreVex.Hud
 			if (isTableStatsMode)
 			{
 				// Table-stats mode reads only the statistics gathered at this table window, split
-				// by zoom; a player with no such entry gets an empty data set instead of null.
+				// by zoom.
 				playerStatisticsData = _tablesPsdCache.FindPsd(
 					new TablePsdCacheId { TableHwnd = hudData.TableHwnd, IsZoom = hudData.GameType.IsZoom },
 					playerInHand.Nickname);
-				if (playerStatisticsData == null)
-				{
-					playerStatisticsData = new PlayerStatisticsData();
-					playerStatisticsData.Player = playerInHand.Nickname.ToNicknameRoom(hudData.Hand.Room);
-				}
 			}
 			else
 			{
 				playerStatisticsData = PsdCacheHelper.GetPsd(playerAliasKey);
+			}
+			// A player with no statistics yet (none at this table, or a newcomer) gets an empty
+			// data set instead of null.
+			if (playerStatisticsData == null)
+			{
+				playerStatisticsData = new PlayerStatisticsData();
+				playerStatisticsData.Player = playerInHand.Nickname.ToNicknameRoom(hudData.Hand.Room);
 			}
 			StatisticsViewData statisticsViewData = new StatisticsViewData()
 			{

@@ -11,25 +11,20 @@ namespace ZenreVex.Hud
     /// </summary>
     public interface IProfileForGametypeProvider
     {
-        HudProfile GetHudProfile(GameTypeInHand gameType);
+        HudProfile GetHudProfile(GameTypeOption gameType);
 
         PopupProfile GetPopupProfile(GameTypeInHand gameType);
     }
 
     /// <summary>
-    /// The profile chosen for the first of the user's game types that the hand's game fits (game,
-    /// cash or tournament); without a choice, the first HUD profile there is.
+    /// The profile the hand's game type names (HudProfileId); without one, the first HUD profile
+    /// there is. A game type names no popup profile, so the popup is the first popup profile.
     /// </summary>
     public class ProfileForGametypeProvider : IProfileForGametypeProvider
     {
-        public HudProfile GetHudProfile(GameTypeInHand gameType)
+        public HudProfile GetHudProfile(GameTypeOption gameType)
         {
-            GameTypeOption option = ConfigGameTypes.I.GameTypes.FirstOrDefault(x =>
-                x.HudProfileId != 0 && x.GameType != null &&
-                (!x.GameType.IsHoldem || gameType.IsHoldem) && (!x.GameType.IsOmaha || gameType.IsOmaha) &&
-                (!x.GameType.IsCash || gameType.IsCash) && (!x.GameType.IsTourney || gameType.IsTourney));
-
-            return option?.HudProfileId.GetEntity<HudProfile>() ??
+            return gameType.HudProfileId.GetEntity<HudProfile>() ??
                    Workflow.Get<Repository<HudProfile>>()?.ListObjects.FirstOrDefault();
         }
 

@@ -18,6 +18,7 @@ using ZenreVex.Hud.Helpers;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using ZenreVex.PokerMaster;
 using ZenreVex.Replayer;
 
 namespace ZenreVex.Hud
@@ -418,8 +419,8 @@ namespace ZenreVex.Hud
             Log.IncCounter("CreateHud calls");
             try
             {
-                // Stake limits apply to every room except PokerMaster; an active trial or a
-                // replayer hand skips them.
+                // Stake limits apply to every room except PokerMaster, whose hands need its own
+                // active trial or subscription; an active trial or a replayer hand skips the limits.
                 if (hudData.Hand.Room != Rooms.PokerMaster)
                 {
                     bool isLisencense = LicenseProvider.TrialInfoAnswer != null &&
@@ -461,6 +462,11 @@ namespace ZenreVex.Hud
                             return;
                         }
                     }
+                }
+                else if (PokerMasterLicenseProvider.PokerMasterLicenseAnswer?.IsActive(LicenseProvider.Decryptor) != true)
+                {
+                    Log.LogWarning("No PokerMaster licence : " + hudData.Hand.TableTitle);
+                    return;
                 }
 
                 // If the table window's client area can't be read, nothing is created and

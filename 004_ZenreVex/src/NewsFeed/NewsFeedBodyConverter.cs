@@ -63,7 +63,8 @@ namespace ZenreVex.NewsFeed
                 var parser = new StringReader(newsParagraph);
                 // The label is everything before the first ']'.
                 var linkText = parser.ReadUntil(']');
-                string link = parser.Skip(1).SkipSpaces().Skip(1).ReadUntil(')');
+                // Only a '(' right after the ']' (spaces allowed) starts the link's address.
+                string link = parser.Skip(1).SkipSpaces().Next("(") ? parser.Skip(1).ReadUntil(')') : null;
                 string text = parser.Skip(1).ReadToEnd();
 
                 if (link != null)
