@@ -95,6 +95,40 @@ namespace CalsaLia.Tests
         }
 
         /// <summary>
+        /// Cancel: a stored filter whose range is changed in the editor and not saved is, opened
+        /// again, as it was stored.
+        /// </summary>
+        [Fact]
+        public void FilterEditor_CancelledChangeLeavesStoredFilter()
+        {
+            var made = new FilterViewModel(new Filter { Name = "push" });
+            made.ActionTab.PreflopOptions.AddActionRow().AddAction(new ActionInFilter(ActionTypes.Raise, true)).StacksizeRange.Right = 6;
+            made.SaveExecute();
+
+            var cancelled = new FilterViewModel(filters.GetById(made.Model.Id));
+            cancelled.ActionTab.PreflopOptions.ActionRows[0].Actions[0].StacksizeRange.Right = 9;
+
+            var reopened = new FilterViewModel(filters.GetById(made.Model.Id));
+            Assert.Equal(6, reopened.ActionTab.PreflopOptions.ActionRows[0].Actions[0].StacksizeRange.Right);
+        }
+
+        /// <summary>
+        /// A row's action switched from the player's call to the villain's raise is stored as
+        /// the villain's raise.
+        /// </summary>
+        [Fact]
+        public void FilterEditor_ActionSwitchedToVillainsRaiseIsStoredAsVillains()
+        {
+            var editor = new FilterViewModel(new Filter { Name = "vs raise" });
+            editor.ActionTab.PreflopOptions.AddActionRow().AddAction(new ActionInFilter(ActionTypes.Call, true)).FilterActionType = FilterActionTypes.VillainRaise;
+            editor.SaveExecute();
+
+            var stored = new Repository<Filter>(dir).Load().GetById(editor.Model.Id).GetAllActions(Streets.Preflop).Single();
+            Assert.Equal(ActionTypes.Raise, stored.Type);
+            Assert.False(stored.IsPlayersAction);
+        }
+
+        /// <summary>
         /// A filter of a locked pack that is not bought (no licence here) is not editable; an
         /// unlocked one is.
         /// </summary>

@@ -116,5 +116,29 @@ namespace CalsaLia.Tests
             Assert.Empty(plainFilter.HandOptions);
             Assert.All(plainFilter.GetAllActions(Streets.Preflop), x => Assert.Empty(x.Pars));
         }
+
+        /// <summary>
+        /// Mass clone overwriting the filter of the clones' name: each cell is on that filter,
+        /// which is stored.
+        /// </summary>
+        [Fact]
+        public void MassClone_OverwritingFilterOfSameName_LeavesCellsOnIt()
+        {
+            var filters = new Repository<Filter>(dir);
+            Workflow.RegisterInstance(filters);
+            Workflow.RegisterInstance(new Factory<Filter>((filter, name) => filter.Name = name));
+            var original = new Filter { Name = "3bet" };
+            var older = new Filter { Name = "BTN 3bet" };
+            filters.Save(original);
+            filters.Save(older);
+            var table = new StatsTable(2, 1);
+            table.GetCell(0, 0).Content = new StatCellContent<Filter>(original);
+            table.GetCell(1, 0).Content = new StatCellContent<Filter>(original);
+
+            var clone = new MassCloneHelper().CloneCells(table.Cells, new MassCloneDialogResult { Prefix = "BTN ", OverwriteExistingFiltersWithSameName = true });
+
+            var stored = new Repository<Filter>(dir).Load();
+            Assert.All(clone.Cells, x => Assert.Equal("BTN 3bet", stored.GetById(((StatCellContent<Filter>)x.Content).EntityId)?.Name));
+        }
     }
 }

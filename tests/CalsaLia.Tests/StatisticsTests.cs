@@ -81,6 +81,25 @@ namespace CalsaLia.Tests
             return CompiledFilter.FromFilter(filter);
         }
 
+        /// <summary>
+        /// A row of a villain's raise only: the player acting after the raise counts the hand.
+        /// </summary>
+        [Fact]
+        public void AVillainOnlyRowCountsTheHandsOfThePlayerActingAfterIt()
+        {
+            var row = new ActionInFilterRow();
+            row.Actions.Add(new ActionInFilter(ActionTypes.Raise, false));
+            var filter = new Filter {Id = 5};
+            filter.GetOrCreateStreetOptions(Streets.Preflop).ActionRows.Add(row);
+            var amy = new PlayerStatisticsData();
+            var builder = new StatsBuilder(new[] {CompiledFilter.FromFilter(filter)});
+
+            builder.AddHand(PreflopHand(1, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)), x => x.Nickname == "Amy" ? amy : new PlayerStatisticsData());
+            builder.AddHand(PreflopHand(2, "Bob", 2, Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Raise, 3), Act("Amy", ActionTypes.Fold)), x => x.Nickname == "Amy" ? amy : new PlayerStatisticsData());
+
+            Assert.Equal(2, amy.GetGameTypeData(3).GetStatData(5).Opportunities);
+        }
+
         [Fact]
         public void HandsGiveThePlayersTheCasesAndOpportunitiesOfAPreflopStat()
         {
@@ -411,6 +430,21 @@ namespace CalsaLia.Tests
                 builder.AddHand(liveHand, x => x.Nickname == "Zed" ? live : new PlayerStatisticsData());
             }
             Assert.Equal(2, live.GetGameTypeData(3).GetStatData(2).GetPostlopDiagramDataProxy(cbet, false).TotalHands);
+        }
+
+        /// <summary>
+        /// "Overpair OR (top pair)": the top pair of the nested card hits.
+        /// </summary>
+        [Fact]
+        public void ANestedHandStrengthCardHits()
+        {
+            Hand hand = FlopHand();
+            hand.FindPlayer("Zed").PocketCards = "AcQd".TryParsePocketCards();
+            Filter filter = HandStrength(22, HandValues.Overpair);
+            filter.HandStregth.Card.Operators.Add(new HandStrengthCardOperator {Operator = HandStrengthOperators.Or});
+            filter.HandStregth.Card.Cards.Add(HandStrength(0, HandValues.TopPair).HandStregth.Card);
+
+            Assert.True(FilterChecker.Check(hand, hand.FindPlayer("Zed"), CompiledFilter.FromFilter(filter), new HandStrengthAnalyzer(hand)).HitCaseOpp.Case);
         }
     }
 }

@@ -31,25 +31,16 @@ namespace ZenreVex.DataModel
 
         /// <summary>
         /// The filter as its editor made it: its streets' action rows and its hand-strength card,
-        /// whose cells are joined by their operators (c0 &amp;&amp; c1 || c2).
+        /// whose cells, then nested cards (in brackets), are joined by their operators
+        /// (c0 &amp;&amp; c1 || (c2 || c3)).
         /// </summary>
         public static CompiledFilter FromFilter(Filter filter)
         {
             HandStrengthProxy hsProxy = null;
             if (!filter.HandStregth.IsDefault())
             {
-                HandStrengthCard card = filter.HandStregth.Card;
                 hsProxy = new HandStrengthProxy();
-                var expression = new System.Text.StringBuilder();
-                for (int i = 0; i < card.Cells.Count; i++)
-                {
-                    if (i > 0)
-                        expression.Append(card.Operators.Count >= i && card.Operators[i - 1].Operator == HandStrengthOperators.Or ? " || " : " && ");
-                    expression.Append("c" + i);
-                    hsProxy.Cells["c" + i] = card.Cells[i];
-                }
-
-                hsProxy.Exression = expression.ToString();
+                hsProxy.Exression = CompileCard(filter.HandStregth.Card, hsProxy);
             }
 
             return Create(filter, filter.Streets.Select(x => new KeyValuePair<Streets, List<ActionInFilterRow>>(x.Street, x.ActionRows)), hsProxy, filter.IsStreetsOR);
@@ -82,6 +73,30 @@ namespace ZenreVex.DataModel
             }
 
             return compiled;
+        }
+
+        /// <summary>
+        /// The card's expression; its cells are keyed c0, c1, ... in the proxy, on from the cells
+        /// of the cards compiled before. An empty nested card sets no condition.
+        /// </summary>
+        private static string CompileCard(HandStrengthCard card, HandStrengthProxy hsProxy)
+        {
+            var expression = new System.Text.StringBuilder();
+            for (int i = 0; i < card.Cells.Count + card.Cards.Count; i++)
+            {
+                if (i > 0)
+                    expression.Append(card.Operators.Count >= i && card.Operators[i - 1].Operator == HandStrengthOperators.Or ? " || " : " && ");
+                if (i < card.Cells.Count)
+                {
+                    string key = "c" + hsProxy.Cells.Count;
+                    expression.Append(key);
+                    hsProxy.Cells[key] = card.Cells[i];
+                }
+                else
+                    expression.Append(card.Cards[i - card.Cells.Count].IsEmpty ? "True" : "(" + CompileCard(card.Cards[i - card.Cells.Count], hsProxy) + ")");
+            }
+
+            return expression.ToString();
         }
     }
 
@@ -175,7 +190,7 @@ namespace ZenreVex.DataModel
                         isCase = true;
                         hitedAction = actions[decisionIndex];
                         hitedIndex = decisionIndex;
-                        data.LastHerosActionTypeInFilter = caseActions.First().Type;
+                        data.LastHerosActionTypeInFilter = caseActions.FirstOrDefault()?.Type;
                         break;
                     }
                 }

@@ -271,6 +271,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _FilterActionType = value;
+                IsHerosAction = value < FilterActionTypes.VillainFold;
             }
         }
         private FilterActionTypes _FilterActionType;

@@ -12,7 +12,8 @@ namespace ZenreVex.FilterEditor
     {
         public UndoRedoManager UndoRedoManager;
 
-        public FilterViewModel(Filter model) : base(model)
+        // The editor works on a copy, so a cancelled edit leaves the stored filter as it was.
+        public FilterViewModel(Filter model) : base(model.CloneByProto())
         {
             initializeCommands();
         }

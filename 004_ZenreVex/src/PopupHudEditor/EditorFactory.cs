@@ -25,6 +25,8 @@ namespace ZenreVex.PopupHudEditor
                     return new BadgeCellContentViewModel(badge, false, parent);
                 case PostflopDiagramCellContent diagram:
                     return new PostflopDiagramCellContentViewModel(diagram, parent, undoRedoManager, false);
+                case SystemStatCellContent systemStat:
+                    return new SystemStatCellContentViewModel(systemStat, parent);
                 case StatsTable table:
                     return new StatsTableViewModel(table, undoRedoManager, false, parent);
                 default:

@@ -281,7 +281,8 @@ namespace ZenreVex.PopupHudEditor
 				}
 			}
 
-			return clon;
+			// An overwritten filter has taken the removed clone's place.
+			return clone_original_filters.First(x => x.Item1 == filter.Id).Item2.GetFilter();
 		}
 
 		public Filter CloneByCriteria(Filter filterToClone, Positions playerPosition, Positions villainPosition, Range playerEffStacksize, Range playerInitialStacksize, bool isEffStackInBB, bool isInitialStacksizeInBB, bool isEffStackAmongVpiped, Range playersCount, string newFilterName)

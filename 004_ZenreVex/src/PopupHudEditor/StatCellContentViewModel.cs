@@ -54,6 +54,27 @@ namespace ZenreVex.PopupHudEditor
     }
 
     /// <summary>
+    /// A figure of the program's own (SystemStats) in a table cell of the editor, which keeps it
+    /// as stored: nothing in the editor changes it.
+    /// </summary>
+    public class SystemStatCellContentViewModel : ViewModelBase<SystemStatCellContent>
+    {
+        public SystemStatCellContentViewModel(SystemStatCellContent model, object parent) : base(model)
+        {
+            Parent = parent;
+        }
+
+        public override void SetModel(SystemStatCellContent model)
+        {
+        }
+
+        public override SystemStatCellContent GetModel(SystemStatCellContent model)
+        {
+            return model;
+        }
+    }
+
+    /// <summary>
     /// A postflop diagram filling a block of merged cells of the editor.
     /// </summary>
     public class PostflopDiagramCellContentViewModel : ViewModelBase<PostflopDiagramCellContent>, IResizableCellContent
