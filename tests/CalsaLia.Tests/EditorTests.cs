@@ -95,13 +95,22 @@ namespace CalsaLia.Tests
         }
 
         /// <summary>
-        /// A filter of a locked pack that is not bought (no licence here) is not editable; an
-        /// unlocked one is.
+        /// A filter of a locked pack that is not bought (no licence here) is not editable, and
+        /// the editor neither renames nor saves it; an unlocked one is editable.
         /// </summary>
         [Fact]
         public void FilterEditor_BlocksLockedPackFilter()
         {
-            Assert.True(new FilterViewModel(new Filter { Name = "pack", IsLocked = true, PackId = "7" }).IsEditingBlocked);
+            var pack = new Filter { Name = "pack", IsLocked = true, PackId = "7" };
+            filters.Save(pack);
+            var editor = new FilterViewModel(pack);
+            Assert.True(editor.IsEditingBlocked);
+            editor.Name = "pack (edited)";
+            editor.BuildSecondDiagram = true;
+            editor.SaveExecute();
+            var stored = new Repository<Filter>(dir).Load().GetById(pack.Id);
+            Assert.Equal("pack", stored.Name);
+            Assert.False(stored.BuildSecondDiagram);
             Assert.False(new FilterViewModel(new Filter { Name = "own" }).IsEditingBlocked);
         }
 

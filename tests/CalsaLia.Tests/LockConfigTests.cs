@@ -6,7 +6,9 @@ using LockConfig;
 using ProtoBuf;
 using Xunit;
 using ZenreVex;
+using ZenreVex.DataModel;
 using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
 
 namespace CalsaLia.Tests
 {
@@ -57,6 +59,65 @@ namespace CalsaLia.Tests
             {
                 Environment.CurrentDirectory = oldDir;
                 Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>
+        /// A pack locked at a big blind of 0.25: its filter, loaded back, counts a 0.25 hand and
+        /// not a 1.00 one.
+        /// </summary>
+        [Fact]
+        public void LockConfig_PackFilterCountsOnlyHandsWithinItsLimit()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string oldDir = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(root, "work")).FullName;
+            try
+            {
+                ModelModule.LoadProtoMetadata();
+                Directory.CreateDirectory(PathsProvider.GetAbsoluteDir<ExpressionStat>());
+                Directory.CreateDirectory(PathsProvider.GetAbsoluteDir<HudProfile>());
+                Directory.CreateDirectory(PathsProvider.GetAbsoluteDir<PopupProfile>());
+                new SaveLoadObjectProto().SaveObject(Path.Combine(PathsProvider.GetAbsoluteDir<Filter>(), "user" + PathsProvider.GetExtension<Filter>()), new Filter {Id = 1, Name = "3bet"});
+                LockConfigHelper.LockConfig(new LockConfigOptions {PackId = "7", PackName = "Pro", MaxBb = 0.25});
+
+                Environment.CurrentDirectory = Path.Combine(Environment.CurrentDirectory, "Pro[7]");
+                Filter filter = new Repository<Filter>().Load().GetById(1);
+                var micro = new Hand {BBAmount = 0.25};
+                var low = new Hand {BBAmount = 1};
+                Assert.True(FilterChecker.HitsHandOptions(filter, micro, new PlayerInHand(micro)));
+                Assert.False(FilterChecker.HitsHandOptions(filter, low, new PlayerInHand(low)));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = oldDir;
+                Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>
+        /// A locked file whose first block is damaged is skipped; the folder's other files load.
+        /// </summary>
+        [Fact]
+        public void Repository_SkipsDamagedLockedFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            try
+            {
+                ModelModule.LoadProtoMetadata();
+                var filters = new Repository<Filter>(dir);
+                filters.Save(new Filter {Id = 1, Name = "3bet against a steal", IsLocked = true, PackId = "7", PackName = "Pro"});
+                filters.Save(new Filter {Id = 2, Name = "own"});
+                string locked = Path.Combine(dir, "1" + PathsProvider.GetExtensionLocked<Filter>());
+                byte[] data = File.ReadAllBytes(locked);
+                Array.Clear(data, 0, 16);
+                File.WriteAllBytes(locked, data);
+
+                Assert.Equal("own", Assert.Single(new Repository<Filter>(dir).Load().ListObjects).Name);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
             }
         }
     }

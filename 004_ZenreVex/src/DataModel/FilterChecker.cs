@@ -382,6 +382,7 @@ namespace ZenreVex.DataModel
             var options = new HandOptionsParametersOverlayHelper(filter.HandOptions).Build();
             Positions? heroPosition = hand.HeroPlayer?.Position;
             return In(options.BigBlindRange, hand.BBAmount)
+                   && (hand.IsTourney ? In(options.BuyInHiddenRange, hand.TournamentInfo.BuyInWithRake) : In(options.BBHiddenRange, hand.BBAmount))
                    && In(options.AnteRange, hand.Ante)
                    && In(options.ChipsumRange, hand.Chipsum)
                    && In(options.PlayersInHandRange, hand.Players.Count)

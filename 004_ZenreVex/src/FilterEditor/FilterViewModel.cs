@@ -69,8 +69,9 @@ namespace ZenreVex.FilterEditor
             get { return name; }
             set
             {
-                // A blank or unchanged name is ignored, so a filter can never be renamed to empty.
-                if (string.IsNullOrWhiteSpace(value) || name == value)
+                // A blank or unchanged name is ignored, so a filter can never be renamed to empty;
+                // so is any name while editing is blocked.
+                if (string.IsNullOrWhiteSpace(value) || name == value || IsEditingBlocked)
                     return;
                 // The first assignment, from SetModel while name is still null, only stores the
                 // value. Later renames are saved to the repository at once, apart from
@@ -261,10 +262,13 @@ namespace ZenreVex.FilterEditor
         }
 
         /// <summary>
-        /// Writes the state of all tabs into the model, then persists it.
+        /// Writes the state of all tabs into the model, then persists it; a filter whose editing
+        /// is blocked is left as it is.
         /// </summary>
         public void SaveExecute()
         {
+            if (IsEditingBlocked)
+                return;
             var filterModel = GetModel();
             filterModel.SaveEntity();
         }

@@ -312,8 +312,8 @@ namespace ZenreVex.Model
 
                 // Only the right bound is read, and the range is never null. A stored 50 gives 0
                 // to 50, and no stored value gives 0 to infinity.
-                BBHiddenRange = new Range(0, GetDouble(HandOptionParameters.BBHiddenRight) ?? double.PositiveInfinity);
-                BuyInHiddenRange = new Range(0, GetDouble(HandOptionParameters.BuyInHiddenRight) ?? double.PositiveInfinity);
+                BBHiddenRange = new Range(0, GetDouble(HandOptionParameters.MaxBb) ?? double.PositiveInfinity);
+                BuyInHiddenRange = new Range(0, GetDouble(HandOptionParameters.MaxBuyIn) ?? double.PositiveInfinity);
 
 
                 // The value is copied once here, so later changes to Pars reach PlayersPosition

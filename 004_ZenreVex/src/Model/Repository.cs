@@ -87,7 +87,15 @@ namespace ZenreVex.Model
                 }
             }
 
-            return decrypted.Deserialize<T>();
+            try
+            {
+                return decrypted.Deserialize<T>();
+            }
+            catch (Exception e)
+            {
+                ZenreVex.Common.LogSessions.Main.LogException("Locked file " + path, e);
+                return null;
+            }
         }
 
         public int GetNextId()

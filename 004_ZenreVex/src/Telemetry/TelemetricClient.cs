@@ -60,9 +60,9 @@ namespace ZenreVex.Telemetry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TelemetryClient SetContextProperty(string property, object value)
         {
-            // Overwrites any earlier value for the same key. A null value throws. The value then
-            // goes with every later item from Main.
-            Main.Context.Properties[property] = value.ToString();
+            // Overwrites any earlier value for the same key. A null value is stored as null. The
+            // value then goes with every later item from Main.
+            Main.Context.Properties[property] = value?.ToString();
             return Main;
         }
 
