@@ -280,6 +280,22 @@ namespace CalsaLia.Tests
             Assert.True(DatabaseService.IsBuilt(_server, _database));
         }
 
+        /// <summary>
+        /// A custom server's database that exists with no schema is built, and the server kept.
+        /// </summary>
+        [Fact]
+        public void AnEmptyDatabaseOnACustomServerIsBuiltAndKept()
+        {
+            UseTheRunningClusterAsBundledServer();
+            ConfigDbServer.I.SetCustomServer(_server, _database);
+            PgDatabaseHelper.CreateDatabase(_server, _database);
+
+            LoadDatabase(new StatusObserver());
+
+            Assert.True(ConfigDbServer.I.IsUsingCustomServer);
+            Assert.True(DatabaseService.IsBuilt(_server, _database));
+        }
+
         private static LightImportObserver ImportFolderFiles()
         {
             var observer = new LightImportObserver(0);

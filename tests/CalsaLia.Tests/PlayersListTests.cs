@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Common.Database;
@@ -45,6 +46,7 @@ namespace CalsaLia.Tests
             global::Common.Workflow.RegisterInstance<PlayersRepository>(null);
             global::Common.Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
             global::Common.Workflow.RegisterInstance<PsdCache>(null);
+            global::Common.Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
             PgDatabaseHelper.DropDatabase(_server, _database);
         }
 
@@ -101,6 +103,45 @@ namespace CalsaLia.Tests
             ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
             Assert.Equal(3, new PsdFromDatabaseProvider().GetPsd(amy).WinnningsSummary.CashWinData.HandsCount);
             Assert.Equal(3, _players.GetPlayer(amy).HandsCount);
+        }
+
+        /// <summary>
+        /// Clearing the statistics tells the players list (PlayersListViewModel, which needs WPF,
+        /// listens to both): the repository reports each player it no longer holds, and
+        /// StatisticsCleared is published, on which the list drops its rows.
+        /// </summary>
+        [Fact]
+        public void ClearingTheStatisticsReportsEveryPlayerGone()
+        {
+            var gone = new List<string>();
+            _players.AnyStatRecordUpdated += x => gone.Add(x.PlayerTitle);
+            var cleared = new List<object>();
+            global::Common.Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(cleared.Add);
+
+            UnbuiltHandsProvider.ClearAllStatistics();
+
+            Assert.Equal("Amy,Bob,Cid,Zed", string.Join(",", gone.OrderBy(x => x)));
+            Assert.Single(cleared);
+        }
+
+        /// <summary>
+        /// Bob, 50% VPIP / 50% PFR, is a regular against 60% VPIP and 20% PFR: the registered
+        /// RegHelper says so, says fish once his statistics are cleared, and a regular again once
+        /// they are built again (the build asked it while he had none).
+        /// </summary>
+        [Fact]
+        public void TheRegularAnswerFollowsClearingAndBuildingTheStatistics()
+        {
+            global::Common.Workflow.RegisterInstance<IColorMarkersProvider>(new ColorMarkersProvider());
+            var regHelper = new RegHelper();
+            global::Common.Workflow.RegisterInstance<IRegHelper>(regHelper);
+            Func<bool> bobIsReg = () => regHelper.IsReg("Bob", Rooms.WinningPokerNetwork, new GameTypeOption {FishRegOption = {MaxVpip = 60, MinPfr = 20}});
+
+            Assert.True(bobIsReg());
+            UnbuiltHandsProvider.ClearAllStatistics();
+            Assert.False(bobIsReg());
+            ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
+            Assert.True(bobIsReg());
         }
     }
 }

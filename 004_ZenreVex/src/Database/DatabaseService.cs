@@ -22,19 +22,21 @@ namespace ZenreVex.Database
         }
 
         /// <summary>
-        /// The custom server's database is usable: built, or missing and created now.
+        /// The custom server's database is usable: missing and created now, or built now as a new
+        /// one is (an empty one too: made by hand, or its creation cut off).
         /// </summary>
         public static bool VerifyDatabase()
         {
             var sc = ConfigDbServer.I.ServerConnection;
             var databaseName = ConfigDbServer.I.DatabaseName;
             if (!PgDatabaseHelper.DatabaseExists(databaseName, sc))
+                PgDatabaseHelper.CreateDatabase(sc, databaseName);
+            using (var connection = Open(sc, databaseName))
             {
-                CreateDatabase(sc, databaseName);
-                return true;
+                Update(connection);
             }
 
-            return IsBuilt(sc, databaseName);
+            return true;
         }
 
         public static void CreateDatabase(ServerConnection sc, string databaseName)

@@ -45,7 +45,7 @@ namespace ZenreVex.Database
                     Stats = new BaseStats {Hands = dr.GetInt32(2), VpipHands = dr.GetInt32(3), PfrHands = dr.GetInt32(4)}
                 })
                 .ToDictionary(x => x.Player, x => x.Stats);
-            var changed = stats.Where(x => Get(x.Key.Nickname, x.Key.Room)?.Hands != x.Value.Hands).Select(x => x.Key).ToList();
+            var changed = stats.Where(x => Get(x.Key.Nickname, x.Key.Room)?.Hands != x.Value.Hands).Select(x => x.Key).Concat(_stats.Keys.Except(stats.Keys)).ToList();
 
             _stats = stats;
             IsLoaded = true;

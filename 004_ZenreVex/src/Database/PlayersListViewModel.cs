@@ -14,6 +14,7 @@ using ZenreVex.Common;
 using ZenreVex.Common.SearchDialog;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
@@ -634,6 +635,7 @@ namespace ZenreVex.Database
             _playersRepository = playersRepository;
             _playersRepository.ResetRefreshingState();
             _playersRepository.AnyStatRecordUpdated += _OnStatisticsUpdatedExecute;
+            _playersRepository.PlayersCountChanged += _PlayersCountChanged;
             _playerBaseStatsRepository = playerBaseStatsRepository;
             _playerBaseStatsRepository.AnyStatRecordUpdated += _OnStatisticsUpdatedExecute;
             _notesProvider = notesProvider;
@@ -648,6 +650,8 @@ namespace ZenreVex.Database
             _playerAliaseRepository = RepositoriesContainer.PlayerAliases;
 
             HandObserver.I.HandAdded += _handObserver_HandAdded;
+            Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Subscribe(_OnTournamentSummaryAdded);
+            Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(_OnStatisticsCleared);
 
             LogSessions.Main.LogMessage(
                 $"FilteredPlayers for {_playersRepository.TableName} : {FilteredPlayers.Count}.");

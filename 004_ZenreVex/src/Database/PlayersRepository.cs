@@ -21,9 +21,12 @@ namespace ZenreVex.Database
         public bool IsLoaded { get; private set; }
 
         /// <summary>
-        /// Raised after a reload with the players whose hands were built since the last one.
+        /// Raised after a reload with the players whose hands were built or cleared since the last
+        /// one (a cleared player with the row he had).
         /// </summary>
         public event Action<PlayerHandsData> AnyStatRecordUpdated;
+
+        public event Action<int> PlayersCountChanged;
 
         public int PlayersCount => _players.Count;
 
@@ -66,7 +69,8 @@ namespace ZenreVex.Database
                     WinningsSummary = ((byte[]) dr[2]).Deserialize<PlayerWinningsSummary>()
                 })
                 .ToDictionary(x => x.Player);
-            var changed = players.Values.Where(x => GetPlayer(x.Player)?.HandsCount != x.HandsCount).ToList();
+            var changed = players.Values.Where(x => GetPlayer(x.Player)?.HandsCount != x.HandsCount).Concat(_players.Values.Where(x => !players.ContainsKey(x.Player))).ToList();
+            var countChanged = players.Count != _players.Count;
 
             _players = players;
             CashHandsCount = players.Values.Sum(x => x.WinningsSummary.CashWinData.HandsCount);
@@ -74,6 +78,8 @@ namespace ZenreVex.Database
             IsLoaded = true;
 
             changed.ForEach(x => AnyStatRecordUpdated?.Invoke(x));
+            if (countChanged)
+                PlayersCountChanged?.Invoke(players.Count);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -18,7 +19,15 @@ namespace ZenreVex.Database
         public Dictionary<int, bool> _aliasCache = new Dictionary<int, bool>();
         public object _lockObject = new object();
 
-        
+        /// <summary>
+        /// A player's answer is dropped when his base stats change or go (a build, a clearing),
+        /// and every player's when an import stops.
+        /// </summary>
+        public RegHelper()
+        {
+            _repository.AnyStatRecordUpdated += x => RemoveFromCache(x.Player);
+            Workflow.EventAggregator.GetEvent<ManualImportStopped>().Subscribe(x => OnImportFinished(null));
+        }
 
         private IColorMarkersProvider ColorMarkersProvider => _colorMarkersProvider ??
                                                               (_colorMarkersProvider =

@@ -377,6 +377,9 @@ namespace ZenreVex.Import
             if (sideTrackerDbDialogResult == null || sideTrackerDbDialogResult.ServerConnection == null ||
                 string.IsNullOrWhiteSpace(sideTrackerDbDialogResult.DatabaseName)) return;
 
+            ConfigAutoImport.I.SideServerConnection = sideTrackerDbDialogResult.ServerConnection;
+            ConfigAutoImport.I.Save();
+
             await ImportFromSideDatabaseAsync(sideTrackerDbDialogResult.ServerConnection,
                 sideTrackerDbDialogResult.DatabaseName, MinDatePlayedToImport,
                 (_cancellationTokenSource = new CancellationTokenSource()).Token);

@@ -53,6 +53,7 @@ namespace ZenreVex.Import
             Workflow.Get<Database.AliasPsdCache>()?.Clear();
             Workflow.Get<Database.PlayersRepository>()?.Load();
             Workflow.Get<Database.PlayersBaseStatsRepository>()?.Load();
+            Workflow.EventAggregator.GetEvent<StatisticsCleared>().Publish(null);
         }
 
         private static NpgsqlParameter DateParameter(DateTime minDatePlayed)
