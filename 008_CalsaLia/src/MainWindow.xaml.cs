@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using Common;
 using Microsoft.Win32;
 using ZenreVex;
 using ZenreVex.Common;
@@ -30,6 +32,29 @@ namespace CalsaLia
         private void OnEditorKeyDown(object sender, KeyEventArgs e)
         {
             e.Handled = ((MainWindowViewModel)DataContext).Editor.OnKeyPressed(e);
+        }
+
+        /// <summary>
+        /// A click on a cell selects and focuses it, the page's other cells are unselected unless
+        /// Ctrl is held; the cell takes the keyboard focus, so its table gets the keys.
+        /// </summary>
+        private void OnCellMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            var cell = (StatsTableCellViewModel)((FrameworkElement)sender).DataContext;
+            if (Keyboard.Modifiers != ModifierKeys.Control)
+                cell.FindParent<StatPageViewModel>().GetSelectedCells().Where(x => x != cell).ForEach(x => { x.IsSelected = false; x.IsFocused = false; });
+            cell.IsSelected = true;
+            cell.IsFocused = true;
+            ((UIElement)sender).Focus();
+        }
+
+        /// <summary>
+        /// The keys of a table (copy, cut, paste, delete) while one of its cells has the focus,
+        /// after the editor's own.
+        /// </summary>
+        private void OnTableKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = ((StatsTableViewModel)((FrameworkElement)sender).DataContext).OnKeyPressed(e);
         }
 
         /// <summary>

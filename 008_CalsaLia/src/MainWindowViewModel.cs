@@ -64,8 +64,10 @@ namespace CalsaLia
             EditFilterCommand = new RelayCommand<Filter>(x => EditFilter(x), x => x != null);
 
             Editor = new EditorViewModel();
-            HudProfiles = Workflow.Get<Repository<HudProfile>>().ListObjects;
-            PopupProfiles = Workflow.Get<Repository<PopupProfile>>().ListObjects;
+            HudProfiles = new ObservableCollection<HudProfile>(Workflow.Get<Repository<HudProfile>>().ListObjects);
+            PopupProfiles = new ObservableCollection<PopupProfile>(Workflow.Get<Repository<PopupProfile>>().ListObjects);
+            NewHudProfileCommand = new RelayCommand(NewHudProfile);
+            NewPopupProfileCommand = new RelayCommand(NewPopupProfile);
             SaveProfileCommand = new RelayCommand(() => _saveProfile(), () => _saveProfile != null);
 
             Reports = new ObservableCollection<RangeReport>(Workflow.Get<Repository<RangeReport>>().ListObjects);
@@ -104,9 +106,13 @@ namespace CalsaLia
 
         public EditorViewModel Editor { get; }
 
-        public List<HudProfile> HudProfiles { get; }
+        public ObservableCollection<HudProfile> HudProfiles { get; }
 
-        public List<PopupProfile> PopupProfiles { get; }
+        public ObservableCollection<PopupProfile> PopupProfiles { get; }
+
+        public ICommand NewHudProfileCommand { get; }
+
+        public ICommand NewPopupProfileCommand { get; }
 
         public ICommand SaveProfileCommand { get; }
 
@@ -199,6 +205,24 @@ namespace CalsaLia
         {
             Editor.RootPopup = new PopupViewModel(popup ?? new Popup(), Editor);
             _saveProfile = save;
+        }
+
+        /// <summary>
+        /// A new profile is stored at once, joins the list and opens in the editor with an empty
+        /// page.
+        /// </summary>
+        private void NewHudProfile()
+        {
+            var profile = new HudProfile().SaveEntity();
+            HudProfiles.Add(profile);
+            SelectedHudProfile = profile;
+        }
+
+        private void NewPopupProfile()
+        {
+            var profile = new PopupProfile().SaveEntity();
+            PopupProfiles.Add(profile);
+            SelectedPopupProfile = profile;
         }
 
         private void NewReport()

@@ -1,12 +1,14 @@
+using System.Collections.Generic;
 using Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Shows a stored entity (a filter, a report) by reference: the model is the entity itself.
+    /// Shows a stored entity (a filter, a report) by reference: the model is the entity itself,
+    /// which is what a drag from it carries.
     /// </summary>
-    public class MultiEntityViewModel<T> : ViewModelBase<T> where T : MultiEntity
+    public class MultiEntityViewModel<T> : ViewModelBase<T>, IMultipleDragSource where T : MultiEntity
     {
         protected MultiEntityViewModel()
         {
@@ -26,6 +28,11 @@ namespace ZenreVex.Common
         public override T GetModel(T model)
         {
             return model;
+        }
+
+        public List<object> GetDragDatas()
+        {
+            return new List<object> { Model };
         }
     }
 
