@@ -213,14 +213,14 @@ namespace CalsaLia
         /// </summary>
         private void NewHudProfile()
         {
-            var profile = new HudProfile().SaveEntity();
+            var profile = new HudProfile { Popup = new Popup() }.SaveEntity();
             HudProfiles.Add(profile);
             SelectedHudProfile = profile;
         }
 
         private void NewPopupProfile()
         {
-            var profile = new PopupProfile().SaveEntity();
+            var profile = new PopupProfile { Popup = new Popup() }.SaveEntity();
             PopupProfiles.Add(profile);
             SelectedPopupProfile = profile;
         }
