@@ -56,9 +56,9 @@ namespace ZenreVex
             HandHsMask handHsMask;
             if (!handMasks.TryGetValue(nickname, out handHsMask))
             {
-                // With no mask for this player, any non-empty expression counts as a hit and an
-                // empty one as a miss.
-                return hsProxy.Exression != string.Empty;
+                // With no mask for this player (his cards unknown) only an empty expression,
+                // which places no restriction, hits.
+                return string.IsNullOrEmpty(hsProxy.Exression);
             }
 
             return HitCase(hsProxy, handMasks[nickname]);

@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text;
 using ClientServerCommon;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Database;
+using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Helpers;
@@ -88,6 +92,31 @@ namespace CalsaLia.Tests
             Assert.True(hand.HasAllinComparison);
             Assert.InRange(zed.WinAllInChance, min, max);
             Assert.Equal(zed.AllInEvInHand - 200, zed.AllInEvDiff, 6);
+        }
+
+        /// <summary>
+        /// The hand of the import folder's second file, as the program writes hands: Zed folds,
+        /// Amy completes the small blind, Cid checks in the big blind; on the flop Amy folds to
+        /// Cid's bet.
+        /// </summary>
+        private static Hand ReadHand()
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Import", "table2.txt");
+            return Hand.FromHandHistory(new StringBuilder(File.ReadAllText(path))).Process(new RegHelper_EveryoneFish());
+        }
+
+        [Fact]
+        public void TheHandPlotCountsThePlayersDealtInBeforeTheFlop()
+        {
+            Assert.Equal(new[] {3, 2}, HandPlotInfo.FromHand(ReadHand()).Streets.Select(x => x.PlayersCount));
+        }
+
+        [Fact]
+        public void ABigBlindsCheckIsNoVpip()
+        {
+            Hand hand = ReadHand();
+
+            Assert.Equal(new[] {false, true, false}, new[] {"Zed", "Amy", "Cid"}.Select(x => hand.FindPlayer(x).DidVpip));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -6,6 +7,7 @@ using System.Threading;
 using Common;
 using Common.Database;
 using Xunit;
+using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
@@ -96,21 +98,30 @@ namespace CalsaLia.Tests
         }
 
         /// <summary>
-        /// A custom popup and a custom filter exclude each other: picking a popup drops the filter,
-        /// and the report is stored as the view model shows it ("no marker" and "no room" as none).
+        /// The view model of the report, its reports, popup profiles and aliases stored in the
+        /// test's folder.
         /// </summary>
-        [Fact]
-        public void PickingACustomPopupDropsTheCustomFilterAndSavesTheReport()
+        private RangeReportViewModel ViewModel(RangeReport report)
         {
             new RangeResearchModule().Init();
             string dir = Path.Combine(Path.GetTempPath(), _database);
             Workflow.RegisterInstance(new Repository<RangeReport>(dir));
             Workflow.RegisterInstance(new Repository<PopupProfile>(dir));
             Workflow.RegisterInstance(new Repository<PlayerAlias>(dir));
-            var report = new RangeReport {Id = 3, Name = "Custom", GameTypeOptionId = 2, CustomFilter = new Filter {Id = 1, Name = "Calls a raise"}};
             var vm = new RangeReportViewModel(report);
             // The view model read the colour markers of this folder; later tests read their own.
             typeof(ConfigColorMarkers).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            return vm;
+        }
+
+        /// <summary>
+        /// A custom popup and a custom filter exclude each other: picking a popup drops the filter,
+        /// and the report is stored as the view model shows it ("no marker" and "no room" as none).
+        /// </summary>
+        [Fact]
+        public void PickingACustomPopupDropsTheCustomFilterAndSavesTheReport()
+        {
+            var vm = ViewModel(new RangeReport {Id = 3, Name = "Custom", GameTypeOptionId = 2, CustomFilter = new Filter {Id = 1, Name = "Calls a raise"}});
             Assert.False(vm.IsCustomPopupDialogAvailable);
 
             vm.CustomPopupDialog.Entity = new Popup();
@@ -122,6 +133,29 @@ namespace CalsaLia.Tests
             Assert.Null(stored.Room);
             Assert.False(vm.IsCustomFilterDialogAvailable);
             Assert.True(vm.IsCustomPopupDialogAvailable);
+        }
+
+        /// <summary>
+        /// An alias or a popup profile stored later is offered; an edit of a base stats range or
+        /// of the expression saves the report.
+        /// </summary>
+        [Fact]
+        public void AddedAliasesAndProfilesAreOfferedAndRangeOrExpressionEditsSaveTheReport()
+        {
+            var vm = ViewModel(new RangeReport {Id = 4, Name = "Regs", GameTypeOptionId = 2});
+            var changed = new List<string>();
+            vm.PropertyChanged += (a, e) => changed.Add(e.PropertyName);
+
+            PlayerAlias alias = new PlayerAlias {Name = "Ann"}.SaveEntity();
+            new PopupProfile().SaveEntity();
+            Assert.Contains(alias, vm.AvailableAliases);
+            Assert.Contains("AvailableProfiles", changed);
+
+            vm.BaseStatsRange.Vpip.Right = 30;
+            RangeReport stored = Workflow.Get<Repository<RangeReport>>().GetById(4);
+            Assert.Equal(30, stored.BaseStatsRange.Vpip.Right);
+            vm.Expression.Value = "[Calls a raise] > 40";
+            Assert.Equal("[Calls a raise] > 40", stored.Expression);
         }
     }
 }

@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Common;
 using Common.Database;
 using Xunit;
+using ZenreVex;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -93,6 +97,36 @@ namespace CalsaLia.Tests
             Assert.Null(new PsdFromDatabaseProvider().GetPsd("Bob".ToNicknameRoom(Rooms.PokerStars)));
         }
     
+        /// <summary>
+        /// The import folder's hands built (everyone a fish): Zed 33% VPIP / 33% PFR, Bob 50/50,
+        /// Cid 0/0. Amy's rows have fish of up to 50% VPIP in the first two hands (Zed, Bob) and
+        /// of 33% in the third (Zed, Cid); the hand plot shows each player's VPIP/PFR.
+        /// </summary>
+        [Fact]
+        public void ThePlayersBaseStatsGiveTheFishVpipOfReportRowsAndTheHandPlotsFigures()
+        {
+            ImportHelper.ImportLightFromFiles(HandsFromFilesProvider.GetHhFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Import")).OrderBy(x => x),
+                CancellationToken.None, new LightImportObserver(0), DateTime.MinValue);
+            Workflow.RegisterInstance<IRegHelper>(new RegHelper_EveryoneFish());
+            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            try
+            {
+                ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver(0));
+                List<Hand> hands = new[] {1, 2, 3}.Select(HandsFromDatabaseProvider.GetHand).ToList();
+                var amy = new PlayerStatisticsData();
+                var builder = new StatsBuilder(new CompiledFilter[0]);
+                hands.ForEach(x => builder.AddHand(x, p => p.Nickname == "Amy" ? amy : new PlayerStatisticsData()));
+
+                Assert.Equal(new[] {1, 2}, amy.ReportData.CashDatas.Where(new ReportHandDataFilter {MaxFishVpip = new Range(40, 100)}.Hits).Select(x => x.HandId));
+                PlayerHandPlotInfo zed = HandPlotInfo.FromHand(hands[0]).GetPlayer("Zed");
+                Assert.Equal(new[] {33.0, 33.0}, new[] {Math.Round(zed.Vpip), Math.Round(zed.Pfr)});
+            }
+            finally
+            {
+                Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
+            }
+        }
+
         [Fact]
         public void ARangeReportIsBuiltOverTheStoredPlayersSavedAndReadBack()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Common;
 using Xunit;
 using ZenreVex;
@@ -290,6 +291,61 @@ namespace CalsaLia.Tests
             Assert.Equal(1, sessions.Sessions[1].HandsCount);
         }
     
+        /// <summary>
+        /// An alias of Zed and Bob (their statistics added up as AliasHelper does) has both
+        /// accounts' rows of each hand in its sessions.
+        /// </summary>
+        [Fact]
+        public void AnAliasSessionsCountTheRowsOfAllItsAccounts()
+        {
+            var psds = new Dictionary<string, PlayerStatisticsData>();
+            var builder = new StatsBuilder(new CompiledFilter[0]);
+            foreach (int number in new[] {1, 2})
+                builder.AddHand(PreflopHand(number, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)),
+                    x => psds.TryGetValue(x.Nickname, out var p) ? p : psds[x.Nickname] = new PlayerStatisticsData {Player = x});
+            var sessions = new CashSessionsViewModel {Psd = new PlayerStatisticsData().AddData(psds["Zed"], true).AddData(psds["Bob"], true)};
+
+            sessions.Load().Wait();
+
+            Assert.Equal(4, sessions.Sessions.Single().HandsCount);
+            Assert.Equal(2 * 1.5 - 2 * 0.5, sessions.Sessions.Single().NetWon, 6);
+        }
+
+        /// <summary>
+        /// The sessions report keeps the hands its report filter keeps: applying "raised
+        /// preflop" in the filter's popup loads the sessions again without the hand Zed folded.
+        /// </summary>
+        [Fact]
+        public void TheSessionsReportFollowsItsReportFilter()
+        {
+            var sessions = new CashSessionsViewModel {Psd = Build(
+                PreflopHand(1, "Zed", 2.5, Act("Zed", ActionTypes.Raise, 3), Act("Bob", ActionTypes.Fold), Act("Amy", ActionTypes.Fold)),
+                PreflopHand(2, "Amy", 1.5, Act("Zed", ActionTypes.Fold), Act("Bob", ActionTypes.Fold)))};
+            sessions.Load().Wait();
+            Assert.Equal(2, sessions.Sessions.Single().HandsCount);
+
+            sessions.ReportFilterState.IsPopupOpened = true;
+            sessions.ReportFilterState.ReportFilter.ReportHandDataFilter.ActionFilter.PreflopActionRows.Single(x => x.Row == PreflopActionRows.R).IsSelected = true;
+            sessions.ReportFilterState.IsPopupOpened = false;
+
+            Assert.True(SpinWait.SpinUntil(() => sessions.IsLoaded, 10000));
+            Assert.Equal(1, sessions.Sessions.Single().HandsCount);
+            Assert.Equal(1.5, sessions.Sessions.Single().NetWon, 6);
+        }
+
+        /// <summary>
+        /// 7 hands: 5 at the fast tables (2), 2 only under their parent (1).
+        /// </summary>
+        [Fact]
+        public void ThePopupsGameTypeIsTheOneWithMostHandsItsSubtypesIncluded()
+        {
+            var psd = new PlayerStatisticsData();
+            psd.GetOrCreateGameTypeData(1).HandsCount = 2;
+            psd.GetOrCreateGameTypeData(2).HandsCount = 5;
+
+            Assert.Equal(1, psd.GetMajorGameType(false).Id);
+        }
+
         [Fact]
         public void TheHandPlotShowsEachStreetWithFoldsInARowTakenTogether()
         {
@@ -411,6 +467,25 @@ namespace CalsaLia.Tests
                 builder.AddHand(liveHand, x => x.Nickname == "Zed" ? live : new PlayerStatisticsData());
             }
             Assert.Equal(2, live.GetGameTypeData(3).GetStatData(2).GetPostlopDiagramDataProxy(cbet, false).TotalHands);
+        }
+
+        [Fact]
+        public void AHandWhoseCardsAreUnknownIsInNoHandStrengthGroup()
+        {
+            Hand hand = FlopHand();
+            var filters = new Repository<Filter>();
+            filters.ListObjects.Add(HandStrength(20, HandValues.TopPair));
+            Workflow.RegisterInstance(filters);
+            var groups = new Repository<FilterGroup>();
+            groups.ListObjects.Add(new FilterGroup {Id = 11, FilterId = 20});
+            Workflow.RegisterInstance(groups);
+            Filter cbet = TwoStreets(ActionTypes.Raise, ActionTypes.Bet, false);
+            cbet.PostflopGroupsIdsHoldem.Add(11);
+
+            CheckFilterData check = FilterChecker.Check(hand, hand.FindPlayer("Zed"), CompiledFilter.FromFilter(cbet), new HandStrengthAnalyzer(hand));
+
+            Assert.True(check.HitCaseOpp.Hit);
+            Assert.Empty(check.HitedGroups);
         }
     }
 }

@@ -150,13 +150,13 @@ namespace ZenreVex.DataModel
         }
 
         /// <summary>
-        /// The game type (of the tournament or the cash ones) where the player has most hands;
-        /// null when he has none there.
+        /// The game type (of the tournament or the cash ones) where the player has most hands, its
+        /// subtypes' hands included; null when he has none there.
         /// </summary>
         public Model.GameTypeOption GetMajorGameType(bool isTourney)
         {
             return GameTypeDatas.Where(x => x.Value.HandsCount > 0)
-                .Select(x => new { Option = Model.ConfigGameTypes.I.FindGameType(x.Key), x.Value.HandsCount })
+                .Select(x => new { Option = Model.ConfigGameTypes.I.FindGameType(x.Key), HandsCount = GetHandsCount(x.Key) })
                 .Where(x => x.Option?.GameType != null && x.Option.GameType.IsTourney == isTourney)
                 .OrderByDescending(x => x.HandsCount)
                 .FirstOrDefault()?.Option;

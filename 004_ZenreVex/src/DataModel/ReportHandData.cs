@@ -8,7 +8,8 @@ namespace ZenreVex.DataModel
 {
     /// <summary>
     /// One hand of a player as reports read it: the table, his seat and actions, and his result.
-    /// Ordered by date, then by hand id.
+    /// Ordered by date, then by hand id, then by the player's position (the rows of an alias's
+    /// accounts in one hand stay apart).
     /// </summary>
     [ProtoContract]
     public class ReportHandData : IComparable<ReportHandData>
@@ -61,6 +62,7 @@ namespace ZenreVex.DataModel
         public static ReportHandData FromPlayerInHand(Hand hand, PlayerInHand player)
         {
             var fishes = hand.Players.Where(x => !x.IsReg && x != player).ToList();
+            var baseStats = global::Common.Workflow.Get<Database.PlayersBaseStatsRepository>();
             return new ReportHandData
             {
                 HandId = hand.IdInDatabase,
@@ -85,6 +87,7 @@ namespace ZenreVex.DataModel
                 IsOutOfPositionFlop = player.IsOutOfPositionFlop,
                 FishCount = fishes.Count,
                 FishPositions = fishes.Aggregate((Positions)0, (x, y) => x | y.Position),
+                MaxFishVpip = fishes.Select(x => baseStats?.Get(x.Nickname, hand.Room)?.Vpip ?? 0).DefaultIfEmpty().Max(),
                 WentToSd = player.WentToSd,
                 HasStraddle = hand.HasStraddle,
                 HoleCardsCellNmb = player.PocketCardsHoldem?.GetPreflopCellNmb(),
@@ -107,7 +110,8 @@ namespace ZenreVex.DataModel
         public int CompareTo(ReportHandData other)
         {
             int byDate = Date.CompareTo(other.Date);
-            return byDate != 0 ? byDate : HandId.CompareTo(other.HandId);
+            int byHand = byDate != 0 ? byDate : HandId.CompareTo(other.HandId);
+            return byHand != 0 ? byHand : Position.CompareTo(other.Position);
         }
     }
 }

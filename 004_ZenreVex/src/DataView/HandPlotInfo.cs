@@ -131,15 +131,19 @@ namespace ZenreVex.DataView
                 Streets = hand.StreetDatas.Where(x => x.Actions.Count > 0 || x.Street == Poker.Streets.Preflop).Select(StreetHandPlotInfo.FromStreetData).ToList()
             };
 
+            var baseStats = global::Common.Workflow.Get<Database.PlayersBaseStatsRepository>();
             foreach (PlayerInHand player in hand.Players)
             {
+                Database.BaseStats stats = baseStats?.Get(player.Nickname, hand.Room);
                 info.Players.Add(new PlayerHandPlotInfo
                 {
                     Nickname = player.Nickname,
                     Position = player.Position,
                     IsHero = player.IsHero,
                     Stacksize = player.InitialStacksize,
-                    StacksizeInBb = player.InitialStacksizeInBB
+                    StacksizeInBb = player.InitialStacksizeInBB,
+                    Vpip = stats?.Vpip ?? 0,
+                    Pfr = stats?.Pfr ?? 0
                 });
 
                 if (!player.FoldedBeforeShowdown || player.IsWinner)

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using ZenreVex.DataModel;
+using ZenreVex.DataView.Reports;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView
@@ -55,11 +56,19 @@ namespace ZenreVex.DataView
     }
 
     /// <summary>
-    /// Sessions of cash hands or of tournament hands.
+    /// Sessions of cash hands or of tournament hands, of the hands in the date range that its
+    /// report filter keeps; a change of the filter loads them again.
     /// </summary>
-    public abstract class SessionsViewModelBase : global::Common.ObservableObject, ISessionsViewModel
+    public abstract class SessionsViewModelBase : global::Common.ObservableObject, ISessionsViewModel, IReportFiltersStateChangedObserver
     {
         private bool _isLoaded;
+
+        protected SessionsViewModelBase()
+        {
+            ReportFilterState = new ReportFilterStateViewModel(this);
+        }
+
+        public ReportFilterStateViewModel ReportFilterState { get; }
 
         public PlayerStatisticsData Psd { get; set; }
         public IPlayersProvider Players { get; set; }
@@ -86,9 +95,10 @@ namespace ZenreVex.DataView
                 : await Task.Run(() =>
                 {
                     List<ReportHandData> hands;
+                    var filter = new ReportFilterHelper(ReportFilterState.ActiveFilter ?? new ReportFilter(), Psd, this is TournamentSessionsViewModel);
                     lock (Psd.ReportData.LockObject)
                     {
-                        hands = GetHands(Psd.ReportData).Where(x => ReportDateRange.Hits(x.Date)).ToList();
+                        hands = GetHands(Psd.ReportData).Where(x => ReportDateRange.Hits(x.Date) && filter.ProcessReportHandData(x)).ToList();
                     }
 
                     return SessionsHelper.GetSessions(hands).Select(SessionViewModel.FromHands).ToList();
@@ -98,6 +108,12 @@ namespace ZenreVex.DataView
             foreach (SessionViewModel session in sessions)
                 Sessions.Add(session);
             IsLoaded = true;
+        }
+
+        public async void OnReportFiltersStateChanged(ReportFiltersStateInfo state, bool silent)
+        {
+            IsLoaded = false;
+            await Load();
         }
 
         public void Dispose()

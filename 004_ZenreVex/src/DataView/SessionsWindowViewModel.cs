@@ -103,6 +103,7 @@ namespace ZenreVex.DataView
                 {
                     m_isTourneysMode = value;
                     RaisePropertyChanged("IsTourneysMode");
+                    RaisePropertyChanged("SelectedSessions");
                     LoadSelectedSessions();
                 }
             }

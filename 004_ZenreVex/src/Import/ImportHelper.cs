@@ -140,8 +140,6 @@ namespace ZenreVex.Import
                         dr => ((byte[]) dr[0]).Deserialize<PlayerWinningsSummary>(), nickname, room).FirstOrDefault();
                     if (stored != null)
                         handsData = new PlayerHandsData {WinningsSummary = stored}.Add(handsData);
-                    // VPIP: money put in preflop by a call or a raise (the big blind's check puts none).
-                    var didVpip = preflop.Any(x => x.Nickname == player.Nickname && (x.Type == ActionTypes.Call || x.Type == ActionTypes.Raise));
                     var didPfr = preflop.Any(x => x.Nickname == player.Nickname && x.Type == ActionTypes.Raise);
                     connection.ExecuteNonQuery(@"INSERT INTO players (nickname, room, winnings, hands, vpip_hands, pfr_hands) VALUES (@nickname, @room, @winnings, 1, @vpip, @pfr)
                         ON CONFLICT (nickname, room) DO UPDATE SET winnings = @winnings, hands = players.hands + 1,
@@ -149,7 +147,7 @@ namespace ZenreVex.Import
                         new NpgsqlParameter("nickname", player.Nickname),
                         new NpgsqlParameter("room", (int) hand.Room),
                         new NpgsqlParameter("winnings", handsData.WinningsSummary.SerializeToBytes()),
-                        new NpgsqlParameter("vpip", didVpip ? 1 : 0),
+                        new NpgsqlParameter("vpip", player.DidVpip ? 1 : 0),
                         new NpgsqlParameter("pfr", didPfr ? 1 : 0));
                 }
 

@@ -97,7 +97,7 @@ namespace ZenreVex.Model
 
         /// <summary>
         /// Stores the entity, giving it an id when it has none; it takes the place of the stored
-        /// entity with its id.
+        /// entity with its id. A new entity is published (EntityAdded).
         /// </summary>
         public void Save(T entity)
         {
@@ -118,6 +118,8 @@ namespace ZenreVex.Model
             }
             else
                 new SaveLoadObjectProto().SaveObject(GetPath(entity), entity);
+            if (index < 0)
+                Workflow.EventAggregator.GetEvent<EntityAdded<T>>().Publish(entity);
         }
 
         /// <summary>

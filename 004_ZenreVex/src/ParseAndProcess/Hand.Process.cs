@@ -781,10 +781,10 @@ namespace ZenreVex.ParseAndProcess
                                 action.IsNotFirstIn = true;
                             }
 
-                            // Runs only on the player's first voluntary action. The effective
-                            // stacks come from the original stacks of players not folded so far,
-                            // the second only from those who already put money in voluntarily.
-                            if (playerData.DidVpip == false)
+                            // Runs only on the player's first action. The effective stacks come
+                            // from the original stacks of players not folded so far, the second
+                            // only from those who already put money in voluntarily.
+                            if (prevAction == null)
                             {
                                 double maxStackSizeWithVpip = 0;
                                 double maxStackSizeAmongVpipOthers = 0;
@@ -861,7 +861,9 @@ namespace ZenreVex.ParseAndProcess
 
                             playerData.ActionStamps.AddOrAddToStr(streetData.Street, action.Type.ToShortAbr());
 
-                            if (action.Street == Streets.Preflop && action.Type != ActionTypes.Fold)
+                            // VPIP: money put in preflop by a call or a raise (the big blind's
+                            // check puts none).
+                            if (action.Street == Streets.Preflop && (action.Type == ActionTypes.Call || action.Type == ActionTypes.Raise))
                             {
                                 playerData.DidVpip = true;
                             }
@@ -1021,12 +1023,9 @@ namespace ZenreVex.ParseAndProcess
 
                     if (streetData.Street == Streets.Preflop)
                     {
-                        // When no dealt-cards entry is present, one more active player is counted
-                        // on preflop.
-                        if (streetData.Actions.All(k => k.Type != ActionTypes.Preflop_DealtCards))
-                        {
-                            streetData.ActivePlayersCount++;
-                        }
+                        // Every player dealt in takes part preflop, also a big blind whom all
+                        // fold to and who never acts.
+                        streetData.ActivePlayersCount = ActivePlayersCount;
                     }
                 }
 

@@ -57,6 +57,8 @@ namespace ZenreVex.RangeResearch
 			OnGameTypesChanged(ConfigGameTypes.I);
 			ObserveProfile();
 			ObserveAlias();
+			Workflow.EventAggregator.GetEvent<EntityAdded<PopupProfile>>().Subscribe(OnProfileAdded);
+			Workflow.EventAggregator.GetEvent<EntityAdded<PlayerAlias>>().Subscribe(OnAliasAdded);
 			PropertyChanged += ModelPropertyChanged;
 		}
 
@@ -69,7 +71,11 @@ namespace ZenreVex.RangeResearch
 			base.SetModel(model);
 
 			this.BaseStatsRange = new BaseStatsRangeViewModel(model.BaseStatsRange, true, null);
+			// An edit of a base stats range, or of the expression, saves the report.
+			foreach (RangeViewModel range in new[] { BaseStatsRange.Vpip, BaseStatsRange.Pfr, BaseStatsRange.Hands })
+				range.PropertyChanged += (a, e) => BaseStatsRange_PropertyChangedAction(BaseStatsRange);
 			this.Expression = new StatisticalExpressionViewModel(model.Expression, true, null) { ShouldBeBoolean = true };
+			Expression.PropertyChanged += OnPackagePropertyChanged;
 			IsReg = model.IsReg;
 			IsFish = model.IsFish;
 
