@@ -136,8 +136,8 @@ namespace CalsaLia.Tests
         }
 
         /// <summary>
-        /// An alias or a popup profile stored later is offered; an edit of a base stats range or
-        /// of the expression saves the report.
+        /// An alias or a popup profile stored later is offered, a removed alias no longer; an edit
+        /// of a base stats range or of the expression saves the report.
         /// </summary>
         [Fact]
         public void AddedAliasesAndProfilesAreOfferedAndRangeOrExpressionEditsSaveTheReport()
@@ -150,6 +150,8 @@ namespace CalsaLia.Tests
             new PopupProfile().SaveEntity();
             Assert.Contains(alias, vm.AvailableAliases);
             Assert.Contains("AvailableProfiles", changed);
+            Workflow.Get<Repository<PlayerAlias>>().Remove(alias);
+            Assert.DoesNotContain(alias, vm.AvailableAliases);
 
             vm.BaseStatsRange.Vpip.Right = 30;
             RangeReport stored = Workflow.Get<Repository<RangeReport>>().GetById(4);

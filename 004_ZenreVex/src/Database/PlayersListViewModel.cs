@@ -652,6 +652,9 @@ namespace ZenreVex.Database
             HandObserver.I.HandAdded += _handObserver_HandAdded;
             Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Subscribe(_OnTournamentSummaryAdded);
             Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(_OnStatisticsCleared);
+            Workflow.EventAggregator.GetEvent<EntityAdded<PlayerAlias>>().Subscribe(_PlayerAliasAdded);
+            Workflow.EventAggregator.GetEvent<EntityChanged<PlayerAlias>>().Subscribe(_PlayerAliasChanged);
+            Workflow.EventAggregator.GetEvent<EntityRemoved<PlayerAlias>>().Subscribe(_PlayerAliasDeleted);
 
             LogSessions.Main.LogMessage(
                 $"FilteredPlayers for {_playersRepository.TableName} : {FilteredPlayers.Count}.");

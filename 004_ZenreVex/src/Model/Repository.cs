@@ -105,7 +105,8 @@ namespace ZenreVex.Model
 
         /// <summary>
         /// Stores the entity, giving it an id when it has none; it takes the place of the stored
-        /// entity with its id. A new entity is published (EntityAdded).
+        /// entity with its id. A new entity is published (EntityAdded), a stored one again
+        /// (EntityChanged).
         /// </summary>
         public void Save(T entity)
         {
@@ -128,6 +129,8 @@ namespace ZenreVex.Model
                 new SaveLoadObjectProto().SaveObject(GetPath(entity), entity);
             if (index < 0)
                 Workflow.EventAggregator.GetEvent<EntityAdded<T>>().Publish(entity);
+            else
+                Workflow.EventAggregator.GetEvent<EntityChanged<T>>().Publish(entity);
         }
 
         /// <summary>
@@ -145,6 +148,7 @@ namespace ZenreVex.Model
         {
             ListObjects.RemoveAll(x => x.Id == entity.Id);
             FileHelper.RemoveIfExists(GetPath(entity));
+            Workflow.EventAggregator.GetEvent<EntityRemoved<T>>().Publish(entity);
         }
 
         private string GetPath(T entity)

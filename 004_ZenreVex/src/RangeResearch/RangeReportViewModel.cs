@@ -59,6 +59,10 @@ namespace ZenreVex.RangeResearch
 			ObserveAlias();
 			Workflow.EventAggregator.GetEvent<EntityAdded<PopupProfile>>().Subscribe(OnProfileAdded);
 			Workflow.EventAggregator.GetEvent<EntityAdded<PlayerAlias>>().Subscribe(OnAliasAdded);
+			Workflow.EventAggregator.GetEvent<EntityChanged<PopupProfile>>().Subscribe(OnProfileChanged);
+			Workflow.EventAggregator.GetEvent<EntityChanged<PlayerAlias>>().Subscribe(OnAliasChanged);
+			Workflow.EventAggregator.GetEvent<EntityRemoved<PopupProfile>>().Subscribe(OnProfileRemoved);
+			Workflow.EventAggregator.GetEvent<EntityRemoved<PlayerAlias>>().Subscribe(OnAliasRemoved);
 			PropertyChanged += ModelPropertyChanged;
 		}
 
