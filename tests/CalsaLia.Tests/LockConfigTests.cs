@@ -16,7 +16,8 @@ namespace CalsaLia.Tests
     {
         /// <summary>
         /// A user filter that already limits the big blinds and a base filter: only the user
-        /// filter goes into the pack, encrypted, stamped with the pack and the pack's limit.
+        /// filter goes into the pack, encrypted, stamped with the pack and the pack's limit; loaded
+        /// back, it counts a hand at that limit (0.25) and not one above it (1.00).
         /// </summary>
         [Fact]
         public void LockConfig_WritesUserFilterEncryptedIntoPack()
@@ -36,7 +37,7 @@ namespace CalsaLia.Tests
                 new SaveLoadObjectProto().SaveObject(Path.Combine(filterDir, "user" + PathsProvider.GetExtension<Filter>()), userFilter);
                 new SaveLoadObjectProto().SaveObject(Path.Combine(filterDir, "base" + PathsProvider.GetExtension<Filter>()), new Filter {Id = 2, IsBase = true});
 
-                LockConfigResult result = LockConfigHelper.LockConfig(new LockConfigOptions {PackId = "7", PackName = "Pro", MaxBb = 100});
+                LockConfigResult result = LockConfigHelper.LockConfig(new LockConfigOptions {PackId = "7", PackName = "Pro", MaxBb = 0.25});
 
                 string[] files = Directory.GetFiles(Environment.CurrentDirectory + "\\Pro[7]", "*", SearchOption.AllDirectories);
                 Assert.Single(files);
@@ -50,36 +51,10 @@ namespace CalsaLia.Tests
                     Assert.Equal("3bet", locked.Name);
                     Assert.Equal("7", locked.PackId);
                     Assert.Equal("Pro", locked.PackName);
-                    Assert.Equal(100, locked.HandOptions[HandOptionParameters.MaxBb]);
+                    Assert.Equal(0.25, locked.HandOptions[HandOptionParameters.MaxBb]);
                 }
                 Assert.Equal(1, result.FiltersLocked);
                 Assert.Equal(0, result.ExpressionStatsLocked + result.HudProfilesLocked + result.PopupProfilesLocked);
-            }
-            finally
-            {
-                Environment.CurrentDirectory = oldDir;
-                Directory.Delete(root, true);
-            }
-        }
-
-        /// <summary>
-        /// A pack locked at a big blind of 0.25: its filter, loaded back, counts a 0.25 hand and
-        /// not a 1.00 one.
-        /// </summary>
-        [Fact]
-        public void LockConfig_PackFilterCountsOnlyHandsWithinItsLimit()
-        {
-            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            string oldDir = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(root, "work")).FullName;
-            try
-            {
-                ModelModule.LoadProtoMetadata();
-                Directory.CreateDirectory(PathsProvider.GetAbsoluteDir<ExpressionStat>());
-                Directory.CreateDirectory(PathsProvider.GetAbsoluteDir<HudProfile>());
-                Directory.CreateDirectory(PathsProvider.GetAbsoluteDir<PopupProfile>());
-                new SaveLoadObjectProto().SaveObject(Path.Combine(PathsProvider.GetAbsoluteDir<Filter>(), "user" + PathsProvider.GetExtension<Filter>()), new Filter {Id = 1, Name = "3bet"});
-                LockConfigHelper.LockConfig(new LockConfigOptions {PackId = "7", PackName = "Pro", MaxBb = 0.25});
 
                 Environment.CurrentDirectory = Path.Combine(Environment.CurrentDirectory, "Pro[7]");
                 Filter filter = new Repository<Filter>().Load().GetById(1);
