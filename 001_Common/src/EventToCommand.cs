@@ -24,6 +24,8 @@ namespace Common
                 // Subscription is deferred to Loaded so EventType, which may be set after Command,
                 // is read once its value is final.
                 el.Loaded += ElementLoaded;
+                if(el.IsLoaded)
+                    ElementLoaded(el, null);
             }));
 
         /// <summary>
@@ -128,7 +130,7 @@ namespace Common
         private static void GotLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
             // The command is fetched at event time, so rebinding it after load takes effect;
-            // clearing it to null makes Execute throw on the null reference.
+            // clearing it to null makes Execute do nothing.
             Execute(GetCommand(sender as UIElement), GetCommandParameter(sender as UIElement));
         }
 
@@ -142,7 +144,7 @@ namespace Common
         private static void Execute(ICommand command, object parameter)
         {
             // CanExecute is honoured here, unlike the double-click helper.
-            if(command.CanExecute(parameter))
+            if(command != null && command.CanExecute(parameter))
                 command.Execute(parameter);
         }
     }
