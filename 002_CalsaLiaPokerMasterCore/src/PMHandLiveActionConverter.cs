@@ -58,7 +58,7 @@ namespace CalsaLia.PokerMasterCore
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         void removePlayerInitialInfo (SCGameRoomStateChange stateChagne) {
-            // Removes entries with a zero user Uuid only when no other entry with the same SShowID
+            // Removes entries with a zero user Uuid only when another entry with the same SShowID
             // has a nonzero Uuid; an entry with Uuid 0 and no such twin stays.
             stateChagne
                 .HandStateInfo
@@ -67,7 +67,7 @@ namespace CalsaLia.PokerMasterCore
                     playerState =>
                         playerState.UserInfo.Uuid == 0
                         &&
-                            !stateChagne
+                            stateChagne
                                 .HandStateInfo
                                 .PlayerHandStateInfos
                                 .Any(x =>
