@@ -68,7 +68,7 @@ namespace ZenreVex.Common
 
         private void OnDragStart(object sender, RoutedEventArgs e)
         {
-            if (_isDragging)
+            if (_isDragging || _isAfterDrag)
                 return;
 
             StartDrag(Mouse.GetPosition(this), sender as FrameworkElement);
