@@ -288,11 +288,39 @@ namespace ZenreVex.Common
 				// again.
 				DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.AddValueChanged(dataGrid, ItemsSourceHandler);
 				SetSubscribedOnItemsChanged(dataGrid, true);
+				dataGrid.Unloaded -= DataGridUnloadedHandler;
+				dataGrid.Unloaded += DataGridUnloadedHandler;
+				dataGrid.Loaded -= DataGridLoadedHandler;
+				dataGrid.Loaded += DataGridLoadedHandler;
 			}
 
 			if (args.OldValue != args.NewValue)
 			{
 				ApplySorting(dataGrid, (string)args.NewValue);
+			}
+		}
+
+		private static void DataGridUnloadedHandler(object sender, RoutedEventArgs e)
+		{
+			DataGrid dataGrid = (DataGrid)sender;
+
+			if (GetSubscribedOnItemsChanged(dataGrid))
+			{
+				DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.RemoveValueChanged(dataGrid, ItemsSourceHandler);
+				SetSubscribedOnItemsChanged(dataGrid, false);
+			}
+		}
+
+		private static void DataGridLoadedHandler(object sender, RoutedEventArgs e)
+		{
+			DataGrid dataGrid = (DataGrid)sender;
+
+			if (GetSubscribedOnItemsChanged(dataGrid) == false)
+			{
+				DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.AddValueChanged(dataGrid, ItemsSourceHandler);
+				SetSubscribedOnItemsChanged(dataGrid, true);
+				// An ItemsSource set while the grid was unloaded is sorted now.
+				ItemsSourceHandler(dataGrid, EventArgs.Empty);
 			}
 		}
 
