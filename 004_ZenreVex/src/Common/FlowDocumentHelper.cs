@@ -20,7 +20,9 @@ namespace ZenreVex.Common
 		{
 			FlowDocument flowDoc = d as FlowDocument;
 			flowDoc.Blocks.Clear();
-			flowDoc.Blocks.Add(GetParagraph(d));
+			Paragraph paragraph = GetParagraph(d);
+			if (paragraph != null)
+				flowDoc.Blocks.Add(paragraph);
 		}
 
 		#region Paragraph
