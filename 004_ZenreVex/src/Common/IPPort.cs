@@ -23,7 +23,13 @@ namespace ZenreVex.Common
         public static IPPort Parse(string ipPort)
         {
             IPPort i = default;
-            int index = ipPort.IndexOf(":", StringComparison.Ordinal);
+            int index = ipPort.LastIndexOf(":", StringComparison.Ordinal);
+            if (index < 0)
+            {
+                i.Ip = ipPort;
+                return i;
+            }
+
             i.Ip = ipPort.Substring(0, index);
             i.Port = ipPort.Substring(index + 1, ipPort.Length - index - 1).ToInt();
 
