@@ -44,10 +44,9 @@ namespace ZenreVex.Common {
                 for (int columnId = 0; columnId < ColumnDefinitions.Count; columnId++) {
                     List<UIElement> elems = itemPositions[rowId][columnId];
                     if (elems != null) {
-                        // A cell holding several children counts only its widest child here, but
-                        // ArrangeOverride places every child side by side, so the measured width
-                        // can be less than the arranged width.
-                        rowSize.Width += elems.MaxOrDefault(x => x.DesiredSize.Width);
+                        // A cell holding several children counts the widths of all of them, as
+                        // ArrangeOverride places every child side by side.
+                        rowSize.Width += elems.Sum(x => x.DesiredSize.Width);
                         rowSize.Height = Math.Max(rowSize.Height, elems.MaxOrDefault(x => x.DesiredSize.Height));
                     }
                 }
