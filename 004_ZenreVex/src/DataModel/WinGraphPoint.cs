@@ -4,6 +4,7 @@ using ProtoBuf;
 namespace ZenreVex.DataModel
 {
 
+    [ProtoContract]
     public class WinGraphPoint
 	{
 		/// <summary>
@@ -122,12 +123,12 @@ namespace ZenreVex.DataModel
 				AllinEV += point.AllinEV;
 				AmountWonAtSD += point.AmountWonAtSD;
 				AmountWonWithoutSD += point.AmountWonWithoutSD;
-				AllinEVInBB += point.AllinEVInBB;
 			}
 
 			AmountWonInBB += point.AmountWonInBB;
 			AmountWonWithoutSDInBB += point.AmountWonWithoutSDInBB;
 			AmountWonAtSDInBB += point.AmountWonAtSDInBB;
+			AllinEVInBB += point.AllinEVInBB;
 
 			TimePlayed += point.TimePlayed;
 
