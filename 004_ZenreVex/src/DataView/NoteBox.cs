@@ -158,7 +158,10 @@ namespace ZenreVex.DataView
         public void SetCaretAfterFirstBlock()
         {
             DispatcherHelper.Invoke(() => Focus(), System.Windows.Threading.DispatcherPriority.Input);
-            CaretPosition = ((Paragraph)Document.Blocks.FirstBlock).Inlines.FirstInline.ContentEnd;
+            if (Document.Blocks.FirstBlock is Paragraph par)
+            {
+                CaretPosition = par.Inlines.FirstInline?.ContentEnd ?? par.ContentEnd;
+            }
         }
 
         public void SetCaretBeforeFirstBlock()
