@@ -78,7 +78,7 @@ namespace ZenreVex.DataView
 
         private void PutHandBack(FlowDocument document, int offset, Hand hand)
         {
-            TextPointer pointer = document.ContentStart.GetPositionAtOffset(offset);
+            TextPointer pointer = document.ContentStart.GetPositionAtOffset(offset - 1);
 
             if (pointer != null && pointer.Paragraph != null && pointer.Parent is Inline)
             {
@@ -89,8 +89,8 @@ namespace ZenreVex.DataView
             {
                 if (!(pointer.Parent is Inline))
                 {
-                    pointer.Paragraph.Inlines.Add(
-                     new HandView(hand, hand.FindPlayer(_currentPlayerAliasKey)?.Nickname));
+                    new InlineUIContainer(
+                     new HandView(hand, hand.FindPlayer(_currentPlayerAliasKey)?.Nickname), pointer);
 
                 }
             }
