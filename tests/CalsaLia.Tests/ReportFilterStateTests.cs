@@ -56,6 +56,15 @@ namespace CalsaLia.Tests
             Assert.Empty(state.FilterCells);
             Assert.True(state.IsCustomFilterSelected);
             Assert.Equal(new[] { path }, state.LastFiltersDialog.LastFilters.Select(x => x.Model.FileName));
+
+            // Reset drops the popup's unapplied edits, so closing the popup later applies none.
+            state.IsPopupOpened = true;
+            state.ReportFilter.ReportHandDataFilter.ActionFilter.PreflopActionRows[0].IsSelected = true;
+            state.ReportFilter.ReportHandDataFilter.ActionFilter.IsLastPlayersActionOnStreetPreflop = true;
+            state.ResetFilterCommand.Execute(null);
+            state.IsPopupOpened = true;
+            state.IsPopupOpened = false;
+            Assert.Empty(state.FilterCells);
         }
     }
 }

@@ -163,6 +163,7 @@ namespace ZenreVex.DataView
 
             IsPopupOpened = false;
             RevertToDefault();
+            ApplyActiveFilter(null);
 
             _isApplyingProgrammatically = false;
         }
