@@ -11,6 +11,10 @@ namespace ZenreVex.DataView
 			DependencyProperty.RegisterAttached("VerticalScrollingObserver", typeof(IVerticalScrollingObserver), typeof(ScrollingObserverHelper),
 			new PropertyMetadata(null, OnVerticalScrollingObserverChanged));
 
+		private static readonly DependencyProperty IsScrollSubscribedProperty =
+			DependencyProperty.RegisterAttached("IsScrollSubscribed", typeof(bool), typeof(ScrollingObserverHelper),
+			new PropertyMetadata(false));
+
 		public static IVerticalScrollingObserver GetVerticalScrollingObserver(DependencyObject obj) =>
 			(IVerticalScrollingObserver)obj.GetValue(VerticalScrollingObserverProperty);
 
@@ -21,13 +25,14 @@ namespace ZenreVex.DataView
 		{
 			DependencyObject source = d;
 		    // Setting the property to null subscribes nothing.
-		    if (e.NewValue is IVerticalScrollingObserver)
+		    if (e.NewValue is IVerticalScrollingObserver && !(bool)source.GetValue(IsScrollSubscribedProperty))
             {
                 // Any target that is not a ScrollViewer is searched for one inside it. The hard
                 // cast throws if that target is not a FrameworkElement.
                 var scrollViewer = source as ScrollViewer ?? ((FrameworkElement)source).FindChild<ScrollViewer>();
                 if (scrollViewer != null)
                 {
+                    source.SetValue(IsScrollSubscribedProperty, true);
                     scrollViewer.ScrollChanged += (s, e1) =>
                     {
 
@@ -38,7 +43,7 @@ namespace ZenreVex.DataView
                             // The observer is read on each scroll instead of being captured, so a
                             // later replacement receives the calls.
                             GetVerticalScrollingObserver(source)
-                                .OnVerticalScroll(scrollViewer.ExtentHeight, scrollViewer.VerticalOffset,
+                                ?.OnVerticalScroll(scrollViewer.ExtentHeight, scrollViewer.VerticalOffset,
                                     scrollViewer.ViewportHeight);
                         }
                     };
