@@ -194,6 +194,10 @@ namespace CalsaLia.Tests
                 File.Delete(markerFile);
                 ConfigHeronames.I.Heronames.Clear();
             }
+
+            // A stopped import drops the alias answers too.
+            global::Common.Workflow.EventAggregator.GetEvent<ManualImportStopped>().Publish(null);
+            Assert.False(regHelper.IsReg(2, gameType));
         }
 
         /// <summary>

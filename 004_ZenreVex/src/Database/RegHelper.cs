@@ -129,6 +129,7 @@ namespace ZenreVex.Database
             lock (_lockObject)
             {
                 _cache.Clear();
+                _aliasCache.Clear();
             }
         }
 
