@@ -555,7 +555,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _EffStacksizeRange = value;
-                RaisePropertyChanged("EffStackOnFirstActionRange");
+                RaisePropertyChanged("EffStacksizeRange");
             }
         }
         private RangeViewModel _EffStacksizeRange;
