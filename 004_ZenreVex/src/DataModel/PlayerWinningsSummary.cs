@@ -85,10 +85,10 @@ namespace ZenreVex.DataModel
         {
             var summary = new PlayerWinningsSummary();
 
-            // The buy-in is converted from the tournament's currency into the currency the
-            // summary's tournament data uses.
+            // The prize and buy-in are converted from the tournament's currency into the currency
+            // the summary's tournament data uses.
             var buyInWithRake = tournamentSummary.BuyInWithRake.ConvertCurrencies(tournamentSummary.Currency, summary.TournamentsWinData.Currency);
-            summary.TournamentsWinData.OnFinishedTournament(playerSummary.Prize, buyInWithRake);
+            summary.TournamentsWinData.OnFinishedTournament(playerSummary.Prize.ConvertCurrencies(tournamentSummary.Currency, summary.TournamentsWinData.Currency), buyInWithRake);
 
             return summary;
         }

@@ -106,8 +106,9 @@ namespace ZenreVex.Import.Helpers
 					}
 
 					// Cost is buy-in with rake times entries. For example, 1100 with 3 entries
-					// records 3300. The prize is passed without currency conversion.
-					psd.WinnningsSummary.TournamentsWinData.OnFinishedTournament(playerData.Prize,
+					// records 3300. The prize is converted to the winnings currency as well.
+					psd.WinnningsSummary.TournamentsWinData.OnFinishedTournament(playerData.Prize.ConvertCurrencies(summaryData.Currency,
+					                                                         psd.WinnningsSummary.TournamentsWinData.Currency),
 					             summaryData.BuyInWithRake.ConvertCurrencies(summaryData.Currency,
 					                                                         psd.WinnningsSummary.TournamentsWinData.Currency) * playerData.EntriesCount);
 
