@@ -67,11 +67,12 @@ namespace ZenreVex.NewsFeed
                 string link = parser.Skip(1).SkipSpaces().Next("(") ? parser.Skip(1).ReadUntil(')') : null;
                 string text = parser.Skip(1).ReadToEnd();
 
-                if (link != null)
+                Uri uri;
+                if (link != null && Uri.TryCreate(link, UriKind.Absolute, out uri))
                 {
                     var url = new Hyperlink(new Run(linkText))
                     {
-                        NavigateUri = new Uri(link)
+                        NavigateUri = uri
                     };
 
                     // Outside a navigation host a Hyperlink does not open its target itself, so
@@ -82,7 +83,7 @@ namespace ZenreVex.NewsFeed
                 }
                 else
                 {
-                    // No link target, so show the bracketed text as plain text, and all that
+                    // No usable link target, so show the bracketed text as plain text, and all that
                     // follows its ']' (the skips above read past it)
                     yield return new Run(linkText);
                     text = newsParagraph.Substring(linkText.Length + 1);
