@@ -111,6 +111,7 @@ namespace ZenreVex.Poker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Compare(Rooms x, Rooms y)
         {
+            if (x == y) return 0;
             if (x == Rooms.Unrecognized) return -1;
             if (y == Rooms.Unrecognized) return 1;
 
