@@ -240,10 +240,7 @@ namespace ZenreVex.PopupHudEditor
 			IsPlayerDidOpenRaise = model.IsPlayerDidOpenRaise;
 			IsHuOnFlop = model.IsHuOnFlop;
 
-			IsSettingModel = false;
-			ModelUpdated();
-
-			// Listeners on the child view models are attached only after loading and ModelUpdated.
+			// Listeners on the child view models are attached only after their fields are filled.
 			// Filling the fields above therefore never raises Changed.
 			PlayersInHandRange.PropertyChanged += HandlePropertyChanged;
 			BigBlindRange.PropertyChanged += HandlePropertyChanged;
@@ -293,11 +290,16 @@ namespace ZenreVex.PopupHudEditor
 			// A missing game type leaves both game flags at their current values.
 			if (!model.PokerGame.HasValue)
 			{
+				IsSettingModel = false;
+				ModelUpdated();
 				return;
 			}
 
 			IsOmaha = model.PokerGame == PokerGames.Omaha;
 			IsHoldem = model.PokerGame == PokerGames.TexasHoldem;
+
+			IsSettingModel = false;
+			ModelUpdated();
 		}
 
 		/// <summary>
