@@ -68,6 +68,7 @@ namespace ZenreVex.PopupHudEditor
             ViewModel.PropertyChanged += this.ViewModel_PropertyChanged;
             ViewModel.Background.ValueChanged += this.Background_ValueChanged;
             this.Unloaded += OnUnloaded;
+            this.Loaded += OnLoaded;
             DragDropController.SetIsDropTarget(this, true);
             this.AllowDrop = true;
             _contentPresenter = new ContentPresenter();
@@ -396,6 +397,14 @@ namespace ZenreVex.PopupHudEditor
         {
             ViewModel.PropertyChanged -= this.ViewModel_PropertyChanged;
             ViewModel.Background.ValueChanged -= this.Background_ValueChanged;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            ViewModel.PropertyChanged -= this.ViewModel_PropertyChanged;
+            ViewModel.PropertyChanged += this.ViewModel_PropertyChanged;
+            ViewModel.Background.ValueChanged -= this.Background_ValueChanged;
+            ViewModel.Background.ValueChanged += this.Background_ValueChanged;
         }
     }
 }
