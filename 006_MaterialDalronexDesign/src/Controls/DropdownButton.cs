@@ -173,14 +173,14 @@ namespace MaterialDalronexDesign.Controls
             };
             // Copy popup state into IsOpened so it also follows a popup opened or closed by the
             // toggle button or any other means.
-            popup.Opened += delegate (object s, EventArgs e) {
+            if (popup != null) popup.Opened += delegate (object s, EventArgs e) {
                 if (IsHandlingIsOpendChangedEven)
                     return;
                 IsHandlingPopupOpenedEvent = true;
                 IsOpened = true;
                 IsHandlingPopupOpenedEvent = false;
             };
-            popup.Closed += delegate (object s, EventArgs e) {
+            if (popup != null) popup.Closed += delegate (object s, EventArgs e) {
                 if (IsHandlingIsOpendChangedEven)
                     return;
                 IsHandlingPopupOpenedEvent = true;
