@@ -178,10 +178,13 @@ namespace MaterialDalronexDesign
 	        // animate out.
 	        if (IsLoaded && IsContentSwitchAnimated && this.prevSelectedItemIndex != -1)
 	        {
-	            // Clearing the selection returns before the base call, so the content host is not
-	            // updated for it.
+	            // Clearing the selection skips the animation and updates the content host directly.
 	            if (this.SelectedIndex == -1)
+	            {
+	                base.OnSelectionChanged(e);
+	                this.prevSelectedItemIndex = -1;
 	                return;
+	            }
 
 	            var shiftX = prevSelectedItemIndex - this.SelectedIndex < 0 ? 50 : -50;
 
