@@ -418,9 +418,9 @@ namespace MaterialDalronexDesign
 
         private void TitleArea_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // A double click toggles between Normal and Maximized; from Minimized it would go to
-            // Normal.
-            if (e.ClickCount == 2)
+            // A double click toggles between Normal and Maximized, where maximizing is allowed;
+            // from Minimized it would go to Normal.
+            if (e.ClickCount == 2 && (IsMaximizeAllowed || WindowState != WindowState.Normal))
             {
                 WindowState = WindowState == WindowState.Normal ? WindowState.Maximized : WindowState.Normal;
             }
