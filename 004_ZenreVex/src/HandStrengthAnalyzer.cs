@@ -75,35 +75,32 @@ namespace ZenreVex
         {
             // The expression is rewritten twice, once into Case values and once into Opp values;
             // each copy is then evaluated as a boolean string.
-            string text = hsProxy.Exression;
-            string text2 = text;
+            string caseExpression = hsProxy.Exression;
+            string oppExpression = caseExpression;
             foreach (KeyValuePair<string, HandStrengthCardCell> item in hsProxy.Cells)
             {
                 CaseOpp caseOpp = Compare(item.Value, handMask);
                 // Each key is replaced whole, so c1 is not replaced inside c10.
                 string key = @"\b" + Regex.Escape(item.Key) + @"\b";
-                text = Regex.Replace(text, key, caseOpp.Case.ToString());
+                caseExpression = Regex.Replace(caseExpression, key, caseOpp.Case.ToString());
                 // A negated cell that requires a board hit and whose board part still matches is
                 // forced to False, so the negation cannot turn it into a match.
-                if (item.Value.RequiresBoardHit && Regex.IsMatch(text2, "!" + key) && caseOpp.Opp)
+                if (item.Value.RequiresBoardHit && Regex.IsMatch(oppExpression, "!" + key) && caseOpp.Opp)
                 {
-                    text2 = Regex.Replace(text2, "!" + key, "False");
+                    oppExpression = Regex.Replace(oppExpression, "!" + key, "False");
                 }
                 else
                 {
-                    text2 = Regex.Replace(text2, key, caseOpp.Opp.ToString());
+                    oppExpression = Regex.Replace(oppExpression, key, caseOpp.Opp.ToString());
                 }
             }
             // Any other negation of True is dropped so it stays True; the Opp pass never lets "!"
             // flip a possible match to false.
-            text2 = text2.Replace("!True", "True");
-            bool flag = HandStrengthExpressionHelper.Evaluate(text);
+            oppExpression = oppExpression.Replace("!True", "True");
+            bool isCase = HandStrengthExpressionHelper.Evaluate(caseExpression);
             // Opp is never false when Case is true.
-            bool flag2 = (flag || HandStrengthExpressionHelper.Evaluate(text2));
-            CaseOpp result = default(CaseOpp);
-            result.Case = flag;
-            result.Opp = flag2;
-            return result;
+            bool isOpp = isCase || HandStrengthExpressionHelper.Evaluate(oppExpression);
+            return new CaseOpp { Case = isCase, Opp = isOpp };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -120,15 +117,14 @@ namespace ZenreVex
             // evaluation.
             if (hsProxy.IsSingleCellExpression)
             {
-                KeyValuePair<string, HandStrengthCardCell> keyValuePair = hsProxy.Cells.First();
-                return HitCase(keyValuePair.Value, handMask);
+                return HitCase(hsProxy.Cells.First().Value, handMask);
             }
 
-            foreach (KeyValuePair<string, HandStrengthCardCell> current in hsProxy.Cells)
+            foreach (KeyValuePair<string, HandStrengthCardCell> cell in hsProxy.Cells)
             {
-                bool flag = HitCase(current.Value, handMask);
+                bool hits = HitCase(cell.Value, handMask);
                 // Each key is replaced whole, so c1 is not replaced inside c10.
-                expression = Regex.Replace(expression, @"\b" + Regex.Escape(current.Key) + @"\b", flag.ToString());
+                expression = Regex.Replace(expression, @"\b" + Regex.Escape(cell.Key) + @"\b", hits.ToString());
             }
 
             return HandStrengthExpressionHelper.Evaluate(expression);
