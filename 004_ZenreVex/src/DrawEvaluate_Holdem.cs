@@ -28,14 +28,13 @@ namespace ZenreVex
                 return drawEvaluationResult;
             }
 
-            string suitStr = boardCards.GetSuitStr();
-            string suitStr2 = heroCards.GetSuitStr();
+            string boardSuits = boardCards.GetSuitStr();
+            string heroSuits = heroCards.GetSuitStr();
             if (heroCards.IsSuit())
             {
                 // Suited hole cards: two board cards of that suit give a flush draw, one gives a
                 // backdoor, and three or more set neither flag.
-                int num = suitStr.CountOf(suitStr2.First());
-                switch (num)
+                switch (boardSuits.CountOf(heroSuits.First()))
                 {
                     case 2:
                         drawEvaluationResult.FlushDraw = true;
@@ -47,26 +46,25 @@ namespace ZenreVex
 
                 // Ace-high flush-draw flag is set whenever the hole cards are suited, even with no
                 // draw.
-                drawEvaluationResult.AhighInFDro = heroCards.SingleOrDefault((Card c) => c.Rank == 14) != null;
+                drawEvaluationResult.AhighInFDro = heroCards.SingleOrDefault(c => c.Rank == 14) != null;
             }
             else
             {
-                string text = suitStr2;
-                for (int i = 0; i < text.Length; i++)
+                for (int i = 0; i < heroSuits.Length; i++)
                 {
-                    char heroSuit = text[i];
+                    char heroSuit = heroSuits[i];
                     // Unsuited hole cards need three board cards of a hole card's suit for a flush
                     // draw; a later matching suit overwrites the ace flag.
-                    if (suitStr.CountOf(heroSuit) == 3)
+                    if (boardSuits.CountOf(heroSuit) == 3)
                     {
                         drawEvaluationResult.FlushDraw = true;
-                        drawEvaluationResult.AhighInFDro = heroCards.SingleOrDefault((Card c) => c.Rank == 14 && c.Suit.ToAbbreviation().Equals(heroSuit.ToString())) != null;
+                        drawEvaluationResult.AhighInFDro = heroCards.SingleOrDefault(c => c.Rank == 14 && c.Suit.ToAbbreviation().Equals(heroSuit.ToString())) != null;
                     }
                 }
             }
 
-            List<int> values = heroCards.Select((Card card) => card.Rank).ToList();
-            List<int> board = boardCards.Select((Card card) => card.Rank).ToList();
+            List<int> values = heroCards.Select(card => card.Rank).ToList();
+            List<int> board = boardCards.Select(card => card.Rank).ToList();
             List<int> intersection = board.Intersect(values).ToList();
             // When the hero's ranks pair the board twice, or a pocket pair hits the board, no
             // straight draw is reported.
@@ -85,28 +83,28 @@ namespace ZenreVex
                 int gutShotOutCount = 0;
                 // With no shared ranks, both hole cards are tried with every two-card board
                 // subset; two gutshots to different ranks add up to an open-ended draw.
-                foreach (int[] array2 in board.GetCombo2())
+                foreach (int[] boardPair in board.GetCombo2())
                 {
-                    DrawEvaluationResult drawEvaluationResult2 = EvaluateStraightDraw(array2.Union(values).ToList());
-                    if (drawEvaluationResult2.StraightDraw)
+                    DrawEvaluationResult pairResult = EvaluateStraightDraw(boardPair.Union(values).ToList());
+                    if (pairResult.StraightDraw)
                     {
                         drawEvaluationResult.StraightDraw = true;
                         drawEvaluationResult.Gutshot = false;
                         return drawEvaluationResult;
                     }
 
-                    if (!drawEvaluationResult2.Gutshot)
+                    if (!pairResult.Gutshot)
                     {
                         continue;
                     }
 
-                    if (gutShotOutCount != 0 && gutShotOutCount != drawEvaluationResult2.GutshotOut)
+                    if (gutShotOutCount != 0 && gutShotOutCount != pairResult.GutshotOut)
                     {
                         drawEvaluationResult.StraightDraw = true;
                         return drawEvaluationResult;
                     }
 
-                    gutShotOutCount = drawEvaluationResult2.GutshotOut;
+                    gutShotOutCount = pairResult.GutshotOut;
                 }
 
                 if (gutShotOutCount != 0)
@@ -118,34 +116,34 @@ namespace ZenreVex
             int gutShoutOut = 0;
             // Each hole card not pairing the board is then tried alone with every three-card board
             // subset.
-            foreach (int item in values.Where((int x) => !intersection.Contains(x)))
+            foreach (int heroRank in values.Where(x => !intersection.Contains(x)))
             {
-                foreach (int[] array4 in board.GetCombo3())
+                foreach (int[] boardTriple in board.GetCombo3())
                 {
-                    DrawEvaluationResult drawEvaluationResult3 = EvaluateStraightDraw(array4.Union(new List<int>
+                    DrawEvaluationResult tripleResult = EvaluateStraightDraw(boardTriple.Union(new List<int>
                     {
-                        item,
+                        heroRank,
                     }).ToList());
                     // Unlike the two-card pass, a straight draw here does not stop the loop, so a
                     // later gutshot can set Gutshot again.
-                    if (drawEvaluationResult3.StraightDraw)
+                    if (tripleResult.StraightDraw)
                     {
                         drawEvaluationResult.StraightDraw = true;
                         drawEvaluationResult.Gutshot = false;
                     }
 
-                    if (!drawEvaluationResult3.Gutshot)
+                    if (!tripleResult.Gutshot)
                     {
                         continue;
                     }
 
-                    if (gutShoutOut != 0 && gutShoutOut != drawEvaluationResult3.GutshotOut)
+                    if (gutShoutOut != 0 && gutShoutOut != tripleResult.GutshotOut)
                     {
                         drawEvaluationResult.StraightDraw = true;
                         return drawEvaluationResult;
                     }
 
-                    gutShoutOut = drawEvaluationResult3.GutshotOut;
+                    gutShoutOut = tripleResult.GutshotOut;
                 }
 
                 if (gutShoutOut != 0)
@@ -179,11 +177,11 @@ namespace ZenreVex
             // every other flag.
             if (values.Contains(14))
             {
-                List<int> list = values.ToList();
-                list.RemoveAll((int el) => el == 14);
-                list.Add(1);
-                DrawEvaluationResult drawEvaluationResult2 = EvaluateStraightDraw(list);
-                if (drawEvaluationResult2.StraightDraw)
+                List<int> lowAceValues = values.ToList();
+                lowAceValues.RemoveAll(el => el == 14);
+                lowAceValues.Add(1);
+                DrawEvaluationResult lowAceResult = EvaluateStraightDraw(lowAceValues);
+                if (lowAceResult.StraightDraw)
                 {
                     return new DrawEvaluationResult
                     {
@@ -191,7 +189,7 @@ namespace ZenreVex
                     };
                 }
 
-                if (drawEvaluationResult2.Gutshot)
+                if (lowAceResult.Gutshot)
                 {
                     drawEvaluationResult.Gutshot = true;
                     // The recorded out comes from the high-ace pass, not from the rank-1 retry.
@@ -255,16 +253,9 @@ namespace ZenreVex
             // join; the missing wheel rank becomes the out.
             if (result == 0 && max == 14 && min <= 5)
             {
-                if (values.All((int x) => x == 14 || x == 2 || x == 3 || x == 4 || x == 5))
+                if (values.All(x => x == 14 || x == 2 || x == 3 || x == 4 || x == 5))
                 {
-                    gutShoutOut = new int[5]
-                    {
-                        14,
-                        2,
-                        3,
-                        4,
-                        5
-                    }.FirstOrDefault((int x) => !values.Contains(x));
+                    gutShoutOut = new[] { 14, 2, 3, 4, 5 }.FirstOrDefault(x => !values.Contains(x));
                     result = 1;
                 }
             }
