@@ -45,13 +45,13 @@ namespace ZenreVex.PokerMaster
 						{
 							// An unchanged bet keeps the state's action; any change in amount
 							// means the player went over an earlier bet, so Raise.
-							playerFrame.LastActionOnStreetType = playerInfoState.BetAmount.IsAlmostEqual(playerFrame.BetAmount, 1E-06) ? playerInfoState.LastActionOnStreet : new ActionTypes?(ActionTypes.Raise);
+							playerFrame.LastActionOnStreetType = playerInfoState.BetAmount.IsAlmostEqual(playerFrame.BetAmount, 1E-06) ? playerInfoState.LastActionOnStreet : ActionTypes.Raise;
 						}
 						else
 						{
 							// Bet only on a new street or when no one has chips in per the state,
 							// and no earlier player holds an unseen bet; otherwise Raise.
-							playerFrame.LastActionOnStreetType = new ActionTypes?(((handState.Street != handFrame.StreetFrame.Street || !handState.PlayersStatesSet.EnumeratePlayerStates.Any((PlayerStateLive x) => x.BetAmount.IsGreaterZero(1E-06))) && !IsFacingUnactedBet(handState, handFrame, playerInfoState, playerFrame)) ? ActionTypes.Bet : ActionTypes.Raise);
+							playerFrame.LastActionOnStreetType = (handState.Street != handFrame.StreetFrame.Street || !handState.PlayersStatesSet.EnumeratePlayerStates.Any(x => x.BetAmount.IsGreaterZero(1E-06))) && !IsFacingUnactedBet(handState, handFrame, playerInfoState, playerFrame) ? ActionTypes.Bet : ActionTypes.Raise;
 						}
 					}
 					else if (!playerFrame.LastActionOnStreet.IsKnown)
@@ -64,7 +64,7 @@ namespace ZenreVex.PokerMaster
 							}
 							else
 							{
-								playerFrame.LastActionOnStreetType = new ActionTypes?(IsFacingUnactedBet(handState, handFrame, playerInfoState, playerFrame) ? ActionTypes.Raise : ActionTypes.Bet);
+								playerFrame.LastActionOnStreetType = IsFacingUnactedBet(handState, handFrame, playerInfoState, playerFrame) ? ActionTypes.Raise : ActionTypes.Bet;
 							}
 						}
 						else if (playerFrame.BetAmount.IsAlmostEqual(playerInfoState.BetAmount, 1E-06))
@@ -78,7 +78,7 @@ namespace ZenreVex.PokerMaster
 								// With no recorded action, Check is inferred only if a later
 								// player has chips in, since action has then passed this player;
 								// otherwise it stays null.
-								playerFrame.LastActionOnStreetType = (handState.PlayersStatesSet.EnumeratePlayersToActAfterInRound(playerInfoState.PlayerInfo).Select((PlayerStateLive x) => handFrame.GetPlayerFrame(x.PlayerInfo.SeatNmb)).Any((PlayerFrame x) => x.BetAmount.IsGreaterZero(1E-06)) ? new ActionTypes?(ActionTypes.Check) : null);
+								playerFrame.LastActionOnStreetType = (handState.PlayersStatesSet.EnumeratePlayersToActAfterInRound(playerInfoState.PlayerInfo).Select(x => handFrame.GetPlayerFrame(x.PlayerInfo.SeatNmb)).Any(x => x.BetAmount.IsGreaterZero(1E-06)) ? ActionTypes.Check : null);
 							}
 						}
 						else if (handState.Street == Streets.Preflop)
@@ -87,16 +87,16 @@ namespace ZenreVex.PokerMaster
 							// blind.
 							if (playerFrame.BetAmount.IsAlmostEqual(handFrame.HandInfo.MaxBlindAmount, 1E-06) && !playerFrame.Player.IsPostedBiggestBlind(handFrame.HandInfo))
 							{
-								playerFrame.LastActionOnStreetType = new ActionTypes?(ActionTypes.Call);
+								playerFrame.LastActionOnStreetType = ActionTypes.Call;
 							}
 							else
 							{
-								playerFrame.LastActionOnStreetType = new ActionTypes?(ActionTypes.Raise);
+								playerFrame.LastActionOnStreetType = ActionTypes.Raise;
 							}
 						}
 						else
 						{
-							playerFrame.LastActionOnStreetType = new ActionTypes?((handState.PlayersStatesSet.EnumerateActivePlayersToActBefore(playerInfoState.PlayerInfo).Any((PlayerStateLive x) => x.BetAmount.IsGreaterZero(1E-06))) ? ActionTypes.Raise : ActionTypes.Bet);
+							playerFrame.LastActionOnStreetType = handState.PlayersStatesSet.EnumerateActivePlayersToActBefore(playerInfoState.PlayerInfo).Any(x => x.BetAmount.IsGreaterZero(1E-06)) ? ActionTypes.Raise : ActionTypes.Bet;
 						}
 					}
 					if (playerFrame.LastAction.IsUndefinedAmongBetRaise)
@@ -105,8 +105,7 @@ namespace ZenreVex.PokerMaster
 					}
 					else if (!playerFrame.LastAction.IsKnown)
 					{
-						ActionTypes? lastActionOnStreetType = playerFrame.LastActionOnStreetType;
-						if (lastActionOnStreetType != null)
+						if (playerFrame.LastActionOnStreetType != null)
 						{
 							playerFrame.LastActionType = playerFrame.LastActionOnStreetType;
 						}
@@ -126,16 +125,16 @@ namespace ZenreVex.PokerMaster
 				while (enumerator.MoveNext())
 				{
 					PlayerStateLive stateLive = enumerator.Current;
-					PlayerFrame playerFrame2 = handFrame.FindPlayerFrame(stateLive.PlayerInfo.Nickname);
-					if (playerFrame2 != null)
+					PlayerFrame playerFrame = handFrame.FindPlayerFrame(stateLive.PlayerInfo.Nickname);
+					if (playerFrame != null)
 					{
-						if (playerFrame2.LastAction.IsUndefinedAmongBetRaise || !playerFrame2.LastAction.IsKnown)
+						if (playerFrame.LastAction.IsUndefinedAmongBetRaise || !playerFrame.LastAction.IsKnown)
 						{
-							playerFrame2.LastAction = new LiveActionType(stateLive.LastAction, isGuessedFromPreviousKnownState: true);
+							playerFrame.LastAction = new LiveActionType(stateLive.LastAction, isGuessedFromPreviousKnownState: true);
 						}
-						if (playerFrame2.LastActionOnStreet.IsUndefinedAmongBetRaise || !playerFrame2.LastActionOnStreet.IsKnown)
+						if (playerFrame.LastActionOnStreet.IsUndefinedAmongBetRaise || !playerFrame.LastActionOnStreet.IsKnown)
 						{
-							playerFrame2.LastActionOnStreet = new LiveActionType(stateLive.LastActionOnStreet, isGuessedFromPreviousKnownState: true);
+							playerFrame.LastActionOnStreet = new LiveActionType(stateLive.LastActionOnStreet, isGuessedFromPreviousKnownState: true);
 						}
 					}
 				}
@@ -153,8 +152,8 @@ namespace ZenreVex.PokerMaster
 			{
 				while (enumerator.MoveNext())
 				{
-					PlayerFrame playerFrame2 = handFrame.GetPlayerFrame(enumerator.Current.PlayerInfo.Nickname);
-					if (playerFrame2 != playerFrame && playerFrame2.BetAmount.IsGreaterZero(1E-06) && !enumerator.Current.LastActionOnStreet.HasValue)
+					PlayerFrame earlierPlayerFrame = handFrame.GetPlayerFrame(enumerator.Current.PlayerInfo.Nickname);
+					if (earlierPlayerFrame != playerFrame && earlierPlayerFrame.BetAmount.IsGreaterZero(1E-06) && !enumerator.Current.LastActionOnStreet.HasValue)
 					{
 						return true;
 					}
