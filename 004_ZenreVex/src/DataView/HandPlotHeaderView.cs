@@ -128,10 +128,10 @@ namespace ZenreVex.DataView
 
             // Applied after all rows exist, so every text block gets the same fixed line height:
             // font size plus 7.
-            foreach (TextBlock current in Children.OfType<TextBlock>())
+            foreach (TextBlock textBlock in Children.OfType<TextBlock>())
             {
-                current.LineStackingStrategy = LineStackingStrategy.BlockLineHeight;
-                current.LineHeight = current.FontSize + 7.0;
+                textBlock.LineStackingStrategy = LineStackingStrategy.BlockLineHeight;
+                textBlock.LineHeight = textBlock.FontSize + 7.0;
             }
         }
 

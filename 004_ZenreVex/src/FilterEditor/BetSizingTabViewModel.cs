@@ -98,9 +98,9 @@ namespace ZenreVex.FilterEditor
             {
                 // Selected fires only on a false-to-true change. Setting true again, or setting
                 // false, raises only the property change.
-                bool flag = this.isSelected != value;
+                bool isChanged = this.isSelected != value;
                 this.isSelected = value;
-                if (flag && value)
+                if (isChanged && value)
                 {
                     this.Selected(this);
                 }
