@@ -244,8 +244,8 @@ namespace ZenreVex.Live
                 return null;
             }
 
-            // The next actor is processed only if the frame differs for them or for someone acting
-            // after them. A match for both means nothing has happened yet.
+            // The next actor is processed only if the frame differs for them or for every player
+            // acting after them. Otherwise nothing has happened yet.
             if (!this.CanBeProcessed(playerState.SeatNmb, handFrame) &&
                 !this.CanBeProcessed(playerState.PlayerInfo, handFrame))
             {
