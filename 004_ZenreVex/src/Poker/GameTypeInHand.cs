@@ -72,7 +72,7 @@ namespace ZenreVex.Poker
                 IsHoldem = !hand.IsOmaha,
                 IsNoLimit = !hand.IsPotLimit && !hand.IsLimit,
                 PlayersInHand = hand.ActivePlayersCount,
-                Straddle = (hand.HasStraddle ? new double?(hand.Straddle) : null)
+                Straddle = hand.HasStraddle ? hand.Straddle : null
             };
             return result;
         }
