@@ -74,6 +74,7 @@ namespace CalsaLia.Tests
             action.IsFirstRaiseOnStreet = true;
             action.BetSizeRange.Left = 2;
             action.BetSizeRange.Right = 3;
+            Assert.False(editor.ActionTab.IsDefault);
             editor.SaveExecute();
 
             var stored = new Repository<Filter>(dir).Load().GetById(filter.Id);
@@ -85,6 +86,7 @@ namespace CalsaLia.Tests
 
             editor.UndoExecute();
             Assert.Empty(editor.GetModel().GetAllActions(Streets.Preflop));
+            Assert.True(editor.ActionTab.IsDefault);
             editor.RedoExecute();
             Assert.Single(editor.GetModel().GetAllActions(Streets.Preflop));
 

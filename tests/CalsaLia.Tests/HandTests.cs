@@ -60,6 +60,8 @@ namespace CalsaLia.Tests
             Assert.Equal(Positions.BTN, hand.FindPlayer("Zed").Position);
             Assert.Equal(Positions.SB, hand.FindPlayer("Bob").Position);
             Assert.Equal(Positions.BB, hand.FindPlayer("Amy").Position);
+            // Amy's call in the big blind is out of position to the two who put chips in before her.
+            Assert.True(hand.GetStreetData(Streets.Preflop).Actions[2].IsOutOfPositionToPlayersVpiped);
             Assert.Equal(10, hand.FindPlayer("Amy").UncalledBet);
             Assert.Equal(7.5, hand.FindPlayer("Amy").AmountWonInHand);
             Assert.Equal("AhKs7d2c9h", hand.Board);
@@ -92,6 +94,27 @@ namespace CalsaLia.Tests
             Assert.True(hand.HasAllinComparison);
             Assert.InRange(zed.WinAllInChance, min, max);
             Assert.Equal(zed.AllInEvInHand - 200, zed.AllInEvDiff, 6);
+        }
+
+        /// <summary>
+        /// A three-handed tournament: Zed's all-in is called by Bob (30) and Amy (20) and wins, so
+        /// Zed wins the tournament and the deeper of the two who bust takes the better place.
+        /// </summary>
+        [Fact]
+        public void PlayersBustInTheSameHandArePlacedByTheirStartingStacks()
+        {
+            var hand = new Hand {Room = Rooms.PokerStars, HhFormatRoom = Rooms.PokerStars, TableSize = 3, IsTourney = true, SBAmount = 0.5, BBAmount = 1, GameTypeOption = new GameTypeOption(), TournamentInfo = new TournamentInfo {BuyIn = 10}};
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Zed", SeatNmb = 1, IsDealer = true, InitialStacksize = 100, PotWonAtSd = 80});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Bob", SeatNmb = 2, PostedSmallBlindFirst = true, PostedSmallBlindAmount = 0.5, InitialStacksize = 30});
+            hand.Players.Add(new PlayerInHand(hand) {Nickname = "Amy", SeatNmb = 3, PostedBigBlindFirst = true, PostedBigBlindAmount = 1, InitialStacksize = 20});
+            hand.StreetDatas.Add(Street(Streets.Preflop, null, Act("Zed", ActionTypes.Raise, 100), Act("Bob", ActionTypes.Call, 29.5), Act("Amy", ActionTypes.Call, 19)));
+            hand.StreetDatas.Add(Street(Streets.Flop, "2c3c4d"));
+            hand.StreetDatas.Add(Street(Streets.Turn, "8s"));
+            hand.StreetDatas.Add(Street(Streets.River, "9s"));
+
+            hand.Process(new RegHelper_EveryoneFish());
+
+            Assert.Equal(new[] {1, 2, 3}, new[] {"Zed", "Bob", "Amy"}.Select(x => hand.FindPlayer(x).TournamentInfo.Place));
         }
 
         /// <summary>

@@ -103,6 +103,7 @@ namespace CalsaLia.Tests
             var winamax = TableTitleDataHelperFactory.GeTableTitleDataHelper(Rooms.Winamax).GetData("Lisbon 03 / Omaha 0.05-0.10");
             Assert.Equal("Lisbon 03", winamax.TableName);
             Assert.True(winamax.IsOmaha && !winamax.IsTourney);
+            Assert.True(TableTitleDataHelperFactory.GeTableTitleDataHelper(Rooms.Winamax).GetData("Lisbon 04 / Holdem no limit 0.05-0.10").IsHoldem);
 
             Assert.Null(TableTitleDataHelperFactory.GeTableTitleDataHelper(Rooms.PokerStars));
         }

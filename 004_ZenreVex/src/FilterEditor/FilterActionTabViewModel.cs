@@ -39,12 +39,17 @@ namespace ZenreVex.FilterEditor
             TurnOptions = new StreetFilterOptionsViewModel(model.GetStreetOptions(Streets.Turn) ?? new StreetFilterOptions(), Streets.Turn, UndoRedoManager);
             RiverOptions = new StreetFilterOptionsViewModel(model.GetStreetOptions(Streets.River) ?? new StreetFilterOptions(), Streets.River, UndoRedoManager);
 
-            // Handlers are attached to the new StreetDetails only; handlers on view models
+            // Handlers are attached to the new streets only; handlers on view models
             // replaced by an earlier SetModel call are not removed here.
             PreflopOptions.StreetDetails.IsDefaultChanged += UpdateIsDefault;
             FlopOptions.StreetDetails.IsDefaultChanged += UpdateIsDefault;
             TurnOptions.StreetDetails.IsDefaultChanged += UpdateIsDefault;
             RiverOptions.StreetDetails.IsDefaultChanged += UpdateIsDefault;
+            foreach (var street in new[] { PreflopOptions, FlopOptions, TurnOptions, RiverOptions })
+            {
+                street.ActionRowsChanged += ActionRows_OnCollectionChanged;
+                street.ActionsChanged += ActionOptions_OnCollectionChanged;
+            }
 
             IsStreetsOr = model.IsStreetsOR;
 

@@ -31,6 +31,14 @@ namespace ZenreVex.FilterEditor
 
         public StreetDetailsViewModel StreetDetails { get; private set; }
 
+        /// <summary>
+        /// Raised when a row, or an action in one of the rows, is added or removed.
+        /// </summary>
+        public event Action<ActionRowViewModel> ActionRowsChanged = delegate { };
+        public event Action<ActionInFilterViewModel> ActionsChanged = delegate { };
+
+        internal void OnActionsChanged(ActionInFilterViewModel action) => ActionsChanged(action);
+
         public override void SetModel(StreetFilterOptions model)
         {
             ActionRows.Clear();
@@ -63,6 +71,7 @@ namespace ZenreVex.FilterEditor
         {
             ActionRows.Insert(index, row);
             UndoRedoManager?.Push<StreetFilterOptionsViewModel>(x => x.RemoveActionRow(row), this);
+            ActionRowsChanged(row);
         }
 
         public void RemoveActionRow(ActionRowViewModel row)
@@ -72,6 +81,7 @@ namespace ZenreVex.FilterEditor
                 return;
             ActionRows.RemoveAt(index);
             UndoRedoManager?.Push<StreetFilterOptionsViewModel>(x => x.InsertActionRow(index, row), this);
+            ActionRowsChanged(row);
         }
     }
 
@@ -122,6 +132,7 @@ namespace ZenreVex.FilterEditor
         {
             Actions.Insert(index, action);
             UndoRedoManager?.Push<ActionRowViewModel>(x => x.RemoveAction(action), this);
+            (Parent as StreetFilterOptionsViewModel)?.OnActionsChanged(action);
         }
 
         public void RemoveAction(ActionInFilterViewModel action)
@@ -131,6 +142,7 @@ namespace ZenreVex.FilterEditor
                 return;
             Actions.RemoveAt(index);
             UndoRedoManager?.Push<ActionRowViewModel>(x => x.InsertAction(index, action), this);
+            (Parent as StreetFilterOptionsViewModel)?.OnActionsChanged(action);
         }
     }
 

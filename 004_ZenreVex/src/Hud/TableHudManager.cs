@@ -521,8 +521,8 @@ namespace ZenreVex.Hud
 
             HudTableArea hudTableArea = HudScaleHelper.GetHudTableArea(windowArea.Value);
 
-            // Showdown info carries over only when the new data is for the same dynamic hand as
-            // the current data; a new game number starts without it.
+            // The last showdown carries over to the next hand only when it is the showdown of the
+            // dynamic hand on screen now; an older one is not carried again.
             if (CurrentHudData.ShowdownHudInfo != null && CurrentHudData.Hand.GameNumber == CurrentHudData.ShowdownHudInfo.Hand.GameNumber && CurrentHudData.Hand.IsDynamic)
             {
                 hudData.ShowdownHudInfo = CurrentHudData.ShowdownHudInfo;

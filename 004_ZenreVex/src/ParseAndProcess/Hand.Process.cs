@@ -587,9 +587,8 @@ namespace ZenreVex.ParseAndProcess
                                 action.EffStacksize = cAct.InitialStacksizeOnStreet;
                             }
 
-                            // Keeps every opponent, plus the actor only when the actor already has
-                            // chips in this street.
-                            List<CurrentActionData> villains = curDic.Where(x => x.Key != action.Nickname || x.Value.BetAmount != 0).Select(t => t.Value).ToList();
+                            // Keeps the opponents who already have chips in this street.
+                            List<CurrentActionData> villains = curDic.Where(x => x.Key != action.Nickname && x.Value.BetAmount != 0).Select(t => t.Value).ToList();
 
                             // DefaultIfEmpty makes the max 0 when the list is empty, so the
                             // effective stack among VPIP players is then 0.
@@ -1254,7 +1253,7 @@ namespace ZenreVex.ParseAndProcess
 
                 if (EstimatedActivePlayersCountInNextHand != Players.Count && IsTourney && IsDynamic == false)
                 {
-                    List<PlayerInHand> orderedPlayers = Players.Where(t => t.IsWaitForBB == false).ToList();
+                    List<PlayerInHand> orderedPlayers = Players.Where(t => t.IsWaitForBB == false && t.StacksizeOnHandsEnd >= 0.001).ToList();
 
                     if (EstimatedActivePlayersCountInNextHand >= 2)
                     {
@@ -1285,13 +1284,13 @@ namespace ZenreVex.ParseAndProcess
                     {
                         // Bust players take the places just behind the remaining players, and the
                         // smaller starting stack gets the worse place. With 3 players left and 2
-                        // bust, the shorter gets 4 and the other 5.
+                        // bust, the shorter gets 5 and the other 4.
                         List<PlayerInHand> lostPlayers = Players.Where(t => t.StacksizeOnHandsEnd < 0.001).ToList();
                         if (lostPlayers.Count > 0)
                         {
                             if (lostPlayers.Count > 1)
                             {
-                                lostPlayers.SortBy(t => t.InitialStacksize);
+                                lostPlayers.SortBy(t => -t.InitialStacksize);
                             }
 
                             for (int i = 0; i < lostPlayers.Count; i++)

@@ -144,9 +144,9 @@ namespace ZenreVex.PopupHudEditor
 
         private void HandleIsHighLightedChange()
         {
-            // Highlighting uses the same overlay as selection, so clearing the highlight also
-            // hides the selection overlay.
-            SelectControlOverlayVisualization(ViewModel.IsHighLighted);
+            // Highlighting uses the same overlay as selection, so clearing the highlight keeps it
+            // on a selected cell.
+            SelectControlOverlayVisualization(ViewModel.IsHighLighted || ViewModel.IsSelected);
         }
 
         private void HandlePaddingChanges()
