@@ -144,8 +144,8 @@ namespace ZenreVex.PopupHudEditor
 
         private void HandleIsHighLightedChange()
         {
-            // Highlighting uses the same overlay as selection, so clearing the highlight keeps it
-            // on a selected cell.
+            // Highlighting uses the same overlay as selection, so a selected cell keeps the overlay
+            // when its highlight is cleared.
             SelectControlOverlayVisualization(ViewModel.IsHighLighted || ViewModel.IsSelected);
         }
 
